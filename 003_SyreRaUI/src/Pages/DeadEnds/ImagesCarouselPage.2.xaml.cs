@@ -1,0 +1,8 @@
+using Microsoft.Maui.Controls;
+
+namespace SyreRa.UI.Pages.DeadEnds
+{
+    public partial class ImagesCarouselPage : ContentPage, IFullScreenPage
+    {
+    }
+}

@@ -1,0 +1,128 @@
+///@file|AddEditScheduleTaskPage.xaml.cs
+#region
+
+using SyreRa.Components.Enums;
+using SyreRa.Components.Managers.Dimensions;
+using SyreRa.Components.RowDisplays;
+using SyreRa.UI.Entities.Interfaces.MainTabs.Projects.Schedule;
+using Microsoft.Maui;
+using Microsoft.Maui.Controls;
+
+#endregion
+
+
+namespace SyreRa.UI.Pages.MainTabs.Projects.Schedule;
+
+
+///@struct|AddEditScheduleTaskPage
+///<summary>
+///    Responsible for displaying the Schedule Task Detail view page to the user and managing
+///    the bindings with the associated viewmodel.  This page supports creation and updating
+///    of schedule tasks.
+///</summary>
+public partial class AddEditScheduleTaskPage : BaseAppPage<IAddEditScheduleTaskPageViewModel>
+{
+    #region Contructors
+
+    /// <summary>
+    ///     Constructor
+    /// </summary>
+    /// <param name="viewModel">ScheduleTaskDetailsPage ViewModel</param>
+    /// <param name="size">Screen size and orieentation</param>
+    public AddEditScheduleTaskPage(
+            IAddEditScheduleTaskPageViewModel viewModel,
+            IScreenSizeManager                size
+        )
+        : base(
+            viewModel: viewModel,
+            size: size
+        )
+    {
+        Prepare();
+    }
+
+    #endregion
+
+    #region Templates
+
+    /// <summary>
+    ///     Builds the row template used to display a task assignee, with a tappable
+    ///     image that toggles the assignee's confirmation.
+    /// </summary>
+    /// <returns>The assignee row template</returns>
+    private DataTemplate CreateAssigneeItemTemplate()
+    {
+        // The factory runs once per realized row, so every row gets its own display instance and
+        // bindings.
+        return new DataTemplate(() =>
+        {
+            var display = new DefaultOneRowDisplay();
+
+            display.SetValue(VisualElement.BackgroundColorProperty, FindStaticResource("Color10"));
+            display.SetBinding(DefaultOneRowDisplay.PrimaryTextProperty, new Binding("Description"));
+            display.SetValue(DefaultOneRowDisplay.PrimaryTextStyleProperty, FindStaticResource("DefaultRowTitleStyle"));
+            display.ShowImageGrid           = true;
+            display.PrimaryTextAutomationId = "assigneeNameDisplay";
+            display.ShowDecorationText      = false;
+            // The icon is derived from ConfirmationType through a converter, so toggling that
+            // value on the item swaps the image in place.
+            display.SetBinding(
+                DefaultOneRowDisplay.RightImageSourceProperty,
+                new Binding(
+                    "ConfirmationType",
+                    converter: (IValueConverter)FindStaticResource("BoolToAssigneeConfirmImageSourceConverter")
+                )
+            );
+            display.SetValue(DefaultOneRowDisplay.RowBalanceProperty, RowDisplayTextBalance.PrimaryOnly);
+            display.MainGridPadding = new Thickness(12, 0);
+            display.SetBinding(DefaultOneRowDisplay.MainImageSourceProperty, new Binding("ThumbnailUrl"));
+            // Each row's automation id follows its TypeId, so UI tests can target a specific
+            // assignee.
+            display.SetBinding(Element.AutomationIdProperty, new Binding("TypeId"));
+            display.SetBinding(DefaultOneRowDisplay.PlaceholderTextProperty, new Binding("AvatarText"));
+            display.PrimaryTextLabelWidth = 300;
+            display.RightImageMargin      = new Thickness(10, 0, 5, 0);
+            display.RightImageHeight      = 22;
+            display.RightImageWidth       = 22;
+            // The command is bound against the named page element rather than the row, because
+            // each row's binding context is the assignee item itself; without the explicit source
+            // the path "Model.ToggleAssigneeConfirmation" would resolve against the assignee and
+            // find nothing.
+            display.SetBinding(
+                DefaultOneRowDisplay.RightImageCommandProperty,
+                new Binding(
+                    "Model.ToggleAssigneeConfirmation",
+                    source: FindByName("EditScheduleTaskContentPage")
+                )
+            );
+            // Passes the whole assignee item as the parameter so the command knows which row's
+            // confirmation to toggle.
+            display.SetBinding(DefaultOneRowDisplay.RightImageCommandParameterProperty, new Binding("."));
+
+            return new ViewCell
+            {
+                View = display
+            };
+        });
+    }
+
+    /// <summary>
+    ///     Looks up a resource on the page first and then on the application.
+    /// </summary>
+    /// <param name="key">Resource key</param>
+    /// <returns>The resource value</returns>
+    private object FindStaticResource(string key)
+    {
+        // Page resources win over application resources when a key exists in both.
+        if (Resources != null && Resources.TryGetValue(key, out var value))
+        {
+            return value;
+        }
+
+        // Indexing the application dictionary throws if the key is absent; a null result comes
+        // only when there is no current application.
+        return Application.Current?.Resources[key];
+    }
+
+    #endregion
+}

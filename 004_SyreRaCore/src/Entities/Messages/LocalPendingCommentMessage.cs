@@ -1,0 +1,11 @@
+using SyreRa.Core.Entities.Responses.Comments;
+
+namespace SyreRa.Core.Entities.Messages
+{
+    /// <summary>
+    /// Payload-free signal; receivers react to the type alone, never to contents.
+    /// </summary>
+    public sealed class LocalPendingCommentMessage
+    {
+    }
+}

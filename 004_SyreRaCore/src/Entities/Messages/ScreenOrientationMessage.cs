@@ -1,0 +1,23 @@
+using CommunityToolkit.Mvvm.Messaging.Messages;
+
+namespace SyreRa.Core.Entities.Messages;
+
+/// <summary>
+/// AllowAll lifts both the landscape lock and the landscape prevention.
+/// </summary>
+public enum OrientationLockState
+{
+    LockToLandscape,
+    PreventLandscape,
+    AllowAll
+}
+
+/// <summary>
+/// Value is the orientation lock state requested from the receiver.
+/// </summary>
+public class ScreenOrientationMessage : ValueChangedMessage<OrientationLockState>
+{
+    public ScreenOrientationMessage(OrientationLockState lockState) : base(lockState)
+    {
+    }
+}

@@ -1,0 +1,55 @@
+namespace Syncfusion.Maui.PdfViewer
+{
+    /// <summary>
+    /// Provides the information of the <see cref="SfPdfViewer.DocumentLoadFailed"/> cancellable event. Using this argument, an application can determine the reason for the failed PDF document to load
+    /// and prevent a default failure dialog displayed from the <see cref="SfPdfViewer"/>.
+    /// </summary>
+    public class DocumentLoadFailedEventArgs : System.EventArgs
+    {
+        /// <summary>
+        /// Gets the exception that occurred while loading the <see cref="SfPdfViewer"/> control.
+        /// </summary>
+        private System.Exception? exception;
+
+        /// <summary>
+        /// Gets a value indicating whether the <see cref="DocumentLoadFailedEventArgs"/> has been handled.
+        /// </summary>
+        private bool handled;
+
+        /// <summary>
+        /// Gets the exception that occurred while loading the <see cref="SfPdfViewer"/> control.
+        /// </summary>
+        private System.Exception? Exception
+        {
+             // This setter is the only way the private exception field is written.
+             set => this.exception = value;
+        }
+
+        /// <summary>
+        /// Gets the message describing why processing the PDF document failed to load.
+        /// </summary>
+        public string? Message { get; private set; }
+
+        /// <summary>
+        /// Gets a value indicating whether the <see cref="DocumentLoadFailedEventArgs"/> has been handled.
+        /// </summary>
+        public bool Handled => this.handled;
+        
+        /// <summary>
+        /// Stores the data of the event args.
+        /// </summary>
+        /// <param name="e">Returns type of Exception.</param>
+        /// <param name="i">Returns type of string.</param>
+        /// <param name="s">Returns type of <see cref="System.IO.Stream"/>.</param>
+        /// <param name="x">Returns array of <see cref="byte"/>.</param>
+        internal void SetData(System.Exception e, string i, System.IO.Stream? s = null, byte[]? x = null)
+        {
+            // Only the exception and the message are stored. The stream and byte array parameters
+            // are accepted but not kept.
+            this.Exception = e;
+            // The message is stored as given, so it can be null or empty if the caller passes
+            // that.
+            this.Message = i;
+        }
+    }
+}

@@ -1,0 +1,25 @@
+namespace Syncfusion.Maui.PdfViewer
+{
+    using Microsoft.Maui.Graphics;
+
+    /// <summary>
+    /// Radio button widget class.
+    /// </summary>
+    internal class RadioButtonWidget : FormWidget
+    {
+        /// <summary>
+        /// Gets the value.
+        /// </summary>
+        internal string Value { get; }
+
+        /// <summary>
+        /// Initializes a new instance of the <see cref="RadioButtonWidget"/> class.
+        /// </summary>
+        internal RadioButtonWidget(FormField e, string i, RectF s, int x) : base(e, s, x)
+        {
+            // This value tells one radio option from its siblings and is also read aloud by
+            // accessibility.
+            this.Value = i;
+        }
+    }
+}
