@@ -1,5 +1,4 @@
 using Syncfusion.CompoundFile.Presentation;
-using Syncfusion.Presentation.Interface.Implementation;
 using Syncfusion.Presentation.SlideImplementation;
 
 namespace Syncfusion.Presentation.Animation

@@ -6,9 +6,8 @@ namespace Syncfusion.Presentation.SmartArtImplementation
     /// fill and outline from theme colours, chosen by the layout type and the shape's
     /// AutoShapeType.
     /// </summary>
-    internal class SmartArt : Syncfusion.Presentation.Drawing.Shape, ISmartArt
+    internal partial class SmartArt : Syncfusion.Presentation.Drawing.Shape, ISmartArt
     {
-        internal DataModel DataModel { get; }
         /// <summary>
         /// Fill comes from "accent1" and line from "lt1" unless the layout and shape kind pick
         /// otherwise. Reads shape.ParentSmartArt.DataModel, so the shape must already belong to a
