@@ -69,20 +69,4 @@ namespace Syncfusion.Maui.PdfViewer
 
         #endregion
     }
-
-    /// <summary>
-    /// Provides the height of the soft keyboard.
-    /// </summary>
-    internal class AndroidKeyboardEventArgs : EventArgs
-    {
-        /// <summary>
-        /// Gets the keyboard height.
-        /// </summary>
-        internal int KeyboardHeight { get; }
-
-        public AndroidKeyboardEventArgs(int keyboardHeight)
-        {
-            KeyboardHeight = keyboardHeight;
-        }
-    }
 }

@@ -1,10 +1,51 @@
 // Stand-in for the Syncfusion.Drawing types that Syncfusion.Presentation's IPresentationHelper
-// names (SizeF, Font, FontStyle, Matrix, MatrixOrder). Its brought-in files only pass these
-// types through abstract members, so they carry no members until a caller needs one.
+// (SizeF, Font, FontStyle, Matrix, MatrixOrder) and Syncfusion.Maui.PdfViewer's form fields and
+// gesture arguments (SizeF, RectangleF, PointF) name. Only the members those files read are here.
 namespace Syncfusion.Drawing
 {
     public struct SizeF
     {
+        public SizeF(float width, float height)
+        {
+            Width = width;
+            Height = height;
+        }
+
+        public float Width { get; set; }
+
+        public float Height { get; set; }
+    }
+
+    public struct PointF
+    {
+        public PointF(float x, float y)
+        {
+            X = x;
+            Y = y;
+        }
+
+        public float X { get; set; }
+
+        public float Y { get; set; }
+    }
+
+    public struct RectangleF
+    {
+        public RectangleF(float x, float y, float width, float height)
+        {
+            X = x;
+            Y = y;
+            Width = width;
+            Height = height;
+        }
+
+        public float X { get; set; }
+
+        public float Y { get; set; }
+
+        public float Width { get; set; }
+
+        public float Height { get; set; }
     }
 
     public class Font

@@ -1,0 +1,14 @@
+namespace Syncfusion.Maui.PdfViewer
+{
+    /// <summary>
+    /// Values shared by the annotation and form field code.
+    /// </summary>
+    internal static class AnnotationConstants
+    {
+        /// <summary>
+        /// Gets or sets the factor from PDF page units to view units; the document manager sets it
+        /// when it sizes the pages for the screen, and it is 1 until then.
+        /// </summary>
+        internal static double PageSizeMultiplier { get; set; } = 1;
+    }
+}
