@@ -1,0 +1,7 @@
+namespace SyreRa.Core.Entities.Interfaces.BackgroundServices.TimeClock;
+
+public interface ITimeClockQueueMessagingService
+{
+    void Schedule();
+    void Cancel();
+}

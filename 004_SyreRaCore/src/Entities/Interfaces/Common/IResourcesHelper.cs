@@ -1,0 +1,6 @@
+namespace SyreRa.Core.Entities.Interfaces.Common;
+
+public interface IResourcesHelper
+{
+    string GetErrorMessage(List<int> errorCodes, string prefix, int defaultErrorCode);
+}

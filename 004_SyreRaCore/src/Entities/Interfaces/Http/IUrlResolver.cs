@@ -1,0 +1,6 @@
+namespace SyreRa.Core.Entities.Interfaces.Http;
+
+public interface IUrlResolver
+{
+    string GetApiUrl();
+}

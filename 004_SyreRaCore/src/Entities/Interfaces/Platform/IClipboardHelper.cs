@@ -1,0 +1,6 @@
+namespace SyreRa.Core.Entities.Interfaces.Platform;
+
+public interface IClipboardHelper
+{
+    void CopyToClipboard(string textToCopy);
+}

@@ -1,0 +1,10 @@
+namespace SyreRa.Core.Entities.Interfaces.Repositories;
+
+public interface IProjectFinancialsHelper
+{
+    /// <summary>The project whose financials are shown, kept between the financials pages.</summary>
+    int CurrentProjectId { get; set; }
+    int CurrentContractorId { get; set; }
+    bool IsNewProjectSelected { get; set; }
+    string UserCurrencySymbol { get; set; }
+}
