@@ -5,12 +5,6 @@ namespace Syncfusion.Drawing
 {
     public struct SizeF
     {
-        public SizeF(float width, float height)
-        {
-            Width = width;
-            Height = height;
-        }
-
         public float Width { get; set; }
 
         public float Height { get; set; }
@@ -31,14 +25,6 @@ namespace Syncfusion.Drawing
 
     public struct RectangleF
     {
-        public RectangleF(float x, float y, float width, float height)
-        {
-            X = x;
-            Y = y;
-            Width = width;
-            Height = height;
-        }
-
         public float X { get; set; }
 
         public float Y { get; set; }

@@ -4,14 +4,6 @@ namespace Syncfusion.Pdf.Graphics
 {
     public struct PdfColor
     {
-        public PdfColor(byte a, byte r, byte g, byte b)
-        {
-            A = a;
-            R = r;
-            G = g;
-            B = b;
-        }
-
         public byte A { get; set; }
 
         public byte R { get; set; }

@@ -107,12 +107,7 @@ namespace Syncfusion.Pdf.Parsing
     /// </summary>
     public class PdfLoadedListItem
     {
-        public PdfLoadedListItem(string text)
-        {
-            Text = text;
-        }
-
-        public string Text { get; }
+        public string Text { get; set; }
     }
 
     public class PdfLoadedTextBoxField : PdfLoadedStyledField
@@ -162,11 +157,6 @@ namespace Syncfusion.Pdf.Parsing
     public class PdfLoadedChoiceField : PdfLoadedStyledField
     {
         public List<PdfLoadedListItem> Values { get; } = new List<PdfLoadedListItem>();
-
-        protected int IndexOfValue(string value)
-        {
-            return Values.FindIndex(item => item.Text == value);
-        }
     }
 
     public class PdfLoadedComboBoxField : PdfLoadedChoiceField
@@ -181,8 +171,7 @@ namespace Syncfusion.Pdf.Parsing
         /// </summary>
         public string SelectedValue
         {
-            get => SelectedIndex >= 0 && SelectedIndex < Values.Count ? Values[SelectedIndex].Text : null;
-            set => SelectedIndex = IndexOfValue(value);
+            set => SelectedIndex = Values.FindIndex(item => item.Text == value);
         }
 
         public List<PdfLoadedComboBoxItem> Items { get; } = new List<PdfLoadedComboBoxItem>();
@@ -200,7 +189,6 @@ namespace Syncfusion.Pdf.Parsing
         /// </summary>
         public string[] SelectedValue
         {
-            get => SelectedItem.ConvertAll(item => item.Text).ToArray();
             set
             {
                 List<int> indexes = new List<int>();

@@ -14,7 +14,7 @@ public class TextFormFieldTests
         Text = "old",
         DefaultValue = "default",
         Font = new PdfFont { Size = 12 },
-        Page = new PdfPageBase { Size = new global::Syncfusion.Drawing.SizeF(600, 800) }
+        Page = new PdfPageBase { Size = new global::Syncfusion.Drawing.SizeF { Width = 600, Height = 800 } }
     };
 
     [Fact]
