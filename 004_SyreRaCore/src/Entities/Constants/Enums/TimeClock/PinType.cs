@@ -1,0 +1,6 @@
+namespace SyreRa.Core.Entities.Constants.Enums.TimeClock;
+
+public enum PinType
+{
+    AddressOrBusiness
+}

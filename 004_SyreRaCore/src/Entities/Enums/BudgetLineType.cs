@@ -1,0 +1,13 @@
+using SyreRa.Core.Entities.Responses.Projects.ChangeOrders;
+
+namespace SyreRa.Core.Entities.Enums;
+
+public enum BudgetLineType
+{
+    All,
+    ChangeOrder,
+    CostToCost,
+    Income,
+    Other,
+    Recurring
+}

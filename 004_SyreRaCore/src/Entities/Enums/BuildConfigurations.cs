@@ -1,0 +1,10 @@
+namespace SyreRa.Core.Entities.Enums;
+
+public enum BuildConfigurations
+{
+    Debug,
+    Release,
+    AppCenterTests,
+    Staging,
+    Production
+}

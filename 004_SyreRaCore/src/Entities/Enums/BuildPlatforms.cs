@@ -1,0 +1,10 @@
+namespace SyreRa.Core.Entities.Enums;
+
+public enum BuildPlatforms
+{
+    Android,
+    iOS,
+    UnitTests,
+    IOS,
+    Droid
+}

@@ -1,0 +1,9 @@
+namespace SyreRa.Core.Entities.Enums;
+
+public enum ChangeOrderExtraChargeState
+{
+    InToBeAdded,
+    InToBeEdited,
+    Add,
+    Edit
+}

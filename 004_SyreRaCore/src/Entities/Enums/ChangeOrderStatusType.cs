@@ -1,0 +1,15 @@
+namespace SyreRa.Core.Entities.Enums;
+
+public enum ChangeOrderStatusType
+{
+    Declined,
+    Approved,
+    Voided,
+    Submitted,
+    Draft,
+    Void,
+    None,
+    Pending,
+    Rejected,
+    Denied
+}

@@ -1,0 +1,15 @@
+namespace SyreRa.Core.Entities.Enums;
+
+public enum ConversationVisibilityType
+{
+    On,
+    Off,
+    ViewOnly,
+    NotAvailable,
+    VisibleToClientAndPartner,
+    VisibleToClientOnly,
+    None,
+    Selected,
+    Hidden,
+    SpecificUsers
+}

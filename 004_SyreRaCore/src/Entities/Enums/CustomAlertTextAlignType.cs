@@ -1,0 +1,8 @@
+namespace SyreRa.Core.Entities.Enums;
+
+public enum CustomAlertTextAlignType
+{
+    None,
+    Left,
+    Default
+}

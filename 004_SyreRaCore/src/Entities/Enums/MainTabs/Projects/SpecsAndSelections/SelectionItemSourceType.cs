@@ -1,0 +1,6 @@
+namespace SyreRa.Core.Entities.Enums.MainTabs.Projects.SpecsAndSelections;
+
+public enum SelectionItemSourceType
+{
+    Selection
+}

@@ -1,0 +1,9 @@
+namespace SyreRa.Core.Entities.Enums;
+
+public enum MediaAssociationType
+{
+    SelectionItem,
+    PurchaseOrder,
+    General,
+    ScheduleTask
+}

@@ -1,0 +1,9 @@
+namespace SyreRa.Core.Entities.Enums;
+
+public enum MediaType
+{
+    File,
+    Photo,
+    Image,
+    Files
+}

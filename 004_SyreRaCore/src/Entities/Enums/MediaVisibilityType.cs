@@ -1,0 +1,9 @@
+namespace SyreRa.Core.Entities.Enums;
+
+public enum MediaVisibilityType
+{
+    Customizable,
+    Hidden,
+    Visible,
+    Default
+}

@@ -1,0 +1,23 @@
+using SyreRa.Core.Entities.Responses.Projects.ChangeOrders;
+using SyreRa.Core.Entities.Responses.Projects.Overview;
+
+namespace SyreRa.Core.Entities.Enums;
+
+public enum MenuItemType
+{
+    ProjectInfo,
+    ToDo,
+    Schedule,
+    ChangeOrder,
+    Discussion,
+    Question,
+    Warranty,
+    Selection,
+    JobLog,
+    Files,
+    SharedMedia,
+    Budget,
+    PartnerMyTasks,
+    PurchaseOrder,
+    BudgetedHours
+}

@@ -1,0 +1,8 @@
+namespace SyreRa.Core.Entities.Enums;
+
+public enum MobileDeviceType
+{
+    GoogleServices,
+    Unknown,
+    iOS
+}

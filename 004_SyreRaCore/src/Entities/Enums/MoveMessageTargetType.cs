@@ -1,0 +1,6 @@
+namespace SyreRa.Core.Entities.Enums;
+
+public enum MoveMessageTargetType
+{
+    New
+}

@@ -1,0 +1,5 @@
+namespace SyreRa.Core.Entities.Enums;
+
+public enum NotificationAssociationType
+{
+}

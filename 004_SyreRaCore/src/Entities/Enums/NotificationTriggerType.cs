@@ -1,0 +1,14 @@
+using SyreRa.Core.Entities.Responses.Comments;
+
+namespace SyreRa.Core.Entities.Enums;
+
+public enum NotificationTriggerType
+{
+    TypesAssignedOnly,
+    NoTypes,
+    TypeAll,
+    TypesWhereIResponded,
+    TypesAtMentionsOnly,
+    None,
+    ConversationThread
+}

@@ -1,0 +1,22 @@
+namespace SyreRa.Core.Entities.Enums;
+
+public enum PurchaseOrderStatusType
+{
+    Declined,
+    Voided,
+    WaitingConfirmation,
+    InProgress,
+    Completed,
+    CompletedPartially,
+    UserDeclined,
+    ReceiptCancelled,
+    Neutral,
+    DeliveryConfirmationPending,
+    Scheduled,
+    AnyOrNone,
+    Draft,
+    Void,
+    Accepted,
+    Active,
+    Any
+}

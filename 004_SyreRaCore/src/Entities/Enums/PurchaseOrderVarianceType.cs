@@ -1,0 +1,7 @@
+namespace SyreRa.Core.Entities.Enums;
+
+public enum PurchaseOrderVarianceType
+{
+    Any,
+    None
+}

@@ -1,0 +1,21 @@
+namespace SyreRa.Core.Entities.Enums;
+
+public enum SpecialFileType
+{
+    Audio,
+    None,
+    PDF,
+    WordDoc,
+    Video,
+    Presentation,
+    Spreadsheet,
+    Image,
+    DefaultValue,
+    Pdf,
+    Document,
+    ThreeSixty,
+    _360Photo,
+    Panorama,
+    NotSpecial,
+    Standard
+}

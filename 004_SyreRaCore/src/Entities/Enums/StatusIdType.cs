@@ -1,0 +1,14 @@
+namespace SyreRa.Core.Entities.Enums;
+
+public enum StatusIdType
+{
+    Draft,
+    Released,
+    Accepted,
+    Billed,
+    ReadyToPay,
+    Paid,
+    CreditUsed,
+    Declined,
+    Voided
+}

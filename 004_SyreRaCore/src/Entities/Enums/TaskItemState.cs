@@ -1,0 +1,10 @@
+namespace SyreRa.Core.Entities.Enums;
+
+public enum TaskItemState
+{
+    Late,
+    DueToday,
+    DueAfter,
+    NoDueDate,
+    Complete
+}

@@ -1,0 +1,36 @@
+namespace SyreRa.Core.Entities.Enums;
+
+public enum UserType
+{
+    Contractor,
+    Partner,
+    Client,
+    Builder,
+    CBUser,
+    ContractorUser,
+    PartnerUser,
+    External,
+    Customer,
+    Subcontractor,
+    ClearUpdates,
+    Owner,
+    TradePartner,
+    PartnerAccount,
+    None,
+    Internal,
+    FromBelroVik,
+    Physical,
+    CeSyreRa,
+    Vendor,
+    OwnerOrConsumer,
+    Homeowner,
+    Trade,
+    Employee,
+    Sub,
+    TeamMember,
+    ProjectTeamMember,
+    Professional,
+    Subprofessional,
+    Company,
+    Unknown
+}

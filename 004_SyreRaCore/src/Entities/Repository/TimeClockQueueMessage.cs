@@ -1,0 +1,23 @@
+using SyreRa.Core.Entities.Enums;
+using SyreRa.Core.Entities.Events;
+
+namespace SyreRa.Core.Entities.Repository;
+
+public class TimeClockQueueMessage
+{
+    public MessageEventArgs Value { get; set; }
+
+    public Guid EntryGUID { get; set; }
+
+    public string Status { get; set; }
+
+    public TimeClockOperationType OperationType { get; set; }
+
+    public Guid TimeEntryGuidToSwitchFrom { get; set; }
+
+    public DateTime DateCreated { get; set; }
+
+    public int TimeEntryId { get; set; }
+
+    public string Retries { get; set; }
+}

@@ -1,0 +1,5 @@
+namespace SyreRa.Core.Entities.Requests.Comments;
+
+public class FileAttachmentRequest
+{
+}

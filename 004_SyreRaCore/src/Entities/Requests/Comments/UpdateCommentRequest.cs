@@ -1,0 +1,31 @@
+using SyreRa.Core.Entities.Enums;
+using SyreRa.Core.Entities.Responses.Projects;
+
+namespace SyreRa.Core.Entities.Requests.Comments;
+
+public class UpdateCommentRequest
+{
+    public List<AssignableUser> AtMentionedUserList { get; set; }
+
+    public int AssociationId { get; set; }
+
+    public CommentType CommentType { get; set; }
+
+    public bool IsUrgent { get; set; }
+
+    public bool ShareAllCommentsWithPartners { get; set; }
+
+    public int ProjectId { get; set; }
+
+    public string CommentText { get; set; }
+
+    public DateTime CommentDateTime { get; set; }
+
+    public bool IsVisibleToClient { get; set; }
+
+    public bool IsVisibleToPartner { get; set; }
+
+    public string CommentContractorPartnerIdList { get; set; }
+
+    public string FileAttachmentList { get; set; }
+}

@@ -1,0 +1,6 @@
+namespace SyreRa.Core.Entities.Requests.Contacts;
+
+public class ContactDetailsRequest
+{
+    public int ContactId { get; set; }
+}

@@ -1,0 +1,12 @@
+using SyreRa.Core.Entities.Enums;
+
+namespace SyreRa.Core.Entities.Requests.Notifications;
+
+public class DevicePushNotificationProjectGroupRequest
+{
+    public string MobileDeviceIdentifier { get; set; }
+
+    public string NotificationSourceType { get; set; }
+
+    public int ProjectGroupId { get; set; }
+}

@@ -1,0 +1,12 @@
+using SyreRa.Core.Entities.Enums;
+
+namespace SyreRa.Core.Entities.Requests.Notifications;
+
+public class GetConversationNotificationRequest
+{
+    public int AssociationId { get; set; }
+
+    public NotificationAssociationType NotificationAssociationType { get; set; }
+
+    public int NotificationSettingId { get; set; }
+}

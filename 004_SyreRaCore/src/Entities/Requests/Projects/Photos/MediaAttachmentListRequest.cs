@@ -1,0 +1,8 @@
+using SyreRa.Core.Entities.Requests.Projects.Shared;
+
+namespace SyreRa.Core.Entities.Requests.Projects.Photos;
+
+public class MediaAttachmentListRequest
+{
+    public List<MediaAttachmentRequest> MediaAttachmentList { get; set; }
+}

@@ -1,0 +1,6 @@
+namespace SyreRa.Core.Entities.Requests.Projects.Photos;
+
+public class PhotoLabelsRequest
+{
+    public int ProjectOid { get; set; }
+}

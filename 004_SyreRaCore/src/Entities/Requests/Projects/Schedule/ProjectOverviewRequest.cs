@@ -1,0 +1,6 @@
+namespace SyreRa.Core.Entities.Requests.Projects.Schedule;
+
+public class ProjectOverviewRequest
+{
+    public int ProjectId { get; set; }
+}

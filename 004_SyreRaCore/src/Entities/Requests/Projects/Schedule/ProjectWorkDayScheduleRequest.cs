@@ -1,0 +1,6 @@
+namespace SyreRa.Core.Entities.Requests.Projects.Schedule;
+
+public class ProjectWorkDayScheduleRequest
+{
+    public int ProjectId { get; set; }
+}

@@ -1,0 +1,6 @@
+namespace SyreRa.Core.Entities.Requests.Projects.Schedule;
+
+public class PublishedScheduleTaskBasicInfoListRequest
+{
+    public int ProjectId { get; set; }
+}

@@ -1,0 +1,16 @@
+using SyreRa.Core.Entities.Responses.Projects.Schedule;
+
+namespace SyreRa.Core.Entities.Requests.Projects.Schedule;
+
+public class UpdateScheduleTaskItemRequest
+{
+    public ScheduleTaskDetailItem ScheduleTask { get; set; }
+
+    public int ProjectId { get; set; }
+
+    public bool UpdateDependentTasks { get; set; }
+
+    public bool IsPublishScheduleRequired { get; set; }
+
+    public int AddTaskBelowOId { get; set; }
+}

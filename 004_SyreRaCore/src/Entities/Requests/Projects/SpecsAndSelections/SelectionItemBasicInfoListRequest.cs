@@ -1,0 +1,6 @@
+namespace SyreRa.Core.Entities.Requests.Projects.SpecsAndSelections;
+
+public class SelectionItemBasicInfoListRequest
+{
+    public int ProjectId { get; set; }
+}

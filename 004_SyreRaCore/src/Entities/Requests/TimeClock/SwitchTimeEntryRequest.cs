@@ -1,0 +1,12 @@
+using SyreRa.Core.Entities.Responses.TimeClock;
+
+namespace SyreRa.Core.Entities.Requests.TimeClock;
+
+public class SwitchTimeEntryRequest
+{
+    public TimeClockEntry TimeEntryToClockOut { get; set; }
+
+    public TimeClockEntry TimeEntryToSwitch { get; set; }
+
+    public bool DidSwitchEntryOffline { get; set; }
+}

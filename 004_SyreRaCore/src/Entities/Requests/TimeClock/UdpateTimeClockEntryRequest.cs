@@ -1,0 +1,14 @@
+using SyreRa.Core.Entities.Responses.TimeClock;
+
+namespace SyreRa.Core.Entities.Requests.TimeClock;
+
+public class UdpateTimeClockEntryRequest
+{
+    public TimeClockEntry CurrentEntry { get; set; }
+
+    public string ReasonForChange { get; set; }
+
+    public bool AdjustOverlappingEntry { get; set; }
+
+    public bool DidUpdateTimeEntryOffline { get; set; }
+}

@@ -1,0 +1,6 @@
+namespace SyreRa.Core.Entities.Requests;
+
+public class VersionRequest
+{
+    public string CurrentVersion { get; set; }
+}

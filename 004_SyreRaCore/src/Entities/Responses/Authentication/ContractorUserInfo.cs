@@ -1,0 +1,8 @@
+using SyreRa.Core.Entities.Enums;
+
+namespace SyreRa.Core.Entities.Responses.Authentication;
+
+public class ContractorUserInfo
+{
+    public string DateFormat { get; set; }
+}

@@ -1,0 +1,6 @@
+namespace SyreRa.Core.Entities.Responses.Authentication;
+
+public class ProjectUserInfo
+{
+    public int UserOId { get; set; }
+}

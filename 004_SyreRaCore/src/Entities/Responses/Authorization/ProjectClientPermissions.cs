@@ -1,0 +1,6 @@
+namespace SyreRa.Core.Entities.Responses.Authorization;
+
+public class ProjectClientPermissions
+{
+    public bool IsScheduleCalendarVisibleToClients { get; set; }
+}

@@ -1,0 +1,6 @@
+namespace SyreRa.Core.Entities.Responses.Authorization;
+
+public class ProjectOverview
+{
+    public string MenuItems { get; set; }
+}

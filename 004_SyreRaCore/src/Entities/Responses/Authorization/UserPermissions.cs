@@ -1,0 +1,10 @@
+namespace SyreRa.Core.Entities.Responses.Authorization;
+
+public class UserPermissions
+{
+    public bool CanEditContacts { get; set; }
+
+    public bool CanViewFinancials { get; set; }
+
+    public bool CanEditFinancials { get; set; }
+}

@@ -1,0 +1,24 @@
+namespace SyreRa.Core.Entities.Responses.Contacts;
+
+public class ContactOpportunity
+{
+    public int LeadSourceId { get; set; }
+
+    public int LeadStageId { get; set; }
+
+    public int LeadRatingId { get; set; }
+
+    public int ProjectTypeId { get; set; }
+
+    public int OwnedByUserId { get; set; }
+
+    public string Notes { get; set; }
+
+    public string SaleProbability { get; set; }
+
+    public string EstimatedRevenue { get; set; }
+
+    public int OpportunityId { get; set; }
+
+    public string AssociatedProject { get; set; }
+}

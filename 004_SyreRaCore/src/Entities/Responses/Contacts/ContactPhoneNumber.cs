@@ -1,0 +1,5 @@
+namespace SyreRa.Core.Entities.Responses.Contacts;
+
+public class ContactPhoneNumber
+{
+}

@@ -1,0 +1,8 @@
+namespace SyreRa.Core.Entities.Responses;
+
+public class GenericListItem
+{
+    public int? ItemId { get; set; }
+
+    public string ItemText { get; set; }
+}

@@ -1,0 +1,10 @@
+namespace SyreRa.Core.Entities.Responses;
+
+public class Position
+{
+    public double Latitude { get; set; }
+
+    public double Longitude { get; set; }
+
+    public bool Accuracy { get; set; }
+}

@@ -1,0 +1,66 @@
+namespace SyreRa.Core.Entities.Responses.Projects.ChangeOrders;
+
+public class ChangeOrderDetails
+{
+    public string IntroNotes { get; set; }
+
+    public string TermsNotes { get; set; }
+
+    public string Name { get; set; }
+
+    public string EffectOnCompletionDateNotes { get; set; }
+
+    public string ClosingNotes { get; set; }
+
+    public string InternalMemoNotes { get; set; }
+
+    public string ContractorOtherInfo { get; set; }
+
+    public string PayPalEmail { get; set; }
+
+    public DateTime ContractDate { get; set; }
+
+    public DateTime PriorSubstantialCompletionDate { get; set; }
+
+    public DateTime NewSubstantialCompletionDate { get; set; }
+
+    public bool ClearChoicesWhenDeclined { get; set; }
+
+    public string AccountingConfig { get; set; }
+
+    public string ExtraChargeDescription { get; set; }
+
+    public string TaxName { get; set; }
+
+    public decimal ExtraChargeAmount { get; set; }
+
+    public decimal ExtraChargeRevisedBudgetAmount { get; set; }
+
+    public decimal TaxRevisedBudgetAmount { get; set; }
+
+    public decimal TaxRate { get; set; }
+
+    public decimal TaxAmount { get; set; }
+
+    public int ExtraChargeTypeAssociationId { get; set; }
+
+    public int TaxTypeAssociationId { get; set; }
+
+    public string ExtraChargeCostCodeName { get; set; }
+
+    public string TaxCostCodeName { get; set; }
+
+    public int ExtraChargeCostCodeId { get; set; }
+
+    public int TaxCostCodeId { get; set; }
+
+    public decimal SubTotal { get; set; }
+
+    public string ApprovalList { get; set; }
+
+    public string NotificationRecipients { get; set; }
+
+    public string ChangeOrderLineItemList { get; set; }
+
+    public int ChangeOrderOId { get; set; }
+}

@@ -1,0 +1,10 @@
+using SyreRa.Core.Entities.Enums;
+
+namespace SyreRa.Core.Entities.Responses.Projects.Financials;
+
+public class BudgetLineItem
+{
+    public string BudgetLineType { get; set; }
+
+    public int AssociationId { get; set; }
+}

@@ -1,0 +1,6 @@
+namespace SyreRa.Core.Entities.Responses.Projects.Financials;
+
+public class EstimateCostTypeMultiplier
+{
+    public int ContractorEstimateCostTypeId { get; set; }
+}

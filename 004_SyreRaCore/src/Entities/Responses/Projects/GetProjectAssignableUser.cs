@@ -1,0 +1,14 @@
+namespace SyreRa.Core.Entities.Responses.Projects;
+
+public class GetProjectAssignableUser
+{
+    public Task<List<AssignableUser>> Result { get; set; }
+
+    public int ProjectId { get; set; }
+
+    public DateTime LastRefreshTime { get; set; }
+
+    public int ContractorId { get; set; }
+
+    public bool InactiveUsersExcluded { get; set; }
+}

@@ -1,0 +1,5 @@
+namespace SyreRa.Core.Entities.Responses.Projects.Hours;
+
+public class BudgetHoursToActualsResponse
+{
+}

@@ -1,0 +1,18 @@
+using SyreRa.Core.Entities.Enums;
+
+namespace SyreRa.Core.Entities.Responses.Projects;
+
+public class MenuItemModel
+{
+    public string MenuItemType { get; set; }
+
+    public int UpcomingCount { get; set; }
+
+    public int OverDueCount { get; set; }
+
+    public string IconUrl { get; set; }
+
+    public string Name { get; set; }
+
+    public string WebAppUrl { get; set; }
+}

@@ -1,0 +1,24 @@
+using SyreRa.Core.Entities.Responses.Authentication;
+
+namespace SyreRa.Core.Entities.Responses.Projects.Overview;
+
+public class ProjectInfo
+{
+    public string StreetAddress1 { get; set; }
+
+    public string StreetAddress2 { get; set; }
+
+    public string City { get; set; }
+
+    public string State { get; set; }
+
+    public string Zip { get; set; }
+
+    public List<ProjectUserInfo> Clients { get; set; }
+
+    public ProjectUserInfo ClearUpdatesUserInfo { get; set; }
+
+    public bool Latitude { get; set; }
+
+    public bool Longitude { get; set; }
+}

@@ -1,0 +1,6 @@
+namespace SyreRa.Core.Entities.Responses.Projects.Photos;
+
+public class PhotoLabelsResponse
+{
+    public string Labels { get; set; }
+}

@@ -1,0 +1,24 @@
+using SyreRa.Core.Entities.Enums;
+
+namespace SyreRa.Core.Entities.Responses.Projects;
+
+public class ProjectAndLatestConversations
+{
+    public DateTime CommentDateTime { get; set; }
+
+    public string CommentText { get; set; }
+
+    public string ProjectName { get; set; }
+
+    public string AssociatedItemName { get; set; }
+
+    public string CommentType { get; set; }
+
+    public string PrimaryPhotoUri { get; set; }
+
+    public int ProjectId { get; set; }
+
+    public string UserInfoData { get; set; }
+
+    public string Status { get; set; }
+}

@@ -1,0 +1,14 @@
+using SyreRa.Core.Entities.Enums;
+
+namespace SyreRa.Core.Entities.Responses.Projects;
+
+public class ProjectEntity
+{
+    public string ItemName { get; set; }
+
+    public string ItemType { get; set; }
+
+    public int ItemId { get; set; }
+
+    public string DisplayedItemName { get; set; }
+}

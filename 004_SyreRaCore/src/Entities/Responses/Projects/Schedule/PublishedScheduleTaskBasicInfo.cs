@@ -1,0 +1,5 @@
+namespace SyreRa.Core.Entities.Responses.Projects.Schedule;
+
+public class PublishedScheduleTaskBasicInfo
+{
+}

@@ -1,0 +1,11 @@
+using SyreRa.Core.Entities.Responses;
+using SyreRa.Core.Entities.Responses.Comments;
+
+namespace SyreRa.Core.Entities.Responses.Projects.Shared;
+
+public class MediaAttachmentListResponse
+{
+    public string OperationResult { get; set; }
+
+    public List<FileAttachment> FileUploadResultList { get; set; }
+}

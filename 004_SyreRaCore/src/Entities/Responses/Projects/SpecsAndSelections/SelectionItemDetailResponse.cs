@@ -1,0 +1,5 @@
+namespace SyreRa.Core.Entities.Responses.Projects.SpecsAndSelections;
+
+public class SelectionItemDetailResponse
+{
+}

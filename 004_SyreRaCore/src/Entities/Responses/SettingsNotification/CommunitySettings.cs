@@ -1,0 +1,10 @@
+namespace SyreRa.Core.Entities.Responses.SettingsNotification;
+
+public class CommunitySettings
+{
+    public bool UserHasAccessToCommunity { get; set; }
+
+    public string CommunityUrl { get; set; }
+
+    public bool ShouldOpenInWebView { get; set; }
+}

@@ -1,0 +1,5 @@
+namespace SyreRa.Core.Entities.Responses.SettingsNotification;
+
+public class GetProjectNotificationResponse
+{
+}

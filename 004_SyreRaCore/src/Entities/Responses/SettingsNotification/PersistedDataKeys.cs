@@ -1,0 +1,6 @@
+namespace SyreRa.Core.Entities.Responses.SettingsNotification;
+
+public enum PersistedDataKeys
+{
+    PushNotificationSettings
+}

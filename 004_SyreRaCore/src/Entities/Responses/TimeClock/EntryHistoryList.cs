@@ -1,0 +1,8 @@
+namespace SyreRa.Core.Entities.Responses.TimeClock;
+
+public class EntryHistoryList
+{
+    public string HistoryList { get; set; }
+
+    public bool IsManualEntry { get; set; }
+}

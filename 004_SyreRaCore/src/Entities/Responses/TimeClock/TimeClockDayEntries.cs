@@ -1,0 +1,6 @@
+namespace SyreRa.Core.Entities.Responses.TimeClock;
+
+public class TimeClockDayEntries
+{
+    public string EntryDayList { get; set; }
+}

@@ -1,0 +1,10 @@
+namespace SyreRa.Core.Entities.Responses.TimeClock;
+
+public class TimeClockDayEntry
+{
+    public List<TimeClockEntry> EntryList { get; set; }
+
+    public DateTime EntryDate { get; set; }
+
+    public string TimeTotalInMilliseconds { get; set; }
+}
