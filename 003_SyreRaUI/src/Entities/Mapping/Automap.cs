@@ -116,8 +116,8 @@ namespace SyreRa.UI.Entities.Mapping
 
             // The configuration takes a snapshot of every map registered on cfg so far, so any new
             // CreateMap must be added above this line. Each call to Initialize replaces Mapper
-            // with a fresh instance.
-            var config = new MapperConfiguration(cfg, new LoggerFactory());
+            // with a fresh instance. AutoMapper 14.0.0's constructor takes the expression alone.
+            var config = new MapperConfiguration(cfg);
             Mapper = config.CreateMapper();
 
         }
