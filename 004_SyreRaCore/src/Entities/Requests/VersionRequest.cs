@@ -1,6 +1,6 @@
 namespace SyreRa.Core.Entities.Requests;
 
-public class VersionRequest
+public class VersionRequest : BaseRequest
 {
     public string CurrentVersion { get; set; }
 }

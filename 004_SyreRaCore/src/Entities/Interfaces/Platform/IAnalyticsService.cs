@@ -1,8 +1,8 @@
 namespace SyreRa.Core.Entities.Interfaces.Platform;
 
+/// <summary>Logs events and exceptions to the analytics back end.</summary>
 public interface IAnalyticsService
 {
-    /// <summary>Logs events and exceptions to the analytics back end.</summary>
     void LogEvent(string eventName, Dictionary<string, string> properties);
     void LogEvent(string eventName, string key, string value = null);
     void LogException(Exception exception, Dictionary<string, string> properties = null);

@@ -1,7 +1,7 @@
 namespace SyreRa.Core.Entities.Interfaces.Platform;
 
+/// <summary>The platform's own HTTP message handler, used by Release builds.</summary>
 public interface INativeHandler
 {
-    /// <summary>The platform's own HTTP message handler, used by Release builds.</summary>
     HttpMessageHandler MessageHandler { get; }
 }

@@ -1,9 +1,10 @@
+using SyreRa.Core.Entities.Requests.Projects;
 using SyreRa.Core.Entities.Enums;
 using SyreRa.Core.Entities.Responses.Projects;
 
 namespace SyreRa.Core.Entities.Requests.Comments;
 
-public class UpdateCommentRequest
+public class UpdateCommentRequest : ProjectBaseRequest
 {
     public List<AssignableUser> AtMentionedUserList { get; set; }
 
@@ -14,8 +15,6 @@ public class UpdateCommentRequest
     public bool IsUrgent { get; set; }
 
     public bool ShareAllCommentsWithPartners { get; set; }
-
-    public int ProjectId { get; set; }
 
     public string CommentText { get; set; }
 

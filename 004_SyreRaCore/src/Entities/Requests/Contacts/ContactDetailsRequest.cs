@@ -1,6 +1,8 @@
+using SyreRa.Core.Entities.Requests;
+
 namespace SyreRa.Core.Entities.Requests.Contacts;
 
-public class ContactDetailsRequest
+public class ContactDetailsRequest : BaseRequest
 {
     public int ContactId { get; set; }
 }

@@ -1,6 +1,8 @@
+using SyreRa.Core.Entities.Requests;
+
 namespace SyreRa.Core.Entities.Requests.Contacts;
 
-public class ContactRequest
+public class ContactRequest : BaseRequest
 {
     public int UserOId { get; set; }
 }

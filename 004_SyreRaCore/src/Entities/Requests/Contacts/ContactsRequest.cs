@@ -1,5 +1,7 @@
+using SyreRa.Core.Entities.Requests;
+
 namespace SyreRa.Core.Entities.Requests.Contacts;
 
-public class ContactsRequest
+public class ContactsRequest : BaseRequest
 {
 }

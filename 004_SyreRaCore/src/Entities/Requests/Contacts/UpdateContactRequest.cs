@@ -1,8 +1,9 @@
+using SyreRa.Core.Entities.Requests;
 using SyreRa.Core.Entities.Responses.Contacts;
 
 namespace SyreRa.Core.Entities.Requests.Contacts;
 
-public class UpdateContactRequest
+public class UpdateContactRequest : BaseRequest
 {
     public int ContactTypeId { get; set; }
 

@@ -1,8 +1,8 @@
+using SyreRa.Core.Entities.Requests;
+
 namespace SyreRa.Core.Entities.Requests.Features;
 
-public class GetReleaseToggleEnabledRequest
+public class GetReleaseToggleEnabledRequest : BaseRequest
 {
-    public int ContractorId { get; set; }
-
     public string ReleaseToggleName { get; set; }
 }

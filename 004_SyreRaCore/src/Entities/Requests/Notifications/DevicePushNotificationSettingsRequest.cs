@@ -1,6 +1,8 @@
+using SyreRa.Core.Entities.Requests;
+
 namespace SyreRa.Core.Entities.Requests.Notifications;
 
-public class DevicePushNotificationSettingsRequest
+public class DevicePushNotificationSettingsRequest : BaseRequest
 {
     public string MobileDeviceIdentifier { get; set; }
 }

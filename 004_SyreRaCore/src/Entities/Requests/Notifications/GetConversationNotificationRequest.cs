@@ -1,8 +1,9 @@
+using SyreRa.Core.Entities.Requests;
 using SyreRa.Core.Entities.Enums;
 
 namespace SyreRa.Core.Entities.Requests.Notifications;
 
-public class GetConversationNotificationRequest
+public class GetConversationNotificationRequest : BaseRequest
 {
     public int AssociationId { get; set; }
 

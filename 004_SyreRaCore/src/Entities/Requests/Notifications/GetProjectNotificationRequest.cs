@@ -1,8 +1,9 @@
+using SyreRa.Core.Entities.Requests.Projects;
+
 namespace SyreRa.Core.Entities.Requests.Notifications;
 
-public class GetProjectNotificationRequest
+public class GetProjectNotificationRequest : ProjectBaseRequest
 {
     public int NotificationSettingId { get; set; }
 
-    public int ProjectId { get; set; }
 }

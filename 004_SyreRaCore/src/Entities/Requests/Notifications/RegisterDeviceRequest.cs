@@ -1,8 +1,9 @@
+using SyreRa.Core.Entities.Requests;
 using SyreRa.Core.Entities.Enums;
 
 namespace SyreRa.Core.Entities.Requests.Notifications;
 
-public class RegisterDeviceRequest
+public class RegisterDeviceRequest : BaseRequest
 {
     public string MobileDeviceIdentifier { get; set; }
 

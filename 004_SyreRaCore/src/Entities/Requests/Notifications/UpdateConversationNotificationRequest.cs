@@ -1,8 +1,9 @@
+using SyreRa.Core.Entities.Requests.Projects;
 using SyreRa.Core.Entities.Enums;
 
 namespace SyreRa.Core.Entities.Requests.Notifications;
 
-public class UpdateConversationNotificationRequest
+public class UpdateConversationNotificationRequest : ProjectBaseRequest
 {
     public int AssociationId { get; set; }
 
@@ -12,5 +13,4 @@ public class UpdateConversationNotificationRequest
 
     public string NotificationTriggerTypeList { get; set; }
 
-    public int ProjectId { get; set; }
 }

@@ -1,12 +1,11 @@
+using SyreRa.Core.Entities.Requests.Projects;
 using SyreRa.Core.Entities.Enums;
 
 namespace SyreRa.Core.Entities.Requests.Notifications;
 
-public class UpdateProjectNotificationRequest
+public class UpdateProjectNotificationRequest : ProjectBaseRequest
 {
     public int NotificationSettingId { get; set; }
-
-    public int ProjectId { get; set; }
 
     public List<NotificationTriggerType> NotificationTriggerTypeList { get; set; }
 }

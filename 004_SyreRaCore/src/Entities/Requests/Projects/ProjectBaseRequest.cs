@@ -1,6 +1,9 @@
 namespace SyreRa.Core.Entities.Requests.Projects;
 
-public class ProjectBaseRequest
+/// <summary>
+/// A base request about one project.
+/// </summary>
+public class ProjectBaseRequest : BaseRequest
 {
     public int ProjectId { get; set; }
 }

@@ -2,9 +2,7 @@ using SyreRa.Core.Entities.Enums;
 
 namespace SyreRa.Core.Entities.Requests.Projects;
 
-public class ProjectContractorAndClientAssignableUsersRequest
+public class ProjectContractorAndClientAssignableUsersRequest : ProjectBaseRequest
 {
-    public int ProjectId { get; set; }
-
     public List<UserRole> UserRolesToFilter { get; set; }
 }

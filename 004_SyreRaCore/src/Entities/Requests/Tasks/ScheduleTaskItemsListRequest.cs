@@ -1,10 +1,9 @@
+using SyreRa.Core.Entities.Requests.Projects;
 using SyreRa.Core.Entities.Enums;
 
 namespace SyreRa.Core.Entities.Requests.Tasks;
 
-public class ScheduleTaskItemsListRequest
+public class ScheduleTaskItemsListRequest : ProjectBaseRequest
 {
-    public int ProjectId { get; set; }
-
     public TaskItemDueDateFilterType WorkItemDateFilterType { get; set; }
 }

@@ -1,5 +1,7 @@
+using SyreRa.Core.Entities.Requests;
+
 namespace SyreRa.Core.Entities.Requests.Tasks;
 
-public class TaskAssigneeFilterItemsRequest
+public class TaskAssigneeFilterItemsRequest : BaseRequest
 {
 }

@@ -1,8 +1,9 @@
+using SyreRa.Core.Entities.Requests;
 using SyreRa.Core.Entities.Enums;
 
 namespace SyreRa.Core.Entities.Requests.Tasks;
 
-public class TaskItemsRequest
+public class TaskItemsRequest : BaseRequest
 {
     public int AssigneeId { get; set; }
 

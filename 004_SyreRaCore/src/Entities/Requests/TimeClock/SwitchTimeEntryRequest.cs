@@ -1,8 +1,9 @@
+using SyreRa.Core.Entities.Requests;
 using SyreRa.Core.Entities.Responses.TimeClock;
 
 namespace SyreRa.Core.Entities.Requests.TimeClock;
 
-public class SwitchTimeEntryRequest
+public class SwitchTimeEntryRequest : BaseRequest
 {
     public TimeClockEntry TimeEntryToClockOut { get; set; }
 

@@ -1,6 +1,8 @@
+using SyreRa.Core.Entities.Requests;
+
 namespace SyreRa.Core.Entities.Requests.TimeClock;
 
-public class TimeClockDayEntriesRequest
+public class TimeClockDayEntriesRequest : BaseRequest
 {
     public DateTime StartDate { get; set; }
 

@@ -1,8 +1,9 @@
+using SyreRa.Core.Entities.Requests;
 using SyreRa.Core.Entities.Responses.TimeClock;
 
 namespace SyreRa.Core.Entities.Requests.TimeClock;
 
-public class UdpateTimeClockEntryRequest
+public class UdpateTimeClockEntryRequest : BaseRequest
 {
     public TimeClockEntry CurrentEntry { get; set; }
 

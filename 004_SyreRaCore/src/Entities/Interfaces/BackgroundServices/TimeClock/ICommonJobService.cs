@@ -1,7 +1,7 @@
 namespace MAUI.Core.Entities.Interfaces.BackgroundServices.TimeClock;
 
+/// <summary>Sends the queued offline time-clock operations.</summary>
 public interface ICommonJobService
 {
-    /// <summary>Sends the queued offline time-clock operations.</summary>
     Task ProcessQueueMessagesAsync();
 }

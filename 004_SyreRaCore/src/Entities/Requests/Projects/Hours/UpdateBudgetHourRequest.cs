@@ -1,10 +1,10 @@
+using SyreRa.Core.Entities.Requests.Projects;
 using SyreRa.Core.Entities.Responses.Projects.Hours;
 
 namespace SyreRa.Core.Entities.Requests.Projects.Hours;
 
-public class UpdateBudgetHourRequest
+public class UpdateBudgetHourRequest : ProjectBaseRequest
 {
     public BudgetHourDetails BudgetHour { get; set; }
 
-    public int ProjectId { get; set; }
 }

@@ -1,8 +1,9 @@
+using SyreRa.Core.Entities.Requests;
 using SyreRa.Core.Entities.Requests.Projects.Shared;
 
 namespace SyreRa.Core.Entities.Requests.Projects.Photos;
 
-public class MediaAttachmentListRequest
+public class MediaAttachmentListRequest : BaseRequest
 {
     public List<MediaAttachmentRequest> MediaAttachmentList { get; set; }
 }

@@ -1,6 +1,8 @@
+using SyreRa.Core.Entities.Requests;
+
 namespace SyreRa.Core.Entities.Requests.Projects.Photos;
 
-public class PhotoLabelsRequest
+public class PhotoLabelsRequest : BaseRequest
 {
     public int ProjectOid { get; set; }
 }

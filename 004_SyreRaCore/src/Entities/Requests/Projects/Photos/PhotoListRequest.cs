@@ -1,9 +1,9 @@
+using SyreRa.Core.Entities.Requests.Projects;
+
 namespace SyreRa.Core.Entities.Requests.Projects.Photos;
 
-public class PhotoListRequest
+public class PhotoListRequest : ProjectBaseRequest
 {
-    public int ProjectId { get; set; }
-
     public int LabelOid { get; set; }
 
     public int PageNumber { get; set; }

@@ -1,8 +1,8 @@
+using SyreRa.Core.Entities.Requests.Projects;
+
 namespace SyreRa.Core.Entities.Requests.Projects.Schedule;
 
-public class ClosestScheduleTaskRequest
+public class ClosestScheduleTaskRequest : ProjectBaseRequest
 {
-    public int ProjectId { get; set; }
-
     public int SequenceNumber { get; set; }
 }

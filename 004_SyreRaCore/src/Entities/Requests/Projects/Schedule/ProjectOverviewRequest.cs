@@ -1,6 +1,7 @@
+using SyreRa.Core.Entities.Requests.Projects;
+
 namespace SyreRa.Core.Entities.Requests.Projects.Schedule;
 
-public class ProjectOverviewRequest
+public class ProjectOverviewRequest : ProjectBaseRequest
 {
-    public int ProjectId { get; set; }
 }

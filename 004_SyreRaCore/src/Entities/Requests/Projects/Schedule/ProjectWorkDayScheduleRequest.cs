@@ -1,6 +1,7 @@
+using SyreRa.Core.Entities.Requests.Projects;
+
 namespace SyreRa.Core.Entities.Requests.Projects.Schedule;
 
-public class ProjectWorkDayScheduleRequest
+public class ProjectWorkDayScheduleRequest : ProjectBaseRequest
 {
-    public int ProjectId { get; set; }
 }

@@ -1,8 +1,9 @@
+using SyreRa.Core.Entities.Requests.Projects;
+
 namespace SyreRa.Core.Entities.Requests.Projects.Schedule;
 
-public class ScheduleTaskDetailRequest
+public class ScheduleTaskDetailRequest : ProjectBaseRequest
 {
     public int TaskId { get; set; }
 
-    public int ProjectId { get; set; }
 }

@@ -1,12 +1,11 @@
+using SyreRa.Core.Entities.Requests.Projects;
 using SyreRa.Core.Entities.Responses.Projects.Schedule;
 
 namespace SyreRa.Core.Entities.Requests.Projects.Schedule;
 
-public class UpdateScheduleTaskItemRequest
+public class UpdateScheduleTaskItemRequest : ProjectBaseRequest
 {
     public ScheduleTaskDetailItem ScheduleTask { get; set; }
-
-    public int ProjectId { get; set; }
 
     public bool UpdateDependentTasks { get; set; }
 

@@ -1,6 +1,7 @@
+using SyreRa.Core.Entities.Requests.Projects;
+
 namespace SyreRa.Core.Entities.Requests.Projects.SpecsAndSelections;
 
-public class SelectionItemBasicInfoListRequest
+public class SelectionItemBasicInfoListRequest : ProjectBaseRequest
 {
-    public int ProjectId { get; set; }
 }

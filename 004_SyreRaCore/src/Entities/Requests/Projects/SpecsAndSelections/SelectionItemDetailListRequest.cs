@@ -1,8 +1,8 @@
+using SyreRa.Core.Entities.Requests.Projects;
+
 namespace SyreRa.Core.Entities.Requests.Projects.SpecsAndSelections;
 
-public class SelectionItemDetailListRequest
+public class SelectionItemDetailListRequest : ProjectBaseRequest
 {
-    public int ProjectId { get; set; }
-
     public List<int> SelectionIdList { get; set; }
 }

@@ -1,8 +1,8 @@
+using SyreRa.Core.Entities.Requests.Projects;
+
 namespace SyreRa.Core.Entities.Requests.Projects.SpecsAndSelections;
 
-public class SelectionItemDetailsRequest
+public class SelectionItemDetailsRequest : ProjectBaseRequest
 {
-    public int ProjectId { get; set; }
-
     public int SelectionId { get; set; }
 }

@@ -1,10 +1,9 @@
+using SyreRa.Core.Entities.Requests.Projects;
 using SyreRa.Core.Entities.Responses.Projects.SpecsAndSelections;
 
 namespace SyreRa.Core.Entities.Requests.Projects.SpecsAndSelections;
 
-public class UpdateSelectionItemRequest
+public class UpdateSelectionItemRequest : ProjectBaseRequest
 {
-    public int ProjectId { get; set; }
-
     public EstimateSpecAndSelectionItem SelectionToUpdate { get; set; }
 }

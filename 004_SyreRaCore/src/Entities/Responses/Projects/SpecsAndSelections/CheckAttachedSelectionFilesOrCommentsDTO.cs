@@ -1,8 +1,8 @@
+using SyreRa.Core.Entities.Requests.Projects;
+
 namespace SyreRa.Core.Entities.Responses.Projects.SpecsAndSelections;
 
-public class CheckAttachedSelectionFilesOrCommentsDTO
+public class CheckAttachedSelectionFilesOrCommentsDTO : ProjectBaseRequest
 {
-    public int ProjectId { get; set; }
-
     public List<int> SelectionIdList { get; set; }
 }

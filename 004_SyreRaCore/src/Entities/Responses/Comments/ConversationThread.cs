@@ -1,0 +1,15 @@
+using SyreRa.Core.Entities.Responses.Authentication;
+
+namespace SyreRa.Core.Entities.Responses.Comments;
+
+/// <summary>
+/// A question with its answer and the comments that follow.
+/// </summary>
+public class ConversationThread
+{
+    public string QuestionText { get; set; }
+    public UserInfo QuestionUserInfo { get; set; }
+    public string AnswerText { get; set; }
+    public UserInfo AnswerUserInfo { get; set; }
+    public List<CommentItem> CommentMobileList { get; set; }
+}
