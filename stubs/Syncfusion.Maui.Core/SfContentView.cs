@@ -5,6 +5,8 @@ namespace Syncfusion.Maui.Core
 {
 	public class SfContentView : ContentView
 	{
+		/// <summary>The view's children: its content, when it has one.</summary>
+		public new IList<IView> Children => Content is null ? new List<IView>() : new List<IView> { Content };
 	}
 
 	/// <summary>
