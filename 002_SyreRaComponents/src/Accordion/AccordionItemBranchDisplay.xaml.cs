@@ -65,7 +65,7 @@ public partial class AccordionItemDisplay : ViewCell
             // "ArrowImage". If that layout changes, this finds nothing and the arrow stays still.
             var arrow = (header?.Children[0] as Grid)?.Children.FirstOrDefault(c => c.AutomationId == "ArrowImage");
 
-            if (arrow is Image image)
+            if (arrow is Microsoft.Maui.Controls.Image image)
             {
                 // 180 degrees turns the down chevron to point up while open.
                 var rotationAngle = expander.IsExpanded ? 180 : 0;

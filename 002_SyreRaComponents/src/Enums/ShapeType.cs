@@ -7,4 +7,8 @@ public enum ShapeType
     /// </summary>
     Box,
     Circle,
+    /// <summary>
+    /// A rounded shape wider than it is tall, for counts of two digits or more.
+    /// </summary>
+    Oval,
 }

@@ -1,5 +1,6 @@
 using Microsoft.Maui.Controls.Maps;
 using MvvmHelpers;
+using Map = Microsoft.Maui.Controls.Maps.Map;
 
 namespace SyreRa.Components.Maps
 {

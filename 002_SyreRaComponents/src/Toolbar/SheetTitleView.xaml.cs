@@ -1,5 +1,4 @@
 using System.Windows.Input;
-using SyreRa.Themes;
 
 namespace SyreRa.Components.Toolbar;
 

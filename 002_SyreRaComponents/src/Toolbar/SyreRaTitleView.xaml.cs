@@ -1,4 +1,3 @@
-using SyreRa.Themes;
 using Microsoft.Maui.Devices;
 
 namespace SyreRa.Components.Toolbar;

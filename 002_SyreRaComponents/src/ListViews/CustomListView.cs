@@ -1,0 +1,15 @@
+namespace SyreRa.Components.ListViews;
+
+/// <summary>
+/// ListView drawn by the platform's custom list renderer.
+/// </summary>
+public class CustomListView : ListView
+{
+    public CustomListView() : this(ListViewCachingStrategy.RetainElement)
+    {
+    }
+
+    public CustomListView([Parameter("CachingStrategy")] ListViewCachingStrategy cachingStrategy) : base(cachingStrategy)
+    {
+    }
+}
