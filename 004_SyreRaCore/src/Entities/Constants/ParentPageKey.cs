@@ -11,5 +11,21 @@ public enum ParentPageKey
     ChangeOrderDetailWithFinancials,
     ChangeOrderDetailsWithoutFinancials,
     ProjectInfoPage,
-    ContactsPage
+    ContactsPage,
+    Default,
+    Tasks,
+    Schedule,
+    ScheduleTasks,
+    ScheduleMenu,
+    SchedulePage,
+    ScheduleTaskOverviewsPage,
+    COSCHEDULETASKSPAGE,
+    ToDoPage,
+    Contacts,
+    ContactsTab,
+    SelectContacts,
+    GlobalSearch,
+    MessagesPage,
+    NewDeadEndsPage,
+    NewProjectInfoPage
 }

@@ -1,5 +1,3 @@
-using SyreRa.Core.Entities.Responses.Projects.ChangeOrders;
-
 namespace SyreRa.Core.Entities.Enums;
 
 public enum BudgetLineType

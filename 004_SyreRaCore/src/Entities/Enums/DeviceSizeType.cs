@@ -9,5 +9,6 @@ public enum DeviceSizeType
     Medium,
     Large,
     Mobile,
-    Big
+    Big,
+    Tablet
 }

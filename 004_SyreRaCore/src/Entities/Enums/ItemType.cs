@@ -1,7 +1,3 @@
-using SyreRa.Core.Entities.Responses.Comments;
-using SyreRa.Core.Entities.Responses.Contacts;
-using SyreRa.Core.Entities.Responses.Projects.ChangeOrders;
-
 namespace SyreRa.Core.Entities.Enums;
 
 public enum ItemType

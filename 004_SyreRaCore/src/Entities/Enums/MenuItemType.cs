@@ -1,6 +1,3 @@
-using SyreRa.Core.Entities.Responses.Projects.ChangeOrders;
-using SyreRa.Core.Entities.Responses.Projects.Overview;
-
 namespace SyreRa.Core.Entities.Enums;
 
 public enum MenuItemType

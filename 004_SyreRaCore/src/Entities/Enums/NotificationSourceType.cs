@@ -1,5 +1,3 @@
-using SyreRa.Core.Entities.Responses.Projects;
-
 namespace SyreRa.Core.Entities.Enums;
 
 public enum NotificationSourceType

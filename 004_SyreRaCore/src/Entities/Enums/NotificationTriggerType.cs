@@ -1,5 +1,3 @@
-using SyreRa.Core.Entities.Responses.Comments;
-
 namespace SyreRa.Core.Entities.Enums;
 
 public enum NotificationTriggerType
@@ -10,5 +8,6 @@ public enum NotificationTriggerType
     TypesWhereIResponded,
     TypesAtMentionsOnly,
     None,
-    ConversationThread
+    ConversationThread,
+    All
 }

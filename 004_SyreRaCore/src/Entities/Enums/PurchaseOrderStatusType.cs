@@ -18,5 +18,8 @@ public enum PurchaseOrderStatusType
     Void,
     Accepted,
     Active,
-    Any
+    Any,
+    Submitted,
+    Received,
+    Closed
 }

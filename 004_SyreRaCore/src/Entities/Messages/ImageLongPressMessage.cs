@@ -21,7 +21,11 @@ public enum ImageType
 {
     Url,
     Base64,
-    Bytes
+    Bytes,
+    // Names the senders and the handler use for the same three kinds.
+    Normal = Url,
+    Data = Bytes,
+    DataArray = Bytes
 }
 
 /// <summary>

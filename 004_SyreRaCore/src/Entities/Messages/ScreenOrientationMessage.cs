@@ -9,7 +9,14 @@ public enum OrientationLockState
 {
     LockToLandscape,
     PreventLandscape,
-    AllowAll
+    AllowAll,
+    // Names the pages use for the same three requests.
+    Landscape = LockToLandscape,
+    MustBeLandscape = LockToLandscape,
+    LandscapeLocked = LockToLandscape,
+    Portrait = PreventLandscape,
+    LockedToPortraitOnly = PreventLandscape,
+    Unlocked = AllowAll
 }
 
 /// <summary>

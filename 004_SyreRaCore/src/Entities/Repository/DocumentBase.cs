@@ -1,4 +1,3 @@
-using SyreRa.Core.Entities.Exceptions;
 using System.Net;
 
 namespace SyreRa.Core.Entities.Repository;
@@ -11,7 +10,7 @@ public class DocumentBase
 
     public Func<Task<string>> RetrievalTask { get; set; }
 
-    public string? RawContent { get; set; }
+    public string RawContent { get; set; }
 
     public bool IsLocalDataAvailable { get; set; }
 
@@ -21,7 +20,7 @@ public class DocumentBase
 
     public bool DidRetrievalTaskFailed { get; set; }
 
-    public CustomHttpException LastDocumentException { get; set; }
+    public Exception LastDocumentException { get; set; }
 
     public HttpStatusCode StatusDataFromServer { get; set; }
 }

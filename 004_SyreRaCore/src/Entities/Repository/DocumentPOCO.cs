@@ -1,24 +1,18 @@
-using SyreRa.Core.Entities.Responses.Projects.SpecsAndSelections;
-
 namespace SyreRa.Core.Entities.Repository;
 
-public class DocumentPOCO<T>
+/// <summary>
+/// A document whose content is a typed object instead of raw text. Local content counts as fresh
+/// while CheckForLastRefreshTime is set and the last sync is less than MinutesToRefresh old.
+/// </summary>
+public class DocumentPOCO<T> : DocumentBase
 {
-    public string DocumentId { get; set; }
+    public new T RawContent { get; set; }
 
-    public Task<SelectionItemBasicInfoListResponse> RawContent { get; set; }
-
-    public string LastSynced { get; set; }
+    public new Func<Task<T>> RetrievalTask { get; set; }
 
     public bool CheckForLastRefreshTime { get; set; }
 
     public double MinutesToRefresh { get; set; }
 
-    public bool IsLocalDataAvailable { get; set; }
-
-    public Func<Task<T>> RetrievalTask { get; set; }
-
     public bool DidFetchFromServer { get; set; }
-
-    public bool DidRetrievalTaskFailed { get; set; }
 }

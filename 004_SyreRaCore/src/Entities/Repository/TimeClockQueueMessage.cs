@@ -9,15 +9,15 @@ public class TimeClockQueueMessage
 
     public Guid EntryGUID { get; set; }
 
-    public string Status { get; set; }
-
     public TimeClockOperationType OperationType { get; set; }
 
     public Guid TimeEntryGuidToSwitchFrom { get; set; }
 
     public DateTime DateCreated { get; set; }
 
-    public int TimeEntryId { get; set; }
+    public int? TimeEntryId { get; set; }
 
-    public string Retries { get; set; }
+    public QueueMessageStatus Status { get; set; }
+
+    public int Retries { get; set; }
 }

@@ -8,9 +8,9 @@ namespace SyreRa.Core.Entities.Requests;
 /// </summary>
 public class BaseRequest
 {
-    public int CurrentUserId { get; set; }
-
     public int ContractorId { get; set; }
 
     public UserType CurrentUserType { get; set; }
+
+    public int CurrentUserId { get; set; }
 }

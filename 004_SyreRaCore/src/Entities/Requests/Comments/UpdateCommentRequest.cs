@@ -1,3 +1,4 @@
+using SyreRa.Core.Entities.Responses.Comments;
 using SyreRa.Core.Entities.Requests.Projects;
 using SyreRa.Core.Entities.Enums;
 using SyreRa.Core.Entities.Responses.Projects;
@@ -24,7 +25,9 @@ public class UpdateCommentRequest : ProjectBaseRequest
 
     public bool IsVisibleToPartner { get; set; }
 
-    public string CommentContractorPartnerIdList { get; set; }
+    public int CurrentUserId { get; set; }
 
-    public string FileAttachmentList { get; set; }
+    public List<int> CommentContractorPartnerIdList { get; set; }
+
+    public List<FileAttachment> FileAttachmentList { get; set; }
 }

@@ -7,7 +7,7 @@ public class DevicePushNotificationProjectGroupRequest : BaseRequest
 {
     public string MobileDeviceIdentifier { get; set; }
 
-    public string NotificationSourceType { get; set; }
+    public NotificationSourceType NotificationSourceType { get; set; }
 
     public int ProjectGroupId { get; set; }
 }

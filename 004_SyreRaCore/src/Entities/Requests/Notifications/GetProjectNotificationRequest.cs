@@ -5,5 +5,4 @@ namespace SyreRa.Core.Entities.Requests.Notifications;
 public class GetProjectNotificationRequest : ProjectBaseRequest
 {
     public int NotificationSettingId { get; set; }
-
 }

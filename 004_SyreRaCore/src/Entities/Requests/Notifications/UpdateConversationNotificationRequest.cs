@@ -9,8 +9,8 @@ public class UpdateConversationNotificationRequest : ProjectBaseRequest
 
     public NotificationAssociationType AssociationTypeId { get; set; }
 
+
     public int NotificationSettingId { get; set; }
 
-    public string NotificationTriggerTypeList { get; set; }
-
+    public List<NotificationTriggerType> NotificationTriggerTypeList { get; set; }
 }

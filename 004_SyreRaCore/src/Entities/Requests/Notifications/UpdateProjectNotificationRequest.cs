@@ -5,7 +5,7 @@ namespace SyreRa.Core.Entities.Requests.Notifications;
 
 public class UpdateProjectNotificationRequest : ProjectBaseRequest
 {
-    public int NotificationSettingId { get; set; }
-
     public List<NotificationTriggerType> NotificationTriggerTypeList { get; set; }
+
+    public int NotificationSettingId { get; set; }
 }

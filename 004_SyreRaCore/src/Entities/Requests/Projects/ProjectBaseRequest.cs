@@ -1,3 +1,5 @@
+using SyreRa.Core.Entities.Requests;
+
 namespace SyreRa.Core.Entities.Requests.Projects;
 
 /// <summary>

@@ -4,5 +4,5 @@ namespace SyreRa.Core.Entities.Responses.Authentication;
 
 public class ContractorUserInfo
 {
-    public string DateFormat { get; set; }
+    public DateFormat DateFormat { get; set; }
 }

@@ -1,12 +1,14 @@
+using SyreRa.Core.Entities.Enums;
+
 namespace SyreRa.Core.Entities.Responses.Authentication;
 
 public class ConversationVisibilitySettings
 {
     public List<UserInfo> ConversationPartners { get; set; }
 
-    public string ProjectPartners { get; set; }
+    public List<UserInfo> ProjectPartners { get; set; }
 
-    public string ClientConversationVisibilityType { get; set; }
+    public ConversationVisibilityType PartnerConversationVisibilityType { get; set; }
 
-    public string PartnerConversationVisibilityType { get; set; }
+    public ConversationVisibilityType ClientConversationVisibilityType { get; set; }
 }

@@ -1,5 +1,9 @@
+using SyreRa.Core.Entities.Responses;
+
 namespace SyreRa.Core.Entities.Responses.Authentication;
 
-public class UpdateUserLastLoginDateTimeResponse
+public class UpdateUserLastLoginDateTimeResponse : OperationResult
 {
+
+    public string ValidationToken { get; set; }
 }

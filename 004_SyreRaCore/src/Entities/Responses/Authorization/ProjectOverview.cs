@@ -1,6 +1,8 @@
+using SyreRa.Core.Entities.Responses.Projects;
+
 namespace SyreRa.Core.Entities.Responses.Authorization;
 
 public class ProjectOverview
 {
-    public string MenuItems { get; set; }
+    public List<MenuItemModel> MenuItems { get; set; }
 }

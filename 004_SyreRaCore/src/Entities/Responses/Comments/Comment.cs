@@ -27,11 +27,7 @@ public class Comment
 
     public bool HasAttachments { get; set; }
 
-    public string FileAttachmentList { get; set; }
-
     public bool IsPending { get; set; }
-
-    public string CommentFK { get; set; }
 
     public int CommentOId { get; set; }
 
@@ -46,4 +42,8 @@ public class Comment
     public bool CommentMovedTextExists { get; set; }
 
     public bool IsQuestion { get; set; }
+
+    public int CommentFK { get; set; }
+
+    public List<FileAttachment> FileAttachmentList { get; set; }
 }

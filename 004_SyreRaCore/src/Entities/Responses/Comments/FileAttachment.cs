@@ -8,9 +8,9 @@ public class FileAttachment
 
     public byte[] DataArray { get; set; }
 
-    public string? FileAttachmentUrl { get; set; }
+    public string FileAttachmentUrl { get; set; }
 
-    public string? FileAttachmentName { get; set; }
+    public string FileAttachmentName { get; set; }
 
     public string LocalMainFileStoragePath { get; set; }
 
@@ -20,13 +20,9 @@ public class FileAttachment
 
     public string LocalThumbnailStoragePath { get; set; }
 
-    public string SpecialFileType { get; set; }
-
     public string Description { get; set; }
 
     public int UserFileOId { get; set; }
-
-    public string SizeKB { get; set; }
 
     public int StorageLevelOId { get; set; }
 
@@ -34,19 +30,25 @@ public class FileAttachment
 
     public Guid FileAttachmentGuid { get; set; }
 
-    public string PreloadedViewFactory { get; set; }
-
     public bool IsActiveItem { get; set; }
 
     public bool IsViewableByClients { get; set; }
 
     public bool IsViewableByTradePartners { get; set; }
 
+    public bool LoadFromByteArray { get; set; }
+
+    public SpecialFileType SpecialFileType { get; set; }
+
+    public double SizeKB { get; set; }
+
     public string ValidationToken { get; set; }
+
+    public Func<View> PreloadedViewFactory { get; set; }
 
     public string TempFileName { get; set; }
 
     public string FileExtension { get; set; }
 
-    public bool LoadFromByteArray { get; set; }
+    public bool IsDeleted { get; set; }
 }

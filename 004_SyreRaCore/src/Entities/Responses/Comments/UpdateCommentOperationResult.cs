@@ -1,10 +1,11 @@
+using SyreRa.Core.Entities.Responses;
+using SyreRa.Core.Entities.Responses.Authentication;
+
 namespace SyreRa.Core.Entities.Responses.Comments;
 
-public class UpdateCommentOperationResult
+public class UpdateCommentOperationResult : OperationResult
 {
-    public bool ValidationError { get; set; }
-
-    public string ConversationMentionsList { get; set; }
-
     public bool FileAttachmentsHasError { get; set; }
+
+    public List<UserInfo> ConversationMentionsList { get; set; }
 }

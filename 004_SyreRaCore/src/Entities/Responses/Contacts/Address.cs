@@ -2,8 +2,6 @@ namespace SyreRa.Core.Entities.Responses.Contacts;
 
 public class Address
 {
-    public int AddressId { get; set; }
-
     public string AddressLine1 { get; set; }
 
     public string AddressLine2 { get; set; }
@@ -15,4 +13,6 @@ public class Address
     public string Country { get; set; }
 
     public string PostalCode { get; set; }
+
+    public int AddressId { get; set; }
 }

@@ -14,9 +14,9 @@ public class ContactOpportunity
 
     public string Notes { get; set; }
 
-    public string SaleProbability { get; set; }
+    public int SaleProbability { get; set; }
 
-    public string EstimatedRevenue { get; set; }
+    public decimal EstimatedRevenue { get; set; }
 
     public int OpportunityId { get; set; }
 

@@ -6,12 +6,6 @@ public class AssignableUser
 {
     public int UserOId { get; set; }
 
-    public string DisplayName { get; set; }
-
-    public string PhotoName { get; set; }
-
-    public string AvatarText { get; set; }
-
     public int AssigneeOId { get; set; }
 
     public UserType CoConUserType { get; set; }
@@ -20,11 +14,17 @@ public class AssignableUser
 
     public bool IsActive { get; set; }
 
+    public UserType BelroVikUserType { get; set; }
+
+    public string DisplayName { get; set; }
+
+    public string PhotoName { get; set; }
+
+    public string AvatarText { get; set; }
+
     public string FirstName { get; set; }
 
     public string LastName { get; set; }
-
-    public UserType BelroVikUserType { get; set; }
 
     public string Email { get; set; }
 }

@@ -1,12 +1,14 @@
+using SyreRa.Core.Entities.Repository;
+
 namespace SyreRa.Core.Entities.Responses.Projects;
 
-public class GetAssignableUsers
+/// <summary>
+/// Cached assignable users; InactiveUsersExcluded records whether inactive users were filtered
+/// out before caching.
+/// </summary>
+public class GetAssignableUsers : GenericBaseRepositoryResponse<List<AssignableUser>>
 {
-    public Task<List<AssignableUser>> Result { get; set; }
-
-    public int ContractorId { get; set; }
-
     public bool InactiveUsersExcluded { get; set; }
 
-    public DateTime LastRefreshTime { get; set; }
+    public int ContractorId { get; set; }
 }

@@ -1,14 +1,11 @@
 namespace SyreRa.Core.Entities.Responses.Projects;
 
-public class GetProjectAssignableUser
+/// <summary>
+/// Cached assignable users of one project.
+/// </summary>
+public class GetProjectAssignableUser : GetAssignableUsers
 {
-    public Task<List<AssignableUser>> Result { get; set; }
-
     public int ProjectId { get; set; }
 
-    public DateTime LastRefreshTime { get; set; }
-
     public int ContractorId { get; set; }
-
-    public bool InactiveUsersExcluded { get; set; }
 }

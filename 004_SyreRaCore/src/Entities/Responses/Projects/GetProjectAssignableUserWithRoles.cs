@@ -2,17 +2,12 @@ using SyreRa.Core.Entities.Enums;
 
 namespace SyreRa.Core.Entities.Responses.Projects;
 
-public class GetProjectAssignableUserWithRoles
+/// <summary>
+/// Cached assignable users of one project, limited to the roles asked for.
+/// </summary>
+public class GetProjectAssignableUserWithRoles : GetProjectAssignableUser
 {
-    public Task<List<AssignableUser>> Result { get; set; }
-
-    public IEnumerable<UserRole> UserRolesToFilter { get; set; }
-
-    public DateTime LastRefreshTime { get; set; }
+    public List<UserRole> UserRolesToFilter { get; set; }
 
     public int ContractorId { get; set; }
-
-    public bool InactiveUsersExcluded { get; set; }
-
-    public int ProjectId { get; set; }
 }

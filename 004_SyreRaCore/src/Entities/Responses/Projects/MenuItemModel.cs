@@ -4,11 +4,11 @@ namespace SyreRa.Core.Entities.Responses.Projects;
 
 public class MenuItemModel
 {
-    public string MenuItemType { get; set; }
-
     public int UpcomingCount { get; set; }
 
     public int OverDueCount { get; set; }
+
+    public MenuItemType MenuItemType { get; set; }
 
     public string IconUrl { get; set; }
 

@@ -1,3 +1,4 @@
+using SyreRa.Core.Entities.Responses.Authentication;
 using SyreRa.Core.Entities.Enums;
 
 namespace SyreRa.Core.Entities.Responses.Projects;
@@ -12,13 +13,13 @@ public class ProjectAndLatestConversations
 
     public string AssociatedItemName { get; set; }
 
-    public string CommentType { get; set; }
+    public CommentType CommentType { get; set; }
 
     public string PrimaryPhotoUri { get; set; }
 
     public int ProjectId { get; set; }
 
-    public string UserInfoData { get; set; }
+    public UserInfo UserInfoData { get; set; }
 
     public string Status { get; set; }
 }

@@ -10,11 +10,15 @@ public class ProjectBasicInfo
 
     public ProjectStatus Status { get; set; }
 
+    public int ContractorId { get; set; }
+
     public string ContractorName { get; set; }
 
     public string StreetAddress1 { get; set; }
 
     public string PrimaryPhotoUri { get; set; }
 
-    public int ContractorId { get; set; }
+    public double Latitude { get; set; }
+
+    public double Longitude { get; set; }
 }

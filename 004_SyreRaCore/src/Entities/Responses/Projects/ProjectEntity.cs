@@ -4,11 +4,11 @@ namespace SyreRa.Core.Entities.Responses.Projects;
 
 public class ProjectEntity
 {
-    public string ItemName { get; set; }
+    public int ItemId { get; set; }
 
     public string ItemType { get; set; }
 
-    public int ItemId { get; set; }
+    public string ItemName { get; set; }
 
     public string DisplayedItemName { get; set; }
 }

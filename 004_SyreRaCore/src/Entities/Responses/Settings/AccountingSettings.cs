@@ -1,12 +1,14 @@
+using SyreRa.Core.Entities.Responses;
+
 namespace SyreRa.Core.Entities.Responses.Settings;
 
 public class AccountingSettings
 {
-    public string CostTypesList { get; set; }
+    public List<GenericListItem> CostTypesList { get; set; }
 
-    public string AccountingCodeList { get; set; }
+    public List<GenericListItem> AccountingCodeList { get; set; }
 
-    public string VarianceCodeList { get; set; }
+    public List<GenericListItem> VarianceCodeList { get; set; }
 
-    public string ContractorUnitOfMeasureList { get; set; }
+    public List<GenericListItem> ContractorUnitOfMeasureList { get; set; }
 }

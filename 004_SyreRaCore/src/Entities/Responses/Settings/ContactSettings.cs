@@ -1,18 +1,19 @@
+using SyreRa.Core.Entities.Responses;
 using SyreRa.Core.Entities.Responses.Contacts;
 
 namespace SyreRa.Core.Entities.Responses.Settings;
 
 public class ContactSettings
 {
-    public string LeadStages { get; set; }
+    public List<GenericListItem> LeadStages { get; set; }
 
-    public string LeadRatings { get; set; }
+    public List<GenericListItem> LeadRatings { get; set; }
 
-    public string LeadSources { get; set; }
+    public List<GenericListItem> LeadSources { get; set; }
 
-    public string LeadProjectTypes { get; set; }
+    public List<GenericListItem> LeadProjectTypes { get; set; }
 
-    public string ActiveUsers { get; set; }
+    public List<GenericListItem> ActiveUsers { get; set; }
 
-    public string ContactTypes { get; set; }
+    public List<GenericListItem> ContactTypes { get; set; }
 }

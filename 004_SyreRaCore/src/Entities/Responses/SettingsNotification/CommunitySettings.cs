@@ -4,7 +4,7 @@ public class CommunitySettings
 {
     public bool UserHasAccessToCommunity { get; set; }
 
-    public string CommunityUrl { get; set; }
-
     public bool ShouldOpenInWebView { get; set; }
+
+    public string CommunityUrl { get; set; }
 }

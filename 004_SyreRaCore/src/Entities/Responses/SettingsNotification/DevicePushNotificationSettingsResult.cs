@@ -4,7 +4,7 @@ namespace SyreRa.Core.Entities.Responses.SettingsNotification;
 
 public class DevicePushNotificationSettingsResult
 {
-    public int NotificationSettingId { get; set; }
-
     public List<NotificationTriggerType> NotificationTriggerTypeList { get; set; }
+
+    public int NotificationSettingId { get; set; }
 }

@@ -6,7 +6,7 @@ public class ProjectConversation
 {
     public DateTime CommentDateTime { get; set; }
 
-    public string CommentFK { get; set; }
+    public int CommentFK { get; set; }
 
     public string DisplayedItemName { get; set; }
 

@@ -14,13 +14,13 @@ public class TaskItem
 
     public ItemType TaskItemType { get; set; }
 
-    public string PercentComplete { get; set; }
-
     public int ProjectId { get; set; }
-
-    public DateTime StartDate { get; set; }
 
     public DateTime FinishDate { get; set; }
 
     public int ElapsedDaysFromTaskCreatedDay { get; set; }
+
+    public int PercentComplete { get; set; }
+
+    public DateTime StartDate { get; set; }
 }

@@ -4,7 +4,7 @@ namespace SyreRa.Core.Entities.Responses.Tasks;
 
 public class TaskItemsResponse
 {
-    public string TaskItemsList { get; set; }
-
     public DateFormat ContractorDateFormat { get; set; }
+
+    public List<TaskItem> TaskItemsList { get; set; }
 }

@@ -1,16 +1,14 @@
+using SyreRa.Core.Entities.Responses;
+
 namespace SyreRa.Core.Entities.Responses.TimeClock;
 
-public class ClockOutOperationResult
+public class ClockOutOperationResult : OperationResult
 {
-    public int ItemId { get; set; }
-
-    public string ValidationErrorList { get; set; }
-
-    public bool ValidationError { get; set; }
 
     public long LoggedTimeForTheDay { get; set; }
 
     public long LoggedTimeForTheWeek { get; set; }
 
     public bool WillClockOutResultInMultipleEntries { get; set; }
+
 }

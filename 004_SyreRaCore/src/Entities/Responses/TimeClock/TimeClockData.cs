@@ -1,3 +1,6 @@
+using SyreRa.Core.Entities.Responses.Projects;
+using SyreRa.Core.Entities.Responses.Projects.Financials;
+
 namespace SyreRa.Core.Entities.Responses.TimeClock;
 
 public class TimeClockData
@@ -10,9 +13,9 @@ public class TimeClockData
 
     public TimeClockEntry CurrentEntry { get; set; }
 
-    public string Activities { get; set; }
+    public List<MappedType> Activities { get; set; }
 
-    public string EntryTypes { get; set; }
+    public List<MappedType> EntryTypes { get; set; }
 
-    public string Projects { get; set; }
+    public List<ProjectBasicInfo> Projects { get; set; }
 }

@@ -6,5 +6,5 @@ public class TimeClockDayEntry
 
     public DateTime EntryDate { get; set; }
 
-    public string TimeTotalInMilliseconds { get; set; }
+    public int TimeTotalInMilliseconds { get; set; }
 }

@@ -4,13 +4,9 @@ namespace SyreRa.Core.Entities.Responses.TimeClock;
 
 public class TimeClockEntry
 {
-    public int AccountingSystemItemId { get; set; }
-
     public bool Approved { get; set; }
 
     public bool AreHoursCalculated { get; set; }
-
-    public int ClockInGpsAccuracyRadius { get; set; }
 
     public Position ClockInPosition { get; set; }
 
@@ -18,21 +14,17 @@ public class TimeClockEntry
 
     public Position ClockOutPosition { get; set; }
 
-    public int ContractorId { get; set; }
-
-    public int ContractorTimeEntryTypeId { get; set; }
+    public int? ContractorTimeEntryTypeId { get; set; }
 
     public string ContractorTimeEntryTypeName { get; set; }
 
-    public int CostCodeId { get; set; }
+    public int? CostCodeId { get; set; }
 
     public string CostCodeName { get; set; }
 
     public DateTime? EndTime { get; set; }
 
-    public int EnteredById { get; set; }
-
-    public DateTime EntryDate { get; set; }
+    public DateTime? EntryDate { get; set; }
 
     public double JobSiteRadius { get; set; }
 
@@ -40,7 +32,7 @@ public class TimeClockEntry
 
     public string Note { get; set; }
 
-    public int ProjectId { get; set; }
+    public int? ProjectId { get; set; }
 
     public string ProjectName { get; set; }
 
@@ -50,15 +42,11 @@ public class TimeClockEntry
 
     public DateTime? StartTimeUtc { get; set; }
 
-    public int TimeEntryId { get; set; }
-
-    public int UpdatedById { get; set; }
-
-    public DateTime UpdatedDate { get; set; }
+    public int? TimeEntryId { get; set; }
 
     public string UserFirstName { get; set; }
 
-    public int UserId { get; set; }
+    public int? UserId { get; set; }
 
     public string UserLastName { get; set; }
 
@@ -67,4 +55,18 @@ public class TimeClockEntry
     public DateTime? UserLocalEndTime { get; set; }
 
     public Guid EntryGUID { get; set; }
+
+    public int AccountingSystemItemId { get; set; }
+
+    public int ClockInGpsAccuracyRadius { get; set; }
+
+    public int ContractorId { get; set; }
+
+    public int EnteredById { get; set; }
+
+    public int UpdatedById { get; set; }
+
+    public DateTime UpdatedDate { get; set; }
+
+    public DateTime ChangeDate { get; set; }
 }

@@ -4,7 +4,7 @@ public class TimeClockUser
 {
     public int ItemId { get; set; }
 
-    public string GMTOffset { get; set; }
+    public double GMTOffset { get; set; }
 
-    public string ObservesDST { get; set; }
+    public bool ObservesDST { get; set; }
 }

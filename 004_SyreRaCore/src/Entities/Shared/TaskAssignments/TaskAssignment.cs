@@ -1,7 +1,17 @@
+using SyreRa.Core.Entities.Enums;
+
 namespace SyreRa.Core.Entities.Shared.TaskAssignments;
 
 public class TaskAssignment
 {
+    public bool IsConfirmed { get; set; }
+
+    public int AssignmentOId { get; set; }
+
+    public DateTime ConfirmationDateTime { get; set; }
+
+    public int ConfirmedByOId { get; set; }
+
     public string DisplayName { get; set; }
 
     public string AssigneeThumbnail { get; set; }
@@ -12,17 +22,9 @@ public class TaskAssignment
 
     public int AssigneeOId { get; set; }
 
-    public string AssigneeType { get; set; }
-
-    public bool IsConfirmed { get; set; }
-
-    public int AssignmentOId { get; set; }
+    public UserType AssigneeType { get; set; }
 
     public int TaskId { get; set; }
 
-    public DateTime ConfirmationDateTime { get; set; }
-
-    public string ConfirmedByType { get; set; }
-
-    public int ConfirmedByOId { get; set; }
+    public UserType ConfirmedByType { get; set; }
 }

@@ -1,3 +1,5 @@
+using SyreRa.Core.Entities.Responses.Projects.Financials;
+
 namespace SyreRa.Core.Entities.Requests.Projects.SpecsAndSelections;
 
 public class SpecAndSelectionCostLine
@@ -16,8 +18,6 @@ public class SpecAndSelectionCostLine
 
     public decimal ExtendedCost { get; set; }
 
-    public int EstimateId { get; set; }
-
     public string Notes { get; set; }
 
     public int ContractorUnitOfMeasureId { get; set; }
@@ -28,5 +28,9 @@ public class SpecAndSelectionCostLine
 
     public string CostCodeName { get; set; }
 
-    public string EstimateUserColumnList { get; set; }
+    public int EstimateId { get; set; }
+
+    public List<EstimateUserColumn> EstimateUserColumnList { get; set; }
+
+    public int DisplayOrder { get; set; }
 }

@@ -8,9 +8,11 @@ public class ChangeOrderApproval
 
     public ChangeOrderStatusType Status { get; set; }
 
-    public DateTime ActionDate { get; set; }
-
     public string Reason { get; set; }
 
     public int UserOId { get; set; }
+
+    public DateTime ActionDate { get; set; }
+
+    public UserType ApprovalUserType { get; set; }
 }

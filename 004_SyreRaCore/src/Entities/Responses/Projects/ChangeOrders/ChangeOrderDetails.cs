@@ -1,3 +1,6 @@
+using SyreRa.Core.Entities.Enums;
+using SyreRa.Core.Entities.Responses.Projects;
+
 namespace SyreRa.Core.Entities.Responses.Projects.ChangeOrders;
 
 public class ChangeOrderDetails
@@ -25,8 +28,6 @@ public class ChangeOrderDetails
     public DateTime NewSubstantialCompletionDate { get; set; }
 
     public bool ClearChoicesWhenDeclined { get; set; }
-
-    public string AccountingConfig { get; set; }
 
     public string ExtraChargeDescription { get; set; }
 
@@ -56,11 +57,15 @@ public class ChangeOrderDetails
 
     public decimal SubTotal { get; set; }
 
-    public string ApprovalList { get; set; }
-
-    public string NotificationRecipients { get; set; }
-
-    public string ChangeOrderLineItemList { get; set; }
-
     public int ChangeOrderOId { get; set; }
+
+    public string AccountingConfig { get; set; }
+
+    public ChangeOrderStatusType Status { get; set; }
+
+    public List<ChangeOrderLineItem> ChangeOrderLineItemList { get; set; }
+
+    public List<ChangeOrderApproval> ApprovalList { get; set; }
+
+    public List<AssignableUser> NotificationRecipients { get; set; }
 }

@@ -12,7 +12,7 @@ public class ChangeOrderDetailsResponse
 
     public bool IsChangeOrderLinkedToPayPal { get; set; }
 
-    public string PayPalLink { get; set; }
-
     public List<ChangeOrder> OtherApprovedChangeOrders { get; set; }
+
+    public string PayPalLink { get; set; }
 }

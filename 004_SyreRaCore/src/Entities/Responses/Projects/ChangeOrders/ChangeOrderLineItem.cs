@@ -18,9 +18,9 @@ public class ChangeOrderLineItem
 
     public decimal Price { get; set; }
 
-    public int SelectionItemOId { get; set; }
-
     public int Allowance { get; set; }
 
-    public string SelectionItemSourceType { get; set; }
+    public int SelectionItemOId { get; set; }
+
+    public SelectionItemSourceType SelectionItemSourceType { get; set; }
 }

@@ -2,8 +2,6 @@ namespace SyreRa.Core.Entities.Responses.Projects.Financials;
 
 public class AccountingCodeBudgetLineItem
 {
-    public string BudgetLineList { get; set; }
-
     public string DisplayName { get; set; }
 
     public bool IsComplete { get; set; }
@@ -28,9 +26,11 @@ public class AccountingCodeBudgetLineItem
 
     public decimal PricePerSquareAmount { get; set; }
 
-    public decimal ProjectedPortionOfTotalAmount { get; set; }
-
     public bool IsNoteVisibleToClients { get; set; }
 
     public string Note { get; set; }
+
+    public List<BudgetLineItem> BudgetLineList { get; set; }
+
+    public decimal ProjectedPortionOfTotalAmount { get; set; }
 }

@@ -9,4 +9,6 @@ public class BudgetActual
     public int AccountingSystemDocumentNumber { get; set; }
 
     public string AccountingSystemVendorName { get; set; }
+
+    public decimal Amount { get; set; }
 }

@@ -2,5 +2,5 @@ namespace SyreRa.Core.Entities.Responses.Projects.Financials;
 
 public class BudgetActualsResponseData
 {
-    public string BudgetActuals { get; set; }
+    public List<BudgetActual> BudgetActuals { get; set; }
 }

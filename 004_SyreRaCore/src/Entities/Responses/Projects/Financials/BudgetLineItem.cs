@@ -4,7 +4,9 @@ namespace SyreRa.Core.Entities.Responses.Projects.Financials;
 
 public class BudgetLineItem
 {
-    public string BudgetLineType { get; set; }
+    public BudgetLineType BudgetLineType { get; set; }
 
     public int AssociationId { get; set; }
+
+    public string DisplayName { get; set; }
 }

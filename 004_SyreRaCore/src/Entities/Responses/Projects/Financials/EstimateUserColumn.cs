@@ -17,4 +17,10 @@ public class EstimateUserColumn
     public MarkupMarginType CalculationType { get; set; }
 
     public List<EstimateCostTypeMultiplier> CostTypeMultiplierList { get; set; }
+
+    public int DisplayOrder { get; set; }
+
+    public int CostCodeOId { get; set; }
+
+    public string CostCodeName { get; set; }
 }

@@ -4,15 +4,9 @@ namespace SyreRa.Core.Entities.Responses.Projects.Financials;
 
 public class ProjectFinancialsSummaryBudgetData
 {
-    public string AccountingCodeBudgetLineList { get; set; }
-
-    public string ContractorPerSquareUnitText { get; set; }
-
     public bool IsBudgetVisibleToClients { get; set; }
 
     public ProjectFinancialStructure FinancialStructure { get; set; }
-
-    public string TotalsLineList { get; set; }
 
     public bool IsBudgetIncludesTBDSelection { get; set; }
 
@@ -49,4 +43,10 @@ public class ProjectFinancialsSummaryBudgetData
     public string AmountDueLabelText { get; set; }
 
     public decimal AmountDue { get; set; }
+
+    public List<AccountingCodeBudgetLineItem> AccountingCodeBudgetLineList { get; set; }
+
+    public string ContractorPerSquareUnitText { get; set; }
+
+    public List<BudgetLineItem> TotalsLineList { get; set; }
 }

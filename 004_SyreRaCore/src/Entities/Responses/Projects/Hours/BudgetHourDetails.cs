@@ -12,5 +12,5 @@ public class BudgetHourDetails
 
     public decimal RevisedHours { get; set; }
 
-    public string BudgetHourSelectionList { get; set; }
+    public List<BudgetHourSelection> BudgetHourSelectionList { get; set; }
 }

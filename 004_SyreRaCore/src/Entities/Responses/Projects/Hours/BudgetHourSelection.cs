@@ -4,9 +4,9 @@ public class BudgetHourSelection
 {
     public string SelectionDisplayName { get; set; }
 
+    public int SelectionId { get; set; }
+
     public decimal OriginalHours { get; set; }
 
     public decimal RevisedHours { get; set; }
-
-    public int SelectionId { get; set; }
 }

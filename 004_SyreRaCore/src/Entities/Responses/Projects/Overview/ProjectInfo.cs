@@ -6,14 +6,6 @@ public class ProjectInfo
 {
     public string StreetAddress1 { get; set; }
 
-    public string StreetAddress2 { get; set; }
-
-    public string City { get; set; }
-
-    public string State { get; set; }
-
-    public string Zip { get; set; }
-
     public List<ProjectUserInfo> Clients { get; set; }
 
     public ProjectUserInfo ClearUpdatesUserInfo { get; set; }
@@ -21,4 +13,12 @@ public class ProjectInfo
     public bool Latitude { get; set; }
 
     public bool Longitude { get; set; }
+
+    public string StreetAddress2 { get; set; }
+
+    public string City { get; set; }
+
+    public string State { get; set; }
+
+    public string Zip { get; set; }
 }

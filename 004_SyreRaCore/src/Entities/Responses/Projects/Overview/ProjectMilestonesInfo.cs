@@ -1,10 +1,12 @@
+using SyreRa.Core.Entities.Responses.Projects.Schedule;
+
 namespace SyreRa.Core.Entities.Responses.Projects.Overview;
 
 public class ProjectMilestonesInfo
 {
     public bool IsProgressSectionVisible { get; set; }
 
-    public string PublishedTaskInfoList { get; set; }
-
     public bool IsFullProgressVisible { get; set; }
+
+    public List<PublishedScheduleTaskBasicInfo> PublishedTaskInfoList { get; set; }
 }

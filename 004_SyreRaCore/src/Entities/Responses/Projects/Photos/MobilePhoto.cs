@@ -1,3 +1,4 @@
+using SyreRa.Core.Entities.Responses.Projects.Shared;
 using SyreRa.Core.Entities.Enums;
 
 namespace SyreRa.Core.Entities.Responses.Projects.Photos;
@@ -10,7 +11,9 @@ public class MobilePhoto
 
     public string Description { get; set; }
 
-    public string SpecialFileType { get; set; }
-
     public int FileOid { get; set; }
+
+    public SpecialFileType SpecialFileType { get; set; }
+
+    public List<MediaLabels> Labels { get; set; }
 }

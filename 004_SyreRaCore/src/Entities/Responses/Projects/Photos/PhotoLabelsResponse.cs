@@ -1,6 +1,8 @@
+using SyreRa.Core.Entities.Responses.Projects.Shared;
+
 namespace SyreRa.Core.Entities.Responses.Projects.Photos;
 
 public class PhotoLabelsResponse
 {
-    public string Labels { get; set; }
+    public List<MediaLabels> Labels { get; set; }
 }

@@ -4,5 +4,5 @@ public class PhotoListResponse
 {
     public int PageNumber { get; set; }
 
-    public string Photos { get; set; }
+    public List<MobilePhoto> Photos { get; set; }
 }

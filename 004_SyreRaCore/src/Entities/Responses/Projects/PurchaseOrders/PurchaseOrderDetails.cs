@@ -1,3 +1,4 @@
+using SyreRa.Core.Entities.Responses.Projects;
 using SyreRa.Core.Entities.Enums;
 using SyreRa.Core.Entities.Responses.Comments;
 
@@ -31,17 +32,9 @@ public class PurchaseOrderDetails
 
     public bool CanEditIssuedTo { get; set; }
 
-    public string PurchaseOrderLineItemsList { get; set; }
-
-    public string FileAttachmentList { get; set; }
-
     public int PurchaseOrderId { get; set; }
 
-    public string NotificationRecipients { get; set; }
-
     public int ProjectOId { get; set; }
-
-    public string PurchaseOrderStatusType { get; set; }
 
     public int ContractorPartnerId { get; set; }
 
@@ -61,13 +54,9 @@ public class PurchaseOrderDetails
 
     public decimal UnBilledAmount { get; set; }
 
-    public string PurchaseOrderBillList { get; set; }
-
     public bool ShouldShowPaymentsOrCreditsSection { get; set; }
 
     public bool IsCredit { get; set; }
-
-    public string PurchaseOrderPaymentList { get; set; }
 
     public decimal PaidAmountOrCreditUsed { get; set; }
 
@@ -77,17 +66,29 @@ public class PurchaseOrderDetails
 
     public string IssuedTo { get; set; }
 
-    public DateTime DeclinedDate { get; set; }
+    public DateTime UpdatedDate { get; set; }
 
-    public string AcceptedByUserType { get; set; }
+    public List<PurchaseOrderLineItem> PurchaseOrderLineItemsList { get; set; }
+
+    public List<FileAttachment> FileAttachmentList { get; set; }
+
+    public PurchaseOrderStatusType PurchaseOrderStatusType { get; set; }
+
+    public string PurchaseOrderBillList { get; set; }
+
+    public string PurchaseOrderPaymentList { get; set; }
+
+    public List<AssignableUser> NotificationRecipients { get; set; }
+
+    public DateTime? DeclinedDate { get; set; }
+
+    public UserType AcceptedByUserType { get; set; }
 
     public string AcceptedByFirstName { get; set; }
 
     public string AcceptedByLastName { get; set; }
 
-    public DateTime ApprovedDate { get; set; }
+    public DateTime? ApprovedDate { get; set; }
 
     public string DisplayName { get; set; }
-
-    public DateTime UpdatedDate { get; set; }
 }

@@ -2,19 +2,23 @@ namespace SyreRa.Core.Entities.Responses.Projects.PurchaseOrders;
 
 public class PurchaseOrderLineItem
 {
-    public string Description { get; set; }
-
     public decimal Total { get; set; }
 
     public decimal Quantity { get; set; }
 
     public char UnitType { get; set; }
 
+    public Guid POLineTempId { get; set; }
+
+    public string Description { get; set; }
+
     public decimal UnitCost { get; set; }
 
     public int PurchaseOrderLineId { get; set; }
 
-    public Guid POLineTempId { get; set; }
-
     public int DisplayOrder { get; set; }
+
+    public int CostCodeOId { get; set; }
+
+    public int ContractorVarianceCodeId { get; set; }
 }

@@ -2,4 +2,5 @@ namespace SyreRa.Core.Entities.Responses.Projects.Schedule;
 
 public class PublishedScheduleTaskBasicInfo
 {
+    public int SequenceNumber { get; set; }
 }

@@ -14,8 +14,6 @@ public class ScheduleTaskDetailItem
 
     public bool IsScheduleInDraftMode { get; set; }
 
-    public string ProjectStatus { get; set; }
-
     public bool CanUpdateSchedulePermission { get; set; }
 
     public bool CanMarkScheduleTasksCompletePermission { get; set; }
@@ -36,11 +34,13 @@ public class ScheduleTaskDetailItem
 
     public string PrivateNote { get; set; }
 
-    public DateTime PublishedDate { get; set; }
-
     public List<FileAttachment> FileAttachmentList { get; set; }
 
     public int CommentCount { get; set; }
 
     public Comment LatestComment { get; set; }
+
+    public ProjectStatus ProjectStatus { get; set; }
+
+    public DateTime PublishedDate { get; set; }
 }

@@ -8,10 +8,6 @@ public class ScheduleTaskItem
 
     public int SequenceNumber { get; set; }
 
-    public string Name { get; set; }
-
-    public DateTime StartDate { get; set; }
-
     public DateTime FinishDate { get; set; }
 
     public TaskItemState TaskState { get; set; }
@@ -19,4 +15,8 @@ public class ScheduleTaskItem
     public int PercentComplete { get; set; }
 
     public int WorkDays { get; set; }
+
+    public string Name { get; set; }
+
+    public DateTime StartDate { get; set; }
 }

@@ -6,25 +6,25 @@ public class ScheduleTaskPredecessor
 {
     public int PredecessorId { get; set; }
 
-    public int FromSequenceNumber { get; set; }
-
-    public string FromTaskName { get; set; }
-
     public int WorkDays { get; set; }
 
     public int Lag { get; set; }
 
     public PredecessorType PredecessorType { get; set; }
 
-    public DateTime FromTaskStartDate { get; set; }
-
     public DateTime FromTaskFinishDate { get; set; }
 
-    public int ToSequenceNumber { get; set; }
-
-    public int ToTaskOId { get; set; }
+    public int PercentComplete { get; set; }
 
     public int FromTaskOId { get; set; }
 
-    public int PercentComplete { get; set; }
+    public string FromTaskName { get; set; }
+
+    public DateTime FromTaskStartDate { get; set; }
+
+    public int ToSequenceNumber { get; set; }
+
+    public int FromSequenceNumber { get; set; }
+
+    public int ToTaskOId { get; set; }
 }

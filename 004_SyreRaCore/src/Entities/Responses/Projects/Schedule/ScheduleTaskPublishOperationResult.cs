@@ -1,12 +1,10 @@
+using SyreRa.Core.Entities.Responses;
+
 namespace SyreRa.Core.Entities.Responses.Projects.Schedule;
 
-public class ScheduleTaskPublishOperationResult
+public class ScheduleTaskPublishOperationResult : OperationResult
 {
-    public bool ValidationError { get; set; }
 
     public DateTime ScheduledTaskPublishedTime { get; set; }
 
-    public string ValidationErrorList { get; set; }
-
-    public int ItemId { get; set; }
 }

@@ -5,7 +5,7 @@ namespace SyreRa.Core.Entities.Responses.Projects.Shared;
 
 public class MediaAttachmentListResponse
 {
-    public string OperationResult { get; set; }
-
     public List<FileAttachment> FileUploadResultList { get; set; }
+
+    public OperationResult OperationResult { get; set; }
 }

@@ -5,4 +5,6 @@ public class MediaLabels
     public string Name { get; set; }
 
     public int LabelOId { get; set; }
+
+    public string LabelTypeName { get; set; }
 }

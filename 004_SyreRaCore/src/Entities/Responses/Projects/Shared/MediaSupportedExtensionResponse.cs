@@ -2,9 +2,9 @@ namespace SyreRa.Core.Entities.Responses.Projects.Shared;
 
 public class MediaSupportedExtensionResponse
 {
-    public string SupportedMediaExtensions { get; set; }
+    public List<string> SupportedMediaExtensions { get; set; }
 
-    public string MediaVisibilityUserSettings { get; set; }
+    public MediaVisibilityUserSettings MediaVisibilityUserSettings { get; set; }
 
-    public string MediaLabelsList { get; set; }
+    public List<MediaLabels> MediaLabelsList { get; set; }
 }

@@ -1,3 +1,5 @@
+using SyreRa.Core.Entities.Requests.Projects.SpecsAndSelections;
+using SyreRa.Core.Entities.Responses.Projects.Financials;
 using SyreRa.Core.Entities.Enums.MainTabs.Projects.SpecsAndSelections;
 using SyreRa.Core.Entities.Responses.Comments;
 
@@ -10,8 +12,6 @@ public class EstimateSpecAndSelectionItem
     public int Allowance { get; set; }
 
     public bool IsUserAllowedToUpdateSelectionChoice { get; set; }
-
-    public string SelectionItemType { get; set; }
 
     public bool IsDeclined { get; set; }
 
@@ -29,13 +29,15 @@ public class EstimateSpecAndSelectionItem
 
     public string Specification { get; set; }
 
-    public string BudgetLineList { get; set; }
-
-    public string EstimateUserColumnList { get; set; }
-
-    public int EstimateId { get; set; }
-
     public bool IsMandatory { get; set; }
 
     public int SelectionId { get; set; }
+
+    public SelectionItemType SelectionItemType { get; set; }
+
+    public int EstimateId { get; set; }
+
+    public List<SpecAndSelectionCostLine> BudgetLineList { get; set; }
+
+    public List<EstimateUserColumn> EstimateUserColumnList { get; set; }
 }

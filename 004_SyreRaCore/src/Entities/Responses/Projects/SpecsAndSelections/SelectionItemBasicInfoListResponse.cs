@@ -4,8 +4,6 @@ public class SelectionItemBasicInfoListResponse
 {
     public bool ShowLineItems { get; set; }
 
-    public bool ShowOptionLineItemPrice { get; set; }
-
     public bool ShowRevisedBudget { get; set; }
 
     public bool ShowClientPrice { get; set; }
@@ -21,4 +19,8 @@ public class SelectionItemBasicInfoListResponse
     public bool ShowOriginalBudgetLineItemPrice { get; set; }
 
     public bool AllowFileUploadOnSelections { get; set; }
+
+    public bool ShowOptionLineItemPrice { get; set; }
+
+    public List<SelectionItemBasicInfoDTO> SelectionItemBasicInfoDTOList { get; set; }
 }

@@ -2,4 +2,6 @@ namespace SyreRa.Core.Entities.Responses.Projects.SpecsAndSelections;
 
 public class SelectionItemDetailResponse
 {
+
+    public EstimateSpecAndSelectionItem SelectionItemDetail { get; set; }
 }
