@@ -15,6 +15,11 @@ public static class ClientConstants
     public static readonly string IosGoogleMapsUrl = @"comgooglemapsurl://";
     public const string SyncFusionLicenseKey = "YOUR_SYNCFUSION_LICENSE_KEY";
 
+    /// <summary>
+    /// Environment variable holding the server address that Debug builds use instead of their own.
+    /// </summary>
+    public const string ServerAddressVariable = "SYRERA_SERVER";
+
     public static bool CanRegisterForPushNotifications { get; set; } = true;
 
     public static Uri SyreRaBaseUri { get; private set; }
@@ -78,8 +83,11 @@ public static class ClientConstants
             case BuildConfigurations.Debug:
                 {
                     NeedsToRefreshTimeInSeconds = 120;
-                    _oldAddress = "https://mobile.apptest.example/";
-                    _newAddress = "https://mobile-mobileapi.apptest.example/";
+                    // SYRERA_SERVER, when set, points both the web site and the API at one server
+                    // (the server stand-in); otherwise the test hosts below are used.
+                    var server = Environment.GetEnvironmentVariable(ServerAddressVariable);
+                    _oldAddress = string.IsNullOrWhiteSpace(server) ? "https://mobile.apptest.example/" : server.TrimEnd('/') + "/";
+                    _newAddress = string.IsNullOrWhiteSpace(server) ? "https://mobile-mobileapi.apptest.example/" : server.TrimEnd('/') + "/";
                     XReplyAddress = "x@mobile.app-test.example";
                     IsDebugMode = true;
                     break;
