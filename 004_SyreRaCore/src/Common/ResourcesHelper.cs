@@ -56,6 +56,6 @@ public class ResourcesHelper : IResourcesHelper
    private string GetResourceValue(string key)
    {
       var cultureInfo = _device.GetCurrentCulture();
-      return TranslateHelper.GetValue(culture: cultureInfo, key: key, suppressWarnings: false, suppressErrors: false);
+      return TranslateHelper.GetValue(cultureInfo: cultureInfo, key: key);
    }
 }

@@ -16,6 +16,8 @@ namespace SyreRa.Core.Http
 
         public ConnectivityHelper()
         {
+            // The platform's changes are passed on as the messages below.
+            Microsoft.Maui.Networking.Connectivity.ConnectivityChanged += OnConnectivityChanged;
         }
 
         /// <summary>

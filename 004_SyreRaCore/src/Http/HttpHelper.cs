@@ -186,7 +186,7 @@ namespace SyreRa.Core.Http
             return default;
         }
 
-        public async Task<string> SendRequest<TR>(TR request, string relativeUrl, bool requiresAuth = true)
+        public async Task<string> SendRequest<TR>(TR request, string relativeUrl, bool requiresAuth = true, bool useMaxTimeOut = false)
             where TR : BaseRequest
         {
             var userData = _userDataHelper.GetUserData();
@@ -197,10 +197,10 @@ namespace SyreRa.Core.Http
             if (userData.IsNull() && requiresAuth == true)
                 return string.Empty;
 
-            return await PostAsync(request, relativeUrl, nameof(SendRequest), DefaultTimeOutInSeconds);
+            return await PostAsync(request, relativeUrl, nameof(SendRequest), useMaxTimeOut ? InfiniteTimeOutInSeconds : DefaultTimeOutInSeconds);
         }
 
-        public async Task<T> SendRequest<T, TR>(TR request, string relativeUrl, bool requiresAuth = true)
+        public async Task<T> SendRequest<T, TR>(TR request, string relativeUrl, bool requiresAuth = true, bool useMaxTimeOut = false)
             where TR : BaseRequest
         {
             var userData = _userDataHelper.GetUserData();
@@ -210,7 +210,7 @@ namespace SyreRa.Core.Http
             if (userData.IsNull() && requiresAuth == true)
                 return default;
 
-            return await PostAsync<T>(request, relativeUrl, nameof(SendRequest), DefaultTimeOutInSeconds);
+            return await PostAsync<T>(request, relativeUrl, nameof(SendRequest), useMaxTimeOut ? InfiniteTimeOutInSeconds : DefaultTimeOutInSeconds);
         }
 
         public async Task<T> SendRequestWithMaxTimeOut<T, TR>(TR request, string relativeUrl, bool requiresAuth = true)
@@ -333,6 +333,11 @@ namespace SyreRa.Core.Http
             }
             #endregion
         }
+
+        /// <summary>
+        /// The shared client, with the base url and the last token header it was given.
+        /// </summary>
+        public HttpClient GetClient() => _client;
 
         public async Task<byte[]> DownloadMediaAsync(string uri)
         {

@@ -29,7 +29,6 @@ using SyreRa.Core.Entities.Interfaces.Repositories.SpecsAndSelections;
 using SyreRa.Core.Entities.Interfaces.Repositories.TasksService;
 using SyreRa.Core.Entities.Interfaces.Repositories.TimeClock;
 using SyreRa.Core.Entities.Interfaces.Services;
-using SyreRa.Core.Entities.Interfaces.Services.TimeClock;
 using SyreRa.Core.Entities.Shared;
 using SyreRa.Core.Http;
 using SyreRa.Core.Proxies.AppCenter;

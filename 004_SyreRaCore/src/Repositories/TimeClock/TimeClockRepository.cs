@@ -3,14 +3,12 @@ using SyreRa.Core.Entities.Enums;
 using SyreRa.Core.Entities.Exceptions;
 using SyreRa.Core.Entities.Extensions;
 using SyreRa.Core.Entities.Interfaces.Data;
-using SyreRa.Core.Entities.Interfaces.MessageQueues.TimeClock;
 using SyreRa.Core.Entities.Interfaces.Platform;
 using SyreRa.Core.Entities.Interfaces.Repositories.TimeClock;
 using SyreRa.Core.Entities.Interfaces.Services;
 using SyreRa.Core.Entities.Repository;
 using SyreRa.Core.Entities.Responses;
 using SyreRa.Core.Entities.Responses.TimeClock;
-using SyreRa.Core.Repositories.Base;
 
 namespace SyreRa.Core.Repositories.TimeClock
 {

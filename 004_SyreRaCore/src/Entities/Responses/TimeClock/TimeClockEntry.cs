@@ -69,4 +69,10 @@ public class TimeClockEntry
     public DateTime UpdatedDate { get; set; }
 
     public DateTime ChangeDate { get; set; }
+
+    public string ChangeMadeByUserDisplayName { get; set; }
+
+    public string ReasonForChange { get; set; }
+
+    public List<string> ChangeList { get; set; }
 }

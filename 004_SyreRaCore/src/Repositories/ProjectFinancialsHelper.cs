@@ -1,0 +1,14 @@
+using SyreRa.Core.Entities.Interfaces.Repositories;
+
+namespace SyreRa.Core.Repositories;
+
+/// <summary>
+/// Shared state for the project whose financials are shown; -1 stands for no project.
+/// </summary>
+public class ProjectFinancialsHelper : IProjectFinancialsHelper
+{
+    public int CurrentProjectId { get; set; } = -1;
+    public int CurrentContractorId { get; set; } = -1;
+    public bool IsNewProjectSelected { get; set; }
+    public string UserCurrencySymbol { get; set; } = string.Empty;
+}
