@@ -65,9 +65,10 @@ namespace SyreRa.Core.Initializers
         /// <summary>
         /// The order of steps matters: constants first, because services read ClientConstants when
         /// they are built, then the platform, core and UI registrations, then Build, then
-        /// RegisterElements, which needs the finished provider.
+        /// RegisterElements, which needs the finished provider. Returns the app it built, the one
+        /// the platform runs.
         /// </summary>
-        public static void Init(MauiAppBuilder builder, IPlatformInitializer platformInitializer, IUIInitializer iuiInitializer, MSBuildConfiguration buildConfiguration)
+        public static MauiApp Init(MauiAppBuilder builder, IPlatformInitializer platformInitializer, IUIInitializer iuiInitializer, MSBuildConfiguration buildConfiguration)
         {
             #region Constants Initialization
             // Must run before anything reads ClientConstants; UrlResolver and HttpHelper take the
@@ -84,10 +85,12 @@ namespace SyreRa.Core.Initializers
 
             // Building the MAUI app freezes the service collection, so every registration has to
             // come before this line.
-            Container = builder.Build().Services;
+            var app = builder.Build();
+            Container = app.Services;
             // Gets the built provider, because the UI elements are resolved from the finished
             // container, not the collection.
             iuiInitializer.RegisterElements(Container);
+            return app;
         }
 
         #region Private Methods
