@@ -11,9 +11,7 @@ using Microsoft.Maui;
 using Microsoft.Maui.Controls;
 using Microsoft.Maui.Graphics;
 using Syncfusion.Licensing;
-using Syncfusion.Maui.Buttons;
 using Syncfusion.Maui.Core;
-using Syncfusion.Maui.Scheduler.Internal;
 using Syncfusion.Maui.Themes;
 
 namespace Syncfusion.Maui.Scheduler

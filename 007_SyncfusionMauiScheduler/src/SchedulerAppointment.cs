@@ -26,6 +26,7 @@ namespace Syncfusion.Maui.Scheduler
         private object? recurrenceId;
         private ObservableCollection<DateTime>? recurrenceExceptionDates;
         private ObservableCollection<object>? resourceIds;
+        private ObservableCollection<SchedulerReminder>? reminders;
 
         #endregion
 
@@ -163,6 +164,21 @@ namespace Syncfusion.Maui.Scheduler
             get => resourceIds;
             set => Set(ref resourceIds, value);
         }
+
+        /// <summary>
+        /// Gets or sets the reminders of the appointment.
+        /// </summary>
+        public ObservableCollection<SchedulerReminder>? Reminders
+        {
+            get => reminders;
+            set => Set(ref reminders, value);
+        }
+
+        /// <summary>
+        /// Gets or sets a value indicating whether the reminders of this changed occurrence were
+        /// dismissed with its series.
+        /// </summary>
+        internal bool IsOccurrenceReminderDismissed { get; set; }
 
         /// <summary>
         /// Gets the start time in the scheduler's time zone.

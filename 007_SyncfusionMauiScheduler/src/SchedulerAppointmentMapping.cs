@@ -52,5 +52,15 @@ namespace Syncfusion.Maui.Scheduler
         /// Gets or sets the name of the property that holds the recurrence exception dates.
         /// </summary>
         public string RecurrenceExceptionDates { get; set; }
+
+        /// <summary>
+        /// Gets or sets the name of the property that holds the list of custom reminder objects.
+        /// </summary>
+        public string Reminders { get; set; }
+
+        /// <summary>
+        /// Gets or sets the mapping of the custom reminder objects of the appointments.
+        /// </summary>
+        public SchedulerReminderMapping ReminderMapping { get; set; }
     }
 }

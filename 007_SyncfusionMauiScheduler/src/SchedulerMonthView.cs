@@ -47,6 +47,34 @@ namespace Syncfusion.Maui.Scheduler
             BindableProperty.Create(nameof(CellTemplate), typeof(DataTemplate), typeof(SchedulerMonthView), null, BindingMode.TwoWay,
                 propertyChanged: (bindable, oldValue, newValue) => OnPropertyChanged(bindable, nameof(CellTemplate), oldValue));
 
+        /// <summary>
+        /// The BindableProperty for the <see cref="NavigationDirection"/> property.
+        /// </summary>
+        public static readonly BindableProperty NavigationDirectionProperty =
+            BindableProperty.Create(nameof(NavigationDirection), typeof(SchedulerMonthNavigationDirection), typeof(SchedulerMonthView), SchedulerMonthNavigationDirection.Horizontal, BindingMode.TwoWay,
+                propertyChanged: (bindable, oldValue, newValue) => OnPropertyChanged(bindable, nameof(NavigationDirection), oldValue));
+
+        /// <summary>
+        /// The BindableProperty for the <see cref="ShowLeadingAndTrailingDates"/> property.
+        /// </summary>
+        public static readonly BindableProperty ShowLeadingAndTrailingDatesProperty =
+            BindableProperty.Create(nameof(ShowLeadingAndTrailingDates), typeof(bool), typeof(SchedulerMonthView), true, BindingMode.TwoWay,
+                propertyChanged: (bindable, oldValue, newValue) => OnPropertyChanged(bindable, nameof(ShowLeadingAndTrailingDates), oldValue));
+
+        /// <summary>
+        /// The BindableProperty for the <see cref="NumberOfVisibleWeeks"/> property.
+        /// </summary>
+        public static readonly BindableProperty NumberOfVisibleWeeksProperty =
+            BindableProperty.Create(nameof(NumberOfVisibleWeeks), typeof(int), typeof(SchedulerMonthView), 6, BindingMode.TwoWay,
+                propertyChanged: (bindable, oldValue, newValue) => OnPropertyChanged(bindable, nameof(NumberOfVisibleWeeks), oldValue));
+
+        /// <summary>
+        /// The BindableProperty for the <see cref="ViewHeaderTemplate"/> property.
+        /// </summary>
+        public static readonly BindableProperty ViewHeaderTemplateProperty =
+            BindableProperty.Create(nameof(ViewHeaderTemplate), typeof(DataTemplate), typeof(SchedulerMonthView), null, BindingMode.TwoWay,
+                propertyChanged: (bindable, oldValue, newValue) => OnPropertyChanged(bindable, nameof(ViewHeaderTemplate), oldValue));
+
         #endregion
 
         #region Constructor
@@ -100,6 +128,42 @@ namespace Syncfusion.Maui.Scheduler
         {
             get { return (DataTemplate)GetValue(CellTemplateProperty); }
             set { SetValue(CellTemplateProperty, value); }
+        }
+
+        /// <summary>
+        /// Gets or sets the direction in which the months are navigated.
+        /// </summary>
+        public SchedulerMonthNavigationDirection NavigationDirection
+        {
+            get { return (SchedulerMonthNavigationDirection)GetValue(NavigationDirectionProperty); }
+            set { SetValue(NavigationDirectionProperty, value); }
+        }
+
+        /// <summary>
+        /// Gets or sets a value indicating whether the days of the previous and next months show.
+        /// </summary>
+        public bool ShowLeadingAndTrailingDates
+        {
+            get { return (bool)GetValue(ShowLeadingAndTrailingDatesProperty); }
+            set { SetValue(ShowLeadingAndTrailingDatesProperty, value); }
+        }
+
+        /// <summary>
+        /// Gets or sets the number of weeks shown.
+        /// </summary>
+        public int NumberOfVisibleWeeks
+        {
+            get { return (int)GetValue(NumberOfVisibleWeeksProperty); }
+            set { SetValue(NumberOfVisibleWeeksProperty, value); }
+        }
+
+        /// <summary>
+        /// Gets or sets the template of the view header.
+        /// </summary>
+        public DataTemplate ViewHeaderTemplate
+        {
+            get { return (DataTemplate)GetValue(ViewHeaderTemplateProperty); }
+            set { SetValue(ViewHeaderTemplateProperty, value); }
         }
 
         #endregion

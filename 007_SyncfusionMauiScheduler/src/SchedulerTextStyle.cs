@@ -1,12 +1,14 @@
 using Microsoft.Maui.Controls;
 using Microsoft.Maui.Graphics;
+using Syncfusion.Maui.Graphics.Internals;
+using ITextElement = Syncfusion.Maui.Graphics.Internals.ITextElement;
 
 namespace Syncfusion.Maui.Scheduler
 {
     /// <summary>
     /// Represents the text appearance of a scheduler element.
     /// </summary>
-    public class SchedulerTextStyle : Element
+    public class SchedulerTextStyle : Element, ITextElement
     {
         /// <summary>
         /// The BindableProperty for the <see cref="TextColor"/> property.
@@ -31,6 +33,21 @@ namespace Syncfusion.Maui.Scheduler
         /// </summary>
         public static readonly BindableProperty FontAttributesProperty =
             BindableProperty.Create(nameof(FontAttributes), typeof(FontAttributes), typeof(SchedulerTextStyle), FontAttributes.None);
+
+        /// <summary>
+        /// The BindableProperty for the <see cref="FontAutoScalingEnabled"/> property.
+        /// </summary>
+        public static readonly BindableProperty FontAutoScalingEnabledProperty =
+            BindableProperty.Create(nameof(FontAutoScalingEnabled), typeof(bool), typeof(SchedulerTextStyle), true);
+
+        /// <summary>
+        /// Gets or sets a value indicating whether the text follows the system's font scaling.
+        /// </summary>
+        public bool FontAutoScalingEnabled
+        {
+            get { return (bool)GetValue(FontAutoScalingEnabledProperty); }
+            set { SetValue(FontAutoScalingEnabledProperty, value); }
+        }
 
         /// <summary>
         /// Gets or sets the color of the text.

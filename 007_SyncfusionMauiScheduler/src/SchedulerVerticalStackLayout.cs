@@ -143,6 +143,7 @@ namespace Syncfusion.Maui.Scheduler
             SetFocus(10);
         }
 
+#if ANDROID
         /// <summary>
         /// Called when a touch event is dispatched to the stack layout.
         /// </summary>
@@ -160,6 +161,7 @@ namespace Syncfusion.Maui.Scheduler
             if (AppointmentsViewHelper.IsAppointmentDragging(dragAndDropController))
                 dragAndDropController?.ProcessOnDrop();
         }
+#endif
 
         /// <summary>
         /// Called when the layout measuring the view or arranging the view based on header height.

@@ -105,4 +105,47 @@ namespace Syncfusion.Maui.Scheduler
         /// <summary>The Um Al Qura calendar.</summary>
         UmAlQura,
     }
+
+    /// <summary>
+    /// The direction in which the month view moves to the previous and next months.
+    /// </summary>
+    public enum SchedulerMonthNavigationDirection
+    {
+        /// <summary>The months move sideways.</summary>
+        Horizontal,
+
+        /// <summary>The months move up and down.</summary>
+        Vertical,
+    }
+
+    /// <summary>
+    /// The days of the week; values may be combined.
+    /// </summary>
+    [Flags]
+    public enum SchedulerWeekDays
+    {
+        /// <summary>No day.</summary>
+        None = 0,
+
+        /// <summary>Sunday.</summary>
+        Sunday = 1,
+
+        /// <summary>Monday.</summary>
+        Monday = 2,
+
+        /// <summary>Tuesday.</summary>
+        Tuesday = 4,
+
+        /// <summary>Wednesday.</summary>
+        Wednesday = 8,
+
+        /// <summary>Thursday.</summary>
+        Thursday = 16,
+
+        /// <summary>Friday.</summary>
+        Friday = 32,
+
+        /// <summary>Saturday.</summary>
+        Saturday = 64,
+    }
 }

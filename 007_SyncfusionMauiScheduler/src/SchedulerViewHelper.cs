@@ -13,6 +13,7 @@ using DayOfWeek = System.DayOfWeek;
 using Rect = Microsoft.Maui.Graphics.Rect;
 using Size = Microsoft.Maui.Graphics.Size;
 using TimeSpan = System.TimeSpan;
+using ITextElement = Syncfusion.Maui.Graphics.Internals.ITextElement;
 
 namespace Syncfusion.Maui.Scheduler
 {
@@ -247,7 +248,7 @@ namespace Syncfusion.Maui.Scheduler
         /// Method that returns the calender.
         /// </summary>
         /// <param name="type">The calendar type.</param>
-        internal static Calendar GetCalendar(string type)
+        internal static System.Globalization.Calendar GetCalendar(string type)
         {
 #pragma warning disable CA1303 // Do not pass literals as localized parameters
             switch (type)
@@ -1400,7 +1401,7 @@ namespace Syncfusion.Maui.Scheduler
                 return GetCalendar(CalendarType.ToString()).GetWeekOfYear(firstDateOfVisibleWeek, CalendarWeekRule.FirstDay, firstDayOfWeek);
             }
 
-            Calendar gregorianCalendar = CultureInfo.CurrentUICulture.DateTimeFormat.Calendar;
+            System.Globalization.Calendar gregorianCalendar = CultureInfo.CurrentUICulture.DateTimeFormat.Calendar;
             if (gregorianCalendar.ToString() != GetCalendar(CalendarType.ToString()).ToString())
             {
                 return gregorianCalendar.GetWeekOfYear(firstDateOfVisibleWeek, CalendarWeekRule.FirstDay, firstDayOfWeek);

@@ -12,9 +12,6 @@ using Size = Microsoft.Maui.Graphics.Size;
 using SizeF = Microsoft.Maui.Graphics.Size;
 using Syncfusion.Maui.Core;
 using Syncfusion.Maui.Core.Localization;
-using Syncfusion.Maui.Core.NavigationDrawer;
-using Syncfusion.Maui.Scheduler.Ai;
-using Syncfusion.Maui.Scheduler.Events;
 #if ANDROID
 using Syncfusion.Maui.Scheduler.Platform;
 using Microsoft.Maui.Platform;

@@ -9,7 +9,6 @@ using Microsoft.Maui;
 using Microsoft.Maui.Controls;
 using Microsoft.Maui.Layouts;
 using Microsoft.Maui.Graphics;
-using Syncfusion.Maui.Core.Carousel;
 using Syncfusion.Maui.Core.Internals;
 using Syncfusion.Maui.NavigationDrawer;
 using DrawerPosition = Syncfusion.Maui.NavigationDrawer.Position;

@@ -30,5 +30,13 @@ namespace Syncfusion.Maui.Themes
         public static void InitializeThemeResources(this IThemeElement element, string controlKey)
         {
         }
+
+        /// <summary>
+        /// Sets up a parent theme element under its own type's key.
+        /// </summary>
+        public static void InitializeThemeResources(this IParentThemeElement element)
+        {
+            InitializeThemeResources(element, element.GetType().Name);
+        }
     }
 }
