@@ -1,6 +1,10 @@
 namespace SyreRa.Core.Entities.Enums;
 
-public enum ProjectProgressStatuses
+/// <summary>
+/// Project statuses named by the stage of work they stand for; each is a ProjectStatus, so it
+/// compares with a project's Status.
+/// </summary>
+public static class ProjectProgressStatuses
 {
-    Bid
+    public const ProjectStatus Bid = ProjectStatus.Bid;
 }

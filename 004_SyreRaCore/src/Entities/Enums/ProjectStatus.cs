@@ -16,5 +16,6 @@ public enum ProjectStatus
     Lead,
     ProjectArchived,
     Prospecting,
-    Completed
+    Completed,
+    Bid
 }

@@ -13,19 +13,22 @@ public static class DateTimeExtensions
 
     /// <summary>
     /// The date in the user's format ("ddd, MMM dd, yyyy" for Default). withoutDayName drops the
-    /// leading day name ("MMM dd, yyyy"). No date gives an empty string.
+    /// leading day name ("MMM dd, yyyy").
     /// </summary>
-    public static string ToString(DateTime? date, DateFormat dateFormat, bool withoutDayName)
+    public static string ToString(this DateTime date, DateFormat dateFormat, bool withoutDayName = false)
     {
-        if (date is null)
-            return string.Empty;
-
         var format = dateFormat.GetEnumDescription(DefaultDateFormat);
         if (withoutDayName && format.StartsWith(DayNamePrefix, StringComparison.Ordinal))
             format = format[DayNamePrefix.Length..];
 
-        return date.Value.ToString(format, CultureInfo.CurrentCulture);
+        return date.ToString(format, CultureInfo.CurrentCulture);
     }
+
+    /// <summary>
+    /// As for a date; no date gives an empty string.
+    /// </summary>
+    public static string ToString(this DateTime? date, DateFormat dateFormat, bool withoutDayName = false) =>
+        date is null ? string.Empty : date.Value.ToString(dateFormat, withoutDayName);
 
     /// <summary>
     /// The user's format without the day name, for a calendar's selected-date text.

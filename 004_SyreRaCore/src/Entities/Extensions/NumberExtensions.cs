@@ -22,6 +22,8 @@ public static class NumberExtensions
         return value < 0 ? $"-{currencySymbol}{amount}" : $"{currencySymbol}{amount}";
     }
 
+    public static string GetCurrencyString(this int value, string currencySymbol) => ((decimal)value).GetCurrencyString(currencySymbol);
+
     /// <summary>
     /// No amount gives the currency string of zero.
     /// </summary>

@@ -2,7 +2,7 @@ namespace SyreRa.Core.Entities.Responses;
 
 public class GenericListItem
 {
-    public int? ItemId { get; set; }
+    public int ItemId { get; set; }
 
     public string ItemText { get; set; }
 

@@ -6,7 +6,7 @@ namespace SyreRa.Core.Entities.Responses;
 /// </summary>
 public class OperationResult
 {
-    public int? ItemId { get; set; }
+    public int ItemId { get; set; }
 
     public bool ValidationError { get; set; }
 

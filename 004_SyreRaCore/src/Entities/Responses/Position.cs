@@ -6,5 +6,5 @@ public class Position
 
     public double Longitude { get; set; }
 
-    public bool Accuracy { get; set; }
+    public double Accuracy { get; set; }
 }

@@ -1,4 +1,4 @@
-namespace SyreRa.Core.Entities.Responses.Contacts;
+namespace SyreRa.Core.Entities.Shared;
 
 public class ContactPhoneNumber
 {

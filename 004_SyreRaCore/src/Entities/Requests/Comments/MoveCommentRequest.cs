@@ -15,7 +15,7 @@ public class MoveCommentRequest : ProjectBaseRequest
     public MessageEntityType EntityType { get; set; }
     public int CommentOId { get; set; }
     public int TargetItemId { get; set; }
-    public string TargetItemType { get; set; }
+    public ItemType TargetItemType { get; set; }
     public int TargetProjectId { get; set; }
     public MoveMessageTargetType TargetType { get; set; }
 }

@@ -27,7 +27,7 @@ public class UpdateCommentRequest : ProjectBaseRequest
 
     public int CurrentUserId { get; set; }
 
-    public List<int> CommentContractorPartnerIdList { get; set; }
+    public int[] CommentContractorPartnerIdList { get; set; }
 
-    public List<FileAttachment> FileAttachmentList { get; set; }
+    public FileAttachment[] FileAttachmentList { get; set; }
 }

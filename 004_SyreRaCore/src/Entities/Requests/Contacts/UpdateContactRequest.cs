@@ -1,3 +1,4 @@
+using SyreRa.Core.Entities.Shared;
 using SyreRa.Core.Entities.Requests;
 using SyreRa.Core.Entities.Responses.Contacts;
 

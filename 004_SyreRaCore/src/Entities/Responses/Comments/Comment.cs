@@ -3,7 +3,7 @@ using SyreRa.Core.Entities.Responses.Authentication;
 
 namespace SyreRa.Core.Entities.Responses.Comments;
 
-public class Comment
+public class Comment : CommentItem
 {
     public bool IsCommentByCurrentUser { get; set; }
 
@@ -37,7 +37,6 @@ public class Comment
 
     public bool IsVisibleToPartner { get; set; }
 
-    public DateTime CommentDateTime { get; set; }
 
     public bool CommentMovedTextExists { get; set; }
 

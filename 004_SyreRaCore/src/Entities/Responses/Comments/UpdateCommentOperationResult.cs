@@ -1,3 +1,4 @@
+using SyreRa.Core.Entities.Responses.Projects;
 using SyreRa.Core.Entities.Responses;
 using SyreRa.Core.Entities.Responses.Authentication;
 
@@ -7,5 +8,5 @@ public class UpdateCommentOperationResult : OperationResult
 {
     public bool FileAttachmentsHasError { get; set; }
 
-    public List<UserInfo> ConversationMentionsList { get; set; }
+    public List<AssignableUser> ConversationMentionsList { get; set; }
 }

@@ -6,7 +6,7 @@ public class ProjectEntity
 {
     public int ItemId { get; set; }
 
-    public string ItemType { get; set; }
+    public ItemType ItemType { get; set; }
 
     public string ItemName { get; set; }
 

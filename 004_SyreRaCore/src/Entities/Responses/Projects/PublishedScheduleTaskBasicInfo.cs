@@ -1,4 +1,4 @@
-namespace SyreRa.Core.Entities.Responses.Projects.Schedule;
+namespace SyreRa.Core.Entities.Responses.Projects;
 
 public class PublishedScheduleTaskBasicInfo
 {
@@ -6,7 +6,7 @@ public class PublishedScheduleTaskBasicInfo
 
     public string Name { get; set; }
 
-    public double PercentComplete { get; set; }
+    public int PercentComplete { get; set; }
 
     public string FinishDate { get; set; }
 }

@@ -1,12 +1,12 @@
 using SyreRa.Core.Entities.Enums;
+using SyreRa.Core.Entities.Responses;
 
 namespace SyreRa.Core.Entities.Responses.Tasks;
 
-public class TaskAssigneeFilterItem
+/// <summary>
+/// A person the task list can be filtered by, with the kind of user they are.
+/// </summary>
+public class TaskAssigneeFilterItem : GenericListItem
 {
-    public int ItemId { get; set; }
-
     public UserType AssigneeUserType { get; set; }
-
-    public string ItemText { get; set; }
 }

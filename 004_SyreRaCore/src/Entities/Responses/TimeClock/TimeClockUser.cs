@@ -1,9 +1,9 @@
+using SyreRa.Core.Entities.Responses;
+
 namespace SyreRa.Core.Entities.Responses.TimeClock;
 
-public class TimeClockUser
+public class TimeClockUser : GenericListItem
 {
-    public int ItemId { get; set; }
-
     public double GMTOffset { get; set; }
 
     public bool ObservesDST { get; set; }

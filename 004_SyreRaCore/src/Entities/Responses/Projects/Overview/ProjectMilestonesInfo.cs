@@ -1,3 +1,4 @@
+using SyreRa.Core.Entities.Responses.Projects;
 using SyreRa.Core.Entities.Responses.Projects.Schedule;
 
 namespace SyreRa.Core.Entities.Responses.Projects.Overview;

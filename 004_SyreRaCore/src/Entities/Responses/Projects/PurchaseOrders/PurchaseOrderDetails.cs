@@ -74,9 +74,9 @@ public class PurchaseOrderDetails
 
     public PurchaseOrderStatusType PurchaseOrderStatusType { get; set; }
 
-    public string PurchaseOrderBillList { get; set; }
+    public List<PurchaseOrderBill> PurchaseOrderBillList { get; set; }
 
-    public string PurchaseOrderPaymentList { get; set; }
+    public List<PurchaseOrderPayment> PurchaseOrderPaymentList { get; set; }
 
     public List<AssignableUser> NotificationRecipients { get; set; }
 

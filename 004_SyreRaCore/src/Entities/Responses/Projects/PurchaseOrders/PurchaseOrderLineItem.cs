@@ -6,7 +6,7 @@ public class PurchaseOrderLineItem
 
     public decimal Quantity { get; set; }
 
-    public char UnitType { get; set; }
+    public string UnitType { get; set; }
 
     public Guid POLineTempId { get; set; }
 
