@@ -1,0 +1,87 @@
+using Components.Shimmer;
+using SyreRa.Components.Behaviors;
+using SyreRa.Components.DataEntry;
+using SyreRa.Components.Enums;
+using SyreRa.Components.Layouts;
+using SyreRa.Components.Toolbar;
+
+namespace SyreRa.Tests.Components;
+
+public class ControlRulesTests
+{
+    [Theory]
+    [InlineData(false, true)]
+    [InlineData(true, false)]
+    public void ASwitchRunsItsCommandWithTheNewStateOrItsReverse(bool isReversed, bool expected)
+    {
+        object received = null;
+        var toggle = new Switch();
+        SwitchCommand.SetCommand(toggle, new Command<object>(value => received = value));
+        SwitchCommand.SetIsReversed(toggle, isReversed);
+
+        toggle.IsToggled = true;
+
+        Assert.Equal(expected, received);
+    }
+
+    [Fact]
+    public void EntryTextIsCutToMaxLength()
+    {
+        var entry = new Entry();
+        entry.Behaviors.Add(new MaxLengthCheckValidator { MaxLength = 3 });
+
+        entry.Text = "abcdef";
+
+        Assert.Equal("abc", entry.Text);
+    }
+
+    [Theory]
+    [InlineData("42", "42")]
+    [InlineData("4a2%", "42")]
+    [InlineData("250", "100")]
+    [InlineData("x", "")]
+    public void WorkProgressIsAWholePercentUpTo100(string typed, string kept)
+    {
+        Assert.Equal(kept, NewScheduleTaskWorkProgressValidationBehavior.Validate(typed));
+    }
+
+    [Fact]
+    public void InitialsAreTheUpperCaseFirstLettersOfBothNames()
+    {
+        var view = new TwoLettersInitialsView { CustomerFirstName = "ada", CustomerLastName = "lovelace" };
+        Assert.Equal("AL", view.Text);
+
+        view.CustomerLastName = null;
+        Assert.Equal("A", view.Text);
+    }
+
+    [Fact]
+    public void TheExpanderShowsItsContentOnlyWhileExpanded()
+    {
+        var inner = new Label();
+        var expander = new Expander { Header = new Label(), InnerContent = inner };
+        var stack = (Layout)expander.Content;
+
+        Assert.DoesNotContain(inner, stack.Children);
+        expander.IsExpanded = true;
+        Assert.Contains(inner, stack.Children);
+    }
+
+    [Fact]
+    public void TheShimmerDrawsOneRowPerItemWithTheBarsAskedFor()
+    {
+        var shimmer = new ShimmerView { ItemCount = 3, IsSecondRowVisible = true };
+        var rows = (Layout)shimmer.Content;
+        var bars = (Layout)((Layout)rows.Children[0]).Children[0];
+
+        Assert.Equal(3, rows.Children.Count);
+        Assert.Equal(2, bars.Children.Count);
+    }
+
+    [Fact]
+    public void TheReturnKeyFollowsTheCustomReturnKeyType()
+    {
+        var entry = new CustomReturnEntry { ReturnKeyType = CustomReturnKeyType.Next };
+        Assert.Equal(ReturnType.Next, entry.ReturnType);
+    }
+}
