@@ -1,6 +1,10 @@
 namespace SyreRa.Core.Entities.Enums;
 
-public enum BelroVikUserTypes
+/// <summary>
+/// User types by the BelroVik names the code compares a user's BelroVikUserType with; each is a
+/// UserType.
+/// </summary>
+public static class BelroVikUserTypes
 {
-    Contractor
+    public const UserType Contractor = UserType.Contractor;
 }

@@ -5,4 +5,6 @@ namespace SyreRa.Core.Entities.Responses.Authentication;
 public class ContractorUserInfo
 {
     public DateFormat DateFormat { get; set; }
+
+    public string ContractorName { get; set; }
 }

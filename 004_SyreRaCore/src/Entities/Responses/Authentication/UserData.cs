@@ -24,6 +24,7 @@ public class UserData
         LastRefreshTime = other.LastRefreshTime;
         UserIsValid = other.UserIsValid;
         ContractorId = other.ContractorId;
+        DoesUserHaveMultipleAccounts = other.DoesUserHaveMultipleAccounts;
     }
 
     public int UserId { get; set; }
@@ -41,4 +42,6 @@ public class UserData
     public bool UserIsValid { get; set; }
 
     public int ContractorId { get; set; }
+
+    public bool DoesUserHaveMultipleAccounts { get; set; }
 }

@@ -19,4 +19,18 @@ public class UserInfo
     public string FullName { get; set; }
 
     public double GMTOffset { get; set; }
+
+    public UserType BelroVikUserType { get; set; }
+
+    public UserType CoConUserType { get; set; }
+
+    public bool ObservesDST { get; set; }
+
+    public string FirstName { get; set; }
+
+    public string LastName { get; set; }
+
+    public string Email { get; set; }
+
+    public string ContractorUserCurrencySymbol { get; set; }
 }
