@@ -9,4 +9,8 @@ public class PublishedScheduleTaskBasicInfo
     public int PercentComplete { get; set; }
 
     public string FinishDate { get; set; }
+
+    public DateTime StartDate { get; set; }
+
+    public DateTime PublishedDate { get; set; }
 }
