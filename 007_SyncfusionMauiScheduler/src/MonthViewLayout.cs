@@ -166,7 +166,7 @@ namespace Syncfusion.Maui.Scheduler
                 Background = isDisabled ? ((SfScheduler)schedulerViewInfo).DisabledDateBackground : isLeading ? cellStyle.LeadingMonthBackground : isTrailing ? cellStyle.TrailingMonthBackground : cellStyle.Background,
                 Padding = new Thickness(1),
             };
-            AutomationProperties.SetName(cell, date.ToString("yyyy-MM-dd"));
+            cell.AutomationId = "SchedulerCell_" + date.ToString("yyyy-MM-dd", System.Globalization.CultureInfo.InvariantCulture);
 
             // Disabled dates take no taps.
             if (!isDisabled)

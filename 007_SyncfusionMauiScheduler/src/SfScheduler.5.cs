@@ -205,6 +205,10 @@ namespace Syncfusion.Maui.Scheduler
 
         async void EnableAllowViewNavigation(SchedulerTappedEventArgs tappedEventArgs)
         {
+            // A tap opens the day only where view navigation is allowed.
+            if (!SchedulerViewHelper.IsAllowViewNavigation(this))
+                return;
+
             // The short delay lets the tap and selection handling finish before the view changes
             // under them.
             await Task.Delay(250);
