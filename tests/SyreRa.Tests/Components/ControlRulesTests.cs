@@ -1,3 +1,4 @@
+using Components.Chat;
 using Components.Shimmer;
 using SyreRa.Components.Behaviors;
 using SyreRa.Components.DataEntry;
@@ -83,5 +84,18 @@ public class ControlRulesTests
     {
         var entry = new CustomReturnEntry { ReturnKeyType = CustomReturnKeyType.Next };
         Assert.Equal(ReturnType.Next, entry.ReturnType);
+    }
+
+    [Theory]
+    [InlineData("Hi @ad", 3, "ad")]
+    [InlineData("@", 0, "")]
+    [InlineData("Hi @ad ", -1, null)]
+    [InlineData("mail@host", -1, null)]
+    public void AMentionIsAnAtSignAfterWhiteSpaceWithNoSpaceTypedSince(string text, int start, string search)
+    {
+        var mention = ChatMessageInput.FindMention(text);
+
+        Assert.Equal(start, mention?.Start ?? -1);
+        Assert.Equal(search, mention?.Search);
     }
 }
