@@ -1,4 +1,4 @@
-namespace SyreRa.Core.Entities.Enums;
+namespace SyreRa.Core.Entities.Codes;
 
 public enum MapMarkerType
 {
