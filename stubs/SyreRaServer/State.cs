@@ -1,0 +1,361 @@
+// Stand-in for the company's server: its in-memory state, seeded from the data file, with the
+// sign-in tokens it issued, the devices registered for pushes and the time clock's rules.
+using Newtonsoft.Json;
+using SyreRa.Core.Entities.Enums;
+using SyreRa.Core.Entities.Responses;
+using SyreRa.Core.Entities.Responses.Authentication;
+using SyreRa.Core.Entities.Responses.Events;
+using SyreRa.Core.Entities.Responses.Projects;
+using SyreRa.Core.Entities.Responses.TimeClock;
+
+namespace SyreRa.Server;
+
+public class State
+{
+    public ServerData Data { get; }
+
+    private readonly Dictionary<string, ServerUser> _tokens = [];
+    private readonly Dictionary<int, List<TimeClockEntry>> _entryHistory = [];
+    private int _nextId = 100000;
+
+    /// <summary>
+    /// Devices registered for pushes, by device identifier, with their PNS token.
+    /// </summary>
+    public Dictionary<string, string> Devices { get; } = [];
+
+    /// <summary>
+    /// Push settings by setting id; a device gets its id the first time it asks.
+    /// </summary>
+    public Dictionary<string, int> DeviceSettingIds { get; } = [];
+    public Dictionary<int, List<NotificationTriggerType>> DeviceTriggers { get; } = [];
+    public Dictionary<int, bool> DevicePaused { get; } = [];
+    public Dictionary<int, int> DeviceDefaultProjectGroup { get; } = [];
+    public Dictionary<(int SettingId, int ProjectId), List<NotificationTriggerType>> ProjectTriggers { get; } = [];
+    public Dictionary<(int SettingId, int AssociationId, NotificationAssociationType Type), List<NotificationTriggerType>> ConversationTriggers { get; } = [];
+
+    public Dictionary<int, byte[]> Files { get; } = [];
+    public List<(EventAssociationType Type, int Id, EventHistoryItem Item)> Events { get; } = [];
+
+    public State(string dataFile)
+    {
+        Data = JsonConvert.DeserializeObject<ServerData>(File.ReadAllText(dataFile));
+    }
+
+    public int NextId() => ++_nextId;
+
+    public ServerUser UserByToken(string token) => token is not null && _tokens.TryGetValue(token, out var user) ? user : null;
+
+    public ServerUser User(int userId) => Data.Users.FirstOrDefault(u => u.UserId == userId);
+
+    public ServerProject Project(int projectId) => Data.Projects.FirstOrDefault(p => p.Info.ProjectId == projectId);
+
+    /// <summary>
+    /// The projects this user may see: every project of the contractor for its staff, the
+    /// assigned ones for clients and partners.
+    /// </summary>
+    public IEnumerable<ServerProject> ProjectsOf(ServerUser user) =>
+        Data.Projects.Where(p => user.UserType == UserType.Contractor || user.ProjectIds.Contains(p.Info.ProjectId));
+
+    public void LogEvent(EventAssociationType type, int id, string message) =>
+        Events.Add((type, id, new EventHistoryItem { EventId = NextId(), Message = message, EventDateDisplay = DateTime.UtcNow.ToString("ddd, MMM dd, yyyy h:mm tt") }));
+
+    #region Sign-in
+
+    /// <summary>
+    /// An unknown user and a wrong password get the same answer, a user that is not valid, which
+    /// AuthService.SignIn reads as a refusal.
+    /// </summary>
+    public UserData ValidateUser(string userName, string password)
+    {
+        var user = Data.Users.FirstOrDefault(u => u.IsActive && string.Equals(u.Email, userName?.Trim(), StringComparison.OrdinalIgnoreCase));
+        if (user is null || user.Password != password)
+            return new UserData { UserIsValid = false };
+
+        return new UserData
+        {
+            UserId = user.UserId,
+            ContractorId = Data.Contractor.ContractorId,
+            CurrentUserType = user.UserType,
+            ValidationToken = IssueToken(user),
+            UserIsValid = true,
+            UserInfo = UserInfo(user),
+            ContractorUserInfo = new ContractorUserInfo { DateFormat = Data.Contractor.DateFormat }
+        };
+    }
+
+    public string IssueToken(ServerUser user)
+    {
+        var token = Convert.ToHexString(Guid.NewGuid().ToByteArray());
+        _tokens[token] = user;
+        return token;
+    }
+
+    public void RevokeToken(string token) => _tokens.Remove(token);
+
+    public UserInfo UserInfo(ServerUser user) => new()
+    {
+        UserOId = user.UserId,
+        DisplayName = user.DisplayName,
+        FullName = user.DisplayName,
+        AvatarText = $"{user.FirstName?.FirstOrDefault()}{user.LastName?.FirstOrDefault()}",
+        DateFormat = Data.Contractor.DateFormat,
+        GMTOffset = user.GMTOffset
+    };
+
+    public AssignableUser Assignable(ServerUser user) => new()
+    {
+        UserOId = user.UserId,
+        AssigneeOId = user.UserId,
+        CoConUserType = user.UserType,
+        BelroVikUserType = user.UserType,
+        IsActive = user.IsActive,
+        IsConfirmed = true,
+        DisplayName = user.DisplayName,
+        AvatarText = $"{user.FirstName?.FirstOrDefault()}{user.LastName?.FirstOrDefault()}",
+        FirstName = user.FirstName,
+        LastName = user.LastName,
+        Email = user.Email
+    };
+
+    #endregion
+
+    #region Time clock
+
+    private static OperationResult Refused(ValidationErrors error) => new() { ValidationError = true, ValidationErrorList = [(int)error] };
+
+    private static long OffsetMs(ServerUser user) => (long)(user.GMTOffset * 3600000);
+
+    private static DateTime LocalDate(TimeClockEntry entry, ServerUser user) => entry.StartTimeUtc.Value.AddMilliseconds(OffsetMs(user)).Date;
+
+    public IEnumerable<TimeClockEntry> EntriesOf(int userId) => Data.TimeEntries.Where(e => e.UserId == userId);
+
+    public TimeClockEntry OpenEntry(int userId) => EntriesOf(userId).FirstOrDefault(e => e.EndTime is null);
+
+    /// <summary>
+    /// Milliseconds of the user's closed entries whose local date is today, and those of the
+    /// local week (from Sunday).
+    /// </summary>
+    public (long Day, long Week) LoggedTime(ServerUser user)
+    {
+        var today = DateTime.UtcNow.AddMilliseconds(OffsetMs(user)).Date;
+        var weekStart = today.AddDays(-(int)today.DayOfWeek);
+        var closed = EntriesOf(user.UserId).Where(e => e.EndTime is not null).ToList();
+        return (closed.Where(e => LocalDate(e, user) == today).Sum(e => (long)(e.LoggedTime ?? 0)),
+                closed.Where(e => LocalDate(e, user) >= weekStart).Sum(e => (long)(e.LoggedTime ?? 0)));
+    }
+
+    public TimeClockData TimeClockData(ServerUser user)
+    {
+        var (day, week) = LoggedTime(user);
+        return new TimeClockData
+        {
+            LoggedTimeForTheDay = day,
+            LoggedTimeForTheWeek = week,
+            ActualGMTOffSetMilliSeconds = OffsetMs(user),
+            CurrentEntry = OpenEntry(user.UserId),
+            Activities = Data.TimeClockActivities,
+            EntryTypes = Data.TimeClockEntryTypes,
+            Projects = ProjectsOf(user).Select(p => p.Info).ToList()
+        };
+    }
+
+    /// <summary>
+    /// Opens an entry for the employee it names (the caller when it names none). An employee has
+    /// at most one open entry. Offline clock-ins keep the time they were made.
+    /// </summary>
+    public OperationResult ClockIn(ServerUser caller, TimeClockEntry entry, bool offline)
+    {
+        var employee = User(entry?.UserId ?? caller.UserId);
+        if (entry is null || employee is null)
+            return Refused(ValidationErrors.EmployeeMustHaveAWorkDayAssociated);
+        if (OpenEntry(employee.UserId) is not null)
+            return Refused(ValidationErrors.EmployeeTimeEntryOverlapsWithExistingEntries);
+
+        var start = offline && entry.StartTimeUtc.HasValue ? entry.StartTimeUtc.Value : DateTime.UtcNow;
+        if (start > DateTime.UtcNow.AddMinutes(1))
+            return Refused(ValidationErrors.CanNotCreateEntryInFuture);
+
+        entry.TimeEntryId = NextId();
+        entry.UserId = employee.UserId;
+        entry.UserFirstName = employee.FirstName;
+        entry.UserLastName = employee.LastName;
+        entry.ContractorId = Data.Contractor.ContractorId;
+        entry.EnteredById = caller.UserId;
+        entry.StartTimeUtc = start;
+        entry.StartTime = start;
+        entry.UserLocalStartTime = start.AddMilliseconds(OffsetMs(employee));
+        entry.EntryDate = entry.UserLocalStartTime.Value.Date;
+        entry.EndTime = null;
+        entry.LoggedTime = null;
+        entry.AreHoursCalculated = false;
+        Name(entry);
+        Data.TimeEntries.Add(entry);
+        return new OperationResult { ItemId = entry.TimeEntryId.Value };
+    }
+
+    /// <summary>
+    /// Closes the open entry the request names (by id, else by its GUID, else the employee's
+    /// open one).
+    /// </summary>
+    public ClockOutOperationResult ClockOut(ServerUser caller, TimeClockEntry entry, bool offline)
+    {
+        var open = FindEntry(entry, caller);
+        if (open is null || open.EndTime is not null)
+            return new ClockOutOperationResult { ValidationError = true, ValidationErrorList = [(int)ValidationErrors.CanOnlyEditExistingEntries] };
+
+        var end = offline && entry.EndTime.HasValue ? entry.EndTime.Value : DateTime.UtcNow;
+        if (end < open.StartTimeUtc)
+            return new ClockOutOperationResult { ValidationError = true, ValidationErrorList = [(int)ValidationErrors.EndTimeMustBeAfterStartTime] };
+
+        var employee = User(open.UserId.Value);
+        Close(open, end, employee, entry.Note, caller);
+        var (day, week) = LoggedTime(employee);
+        return new ClockOutOperationResult
+        {
+            ItemId = open.TimeEntryId.Value,
+            LoggedTimeForTheDay = day,
+            LoggedTimeForTheWeek = week,
+            WillClockOutResultInMultipleEntries = LocalDate(open, employee) != end.AddMilliseconds(OffsetMs(employee)).Date
+        };
+    }
+
+    public SwitchTimeEntryResponse Switch(ServerUser caller, TimeClockEntry toClockOut, TimeClockEntry toSwitch, bool offline)
+    {
+        var clockOut = ClockOut(caller, toClockOut, offline);
+        if (clockOut.ValidationError)
+            return new SwitchTimeEntryResponse { ValidationError = true, ValidationErrorList = clockOut.ValidationErrorList };
+
+        if (offline && toSwitch is not null && !toSwitch.StartTimeUtc.HasValue)
+            toSwitch.StartTimeUtc = toClockOut.EndTime;
+        var clockIn = ClockIn(caller, toSwitch, offline);
+        var employee = User(toSwitch?.UserId ?? caller.UserId);
+        var (day, week) = LoggedTime(employee);
+        return new SwitchTimeEntryResponse
+        {
+            ItemId = clockIn.ItemId,
+            ValidationError = clockIn.ValidationError,
+            ValidationErrorList = clockIn.ValidationErrorList,
+            LoggedTimeForTheDay = day,
+            LoggedTimeForTheWeek = week,
+            WillCreateMultipleTimeEntries = clockOut.WillClockOutResultInMultipleEntries
+        };
+    }
+
+    /// <summary>
+    /// Edits an existing entry; the entry as it was goes into its change history. An edit that
+    /// overlaps another entry of the employee is refused unless the request asks to adjust the
+    /// others, which are then cut at the edited entry's edges.
+    /// </summary>
+    public OperationResult UpdateEntry(ServerUser caller, TimeClockEntry entry, bool adjustOverlapping)
+    {
+        var stored = FindEntry(entry, caller);
+        if (stored is null)
+            return Refused(ValidationErrors.CanOnlyEditExistingEntries);
+
+        var start = entry.StartTimeUtc ?? entry.StartTime ?? stored.StartTimeUtc.Value;
+        var end = entry.EndTime;
+        if (end is not null && end <= start)
+            return Refused(ValidationErrors.EndTimeMustBeAfterStartTime);
+        if (start > DateTime.UtcNow.AddMinutes(1))
+            return Refused(ValidationErrors.CanNotCreateEntryInFuture);
+
+        var overlapping = EntriesOf(stored.UserId.Value)
+            .Where(e => e != stored && e.StartTimeUtc < (end ?? DateTime.MaxValue) && (e.EndTime ?? DateTime.MaxValue) > start).ToList();
+        if (overlapping.Count > 0 && !adjustOverlapping)
+            return Refused(ValidationErrors.AttemptToUpdateEntryToOverlapWithOtherExistingEntries);
+
+        var employee = User(stored.UserId.Value);
+        foreach (var other in overlapping)
+        {
+            if (other.StartTimeUtc < start)
+                Close(other, start, employee, other.Note, caller);
+            else if (end is not null)
+            {
+                other.StartTimeUtc = other.StartTime = end;
+                if (other.EndTime is not null) Close(other, other.EndTime.Value, employee, other.Note, caller);
+            }
+        }
+
+        if (!_entryHistory.TryGetValue(stored.TimeEntryId.Value, out var history))
+            _entryHistory[stored.TimeEntryId.Value] = history = [];
+        history.Add(JsonConvert.DeserializeObject<TimeClockEntry>(JsonConvert.SerializeObject(stored)));
+
+        stored.StartTimeUtc = stored.StartTime = start;
+        stored.UserLocalStartTime = start.AddMilliseconds(OffsetMs(employee));
+        stored.EntryDate = stored.UserLocalStartTime.Value.Date;
+        stored.ProjectId = entry.ProjectId;
+        stored.CostCodeId = entry.CostCodeId;
+        stored.ContractorTimeEntryTypeId = entry.ContractorTimeEntryTypeId;
+        Name(stored);
+        if (end is null)
+        {
+            stored.EndTime = stored.UserLocalEndTime = null;
+            stored.LoggedTime = null;
+            stored.Note = entry.Note;
+        }
+        else
+            Close(stored, end.Value, employee, entry.Note, caller);
+
+        return new OperationResult { ItemId = stored.TimeEntryId.Value };
+    }
+
+    public EntryHistoryList History(int timeEntryId)
+    {
+        var entry = Data.TimeEntries.FirstOrDefault(e => e.TimeEntryId == timeEntryId);
+        return new EntryHistoryList
+        {
+            IsManualEntry = entry is not null && entry.EnteredById != entry.UserId,
+            HistoryList = _entryHistory.TryGetValue(timeEntryId, out var history) ? history : []
+        };
+    }
+
+    /// <summary>
+    /// The entries of the listed employees (the caller's when none are listed) whose local date
+    /// lies in the range, by day.
+    /// </summary>
+    public TimeClockDayEntries DayEntries(ServerUser caller, DateTime from, DateTime to, List<int> employeeIds)
+    {
+        var ids = employeeIds is { Count: > 0 } ? employeeIds : [caller.UserId];
+        var entries = Data.TimeEntries
+            .Where(e => ids.Contains(e.UserId ?? 0))
+            .Select(e => (Entry: e, Date: LocalDate(e, User(e.UserId.Value))))
+            .Where(x => x.Date >= from.Date && x.Date <= to.Date);
+        return new TimeClockDayEntries
+        {
+            EntryDayList = entries.GroupBy(x => x.Date).OrderByDescending(g => g.Key).Select(g => new TimeClockDayEntry
+            {
+                EntryDate = g.Key,
+                EntryList = g.Select(x => x.Entry).OrderBy(e => e.StartTimeUtc).ToList(),
+                TimeTotalInMilliseconds = g.Sum(x => x.Entry.LoggedTime ?? 0)
+            }).ToList()
+        };
+    }
+
+    private TimeClockEntry FindEntry(TimeClockEntry entry, ServerUser caller)
+    {
+        if (entry is null) return null;
+        return Data.TimeEntries.FirstOrDefault(e => entry.TimeEntryId > 0 && e.TimeEntryId == entry.TimeEntryId)
+               ?? Data.TimeEntries.FirstOrDefault(e => entry.EntryGUID != Guid.Empty && e.EntryGUID == entry.EntryGUID)
+               ?? (entry.TimeEntryId is null or <= 0 ? OpenEntry(entry.UserId ?? caller.UserId) : null);
+    }
+
+    private void Close(TimeClockEntry entry, DateTime end, ServerUser employee, string note, ServerUser caller)
+    {
+        entry.EndTime = end;
+        entry.UserLocalEndTime = end.AddMilliseconds(OffsetMs(employee));
+        entry.LoggedTime = (int)(end - entry.StartTimeUtc.Value).TotalMilliseconds;
+        entry.AreHoursCalculated = true;
+        entry.Note = note ?? entry.Note;
+        entry.UpdatedById = caller.UserId;
+        entry.UpdatedDate = entry.ChangeDate = DateTime.UtcNow;
+    }
+
+    private void Name(TimeClockEntry entry)
+    {
+        entry.ProjectName = Project(entry.ProjectId ?? 0)?.Info.Name;
+        entry.CostCodeName = Data.TimeClockActivities.FirstOrDefault(a => a.Id == entry.CostCodeId)?.Description;
+        entry.ContractorTimeEntryTypeName = Data.TimeClockEntryTypes.FirstOrDefault(t => t.Id == entry.ContractorTimeEntryTypeId)?.Description;
+    }
+
+    #endregion
+}
