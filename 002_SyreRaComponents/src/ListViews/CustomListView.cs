@@ -5,11 +5,4 @@ namespace SyreRa.Components.ListViews;
 /// </summary>
 public class CustomListView : ListView
 {
-    public CustomListView() : this(ListViewCachingStrategy.RetainElement)
-    {
-    }
-
-    public CustomListView([Parameter("CachingStrategy")] ListViewCachingStrategy cachingStrategy) : base(cachingStrategy)
-    {
-    }
 }

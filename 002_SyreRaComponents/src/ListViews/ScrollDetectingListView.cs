@@ -12,13 +12,19 @@ public class ScrollDetectingListView : ListView
 
     private CancellationTokenSource _stopTimer;
 
-    public ScrollDetectingListView() : this(ListViewCachingStrategy.RetainElement)
-    {
-    }
-
-    public ScrollDetectingListView([Parameter("CachingStrategy")] ListViewCachingStrategy cachingStrategy) : base(cachingStrategy)
+    public ScrollDetectingListView()
     {
         base.Scrolled += OnBaseScrolled;
+    }
+
+    /// <summary>
+    /// XAML sets this as an attribute. MAUI's ListView takes it only through a constructor marked
+    /// with an attribute internal to MAUI, so the value is handed to the base property here.
+    /// </summary>
+    public new ListViewCachingStrategy CachingStrategy
+    {
+        get => base.CachingStrategy;
+        set => typeof(ListView).GetProperty(nameof(ListView.CachingStrategy))!.SetValue(this, value);
     }
 
     public new event EventHandler<ScrollEventArgs> Scrolled;
