@@ -10,5 +10,11 @@ namespace Syncfusion.Maui.PdfViewer
         /// when it sizes the pages for the screen, and it is 1 until then.
         /// </summary>
         internal static double PageSizeMultiplier { get; set; } = 1;
+
+        /// <summary>
+        /// Gets or sets the viewer's current zoom factor, which the form field views scale their
+        /// accessibility bounds by; 1 until the viewer zooms.
+        /// </summary>
+        internal static double ZoomFactor { get; set; } = 1;
     }
 }

@@ -1,6 +1,7 @@
 namespace Syncfusion.Maui.PdfViewer
 {
     using Microsoft.Maui.Graphics;
+    using Syncfusion.Pdf.Interactive;
     using System;
 
     /// <summary>
