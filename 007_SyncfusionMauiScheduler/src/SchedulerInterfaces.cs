@@ -116,6 +116,12 @@ namespace Syncfusion.Maui.Scheduler
     /// </summary>
     internal interface IAgendaViewInfo
     {
+        SchedulerAgendaView AgendaView { get; }
+
+        CalendarType CalendarType { get; }
+
+        bool IsRTLLayout { get; }
+
     }
 
     /// <summary>

@@ -31,7 +31,7 @@ namespace Syncfusion.Maui.Scheduler
         /// Gets the start times the rule produces from the pattern's start, within the range where
         /// one is given, less the exception dates.
         /// </summary>
-        internal static IEnumerable<DateTime> GetDateTimeOccurrences(string? recurrenceRule, DateTime startDate, DateTime? rangeStart, DateTime? rangeEnd, IEnumerable<DateTime>? exceptionDates, DayOfWeek firstDayOfWeek)
+        internal static List<DateTime> GetDateTimeOccurrences(string? recurrenceRule, DateTime startDate, DateTime? rangeStart, DateTime? rangeEnd, IEnumerable<DateTime>? exceptionDates, DayOfWeek firstDayOfWeek)
         {
             var occurrences = new List<DateTime>();
             if (string.IsNullOrEmpty(recurrenceRule))
@@ -50,7 +50,7 @@ namespace Syncfusion.Maui.Scheduler
 
             var interval = rule.TryGetValue("INTERVAL", out var intervalText) && int.TryParse(intervalText, out var intervalValue) && intervalValue > 0 ? intervalValue : 1;
             int? count = rule.TryGetValue("COUNT", out var countText) && int.TryParse(countText, out var countValue) ? countValue : null;
-            DateTime? until = rule.TryGetValue("UNTIL", out var untilText) ? ParseUntil(untilText) : null;
+            DateTime? until = rule.TryGetValue("UNTIL", out var untilText) ? RecurrenceHelperEngine.GetUntilDate(untilText) : null;
             var byDays = rule.TryGetValue("BYDAY", out var byDayText) ? byDayText.Split(',') : Array.Empty<string>();
             var byMonthDay = rule.TryGetValue("BYMONTHDAY", out var monthDayText) && int.TryParse(monthDayText, out var monthDay) ? monthDay : startDate.Day;
             var byMonth = rule.TryGetValue("BYMONTH", out var monthText) && int.TryParse(monthText, out var month) ? month : startDate.Month;
@@ -182,11 +182,21 @@ namespace Syncfusion.Maui.Scheduler
 
             return dates.OrderBy(date => date);
         }
+    }
 
-        private static DateTime? ParseUntil(string text)
+    /// <summary>
+    /// Reads the parts of recurrence rules.
+    /// </summary>
+    internal static class RecurrenceHelperEngine
+    {
+        /// <summary>
+        /// Gets the date of a rule's UNTIL value (20250110, 20250110T000000Z, or month/day/year),
+        /// or DateTime.MaxValue where it is no date.
+        /// </summary>
+        internal static DateTime GetUntilDate(string text)
         {
             var formats = new[] { "yyyyMMdd'T'HHmmss'Z'", "yyyyMMdd'T'HHmmss", "yyyyMMdd", "M/d/yyyy", "MM/dd/yyyy" };
-            return DateTime.TryParseExact(text, formats, CultureInfo.InvariantCulture, DateTimeStyles.None, out var date) ? date : null;
+            return DateTime.TryParseExact(text, formats, CultureInfo.InvariantCulture, DateTimeStyles.None, out var date) ? date : DateTime.MaxValue;
         }
     }
 }

@@ -637,6 +637,9 @@ namespace Syncfusion.Maui.Scheduler
         bool IHeader.IsRTLLayout => isRTLLayout;
 
         /// <inheritdoc/>
+        bool IAgendaViewInfo.IsRTLLayout => isRTLLayout;
+
+        /// <inheritdoc/>
         SchedulerMonthNavigationDirection ISchedulerViewInfo.NavigationDirection => MonthView.NavigationDirection;
 
         /// <inheritdoc/>

@@ -26,6 +26,8 @@ namespace Syncfusion.Maui.Core
     {
         public int Id { get; set; }
 
+        public Rect Bounds { get; set; }
+
         public string Text { get; set; }
 
         public bool IsTouchEnabled { get; set; }

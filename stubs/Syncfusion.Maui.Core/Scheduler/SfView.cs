@@ -40,6 +40,15 @@ namespace Syncfusion.Maui.Core
         }
 
         /// <summary>
+        /// Gets the nodes a screen reader reads for the drawn parts of the view at the size; none
+        /// unless a subclass draws some.
+        /// </summary>
+        protected virtual List<SemanticsNode> GetSemanticsNodesCore(double width, double height)
+        {
+            return new List<SemanticsNode>();
+        }
+
+        /// <summary>
         /// Draws the view.
         /// </summary>
         protected virtual void OnDraw(ICanvas canvas, RectF dirtyRect)
