@@ -19,6 +19,7 @@ using Microsoft.Maui.Controls;
 using Microsoft.Maui.Devices;
 using Microsoft.Maui.Graphics;
 using MvvmHelpers;
+using HybridWebView = SyreRa.Components.Web.HybridWebView;
 
 namespace SyreRa.UI.Entities.DisplayModels.Communications;
 

@@ -1,0 +1,77 @@
+using SyreRa.Core.Entities.Interfaces.Data;
+using SyreRa.Core.Entities.Interfaces.Platform;
+using SyreRa.Core.Entities.Interfaces.Repositories;
+using SyreRa.Core.Entities.Interfaces.Repositories.Projects;
+using SyreRa.Core.Entities.Interfaces.Services;
+using SyreRa.Core.Entities.Responses;
+using SyreRa.Core.Entities.Responses.Authentication;
+using SyreRa.UI.Entities.Interfaces.Auth;
+using SyreRa.UI.Entities.Interfaces.Common;
+using SyreRa.UI.Entities.Interfaces.MainTabs;
+using SyreRa.UI.Entities.Interfaces.Navigation;
+using SyreRa.UI.Entities.PageModels.Base;
+
+namespace SyreRa.UI.Entities.PageModels.Auth;
+
+/// <summary>
+/// Base of the screens that sign a user in or out: the splash screen, sign-in, retry sign-in and
+/// the settings screen's sign-out.
+/// </summary>
+public abstract class BaseAuthViewModel : NavigatingViewModel
+{
+	protected BaseAuthViewModel(IAnalyticsService analyticsService, IMessageDialogService dialogService,
+		IUserDataHelper userDataHelper, INavigationHelper navigationHelper)
+		: base(analyticsService, dialogService, userDataHelper, navigationHelper)
+	{
+	}
+
+	/// <summary>
+	/// Refreshes what the main page reads about the signed-in user: the profile, the contractor's
+	/// settings, the permissions and the features of the user's contractor.
+	/// </summary>
+	protected async Task UpdateUserData(IAuthService authService, IFeatureHelper featureHelper,
+		IPermissionsHelper permissionsHelper, UserData userData)
+	{
+		await authService.UpdateUserInfo();
+		await authService.UpdateContractorUserInfo();
+		await permissionsHelper.UpdatePermissions();
+
+		if (userData != null)
+			await featureHelper.LoadFeatureData(userData.ContractorId);
+	}
+
+	/// <summary>
+	/// Opens the main tabs. On the way, a push registration that failed at an earlier sign-in is
+	/// retried (sign-in itself has just registered, so it skips the retry).
+	/// </summary>
+	protected async Task SetApplicationMainPage(IAuthService authService, IPersistedDataWrapper persistedDataWrapper,
+		IProjectServiceRepository projectService, bool isFromSignIn = false)
+	{
+		if (!isFromSignIn && persistedDataWrapper.GetObject("ShouldRetryPNRegistration", false))
+		{
+			var device = persistedDataWrapper.GetObject<MobileDeviceInformation>("RegisteredMobileDevice", null);
+			if (device is { HasDeviceToken: true } && await authService.RegisterDevice(device.DeviceToken, device.DeviceType))
+				persistedDataWrapper.RemoveValue("ShouldRetryPNRegistration");
+		}
+
+		NavigationHelper.SetMainPage<IMainTabPageViewModel>(Application.Current);
+	}
+
+	/// <summary>
+	/// Signs out, drops every screen's data and goes back to sign-in.
+	/// </summary>
+	protected async Task SignOutAsync(IAuthService authService)
+	{
+		try
+		{
+			await authService.SignOut(true);
+		}
+		catch (Exception e)
+		{
+			LogException(e);
+		}
+
+		await NavigationHelper.ClearData();
+		NavigationHelper.SetMainPage<ISignInPageViewModel>(Application.Current);
+	}
+}
