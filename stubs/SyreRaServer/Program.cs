@@ -114,7 +114,7 @@ public static partial class Program
         Post<BaseRequest>(app, "GetUserInfo/{id:int}", state, (_, _, http) =>
             state.User(RouteId(http)) is { } user ? state.UserInfo(user) : Results.NotFound());
         Post<BaseRequest>(app, "GetContractorUserInfo/{id:int}", state, (_, _, http) =>
-            state.User(RouteId(http)) is not null ? new ContractorUserInfo { DateFormat = state.Data.Contractor.DateFormat } : Results.NotFound());
+            state.User(RouteId(http)) is not null ? new ContractorUserInfo { DateFormat = state.Data.Contractor.DateFormat, ContractorName = state.Data.Contractor.Name } : Results.NotFound());
         Post<RegisterDeviceRequest>(app, "RegisterDevice", state, (r, _) =>
         {
             if (string.IsNullOrEmpty(r.MobileDeviceIdentifier) || string.IsNullOrEmpty(r.MobileDevicePNSToken))
@@ -152,7 +152,7 @@ public static partial class Program
         Post<TimeClockEntryHistoryRequest>(entries, "GetTimeEntryChangeHistory", state, (r, _) => state.History(r.TimeEntryId));
         Post<BaseRequest>(entries, "GetActiveTimeClockUsers", state, (_, _) =>
             state.Data.Users.Where(u => u.IsActive && u.UserType == UserType.Contractor)
-                .Select(u => new TimeClockUser { ItemId = u.UserId, GMTOffset = u.GMTOffset, ObservesDST = u.ObservesDST }).ToList());
+                .Select(u => new TimeClockUser { ItemId = u.UserId, ItemText = u.DisplayName, GMTOffset = u.GMTOffset, ObservesDST = u.ObservesDST }).ToList());
     }
 
     /// <summary>

@@ -79,7 +79,7 @@ public class State
             ValidationToken = IssueToken(user),
             UserIsValid = true,
             UserInfo = UserInfo(user),
-            ContractorUserInfo = new ContractorUserInfo { DateFormat = Data.Contractor.DateFormat }
+            ContractorUserInfo = new ContractorUserInfo { DateFormat = Data.Contractor.DateFormat, ContractorName = Data.Contractor.Name }
         };
     }
 
