@@ -1,4 +1,3 @@
-using Android.App;
 using CommunityToolkit.Maui;
 using Syncfusion.Maui.Core.Hosting;
 using SyreRa.Core.Entities.Enums;
@@ -6,17 +5,13 @@ using SyreRa.Core.Entities.Interfaces.Initializers;
 using SyreRa.Core.Initializers;
 using SyreRa.UI.Initializers;
 using SyreRa.Core.Entities.Shared;
-using SyreRa.Android.Initializers;
-using SyreRa.Android.Renderers;
 using Microsoft.Maui;
 using Microsoft.Maui.Controls;
-using Microsoft.Maui.Controls.Compatibility.Hosting;
 using Microsoft.Maui.Controls.Hosting;
 using Microsoft.Maui.Devices;
 using Microsoft.Maui.Handlers;
 using Microsoft.Maui.Hosting;
 using SyreRa.Components.Effects;
-using SyreRa.Components.Android.Renderers.Effects;
 using SyreRa.Components.Buttons;
 using SyreRa.Components.ListViews;
 using SyreRa.Components.Maps;
@@ -24,35 +19,41 @@ using FFImageLoading.Maui;
 
 using SkiaSharp.Views.Maui.Controls.Hosting;
 using SyreRa.Components.Search;
-using SyreRa.Handlers;
-using MAUI.Handlers;
 using SyreRa.Components.DataEntry;
 using Syncfusion.Maui.TabView;
-using SyreRa.Components.Android.Renderers.Switches;
 using SyreRa.Components.Web;
-using SyreRa.Components.Android.Renderers.Web;
-using SyreRa.Android.Initializers;
-using SyreRa.Android.Renderers.Web;
-using FFImageLoading.Maui.Handlers;
-using SyreRa.UI.Pages.Tabs;
 using SyreRa.Components.Layouts;
 using SyreRa.Components.Labels;
 using Microsoft.Extensions.Logging;
 using Microsoft.Extensions.DependencyInjection;
+using SyreRa.Components;
+using Microsoft.Maui.LifecycleEvents;
+using SyreRa.UI.Pages;
+using SyreRa.Components.Layouts;
+#if ANDROID
+using Android.App;
+using SyreRa.Handlers;
+using FFImageLoading.Maui.Handlers;
+using SyreRa.Android.Initializers;
+using SyreRa.Android.Renderers;
+using Microsoft.Maui.Controls.Compatibility.Hosting;
+using SyreRa.Components.Android.Renderers.Effects;
+using SyreRa.Components.Android.Handlers;
+using SyreRa.Components.Android.Renderers.Switches;
+using SyreRa.Components.Android.Renderers.Web;
+using SyreRa.Android.Initializers;
+using SyreRa.Android.Renderers.Web;
 using Plugin.Firebase.Shared;
 using Plugin.Firebase.Android;
 using Plugin.Firebase.Auth;
 using SyreRa.Components.Android.Renderers.ListViews;
-using SyreRa.Components;
-using Microsoft.Maui.LifecycleEvents;
 using SyreRa.Components.Android.Renderers.Buttons;
 using SyreRa.Android.Renderers;
-using SyreRa.UI.Pages;
 using SyreRa.Components.Android.Renderers.Labels;
 using SyreRa.Components.Android.Renderers.DataEntry;
 using Firebase;
-using SyreRa.Components.Layouts;
 using SyreRa.Components.Android.Renderers.Layouts;
+#endif
 
 namespace SyreRa
 {
@@ -63,6 +64,27 @@ namespace SyreRa
 		/// </summary>
 		public static MauiContext MauiContext;
 
+		/// <summary>
+		/// The platform passes its own service implementations; the Android build gives its
+		/// PlatformInitializer when none is passed.
+		/// </summary>
+		public static MauiApp CreateMauiApp(IPlatformInitializer platformInitializer = null)
+		{
+			var builder = MauiApp.CreateBuilder();
+			builder.UseMauiApp<App>()
+				.UseMauiCommunityToolkit()
+				.ConfigureSyncfusionCore()
+				.UseFFImageLoading()
+				.UseSkiaSharp()
+				.RegisterEffects()
+				.RegisterHandlers();
+#if ANDROID
+			builder.RegisterFirebaseServices();
+			platformInitializer ??= new PlatformInitializer();
+#endif
+			return builder.RegisterIoCContainer(platformInitializer);
+		}
+
 		private static MauiAppBuilder RegisterEffects(this MauiAppBuilder builder)
 		{
 			builder.ConfigureEffects(effects =>
@@ -70,8 +92,10 @@ namespace SyreRa
 				// Each pair maps a shared effect type to the Android implementation that shares
 				// its name.
 				effects.Add<Components.Effects.DisabledScrollEffect, Components.Android.Renderers.Effects.DisabledScrollEffect>();
+#if ANDROID
 				effects.Add<Components.Effects.ConversationListViewAutoScrollEffect, Components.Android.Renderers.Effects.ConversationListViewAutoScrollEffect>();
 				effects.Add<Components.Effects.FontWeightEffect, Components.Android.Renderers.Effects.FontWeightEffect>();
+#endif
 				effects.Add<Components.Effects.ListViewSeparatorEffect, Components.Android.Renderers.Effects.ListViewSeparatorEffect>();
 			});
 
@@ -82,6 +106,7 @@ namespace SyreRa
 		{
 			builder.ConfigureMauiHandlers(handlers =>
 			{
+#if ANDROID
 				handlers.AddHandler<DefaultMap, MapHandler>();
 
 				handlers.AddHandler<CustomSearchBar, SearchBarExHandler>();
@@ -120,25 +145,25 @@ namespace SyreRa
 				handlers.AddCompatibilityRenderer<CustomListView, CustomListViewRenderer>();
 
 				handlers.AddCompatibilityRenderer<CustomFrame, CustomFrameRenderer>();
+#endif
 			});
 
 			return builder;
 		}
 
-		private static void RegisterIoCContainer(this MauiAppBuilder builder)
+		private static MauiApp RegisterIoCContainer(this MauiAppBuilder builder, IPlatformInitializer platformInitializer)
 		{
-			CoreInitializer.Init(builder,
-				new PlatformInitializer(),
+			// Init builds the app, so every service registration must come before this call.
+			// ComponentsInitializer gets the built provider and can only resolve services
+			// registered by CoreInitializer and the platform and UI initializers.
+			var app = CoreInitializer.Init(builder,
+				platformInitializer,
 				new UIInitializer(),
 				GetBuildConfiguration()
 			);
 
-			// Build() runs here, so every service registration must come before this call.
-			// ComponentsInitializer gets the built provider and can only resolve services
-			// registered by CoreInitializer and the platform and UI initializers.
-			var app = builder.Build();
-
 			ComponentsInitializer.Init(app.Services);
+			return app;
 		}
 
 		private static MSBuildConfiguration GetBuildConfiguration()
@@ -150,6 +175,7 @@ namespace SyreRa
 			};
 		}
 
+#if ANDROID
 		private static MauiAppBuilder RegisterFirebaseServices(this MauiAppBuilder builder)
 		{
 			builder.ConfigureLifecycleEvents(events =>
@@ -190,5 +216,6 @@ namespace SyreRa
 				null,
 				null);
 		}
+#endif
 	}
 }

@@ -32,8 +32,8 @@ namespace SyreRa.Android.Initializers
             builder.AddSingleton<ILauncherShortcut, LauncherShortcut>();
             // Registered only as ISpeechRecognitionServiceBase, not as ISpeechRecognitionService.
             builder.AddSingleton<ISpeechRecognitionServiceBase, SpeechRecognitionService>();
-            builder.AddSingleton<IToastHelper, ToastHelper>();
-            builder.AddSingleton<IShareFileService, ShareFileService>();
+            // IToastHelper and IShareFileService come from the UI initializer (its ToastHelper and
+            // ShareFileService), which registers after this one and so wins.
             builder.AddSingleton<IFileDownloadService, FileDownloadService>();
             builder.AddSingleton<ICustomAlertHelper, CustomAlertHelper>();
             // As a singleton, its notification and request-code counters are shared by all
