@@ -74,9 +74,9 @@ namespace Syncfusion.Maui.Scheduler
 
                 var duration = appointment.ActualEndTime - appointment.ActualStartTime;
                 // Occurrences that start before the range but still run into it are included.
-                var occurrences = SchedulerRecurrenceManager.GetDateTimeOccurrences(appointment.RecurrenceRule, appointment.ActualStartTime, rangeStart - duration, rangeEnd, appointment.ActualRecurrenceExceptionDates, firstDayOfWeek);
+                var occurrences = SchedulerRecurrenceManager.GetDateTimeOccurrences(appointment.RecurrenceRule, appointment.ActualStartTime, rangeStart - duration, rangeEnd, null, firstDayOfWeek);
                 var index = 0;
-                foreach (var occurrenceStart in occurrences)
+                foreach (var occurrenceStart in occurrences.Where(date => !appointment.ActualRecurrenceExceptionDates.Any(exceptionDate => exceptionDate.Date == date.Date)))
                 {
                     index++;
                     var occurrence = CloneRecurrenceAppointment(appointment, index, occurrenceStart, timeZone);

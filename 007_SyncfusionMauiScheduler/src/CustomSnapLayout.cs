@@ -186,19 +186,6 @@ namespace Syncfusion.Maui.Scheduler
             BuildView();
         }
 
-        /// <summary>
-        /// Gets the dates the month view shows for the display date: whole weeks from the week of
-        /// the month's first day, six weeks unless the month view shows fewer (then from the week of
-        /// the display date).
-        /// </summary>
-        internal static List<DateTime> GetMonthVisibleDates(DateTime displayDate, DayOfWeek firstDayOfWeek, int numberOfWeeks)
-        {
-            var firstDate = numberOfWeeks == 6 ? new DateTime(displayDate.Year, displayDate.Month, 1) : displayDate.Date;
-            var offset = ((int)firstDate.DayOfWeek - (int)firstDayOfWeek + 7) % 7;
-            var startDate = firstDate.AddDays(-offset);
-            return Enumerable.Range(0, numberOfWeeks * 7).Select(day => startDate.AddDays(day)).ToList();
-        }
-
         private void BuildView()
         {
             Children.Clear();
@@ -208,7 +195,11 @@ namespace Syncfusion.Maui.Scheduler
             List<DateTime> visibleDates;
             if (schedulerViewInfo.View == SchedulerView.Month)
             {
-                visibleDates = GetMonthVisibleDates(displayDate, ((IHeader)schedulerViewInfo).FirstDayOfWeek, SchedulerViewHelper.GetNumberOfVisibleWeeks(schedulerViewInfo.MonthView));
+                // Whole weeks from the week of the month's first day, six weeks unless the month view
+                // shows fewer (then from the week of the display date).
+                var weeks = SchedulerViewHelper.GetNumberOfVisibleWeeks(schedulerViewInfo.MonthView);
+                var startDate = weeks == 6 ? new DateTime(displayDate.Year, displayDate.Month, 1) : displayDate.Date;
+                visibleDates = SchedulerDateTimeHelper.GetVisibleDates(startDate, SchedulerWeekDays.None, ((IHeader)schedulerViewInfo).FirstDayOfWeek, SchedulerDateTimeHelper.GetViewDatesCount(SchedulerView.Month, -1, weeks, SchedulerWeekDays.None), false);
                 monthView = new MonthViewLayout(schedulerViewInfo, visibleDates);
                 Children.Add(monthView);
             }

@@ -50,11 +50,85 @@ namespace Syncfusion.Maui.Scheduler
         }
 
         /// <summary>
+        /// Gets the number of dates a view covers: a day or the set number of days, a week, or the
+        /// month view's weeks.
+        /// </summary>
+        internal static int GetViewDatesCount(SchedulerView view, int numberOfVisibleDays, int numberOfVisibleWeeks, SchedulerWeekDays nonWorkingDays)
+        {
+            switch (view)
+            {
+                case SchedulerView.Day:
+                case SchedulerView.TimelineDay:
+                    return numberOfVisibleDays > 0 ? numberOfVisibleDays : 1;
+                case SchedulerView.Week:
+                case SchedulerView.WorkWeek:
+                case SchedulerView.TimelineWeek:
+                case SchedulerView.TimelineWorkWeek:
+                    return numberOfVisibleDays > 0 ? numberOfVisibleDays : 7;
+                case SchedulerView.Month:
+                    return numberOfVisibleWeeks * 7;
+                case SchedulerView.TimelineMonth:
+                    // Six weeks always hold the whole month; its own dates are picked out later.
+                    return 42;
+                default:
+                    return 1;
+            }
+        }
+
+        /// <summary>
+        /// Gets the visible dates from the start date: a whole-week count starts on the first day
+        /// of the week, fewer dates start on the date itself; non-working days are left out where
+        /// the view leaves them out.
+        /// </summary>
+        internal static List<DateTime> GetVisibleDates(DateTime startDate, SchedulerWeekDays nonWorkingDays, DayOfWeek firstDayOfWeek, int count, bool hideNonWorkingDays)
+        {
+            var start = startDate.Date;
+            if (count >= 7 && count % 7 == 0)
+            {
+                start = start.AddDays(-(((int)start.DayOfWeek - (int)firstDayOfWeek + 7) % 7));
+            }
+
+            var dates = Enumerable.Range(0, count).Select(day => start.AddDays(day));
+            if (nonWorkingDays != SchedulerWeekDays.None || hideNonWorkingDays)
+            {
+                dates = dates.Where(date => !nonWorkingDays.HasFlag((SchedulerWeekDays)(1 << (int)date.DayOfWeek)));
+            }
+
+            return dates.ToList();
+        }
+
+        /// <summary>
+        /// Gets the start date of the view after the one that holds the date.
+        /// </summary>
+        internal static DateTime GetNextViewStartDate(SchedulerView view, int numberOfVisibleDays, int numberOfVisibleWeeks, DateTime date, SchedulerWeekDays nonWorkingDays)
+        {
+            return GetViewStartDate(view, numberOfVisibleDays, numberOfVisibleWeeks, date, nonWorkingDays, 1);
+        }
+
+        /// <summary>
+        /// Gets the start date of the view before the one that holds the date.
+        /// </summary>
+        internal static DateTime GetPreviousViewStartDate(SchedulerView view, int numberOfVisibleDays, int numberOfVisibleWeeks, DateTime date, SchedulerWeekDays nonWorkingDays)
+        {
+            return GetViewStartDate(view, numberOfVisibleDays, numberOfVisibleWeeks, date, nonWorkingDays, -1);
+        }
+
+        /// <summary>
         /// Gets the ISO week number of the date.
         /// </summary>
         internal static int GetWeekNumberOfYear(DateTime date)
         {
             return ISOWeek.GetWeekOfYear(date);
+        }
+
+        private static DateTime GetViewStartDate(SchedulerView view, int numberOfVisibleDays, int numberOfVisibleWeeks, DateTime date, SchedulerWeekDays nonWorkingDays, int direction)
+        {
+            if ((view == SchedulerView.Month && numberOfVisibleWeeks == 6) || view == SchedulerView.TimelineMonth)
+            {
+                return new DateTime(date.Year, date.Month, 1).AddMonths(direction);
+            }
+
+            return date.Date.AddDays(direction * GetViewDatesCount(view, numberOfVisibleDays, numberOfVisibleWeeks, nonWorkingDays));
         }
     }
 

@@ -9,8 +9,12 @@ namespace Syncfusion.Maui.Scheduler
     /// <summary>
     /// What the scheduler's layouts read from and call on the scheduler.
     /// </summary>
-    internal interface IScheduler
+    internal interface IScheduler : ISchedulerViewInfo
     {
+        DayOfWeek FirstDayOfWeek { get; }
+
+        List<SchedulerAppointment>? GetAppointments();
+
         void UpdateVisibleAppointment();
 
     }
@@ -222,6 +226,10 @@ namespace Syncfusion.Maui.Scheduler
     /// </summary>
     internal interface ISchedulerCommon
     {
+        SchedulerView View { get; set; }
+
+        SchedulerViews AllowedViews { get; }
+
         Color SchedulerHoverColor { get; }
 
         Color AgendaViewAppointmentTextColor { get; }

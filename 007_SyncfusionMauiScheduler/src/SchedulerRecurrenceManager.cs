@@ -29,9 +29,9 @@ namespace Syncfusion.Maui.Scheduler
 
         /// <summary>
         /// Gets the start times the rule produces from the pattern's start, within the range where
-        /// one is given, less the exception dates.
+        /// one is given, and up to the end date where one is given.
         /// </summary>
-        internal static List<DateTime> GetDateTimeOccurrences(string? recurrenceRule, DateTime startDate, DateTime? rangeStart, DateTime? rangeEnd, IEnumerable<DateTime>? exceptionDates, DayOfWeek firstDayOfWeek)
+        internal static List<DateTime> GetDateTimeOccurrences(string? recurrenceRule, DateTime startDate, DateTime? rangeStart, DateTime? rangeEnd, DateTime? endDate, DayOfWeek firstDayOfWeek)
         {
             var occurrences = new List<DateTime>();
             if (string.IsNullOrEmpty(recurrenceRule))
@@ -55,8 +55,7 @@ namespace Syncfusion.Maui.Scheduler
             var byMonthDay = rule.TryGetValue("BYMONTHDAY", out var monthDayText) && int.TryParse(monthDayText, out var monthDay) ? monthDay : startDate.Day;
             var byMonth = rule.TryGetValue("BYMONTH", out var monthText) && int.TryParse(monthText, out var month) ? month : startDate.Month;
             int? bySetPosition = rule.TryGetValue("BYSETPOS", out var setPosText) && int.TryParse(setPosText, out var setPos) ? setPos : null;
-            var excluded = exceptionDates?.Select(date => date.Date).ToHashSet() ?? new HashSet<DateTime>();
-            var end = rangeEnd ?? until ?? DateTime.MaxValue.AddYears(-1);
+            var end = new[] { rangeEnd, endDate, until }.Where(date => date != null).Select(date => date!.Value).DefaultIfEmpty(DateTime.MaxValue.AddYears(-1)).Min();
             var produced = 0;
 
             // Each period (day, week, month or year) gives its dates in order; the loop stops at
@@ -77,7 +76,7 @@ namespace Syncfusion.Maui.Scheduler
                     }
 
                     produced++;
-                    if ((rangeStart == null || date >= rangeStart) && !excluded.Contains(date.Date))
+                    if (rangeStart == null || date >= rangeStart)
                     {
                         occurrences.Add(date);
                     }

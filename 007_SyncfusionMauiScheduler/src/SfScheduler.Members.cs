@@ -652,43 +652,56 @@ namespace Syncfusion.Maui.Scheduler
         List<SchedulerResource>? IResourceViewInfo.SchedulerResources => resourceManager?.Resources;
 
         /// <summary>
-        /// Moves the selected date with the arrow keys: a day sideways, a week up or down in the
-        /// month view; the view follows the selection.
+        /// Moves the selected date with the arrow keys (a day sideways, a week up or down in the
+        /// month view; a time slot in the timeline views), the view following the selection, and
+        /// switches views with the view keys.
         /// </summary>
         void ISchedulerViewInfo.ProcessKeyDown(Syncfusion.Maui.Core.Internals.KeyEventArgs e)
         {
-            int days;
-            switch (e.Key)
+            KeyNavigationHelper.ProcessViewNavigation(this, e);
+            if (e.Handled)
             {
-                case Syncfusion.Maui.Core.Internals.KeyboardKey.Left:
-                    days = isRTLLayout ? 1 : -1;
-                    break;
-                case Syncfusion.Maui.Core.Internals.KeyboardKey.Right:
-                    days = isRTLLayout ? -1 : 1;
-                    break;
-                case Syncfusion.Maui.Core.Internals.KeyboardKey.Up:
-                    days = View == SchedulerView.Month ? -7 : -1;
-                    break;
-                case Syncfusion.Maui.Core.Internals.KeyboardKey.Down:
-                    days = View == SchedulerView.Month ? 7 : 1;
-                    break;
-                default:
-                    return;
+                return;
             }
 
-            var date = (SelectedDate ?? DisplayDate).Date.AddDays(days);
-            if (date < MinimumDateTime.Date || date > MaximumDateTime.Date)
+            var selectedDate = SelectedDate ?? DisplayDate.Date;
+            var timeInterval = SchedulerViewHelper.GetTimeSlotSettings(this).TimeInterval.TotalMinutes;
+            DateTime? date;
+            if (View == SchedulerView.Month)
+            {
+                date = KeyNavigationHelper.GetMonthKeyNavigationDate(this, e, selectedDate);
+            }
+            else if (SchedulerViewHelper.IsTimelineView(View))
+            {
+                date = KeyNavigationHelper.GetTimelineKeyNavigationDate(this, e, selectedDate, timeInterval);
+            }
+            else if (View == SchedulerView.Agenda)
+            {
+                return;
+            }
+            else
+            {
+                date = KeyNavigationHelper.GetDaysKeyNavigationDate(this, e, selectedDate, timeInterval, visibleDates, null!).Item1;
+            }
+
+            if (date == null || date.Value < MinimumDateTime || date.Value > MaximumDateTime)
             {
                 return;
             }
 
             SelectedDate = date;
-            if (visibleDates.Count > 0 && (date < visibleDates[0].Date || date > visibleDates[visibleDates.Count - 1].Date))
+            if (visibleDates.Count > 0 && (date.Value.Date < visibleDates[0].Date || date.Value.Date > visibleDates[visibleDates.Count - 1].Date))
             {
-                DisplayDate = date;
+                DisplayDate = date.Value;
             }
 
             e.Handled = true;
+        }
+
+        /// <inheritdoc/>
+        List<SchedulerAppointment>? IScheduler.GetAppointments()
+        {
+            return appointments;
         }
 
         /// <summary>

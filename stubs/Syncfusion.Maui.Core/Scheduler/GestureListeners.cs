@@ -129,19 +129,19 @@ namespace Syncfusion.Maui.Core.Internals
     public enum KeyboardKey
     {
         None,
-        Enter,
-        Escape,
-        Space,
-        Tab,
-        Left,
-        Up,
-        Right,
-        Down,
-        Home,
-        End,
-        PageUp,
-        PageDown,
-        Delete,
+        KeyLeft,
+        KeyUp,
+        KeyRight,
+        KeyDown,
+        KeyToDayView,
+        KeyToWeekView,
+        KeyToWorkWeekView,
+        KeyToMonthView,
+        KeyToTimelineDayView,
+        KeyToTimelineWeekView,
+        KeyToTimelineWorkWeek,
+        KeyToTimelineMonthView,
+        KeyToAgendaView,
     }
 
     /// <summary>
