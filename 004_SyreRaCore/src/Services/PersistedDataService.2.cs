@@ -3,11 +3,16 @@ using Microsoft.Maui.Storage;
 namespace SyreRa.Core.Services;
 
 /// <summary>
-/// The writing half of PersistedDataService: primitive values go to the same named Preferences
-/// store the getters read from.
+/// The rest of PersistedDataService: primitive values are written to, and read generically from,
+/// the same named Preferences store the other getters read from.
 /// </summary>
 public partial class PersistedDataService
 {
+    /// <summary>
+    /// Reads a primitive value of any type Preferences stores, from the same named store.
+    /// </summary>
+    public T GetValueOrDefault<T>(string key, T defaultValue) => Preferences.Default.Get(key, defaultValue, FileName);
+
     public bool PersistValue(string key, string value) => Persist(() => Preferences.Set(key, value, FileName));
 
     public bool PersistValue(string key, int value) => Persist(() => Preferences.Set(key, value, FileName));

@@ -93,7 +93,7 @@ public partial class PersistedDataService : IPersistedDataWrapper
     /// <param name="key">Key for accessing storage</param>
     /// <param name="defaultValue">Default value to send back in case of errors, or if no object matching given key is found</param>
     /// <returns></returns>
-    public T GetObject<T>(string key, T defaultValue)
+    public T GetObject<T>(string key, T defaultValue = default)
     {
         // A missing key and a stored empty string both count as absent and return defaultValue.
         var json = GetValueOrDefault(key, string.Empty);

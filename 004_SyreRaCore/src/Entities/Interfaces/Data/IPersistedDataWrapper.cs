@@ -8,9 +8,10 @@ public interface IPersistedDataWrapper
     void ClearPreferences();
     bool Contains(string key);
     UserData? GetAuthData();
-    T GetObject<T>(string key, T defaultValue);
+    T GetObject<T>(string key, T defaultValue = default);
     int GetValueOrDefault(string key, int defaultValue);
     string GetValueOrDefault(string key, string defaultValue);
+    T GetValueOrDefault<T>(string key, T defaultValue);
     bool PersistAuthData(UserData userData);
     bool PersistObject<T>(string key, T value);
     bool PersistValue(string key, string value);

@@ -7,6 +7,6 @@ namespace SyreRa.Core.Entities.Interfaces.Services;
 public interface IFilesService
 {
     Task<MediaAttachmentListResponse> UploadMediaFiles(List<MediaAttachmentRequest> mediaAttachments);
-    Task<PhotoListResponse> FetchPhotos(int projectId, int labelOid, int pageNumber, int pageSize);
+    Task<PhotoListResponse> FetchPhotos(int projectId, int labelOid, int pageNumber, int pageSize = 50);
     Task<PhotoLabelsResponse> FetchActivePhotoLabels(int projectOid);
 }
