@@ -61,7 +61,8 @@ public static partial class Program
     /// Maps a POST that reads Core's request class from the JSON body and answers with the JSON of
     /// what answer returns. Unless open, the call needs a token this server issued
     /// (ClientConstants.AuthTokenHeaderKey), else 401, which HttpHelper turns into a
-    /// CustomHttpException with that status.
+    /// CustomHttpException with that status. While the data file puts the site under maintenance,
+    /// only the open calls answer; the others get 503.
     /// </summary>
     private static void Post<TReq>(RouteGroupBuilder group, string action, State state, Func<TReq, ServerUser, HttpContext, object> answer, bool open = false) =>
         group.MapPost(action, async (HttpContext http) =>
@@ -69,6 +70,8 @@ public static partial class Program
             var user = state.UserByToken(http.Request.Headers[ClientConstants.AuthTokenHeaderKey].FirstOrDefault());
             if (user is null && !open)
                 return Results.Unauthorized();
+            if (state.Data.SiteUnderMaintenance && !open)
+                return Results.StatusCode(StatusCodes.Status503ServiceUnavailable);
 
             var request = JsonConvert.DeserializeObject<TReq>(await new StreamReader(http.Request.Body).ReadToEndAsync());
             object result;
@@ -102,13 +105,12 @@ public static partial class Program
         Post<ResetRequest>(app, "ResetUserPassword", state, (r, _) =>
             state.Data.Users.Any(u => u.IsActive && string.Equals(u.Email, r.EmailAddress?.Trim(), StringComparison.OrdinalIgnoreCase)) ? Done() : Refused(), open: true);
 
-        // A refresh for another user than the token's is refused; otherwise the old token gives
-        // way to a new one.
+        // A refresh for another user than the token's is refused; otherwise a new token is issued
+        // (the old one stays good, for calls already on their way).
         Post<BaseRequest>(app, "UpdateUserLogin/{id:int}", state, (_, user, http) =>
         {
             if (RouteId(http) != user.UserId)
                 return new UpdateUserLastLoginDateTimeResponse { ValidationError = true, ValidationErrorList = [0] };
-            state.RevokeToken(http.Request.Headers[ClientConstants.AuthTokenHeaderKey]);
             return new UpdateUserLastLoginDateTimeResponse { ItemId = user.UserId, ValidationToken = state.IssueToken(user) };
         });
         Post<BaseRequest>(app, "GetUserInfo/{id:int}", state, (_, _, http) =>

@@ -90,8 +90,6 @@ public class State
         return token;
     }
 
-    public void RevokeToken(string token) => _tokens.Remove(token);
-
     public UserInfo UserInfo(ServerUser user) => new()
     {
         UserOId = user.UserId,

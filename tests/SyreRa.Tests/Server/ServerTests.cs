@@ -94,6 +94,20 @@ public class ServerTests : IAsyncLifetime
     }
 
     [Fact]
+    public async Task AnEditOverlappingAnotherEntryIsRefusedUnlessTheOtherIsAdjusted()
+    {
+        await _auth.SignIn("employee@northwind.test", "employee1");
+        var edit = new TimeClockEntry { TimeEntryId = 1002, ProjectId = 102, StartTimeUtc = new DateTime(2026, 12, 10, 15, 0, 0, DateTimeKind.Utc), EndTime = new DateTime(2026, 12, 10, 17, 0, 0, DateTimeKind.Utc) };
+
+        Assert.True((await _timeClock.UpdateTimeClockEntry(edit, "late start", false)).ValidationError);
+        Assert.False((await _timeClock.UpdateTimeClockEntry(edit, "late start", true)).ValidationError);
+
+        var other = JsonConvert.DeserializeObject<TimeClockEntry>(await _timeClock.GetTimeClockEntryDetails(1001));
+        Assert.Equal(edit.StartTimeUtc, other.EndTime?.ToUniversalTime());
+        Assert.Single(JsonConvert.DeserializeObject<EntryHistoryList>(await _timeClock.GetTimeEntryChangeHistory(1002)).HistoryList);
+    }
+
+    [Fact]
     public async Task AnUnknownTokenIsRefusedWith401()
     {
         await _auth.SignIn("employee@northwind.test", "employee1");
