@@ -73,6 +73,22 @@ namespace Syncfusion.Maui.Scheduler
         }
 
         /// <summary>
+        /// Hands the scheduler's binding context on to its settings, so their bindings (such as the
+        /// month view's AppointmentDisplayMode) read the same source.
+        /// </summary>
+        protected override void OnBindingContextChanged()
+        {
+            base.OnBindingContextChanged();
+            foreach (var settings in new BindableObject[] { HeaderView, MonthView, DaysView, TimelineView, AgendaView, WeekNumberStyle, ResourceView, AppointmentMapping })
+            {
+                if (settings != null)
+                {
+                    SetInheritedBindingContext(settings, BindingContext);
+                }
+            }
+        }
+
+        /// <summary>
         /// Adds the scheduler's layout to its logical children.
         /// </summary>
         private void AddLogicalChildren()

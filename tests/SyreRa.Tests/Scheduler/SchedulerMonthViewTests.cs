@@ -1,6 +1,7 @@
 using System.Collections.ObjectModel;
 using System.Reflection;
 using Microsoft.Maui.Controls.Shapes;
+using Microsoft.Maui.Controls.Xaml;
 using Syncfusion.Maui.Scheduler;
 
 namespace SyreRa.Tests.Scheduler;
@@ -111,5 +112,40 @@ public class SchedulerMonthViewTests
 
         Assert.Empty(Cell(scheduler, new DateTime(2026, 4, 1)).GestureRecognizers);
         Assert.Single(Cell(scheduler, new DateTime(2026, 4, 2)).GestureRecognizers);
+    }
+
+    public class CalendarModel
+    {
+        public DateTime InitialCalendarDateDisplay { get; set; } = new DateTime(2026, 3, 10);
+        public DateTime MinimumDateTime { get; set; } = new DateTime(2016, 3, 10);
+        public DateTime MaximumDateTime { get; set; } = new DateTime(2027, 3, 10);
+        public DateTime SelectedDate { get; set; } = new DateTime(2026, 3, 10);
+        public ObservableCollection<ScheduleItem> ScheduleTaskItemsList { get; set; } = new();
+        public SchedulerMonthAppointmentDisplayMode DisplayMode { get; set; } = SchedulerMonthAppointmentDisplayMode.Text;
+        public Command<SchedulerTappedEventArgs> ShouldShowAgendaView { get; set; }
+    }
+
+    [Fact]
+    public void The_schedule_calendar_page_scheduler_xaml_binds_to_its_model()
+    {
+        TestDispatcher.Install();
+        // The SfScheduler element of the app's page, with its page-level resources put in plainly.
+        var page = File.ReadAllText(System.IO.Path.Combine(AppContext.BaseDirectory, "../../../../../003_SyreRaUI/src/Pages/MainTabs/Projects/Schedule/ScheduleCalendarPage.xaml"));
+        var start = page.IndexOf("<scheduler:SfScheduler");
+        var end = page.IndexOf("</scheduler:SfScheduler>") + "</scheduler:SfScheduler>".Length;
+        var element = page[start..end].Replace("{StaticResource HeaderTemplate}", "{x:Null}").Replace("{DynamicResource PrimaryBlue}", "Blue").Replace("{DynamicResource Color20}", "Gray");
+        var xaml = "<ContentView xmlns=\"http://schemas.microsoft.com/dotnet/2021/maui\" xmlns:x=\"http://schemas.microsoft.com/winfx/2009/xaml\" xmlns:scheduler=\"http://schemas.syncfusion.com/maui\">" + element + "</ContentView>";
+        DateTime? tappedDate = null;
+        var model = new CalendarModel { ShouldShowAgendaView = new Command<SchedulerTappedEventArgs>(args => tappedDate = args.Date) };
+        model.ScheduleTaskItemsList.Add(new ScheduleItem { EventName = "Inspection", From = new DateTime(2026, 3, 20, 9, 0, 0), To = new DateTime(2026, 3, 20, 10, 0, 0), Background = Brush.Green });
+
+        var scheduler = (SfScheduler)new ContentView { BindingContext = model }.LoadFromXaml(xaml).Content;
+        scheduler.Measure(350, 500);
+
+        Assert.Equal(SchedulerMonthAppointmentDisplayMode.Text, scheduler.MonthView.AppointmentDisplayMode);
+        var cell = Cell(scheduler, new DateTime(2026, 3, 20));
+        Assert.Contains("Inspection", Texts(cell));
+        SendTapped.Invoke(cell.GestureRecognizers.OfType<TapGestureRecognizer>().Single(), new object[] { cell, null });
+        Assert.Equal(new DateTime(2026, 3, 20), tappedDate);
     }
 }
