@@ -1,7 +1,8 @@
 // Stand-in for the company's server: the JSON API under /api/ that Core's services post to (each
 // answer computed from the request and the in-memory state), and the web-view pages, which answer
 // with a plain page naming the route and its parameters.
-// Start: dotnet run --project stubs/SyreRaServer [-- http://127.0.0.1:5080] [--data FILE]
+// Start: dotnet run --project stubs/SyreRaServer [-- [http://127.0.0.1:5080 | --urls URL] [--data FILE]];
+// the app reaches it when SYRERA_SERVER holds the same address (ClientConstants.Init, Debug).
 using Microsoft.AspNetCore.Builder;
 using Microsoft.AspNetCore.Http;
 using Microsoft.AspNetCore.Routing;
@@ -28,7 +29,12 @@ public static partial class Program
 {
     public const string DefaultUrl = "http://127.0.0.1:5080";
 
-    public static void Main(string[] args) => Build(args).Run();
+    public static void Main(string[] args)
+    {
+        var app = Build(args);
+        app.Lifetime.ApplicationStarted.Register(() => Console.WriteLine($"SyreRa server stand-in on {string.Join(", ", app.Urls)}"));
+        app.Run();
+    }
 
     /// <summary>
     /// The server on the address given first on the command line or by --urls (DefaultUrl
