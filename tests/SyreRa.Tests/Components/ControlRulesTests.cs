@@ -4,7 +4,10 @@ using SyreRa.Components.Behaviors;
 using SyreRa.Components.DataEntry;
 using SyreRa.Components.Enums;
 using SyreRa.Components.Layouts;
+using SyreRa.Components.ListViews;
+using SyreRa.Components.Search;
 using SyreRa.Components.Toolbar;
+using SyreRa.Tests.Scheduler;
 
 namespace SyreRa.Tests.Components;
 
@@ -66,6 +69,32 @@ public class ControlRulesTests
         Assert.DoesNotContain(inner, stack.Children);
         expander.IsExpanded = true;
         Assert.Contains(inner, stack.Children);
+    }
+
+    [Fact]
+    public void TheContactsListTakesItsCachingStrategyFromXaml()
+    {
+        TestDispatcher.Install();
+        const string xaml = "<ContentView xmlns=\"http://schemas.microsoft.com/dotnet/2021/maui\" " +
+                            "xmlns:listViews=\"clr-namespace:SyreRa.Components.ListViews;assembly=Components\">" +
+                            "<listViews:ScrollDetectingListView CachingStrategy=\"RecycleElement\" /></ContentView>";
+
+        var list = (ScrollDetectingListView)new ContentView().LoadFromXaml(xaml).Content;
+
+        Assert.Equal(ListViewCachingStrategy.RecycleElement, list.CachingStrategy);
+    }
+
+    [Fact]
+    public void TheFilterListShowsItsEmptyTextUntilItemsCome()
+    {
+        TestDispatcher.Install();
+        var items = new System.Collections.ObjectModel.ObservableCollection<string>();
+        var list = new FilterListView { EmptyText = "No Schedule Tasks", ItemsSource = items };
+        var emptyLabel = (Label)list.Children[1];
+
+        Assert.True(emptyLabel.IsVisible);
+        items.Add("task");
+        Assert.False(emptyLabel.IsVisible);
     }
 
     [Fact]
