@@ -7,9 +7,7 @@ using SyreRa.Core.Entities.Interfaces.Platform;
 using SyreRa.Core.Entities.Interfaces.Repositories;
 using SyreRa.Core.Entities.Interfaces.Repositories.Projects;
 using SyreRa.Core.Entities.Interfaces.Services;
-using SyreRa.Core.Entities.Models.Auth;
 using SyreRa.Core.Entities.Responses.Authentication;
-using SyreRa.Core.Entities.Responses.General;
 using SyreRa.UI.Entities.Commands;
 using SyreRa.UI.Entities.Constants;
 using SyreRa.UI.Entities.DataTransfer.AppInit;
@@ -17,7 +15,6 @@ using SyreRa.UI.Entities.Interfaces.Auth;
 using SyreRa.UI.Entities.Interfaces.Common;
 using SyreRa.UI.Entities.Interfaces.DeadEnds;
 using SyreRa.UI.Entities.Interfaces.Navigation;
-using SyreRa.UI.Entities.Interfaces.Projects;
 
 namespace SyreRa.UI.Entities.PageModels.Auth;
 

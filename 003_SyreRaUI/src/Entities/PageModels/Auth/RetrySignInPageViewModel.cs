@@ -5,16 +5,13 @@ using SyreRa.Core.Entities.Interfaces.Platform;
 using SyreRa.Core.Entities.Interfaces.Repositories;
 using SyreRa.Core.Entities.Interfaces.Repositories.Projects;
 using SyreRa.Core.Entities.Interfaces.Services;
-using SyreRa.Core.Entities.Models.Auth;
 using SyreRa.Core.Entities.Responses.Authentication;
-using SyreRa.Core.Entities.Responses.General;
 using SyreRa.UI.Entities.Commands;
 using SyreRa.UI.Entities.Constants;
 using SyreRa.UI.Entities.Interfaces.Auth;
 using SyreRa.UI.Entities.Interfaces.Common;
 using SyreRa.UI.Entities.Interfaces.DeadEnds;
 using SyreRa.UI.Entities.Interfaces.Navigation;
-using SyreRa.UI.Entities.Interfaces.Projects;
 
 namespace SyreRa.UI.Entities.PageModels.Auth;
 

@@ -10,6 +10,7 @@ using SyreRa.Core.Entities.Enums;
 using SyreRa.Core.Entities.Extensions;
 using SyreRa.Core.Entities.Interfaces.Data;
 using SyreRa.Core.Entities.Interfaces.Http;
+using IConnectivity = SyreRa.Core.Entities.Interfaces.Http.IConnectivity;
 using SyreRa.Core.Entities.Interfaces.Platform;
 using SyreRa.Core.Entities.Interfaces.Repositories;
 using SyreRa.Core.Entities.Interfaces.Repositories.Projects;

@@ -364,7 +364,7 @@ public abstract class NavigatingViewModel : BaseViewModel, INavigatingViewModel
 		LastRefreshTime = DateTime.MinValue;
 	}
 
-	protected string GetTranslation(string key) => TranslateHelper.GetValue(CultureInfo.CurrentUICulture, key);
+	public static string GetTranslation(string key) => TranslateHelper.GetValue(CultureInfo.CurrentUICulture, key);
 
 	/// <summary>
 	/// Logs the error and shows the error screen.
