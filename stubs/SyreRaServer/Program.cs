@@ -93,6 +93,9 @@ public static partial class Program
 
     private static OperationResult Refused() => new() { ValidationError = true, ValidationErrorList = [0] };
 
+    private static string OnThisServer(HttpContext http, string url) =>
+        url is null || Uri.IsWellFormedUriString(url, UriKind.Absolute) ? url : $"{http.Request.Scheme}://{http.Request.Host}/{url.TrimStart('/')}";
+
     private static IResult WebViewPage(HttpRequest request)
     {
         var parameters = string.Join("", request.Query.Select(q => $"<li>{System.Net.WebUtility.HtmlEncode(q.Key)} = {System.Net.WebUtility.HtmlEncode(q.Value.ToString())}</li>"));
@@ -173,8 +176,14 @@ public static partial class Program
         Post<BaseRequest>(settings, "GetAccountingSettings", state, (_, _) => contractor.AccountingSettings);
         Post<DevicePushNotificationProjectGroupRequest>(settings, "GetContractorBrandingInfoForUser", state, (_, _) => contractor.Branding);
         Post<BaseRequest>(settings, "GetContactSettings", state, (_, _) => contractor.ContactSettings);
-        Post<BaseRequest>(settings, "GetZenDeskUrl", state, (_, _) => contractor.ZenDeskUrl);
-        Post<BaseRequest>(settings, "GetCommunitySettings", state, (_, _) => contractor.Community);
+        // Pages the data file names by a relative path are this server's web-view pages.
+        Post<BaseRequest>(settings, "GetZenDeskUrl", state, (_, _, http) => OnThisServer(http, contractor.ZenDeskUrl));
+        Post<BaseRequest>(settings, "GetCommunitySettings", state, (_, _, http) => new CommunitySettings
+        {
+            UserHasAccessToCommunity = contractor.Community.UserHasAccessToCommunity,
+            ShouldOpenInWebView = contractor.Community.ShouldOpenInWebView,
+            CommunityUrl = OnThisServer(http, contractor.Community.CommunityUrl)
+        });
 
         Post<DevicePushNotificationSettingsRequest>(settings, "GetDevicePushNotificationSettings", state, (r, _) =>
         {

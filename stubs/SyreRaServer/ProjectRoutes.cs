@@ -325,7 +325,7 @@ public static partial class Program
                 uploaded.Add(new FileAttachment
                 {
                     UserFileOId = id, FileAttachmentGuid = file.MediaAttachmentGuid, FileAttachmentName = file.FileName, Description = file.Description,
-                    FileAttachmentUrl = $"{http.Request.Scheme}://{http.Request.Host}/files/{id}", FileExtension = extension,
+                    FileAttachmentUrl = OnThisServer(http, $"files/{id}"), FileExtension = extension,
                     IsPhoto = extension is ".jpg" or ".jpeg" or ".png" or ".gif" or ".heic", SizeKB = file.FileContentBytes.Length / 1024.0,
                     UploadDate = DateTime.UtcNow, IsActiveItem = true
                 });
