@@ -77,31 +77,50 @@ namespace Syncfusion.Maui.Scheduler
     }
 
     /// <summary>
-    /// The drop-down calendar of the header's date picker: a picked date is shown and the calendar
-    /// closes.
+    /// The drop-down calendar of the header's date picker: it opens on the date the header shows,
+    /// and a picked date is shown in the scheduler and closes the calendar.
     /// </summary>
     internal class CalendarDropDownLayout : ContentView
     {
-        internal CalendarDropDownLayout(IHeader headerInfo)
+        private readonly DatePicker picker;
+        private bool isDisplayDateUpdate;
+
+        internal CalendarDropDownLayout(IHeader headerInfo, DateTime displayDate)
         {
             var viewInfo = (ISchedulerViewInfo)headerInfo;
-            var picker = new DatePicker()
+            picker = new DatePicker()
             {
-                Date = viewInfo.DisplayDate.Date,
+                Date = displayDate.Date,
                 MinimumDate = viewInfo.MinimumDateTime,
                 MaximumDate = viewInfo.MaximumDateTime,
                 VerticalOptions = LayoutOptions.Start,
             };
             picker.DateSelected += (sender, e) =>
             {
+                // Opening the calendar on the header's date picks nothing.
+                if (isDisplayDateUpdate)
+                {
+                    return;
+                }
+
                 if (e.NewDate is DateTime date)
                 {
-                    headerInfo.UpdateHeaderDisplayDate(date);
+                    ((SfScheduler)headerInfo).DisplayDate = date;
                 }
 
                 headerInfo.CloseCalendarView();
             };
             Content = picker;
+        }
+
+        /// <summary>
+        /// Opens the calendar on the date.
+        /// </summary>
+        internal void UpdateDisplayDate(DateTime date)
+        {
+            isDisplayDateUpdate = true;
+            picker.Date = date.Date;
+            isDisplayDateUpdate = false;
         }
     }
 }

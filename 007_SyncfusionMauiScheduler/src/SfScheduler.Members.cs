@@ -19,6 +19,11 @@ namespace Syncfusion.Maui.Scheduler
         #region Fields and properties
 
         /// <summary>
+        /// The date the header shows, on which its drop-down calendar opens.
+        /// </summary>
+        private DateTime? headerDisplayDate;
+
+        /// <summary>
         /// Gets or sets the manager of the appointments' reminders.
         /// </summary>
         internal ReminderManager? ReminderManager { get; set; }
@@ -868,11 +873,12 @@ namespace Syncfusion.Maui.Scheduler
         }
 
         /// <summary>
-        /// Shows the date picked in the header.
+        /// Keeps the date the header shows, so the header's drop-down calendar opens on it.
         /// </summary>
         void IHeader.UpdateHeaderDisplayDate(DateTime date)
         {
-            DisplayDate = date;
+            headerDisplayDate = date;
+            calendarViewDropDown?.UpdateDisplayDate(date);
         }
 
         /// <summary>
@@ -920,7 +926,7 @@ namespace Syncfusion.Maui.Scheduler
                 return;
             }
 
-            calendarViewDropDown = new CalendarDropDownLayout(this) { IsVisible = false };
+            calendarViewDropDown = new CalendarDropDownLayout(this, headerDisplayDate ?? DisplayDate) { IsVisible = false };
             SchedulerLayout.Add(calendarViewDropDown);
         }
 
