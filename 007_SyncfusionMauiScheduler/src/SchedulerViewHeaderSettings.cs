@@ -5,16 +5,11 @@ using Syncfusion.Maui.Themes;
 namespace Syncfusion.Maui.Scheduler
 {
     /// <summary>
-    /// Represents the appearance of the view header that names the days above the cells.
+    /// Represents the appearance of the view header that names the days above the cells. Its
+    /// height of -1 gives each view's own default height.
     /// </summary>
-    public class SchedulerViewHeaderSettings : Element, IThemeElement
+    public class SchedulerViewHeaderSettings : SchedulerHeaderSettingsBase
     {
-        #region Events
-
-        internal event EventHandler<SchedulerPropertyChangedEventArgs>? SchedulerPropertyChanged;
-
-        #endregion
-
         #region Bindable Properties
 
         /// <summary>
@@ -22,21 +17,14 @@ namespace Syncfusion.Maui.Scheduler
         /// </summary>
         public static readonly BindableProperty DayFormatProperty =
             BindableProperty.Create(nameof(DayFormat), typeof(string), typeof(SchedulerViewHeaderSettings), "ddd", BindingMode.TwoWay,
-                propertyChanged: (bindable, oldValue, newValue) => OnPropertyChanged(bindable, nameof(DayFormat), oldValue));
-
-        /// <summary>
-        /// The BindableProperty for the <see cref="Height"/> property.
-        /// </summary>
-        public static readonly BindableProperty HeightProperty =
-            BindableProperty.Create(nameof(Height), typeof(double), typeof(SchedulerViewHeaderSettings), 32d, BindingMode.TwoWay,
-                propertyChanged: (bindable, oldValue, newValue) => OnPropertyChanged(bindable, nameof(Height), oldValue));
+                propertyChanged: (bindable, oldValue, newValue) => (bindable as SchedulerViewHeaderSettings)?.RaisePropertyChanged(nameof(DayFormat), oldValue));
 
         /// <summary>
         /// The BindableProperty for the <see cref="Background"/> property.
         /// </summary>
         public static readonly BindableProperty BackgroundProperty =
             BindableProperty.Create(nameof(Background), typeof(Brush), typeof(SchedulerViewHeaderSettings), null, BindingMode.TwoWay,
-                propertyChanged: (bindable, oldValue, newValue) => OnPropertyChanged(bindable, nameof(Background), oldValue));
+                propertyChanged: (bindable, oldValue, newValue) => (bindable as SchedulerViewHeaderSettings)?.RaisePropertyChanged(nameof(Background), oldValue));
 
         /// <summary>
         /// The BindableProperty for the <see cref="DayTextStyle"/> property.
@@ -83,15 +71,6 @@ namespace Syncfusion.Maui.Scheduler
         }
 
         /// <summary>
-        /// Gets or sets the height of the view header.
-        /// </summary>
-        public double Height
-        {
-            get { return (double)GetValue(HeightProperty); }
-            set { SetValue(HeightProperty, value); }
-        }
-
-        /// <summary>
         /// Gets or sets the background of the view header.
         /// </summary>
         public Brush Background
@@ -120,24 +99,7 @@ namespace Syncfusion.Maui.Scheduler
 
         #endregion
 
-        #region Interface members
-
-        void IThemeElement.OnControlThemeChanged(string oldTheme, string newTheme)
-        {
-        }
-
-        void IThemeElement.OnCommonThemeChanged(string oldTheme, string newTheme)
-        {
-        }
-
-        #endregion
-
         #region Methods
-
-        private static void OnPropertyChanged(BindableObject bindable, string propertyName, object? oldValue)
-        {
-            (bindable as SchedulerViewHeaderSettings)?.SchedulerPropertyChanged?.Invoke(bindable, new SchedulerPropertyChangedEventArgs(propertyName) { OldValue = oldValue });
-        }
 
         private static void OnStyleChanged(BindableObject bindable, string propertyName, object? oldValue, object? newValue)
         {
@@ -145,7 +107,7 @@ namespace Syncfusion.Maui.Scheduler
                 ((Element)oldValue).Parent = null;
             if (newValue != null)
                 ((Element)newValue).Parent = bindable as SchedulerViewHeaderSettings;
-            OnPropertyChanged(bindable, propertyName, oldValue);
+            (bindable as SchedulerViewHeaderSettings)?.RaisePropertyChanged(propertyName, oldValue);
         }
 
         #endregion
