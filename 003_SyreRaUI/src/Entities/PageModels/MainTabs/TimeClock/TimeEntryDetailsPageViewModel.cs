@@ -8,8 +8,6 @@ using SyreRa.Core.Entities.Interfaces.Platform;
 using SyreRa.Core.Entities.Interfaces.Repositories;
 using SyreRa.Core.Entities.Interfaces.Repositories.TimeClock;
 using SyreRa.Core.Entities.Messages;
-using SyreRa.Core.Entities.Models.Authentication;
-using SyreRa.Core.Entities.Models.TimeClock;
 using SyreRa.Core.Entities.Responses;
 using SyreRa.Core.Entities.Responses.Authentication;
 using SyreRa.Core.Entities.Responses.TimeClock;

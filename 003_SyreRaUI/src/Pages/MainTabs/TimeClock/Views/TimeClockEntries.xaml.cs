@@ -2,7 +2,7 @@ using SyreRa.Components.Search;
 using SyreRa.Core.Initializers;
 using SyreRa.UI.ContentViews;
 using SyreRa.UI.Entities.Interfaces;
-using SyreRa.UI.Entities.Interfaces.Extensions;
+
 using SyreRa.UI.Entities.Interfaces.MainTabs.TimeClock;
 using Microsoft.Extensions.DependencyInjection;
 using Microsoft.Maui.Controls;
