@@ -1,4 +1,3 @@
-using SyreRa.Core.Entities.Base;
 using SyreRa.Core.Entities.Messages;
 using SyreRa.UI.Entities.ViewModels;
 using CommunityToolkit.Mvvm.Messaging;

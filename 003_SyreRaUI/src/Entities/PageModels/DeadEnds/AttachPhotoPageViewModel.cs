@@ -3,7 +3,6 @@ using SyreRa.Core.Entities.Interfaces.Repositories;
 using SyreRa.Core.Entities.Interfaces.Services;
 using SyreRa.UI.Entities.Constants;
 using SyreRa.UI.Entities.Enums;
-using SyreRa.UI.Entities.Events;
 using SyreRa.UI.Entities.Interfaces;
 using SyreRa.UI.Entities.Interfaces.Common;
 using SyreRa.UI.Entities.Interfaces.DeadEnds;

@@ -1,3 +1,20 @@
+using System.Windows.Input;
+using SyreRa.Core.Entities.Enums;
+using SyreRa.Core.Entities.Extensions;
+using SyreRa.Core.Entities.Interfaces.Data;
+using SyreRa.Core.Entities.Interfaces.Platform;
+using SyreRa.Core.Entities.Interfaces.Repositories;
+using SyreRa.Core.Entities.Interfaces.Services;
+using SyreRa.Core.Entities.Responses;
+using SyreRa.Core.Entities.Responses.Projects;
+using SyreRa.Core.Entities.Responses.SettingsNotification;
+using SyreRa.UI.Entities.Commands;
+using SyreRa.UI.Entities.DataTransfer.Settings;
+using SyreRa.UI.Entities.Interfaces.Common;
+using SyreRa.UI.Entities.Interfaces.Navigation;
+using SyreRa.UI.Entities.Interfaces.Settings;
+using SyreRa.UI.Entities.PageModels.Base;
+
 namespace SyreRa.UI.Entities.PageModels.Settings;
 
 /// <summary>

@@ -5,7 +5,6 @@ using SyreRa.Core.Entities.Interfaces.Platform;
 using SyreRa.Core.Entities.Interfaces.Repositories;
 using SyreRa.UI.Entities.Commands;
 using SyreRa.UI.Entities.DataTransfer.Shared;
-using SyreRa.UI.Entities.DataTransfer.Shared.DefaultOneRowListItemsPageDataTransferProperties;
 using SyreRa.UI.Entities.Enums.Shared;
 using SyreRa.UI.Entities.Interfaces.Common;
 using SyreRa.UI.Entities.Interfaces.Navigation;
@@ -227,7 +226,7 @@ public class DefaultOneRowDisplayListPageViewModel : SyreRaSearchViewModel, IDef
         _dataTransfer.GetSelectedItemMethod?.Invoke(displayModel.TypeId, _originalList);
         
         if (_dataTransfer.ShouldPopOutAfterSelect)
-            await NavigationHelper.PopAsync(Navigation, animated: false);
+            await NavigationHelper.PopAsync(Navigation, isModal: false);
     }
     #endregion
 }

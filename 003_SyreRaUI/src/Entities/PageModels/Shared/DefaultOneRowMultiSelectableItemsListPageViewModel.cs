@@ -6,7 +6,6 @@ using SyreRa.Core.Entities.Interfaces.Platform;
 using SyreRa.Core.Entities.Interfaces.Repositories;
 using SyreRa.UI.Entities.Commands;
 using SyreRa.UI.Entities.DataTransfer.Shared;
-using SyreRa.UI.Entities.DataTransfer.Shared.MultiSelectableItemsListPageDataTransferProperties;
 using SyreRa.UI.Entities.Interfaces;
 using SyreRa.UI.Entities.Interfaces.Common;
 using SyreRa.UI.Entities.Interfaces.Navigation;
@@ -220,7 +219,7 @@ public class DefaultOneRowMultiSelectableItemsListPageViewModel : SyreRaSearchVi
         
         IsBusy = false;
         
-        await NavigationHelper.PopAsync(Navigation, animated: false);
+        await NavigationHelper.PopAsync(Navigation, isModal: false);
     }
     #endregion
 }

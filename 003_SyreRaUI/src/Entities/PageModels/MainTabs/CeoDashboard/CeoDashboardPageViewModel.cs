@@ -8,7 +8,6 @@ using SyreRa.UI.Entities.Constants;
 using SyreRa.UI.Entities.Extensions;
 using SyreRa.UI.Entities.Interfaces;
 using SyreRa.UI.Entities.Interfaces.Common;
-using SyreRa.UI.Entities.Interfaces.MainTabs.Projects.ProjectTimeline;
 using SyreRa.UI.Entities.Interfaces.MainTabs.Projects.Shared;
 using SyreRa.UI.Entities.Interfaces.Navigation;
 using SyreRa.UI.Entities.PageModels.Base;
