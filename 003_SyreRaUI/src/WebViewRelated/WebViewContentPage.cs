@@ -1,4 +1,4 @@
-using SyreRa.Components.Web;
+using HybridWebView = SyreRa.Components.Web.HybridWebView;
 using SyreRa.Core.Entities.Interfaces.Repositories;
 using SyreRa.Core.Entities.Responses.Authentication;
 using SyreRa.Core.Initializers;

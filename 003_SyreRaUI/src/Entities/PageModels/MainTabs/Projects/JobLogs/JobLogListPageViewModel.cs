@@ -4,7 +4,6 @@ using System.Net;
 using SyreRa.Core.Entities.Constants;
 using SyreRa.Core.Entities.Interfaces.Platform;
 using SyreRa.UI.Entities.DisplayModels.Communications;
-using SyreRa.UI.Entities.Decorators;
 using SyreRa.UI.Entities.Interfaces.Common;
 using SyreRa.Core.Entities.Interfaces.Repositories;
 using SyreRa.UI.Entities.Interfaces.MainTabs.Projects.JobLogs;

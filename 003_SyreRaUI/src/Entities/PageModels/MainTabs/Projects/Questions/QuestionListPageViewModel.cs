@@ -86,6 +86,14 @@ namespace SyreRa.UI.Entities.PageModels.MainTabs.Projects.Questions
         }
 
         /// <summary>
+        /// Any event from the web page closes the page, as HandleNavigation does.
+        /// </summary>
+        protected override async void HandleNavigationAsync(string eventValue, string url, bool isEventParsed, bool isUrlParsed)
+        {
+            await this.NavigateBackAsync();
+        }
+
+        /// <summary>
         /// Navigates back from the Question List Page
         /// </summary>
         /// <returns>A task</returns>
