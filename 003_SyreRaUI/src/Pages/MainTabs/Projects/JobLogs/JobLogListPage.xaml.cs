@@ -1,0 +1,29 @@
+using SyreRa.UI.Entities.Interfaces.MainTabs.Projects.JobLogs;
+
+namespace SyreRa.UI.Pages.MainTabs.Projects.JobLogs;
+
+public partial class JobLogListPage : BaseAppPage<IJobLogListPageViewModel>
+{
+    public JobLogListPage()
+    {
+        InitializeComponent();
+    }
+
+    /// <summary>
+    /// Pops this page from the navigation stack.
+    /// </summary>
+    private async void NavigateBack(object sender, System.EventArgs args)
+    {
+        await Navigation.PopAsync();
+    }
+
+    /// <summary>
+    /// Back press first asks the web view to step back; the page pops only if no back navigation
+    /// happened inside it.
+    /// </summary>
+    protected override bool OnBackButtonPressed()
+    {
+        WebViewControl.WebView.TryGoBack();
+        return WebViewControl.WebView.CompletedInternalBack || base.OnBackButtonPressed();
+    }
+}
