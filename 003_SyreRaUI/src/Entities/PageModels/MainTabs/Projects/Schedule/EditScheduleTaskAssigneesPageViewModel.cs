@@ -3,7 +3,6 @@ using SyreRa.Core.Entities.Extensions;
 using SyreRa.Core.Entities.Interfaces.Platform;
 using SyreRa.Core.Entities.Interfaces.Repositories;
 using SyreRa.Core.Entities.Interfaces.Repositories.ContractorListServices;
-using SyreRa.Core.Entities.Log;
 using SyreRa.Core.Entities.Responses.Projects;
 using SyreRa.UI.Entities.Commands;
 using SyreRa.UI.Entities.DisplayModels.Defaults;
@@ -12,7 +11,6 @@ using SyreRa.UI.Entities.Interfaces;
 using SyreRa.UI.Entities.Interfaces.Common;
 using SyreRa.UI.Entities.Interfaces.MainTabs.Projects.Schedule;
 using SyreRa.UI.Entities.Interfaces.Navigation;
-using SyreRa.UI.Entities.Interfaces.Repositories;
 using MvvmHelpers;
 using System;
 using System.Collections.Generic;
@@ -119,7 +117,7 @@ namespace SyreRa.UI.Entities.PageModels.MainTabs.Projects.Schedule
             await LoadDataInternalAsync(numberOfSeconds);
             // Evaluated after loading, so the Done label is empty whenever the load failed and hid
             // the toolbar item.
-            DoneToolBarItemText = IsDoneToolBarItemVisible ? GetTranslation("Done", addSpace: false, includeColon: false) : string.Empty;
+            DoneToolBarItemText = IsDoneToolBarItemVisible ? GetTranslation("Done") : string.Empty;
             IsBusy = false;
             LoadCompleted = true;
         }

@@ -55,6 +55,14 @@ public class PhotoUploaderWebViewPageViewModel : WebPageViewModel, IPhotoUploade
         }
     }
 
+    /// <summary>
+    /// Any event from the upload page closes it, as HandleNavigation does.
+    /// </summary>
+    protected override async void HandleNavigationAsync(string eventValue, string url, bool isEventParsed, bool isUrlParsed)
+    {
+        await NavigateBackAsync();
+    }
+
     private async Task NavigateBackAsync()
     {
         await NavigationHelper.PopAsync<IPhotoUploaderWebViewPageViewModel>(Navigation);

@@ -1,7 +1,6 @@
 using SyreRa.Core.Entities.Constants.Repository;
 using SyreRa.Core.Entities.Interfaces.Repositories;
 using SyreRa.UI.Entities.Commands;
-using SyreRa.UI.Entities.DataTransfer.Base;
 using SyreRa.UI.Entities.DisplayModels.Projects;
 using SyreRa.UI.Entities.Enums;
 using SyreRa.UI.Entities.Interfaces.MainTabs.Projects.Schedule;

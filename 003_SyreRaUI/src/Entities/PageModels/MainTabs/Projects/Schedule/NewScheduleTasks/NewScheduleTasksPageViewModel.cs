@@ -13,7 +13,6 @@ using SyreRa.Core.Entities.Responses.Projects;
 using SyreRa.Core.Entities.Responses.Projects.Schedule;
 using SyreRa.UI.Entities.Commands;
 using SyreRa.UI.Entities.DisplayModels.Defaults;
-using SyreRa.UI.Entities.DisplayModels.Navigation;
 using SyreRa.UI.Entities.DisplayModels.Projects.NewScheduleTasks;
 using SyreRa.UI.Entities.Interfaces.Common;
 using SyreRa.UI.Entities.Interfaces.MainTabs.Projects.Schedule;
