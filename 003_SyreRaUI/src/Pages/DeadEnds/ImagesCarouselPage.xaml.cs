@@ -14,4 +14,17 @@ public partial class ImagesCarouselPage : ContentPage, IFullScreenPage
         // Must run first; it creates PositionSpan, CarouselView and IndicatorView fields.
         InitializeComponent();
     }
+
+    /// <summary>
+    /// Behind the black full-screen carousel.
+    /// </summary>
+    public Color DecorBackgroundColor => Colors.Black;
+
+    /// <summary>
+    /// The counter shows the current image's number, counted from one.
+    /// </summary>
+    private void CarouselViewOnPositionChanged(object sender, PositionChangedEventArgs e)
+    {
+        PositionSpan.Text = (e.CurrentPosition + 1).ToString();
+    }
 }

@@ -3,7 +3,6 @@ using SyreRa.Core.Entities.Extensions;
 using SyreRa.Core.Entities.Interfaces.Platform;
 using SyreRa.Core.Entities.Interfaces.Repositories;
 using SyreRa.Core.Entities.Models;
-using SyreRa.Core.Entities.Responses.Deadends.JavaScriptInject;
 using SyreRa.UI.Entities.Commands;
 using SyreRa.UI.Entities.Interfaces;
 using SyreRa.UI.Entities.Interfaces.Common;
