@@ -9,6 +9,7 @@ using SyreRa.UI.Entities.Interfaces.MainTabs;
 using SyreRa.UI.Entities.Interfaces.MainTabs.CeoDashboard;
 using SyreRa.UI.Entities.Interfaces.MainTabs.Communications;
 using SyreRa.UI.Entities.Interfaces.MainTabs.Communications.MoveComment;
+using SyreRa.UI.Entities.Interfaces.MainTabs.Communications.NewMessage;
 using SyreRa.UI.Entities.Interfaces.MainTabs.Communications.Visibility;
 using SyreRa.UI.Entities.Interfaces.MainTabs.Contacts;
 using SyreRa.UI.Entities.Interfaces.MainTabs.Projects;
@@ -35,6 +36,7 @@ using SyreRa.UI.Entities.PageModels.DeadEnds;
 using SyreRa.UI.Entities.PageModels.MainTabs.CeoDashboard;
 using SyreRa.UI.Entities.PageModels.MainTabs.Communications;
 using SyreRa.UI.Entities.PageModels.MainTabs.Communications.MoveComment;
+using SyreRa.UI.Entities.PageModels.MainTabs.Communications.NewMessage;
 using SyreRa.UI.Entities.PageModels.MainTabs.Communications.Visibility;
 using SyreRa.UI.Entities.PageModels.MainTabs.Contacts;
 using SyreRa.UI.Entities.PageModels.MainTabs.Projects;
@@ -62,6 +64,7 @@ using SyreRa.UI.Pages.MainTabs;
 using SyreRa.UI.Pages.MainTabs.CeoDashboard;
 using SyreRa.UI.Pages.MainTabs.Communications;
 using SyreRa.UI.Pages.MainTabs.Communications.MoveComment;
+using SyreRa.UI.Pages.MainTabs.Communications.NewMessage;
 using SyreRa.UI.Pages.MainTabs.Communications.Visibility;
 using SyreRa.UI.Pages.MainTabs.Contacts;
 using SyreRa.UI.Pages.MainTabs.Projects;
@@ -79,6 +82,7 @@ using SyreRa.UI.Pages.MainTabs.Projects.Shared;
 using SyreRa.UI.Pages.MainTabs.Projects.ToDosAndWarranty;
 using SyreRa.UI.Pages.MainTabs.Tasks;
 using SyreRa.UI.Pages.MainTabs.TimeClock;
+using SyreRa.UI.Pages.MainTabs.TimeClock.Views;
 using SyreRa.UI.Pages.Settings;
 using SyreRa.UI.Pages.Shared;
 using UI.UI.Pages.DeadEnds;
@@ -122,6 +126,11 @@ namespace SyreRa.UI.Initializers
             navigationHelper.Register<ICommentVisibilityPageViewModel, CommentVisibilityPage, CommentVisibilityPageViewModel>();
             navigationHelper.Register<IConversationThreadPageViewModel, ConversationThreadPage, ConversationThreadPageViewModel>();
             navigationHelper.Register<IMoveCommentTopicPageViewModel, MoveCommentTopicPage, MoveCommentTopicPageViewModel>();
+            navigationHelper.Register<ICommunicationSelectableItemsPageViewModel, CommunicationSelectableItemsPage, CommunicationSelectableItemsPageViewModel>();
+            navigationHelper.Register<IComposeNewMessagePageViewModel, ComposeNewMessagePage, ComposeNewMessagePageViewModel>();
+            navigationHelper.Register<ISelectProjectPageViewModel, SelectProjectPage, SelectProjectPageViewModel>();
+            navigationHelper.Register<ISelectPartnersPageViewModel, SelectPartnersPage, SelectPartnersPageViewModel>();
+            navigationHelper.Register<IVisibilityPageViewModel, VisibilityPage, VisibilityPageViewModel>();
 
             navigationHelper.Register<IAddEditContactPageViewModel, AddEditContactPage, AddEditContactPageViewModel>();
             navigationHelper.Register<IAddEditOpportunityPageViewModel, AddEditOpportunityPage, AddEditOpportunityPageViewModel>();
@@ -179,6 +188,9 @@ namespace SyreRa.UI.Initializers
             navigationHelper.Register<ITimeClockLandingPageViewModel, TimeClockLandingPage, TimeClockLandingPageViewModel>();
             navigationHelper.Register<ITimeClockSelectableItemsPageViewModel, TimeClockSelectableItemsPage, TimeClockSelectableItemsPageViewModel>();
             navigationHelper.Register<ITimeEntryDetailsPageViewModel, TimeEntryDetailsPage, TimeEntryDetailsPageViewModel>();
+            // The landing page's two tabs, which it builds through SetupModelAndGetView.
+            navigationHelper.Register<INewTimeClockViewModel, NewTimeClock, NewTimeClockViewModel>();
+            navigationHelper.Register<ITimeClockEntriesViewModel, TimeClockEntries, TimeClockEntriesViewModel>();
 
             navigationHelper.Register<IAccountSettingsPageViewModel, AccountingSettingsPage, AccountSettingsPageViewModel>();
             navigationHelper.Register<IAppSettingsPageViewModel, AppSettingsPage, AppSettingsPageViewModel>();
