@@ -1,7 +1,6 @@
 using System;
 using System.Windows.Input;
 using SyreRa.Core.Entities.Responses.Projects;
-using SyreRa.UI.Entities.DisplayModels.Menus;
 using MvvmHelpers;
 
 namespace SyreRa.UI.Entities.Interfaces.MainTabs.Projects;

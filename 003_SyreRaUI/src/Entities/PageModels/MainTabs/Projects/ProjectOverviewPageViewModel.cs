@@ -39,7 +39,6 @@ using SyreRa.UI.Entities.PageModels.Base;
 using SyreRa.UI.Entities.DataTransfer.MainTabs.Communications;
 using SyreRa.UI.Entities.DataTransfer.MainTabs.Projects;
 using SyreRa.UI.Entities.DisplayModels.Defaults;
-using SyreRa.UI.Entities.DisplayModels.Menus;
 using FFImageLoading;
 using FFImageLoading.Cache;
 using Microsoft.Maui.Controls;

@@ -1,12 +1,10 @@
 using System.Globalization;
 using System.Windows.Input;
-using SyreRa.Core.Entities.Base;
 using SyreRa.Core.Entities.Enums;
 using SyreRa.Core.Entities.Extensions;
 using SyreRa.Core.Entities.Interfaces.Platform;
 using SyreRa.Core.Entities.Interfaces.Repositories;
 using SyreRa.Core.Entities.Interfaces.Repositories.Projects;
-using SyreRa.Core.Entities.Requests.UserDataRequests;
 using SyreRa.Core.Entities.Responses.Projects;
 using SyreRa.UI.Entities.Commands;
 using SyreRa.UI.Entities.DataTransfer.MainTabs.Projects;

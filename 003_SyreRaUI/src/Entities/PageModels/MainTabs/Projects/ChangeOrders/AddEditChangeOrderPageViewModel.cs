@@ -6,6 +6,7 @@ using SyreRa.Core.Entities.Interfaces.Repositories;
 using SyreRa.Core.Entities.Interfaces.Repositories.ChangeOrderServices;
 using SyreRa.Core.Entities.Interfaces.Repositories.ContractorListServices;
 using SyreRa.Core.Entities.Interfaces.Services;
+using SyreRa.Core.Entities.Responses;
 using SyreRa.Core.Entities.Responses.Comments;
 using SyreRa.Core.Entities.Responses.Projects;
 using SyreRa.Core.Entities.Responses.Projects.ChangeOrders;

@@ -7,7 +7,6 @@ using SyreRa.Core.Entities.Extensions;
 using SyreRa.Core.Entities.Interfaces.Platform;
 using SyreRa.Core.Entities.Interfaces.Repositories;
 using SyreRa.Core.Entities.Interfaces.Repositories.FinancialServices;
-using SyreRa.Core.Entities.Requests.Users;
 using SyreRa.Core.Entities.Responses.Projects.ChangeOrders;
 using SyreRa.Core.Entities.Responses.Projects.Financials;
 using SyreRa.UI.Entities.Commands;

@@ -23,7 +23,6 @@ using SyreRa.UI.Entities.Interfaces.MainTabs.Projects.ChangeOrders;
 using SyreRa.UI.Entities.Interfaces.Navigation;
 using SyreRa.UI.Entities.Interfaces.Platform;
 using SyreRa.UI.Entities.Interfaces.Shared;
-using SyreRa.UI.Entities.MessageTypes;
 using CommunityToolkit.Mvvm.Messaging.Messages;
 using MvvmHelpers;
 using System;

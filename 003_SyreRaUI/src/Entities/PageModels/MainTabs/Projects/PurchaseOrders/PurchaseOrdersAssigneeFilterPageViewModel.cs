@@ -14,7 +14,6 @@ using SyreRa.UI.Entities.Interfaces;
 using SyreRa.UI.Entities.Interfaces.Common;
 using SyreRa.UI.Entities.Interfaces.MainTabs.Projects.PurchaseOrders;
 using SyreRa.UI.Entities.Interfaces.Navigation;
-using SyreRa.UI.Entities.Pagemodels.Projects.Subs;
 using SyreRa.UI.Entities.PageModels.Base;
 using MvvmHelpers;
 

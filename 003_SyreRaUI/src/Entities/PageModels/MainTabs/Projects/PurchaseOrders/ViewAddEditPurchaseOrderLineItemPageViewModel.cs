@@ -1,15 +1,12 @@
 using AutoMapper;
 using SyreRa.Components.DisplayModels;
-using SyreRa.Components.DisplayModels.DataInterface;
 using SyreRa.Core.Entities.Constants;
 using SyreRa.Core.Entities.Enums;
 using SyreRa.Core.Entities.Extensions;
 using SyreRa.Core.Entities.Interfaces.Repositories;
 using SyreRa.Core.Entities.Interfaces.Services;
 using SyreRa.Core.Entities.Requests;
-using SyreRa.Core.Entities.Requests.Common;
 using SyreRa.Core.Entities.Requests.Projects.PurchaseOrders;
-using SyreRa.Core.Entities.Requests.Settings;
 using SyreRa.Core.Entities.Responses.Projects;
 using SyreRa.Core.Entities.Responses.Projects.PurchaseOrders;
 using SyreRa.Core.Entities.Responses.Settings;
