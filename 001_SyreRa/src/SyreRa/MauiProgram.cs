@@ -27,6 +27,7 @@ using SyreRa.Components.Labels;
 using Microsoft.Extensions.Logging;
 using Microsoft.Extensions.DependencyInjection;
 using SyreRa.Components;
+using SyreRa.Components.Globals;
 using Microsoft.Maui.LifecycleEvents;
 using SyreRa.UI.Pages;
 using SyreRa.Components.Layouts;

@@ -1,0 +1,223 @@
+// Stand-in for SyreRa's Android platform services (001's PlatformInitializer and
+// CorePlatformInitializer): the same registrations, with the phone stand-in's screen, files and
+// network in place of Android's.
+using System.Globalization;
+using System.Security.Cryptography;
+using Acr.UserDialogs;
+using SyreRa.Android.Platform;
+using MAUI.Core.Entities.Interfaces.BackgroundServices.TimeClock;
+using SyreRa.Core.BackgroundServices.TimeClock;
+using SyreRa.Core.Entities.Enums;
+using SyreRa.Core.Entities.Interfaces.BackgroundServices.TimeClock;
+using SyreRa.Core.Entities.Interfaces.Http;
+using SyreRa.Core.Entities.Interfaces.Http;
+using SyreRa.Core.Entities.Interfaces.Initializers;
+using SyreRa.Core.Entities.Interfaces.Platform;
+using SyreRa.UI.Entities.Interfaces.Platform;
+
+namespace SyreRa.Host;
+
+public class HostPlatformInitializer : IPlatformInitializer
+{
+    public void InitializePlatform(IServiceCollection builder)
+    {
+        Phone.AddDialogs(builder);
+        builder.AddSingleton<IClipboardHelper, HostClipboardHelper>();
+        builder.AddSingleton<IDevice, HostDevice>();
+        builder.AddSingleton<INativeHandler, HostNativeHandler>();
+        builder.AddSingleton(UserDialogs.Instance);
+        builder.AddSingleton<IBackButtonNotificationController, BackButtonNotificationController>();
+        builder.AddSingleton<ILauncherShortcut, HostLauncherShortcut>();
+        builder.AddSingleton<ISpeechRecognitionServiceBase, HostSpeechRecognitionService>();
+        builder.AddSingleton<IFileDownloadService, HostFileDownloadService>();
+        builder.AddSingleton<ICustomAlertHelper, HostCustomAlertHelper>();
+        builder.AddSingleton<INotificationHelper, HostNotificationHelper>();
+        builder.AddSingleton<ICommonJobService, CommonJobService>();
+        builder.AddSingleton<IBackgroundJobService, HostBackgroundJobService>();
+        builder.AddSingleton<ITimeClockQueueMessagingService, TimeClockQueueMessagingService>();
+    }
+}
+
+class HostClipboardHelper : IClipboardHelper
+{
+    public void CopyToClipboard(string textToCopy) => Phone.Current.Show($"[clipboard] {textToCopy}");
+}
+
+class HostDevice : IDevice
+{
+    // ANDROID_ID: made once per phone and kept in its data folder.
+    public string DeviceId
+    {
+        get
+        {
+            var path = Path.Combine(Phone.Current.DataDirectory, "android_id");
+            if (!File.Exists(path)) File.WriteAllText(path, Guid.NewGuid().ToString("N")[..16]);
+            return File.ReadAllText(path);
+        }
+    }
+
+    public void ClearCookies() => Phone.Current.Show("[cookies cleared]");
+
+    public CultureInfo GetCurrentCulture() => CultureInfo.CurrentCulture;
+
+    public DeviceSizeType GetDeviceSize() => DeviceSizeType.Mobile;
+
+    public void InvokeOnMainThread(Action a) => MainThread.BeginInvokeOnMainThread(a);
+
+    public void NavigateToPhoneAppSettings() => AppInfo.ShowSettingsUI();
+
+    public void OpenUri(Uri uri) => Phone.Current.Show($"[browser] {uri}");
+
+    public void Vibrate(TimeSpan? vibrationSpan = null) => Phone.Current.Show("[vibrate]");
+}
+
+class HostNativeHandler : INativeHandler
+{
+    public HttpMessageHandler MessageHandler => new HttpClientHandler
+    {
+        AllowAutoRedirect = true,
+        AutomaticDecompression = System.Net.DecompressionMethods.GZip | System.Net.DecompressionMethods.Deflate
+    };
+}
+
+class HostLauncherShortcut : ILauncherShortcut
+{
+    public Task AddShortcut(string imageUrl, string label, string linkUrl)
+    {
+        Phone.Current.Show($"[home screen shortcut] {label} -> {linkUrl}");
+        return Task.CompletedTask;
+    }
+}
+
+/// <summary>
+/// The microphone: the user types what they say into a prompt on the screen.
+/// </summary>
+class HostSpeechRecognitionService : ISpeechRecognitionServiceBase
+{
+    TaskCompletionSource<string> result = new();
+
+    public void StartRecording()
+    {
+        result = new TaskCompletionSource<string>();
+        Phone.Current.Prompt("Speak now", "Type what you say", "OK", "Cancel").ContinueWith(t => SetResult(t.Result));
+    }
+
+    public Task<string> GetResult() => result.Task;
+
+    public void SetResult(string text) => result.TrySetResult(text);
+}
+
+class HostCustomAlertHelper : ICustomAlertHelper
+{
+    public Task DisplayCustomAlertAsync(CustomAlertTextAlignType alignType, string title, string message, string confirmationButtonText = null) =>
+        Phone.Current.CurrentPage.DisplayAlertAsync(title, message, confirmationButtonText ?? "OK");
+}
+
+class HostNotificationHelper : INotificationHelper
+{
+    public Task<PermissionStatus> RequestPermissionAsync() => Task.FromResult(PermissionStatus.Granted);
+
+    public Task<bool> AreNotificationsPermittedAsync() => Task.FromResult(true);
+}
+
+/// <summary>
+/// Android's 15-minute alarm that sends the queued clock-ins, as a timer.
+/// </summary>
+class HostBackgroundJobService(ICommonJobService commonJobService) : IBackgroundJobService
+{
+    Timer timer;
+
+    public void Start()
+    {
+        timer ??= new Timer(_ => MainThread.BeginInvokeOnMainThread(() => commonJobService.ProcessQueueMessagesAsync()),
+            null, TimeSpan.FromMinutes(15), TimeSpan.FromMinutes(15));
+    }
+
+    public void Stop()
+    {
+        timer?.Dispose();
+        timer = null;
+    }
+}
+
+
+/// <summary>
+/// Downloads into the phone's cache folder through the app's HTTP client; "opening" a file shows
+/// its path on the screen, and the clipboard holds the saved file's path.
+/// </summary>
+class HostFileDownloadService(IHttpHelper httpHelper) : IFileDownloadService
+{
+    static string CachePath(string fileName) => Path.Combine(FileSystem.CacheDirectory, fileName);
+
+    static string SaveBytes(byte[] data)
+    {
+        var path = CachePath(Convert.ToHexString(SHA256.HashData(data))[..16]);
+        File.WriteAllBytes(path, data);
+        return path;
+    }
+
+    static void Open(string path) => Phone.Current.Show($"[opened] {path}");
+
+    public async Task DownloadFileAndOpenItAsync(string url, string fileName, bool openFromCache = false,
+        IProgress<(long downloaded, long? total)> progress = null, CancellationToken ct = default)
+    {
+        var path = CachePath(fileName);
+        if (!openFromCache || !File.Exists(path)) await DownloadAsync(url, path, progress, ct);
+        Open(path);
+    }
+
+    public Task DownloadBase64AndOpenItAsync(string data, bool openFromCache = false,
+        IProgress<(long downloaded, long? total)> progress = null, CancellationToken ct = default) =>
+        DownloadBytesAsync(Convert.FromBase64String(data), openFromCache, progress, ct);
+
+    public async Task<FileDownloadResult> DownloadFileToCacheAsync(string url, string fileName, string expectedSha256 = null,
+        IProgress<(long downloaded, long? total)> progress = null, int maxAttempts = 3, CancellationToken ct = default)
+    {
+        var path = CachePath(fileName);
+        string error = null;
+        for (var attempt = 0; attempt < maxAttempts; attempt++)
+        {
+            try
+            {
+                await DownloadAsync(url, path, progress, ct);
+                if (expectedSha256 == null || Convert.ToHexString(SHA256.HashData(await File.ReadAllBytesAsync(path, ct))).Equals(expectedSha256, StringComparison.OrdinalIgnoreCase))
+                {
+                    return new FileDownloadResult { Success = true, FilePath = path };
+                }
+                error = "SHA-256 mismatch";
+            }
+            catch (HttpRequestException e)
+            {
+                error = e.Message;
+            }
+        }
+        return new FileDownloadResult { Success = false, FilePath = path, Error = error };
+    }
+
+    public Task DownloadBytesAsync(byte[] data, bool openFromCache = false,
+        IProgress<(long downloaded, long? total)> progress = null, CancellationToken ct = default)
+    {
+        progress?.Report((data.Length, data.Length));
+        Open(SaveBytes(data));
+        return Task.CompletedTask;
+    }
+
+    public async Task DownloadPhotoAndOpenItAsync(string url) => await DownloadBytesAsync(await DownloadPhotoAsync(url));
+
+    public async Task DownloadPhotoAndCopyToClipboardAsync(string url) => DownloadBytesAndCopyToClipboard(await DownloadPhotoAsync(url));
+
+    public void DownloadBase64AndCopyToClipboard(string data) => DownloadBytesAndCopyToClipboard(Convert.FromBase64String(data));
+
+    public void DownloadBytesAndCopyToClipboard(byte[] data) => Phone.Current.Show($"[clipboard] {SaveBytes(data)}");
+
+    public Task<byte[]> DownloadPhotoAsync(string url, CancellationToken ct = default) => httpHelper.GetClient().GetByteArrayAsync(url, ct);
+
+    async Task DownloadAsync(string url, string path, IProgress<(long downloaded, long? total)> progress, CancellationToken ct)
+    {
+        using var response = await httpHelper.GetClient().GetAsync(url, HttpCompletionOption.ResponseHeadersRead, ct);
+        response.EnsureSuccessStatusCode();
+        await using var file = File.Create(path);
+        await (await response.Content.ReadAsStreamAsync(ct)).CopyToAsync(file, ct);
+        progress?.Report((file.Length, response.Content.Headers.ContentLength));
+    }
+}

@@ -1,0 +1,161 @@
+// Stand-in for the Android side of MAUI Essentials: preferences and secure storage kept in files
+// under the phone's data folder, its file system, device and app info, connectivity and the main
+// thread, installed through the internal SetDefault/SetCurrent/SetCustomImplementation that the
+// Android build's own implementations stand behind.
+using System.Reflection;
+using System.Text.Json;
+using Microsoft.Maui.Dispatching;
+
+namespace SyreRa.Host;
+
+static class Essentials
+{
+    public static void Install(string dataDirectory)
+    {
+        Directory.CreateDirectory(dataDirectory);
+        Set(typeof(Preferences), "SetDefault", new FilePreferences(Path.Combine(dataDirectory, "preferences.json")));
+        Set(typeof(SecureStorage), "SetDefault", new FileSecureStorage(new FilePreferences(Path.Combine(dataDirectory, "secure.json"))));
+        Set(typeof(FileSystem), "SetCurrent", new PhoneFileSystem(dataDirectory));
+        Set(typeof(DeviceInfo), "SetCurrent", new PhoneDeviceInfo());
+        Set(typeof(Connectivity), "SetCurrent", new PhoneConnectivity());
+        Set(typeof(AppInfo), "SetCurrent", new PhoneAppInfo());
+        typeof(MainThread).GetMethod("SetCustomImplementation", BindingFlags.Static | BindingFlags.NonPublic)
+            .Invoke(null, new object[]
+            {
+                (Func<bool>)(() => !DispatcherProvider.Current.GetForCurrentThread().IsDispatchRequired),
+                (Action<Action>)(action => DispatcherProvider.Current.GetForCurrentThread().Dispatch(action))
+            });
+    }
+
+    static void Set(Type type, string method, object implementation) =>
+        type.GetMethod(method, BindingFlags.Static | BindingFlags.NonPublic).Invoke(null, new[] { implementation });
+
+    /// <summary>
+    /// SharedPreferences: named sets of key/value pairs, written to one JSON file on each change.
+    /// </summary>
+    class FilePreferences(string path) : IPreferences
+    {
+        readonly Dictionary<string, Dictionary<string, string>> sets =
+            File.Exists(path) ? JsonSerializer.Deserialize<Dictionary<string, Dictionary<string, string>>>(File.ReadAllText(path)) : new();
+
+        Dictionary<string, string> Set(string sharedName) =>
+            sets.TryGetValue(sharedName ?? "", out var set) ? set : sets[sharedName ?? ""] = new();
+
+        void Save() => File.WriteAllText(path, JsonSerializer.Serialize(sets));
+
+        public bool ContainsKey(string key, string sharedName = null)
+        {
+            lock (sets) return Set(sharedName).ContainsKey(key);
+        }
+
+        public void Remove(string key, string sharedName = null)
+        {
+            lock (sets) { Set(sharedName).Remove(key); Save(); }
+        }
+
+        public void Clear(string sharedName = null)
+        {
+            lock (sets) { Set(sharedName).Clear(); Save(); }
+        }
+
+        public void Set<T>(string key, T value, string sharedName = null)
+        {
+            lock (sets)
+            {
+                if (value == null) Set(sharedName).Remove(key);
+                else Set(sharedName)[key] = value switch
+                {
+                    DateTime date => date.ToBinary().ToString(),
+                    DateTimeOffset offset => offset.ToString("O"),
+                    IFormattable formattable => formattable.ToString(null, System.Globalization.CultureInfo.InvariantCulture),
+                    _ => value.ToString()
+                };
+                Save();
+            }
+        }
+
+        public T Get<T>(string key, T defaultValue, string sharedName = null)
+        {
+            string text;
+            lock (sets)
+            {
+                if (!Set(sharedName).TryGetValue(key, out text)) return defaultValue;
+            }
+            object value = defaultValue switch
+            {
+                DateTime => DateTime.FromBinary(long.Parse(text)),
+                DateTimeOffset => DateTimeOffset.Parse(text, System.Globalization.CultureInfo.InvariantCulture),
+                _ => Convert.ChangeType(text, typeof(T), System.Globalization.CultureInfo.InvariantCulture)
+            };
+            return (T)value;
+        }
+    }
+
+    /// <summary>
+    /// Android's Keystore-backed storage, kept here in its own preferences file.
+    /// </summary>
+    class FileSecureStorage(FilePreferences preferences) : ISecureStorage
+    {
+        public Task<string> GetAsync(string key) => Task.FromResult(preferences.Get<string>(key, null));
+
+        public Task SetAsync(string key, string value)
+        {
+            preferences.Set(key, value);
+            return Task.CompletedTask;
+        }
+
+        public bool Remove(string key)
+        {
+            var had = preferences.ContainsKey(key);
+            preferences.Remove(key);
+            return had;
+        }
+
+        public void RemoveAll() => preferences.Clear();
+    }
+
+    class PhoneFileSystem(string dataDirectory) : IFileSystem
+    {
+        public string CacheDirectory => Directory.CreateDirectory(Path.Combine(dataDirectory, "cache")).FullName;
+        public string AppDataDirectory => Directory.CreateDirectory(Path.Combine(dataDirectory, "files")).FullName;
+
+        // The APK's assets: files copied beside the host.
+        public Task<Stream> OpenAppPackageFileAsync(string filename) =>
+            Task.FromResult<Stream>(File.OpenRead(Path.Combine(AppContext.BaseDirectory, filename)));
+
+        public Task<bool> AppPackageFileExistsAsync(string filename) =>
+            Task.FromResult(File.Exists(Path.Combine(AppContext.BaseDirectory, filename)));
+    }
+
+    class PhoneDeviceInfo : IDeviceInfo
+    {
+        public string Model => "Host";
+        public string Manufacturer => "SyreRa";
+        public string Name => Environment.MachineName;
+        public string VersionString => "14";
+        public Version Version => new(14, 0);
+        public DevicePlatform Platform => DevicePlatform.Android;
+        public DeviceIdiom Idiom => DeviceIdiom.Phone;
+        public DeviceType DeviceType => DeviceType.Virtual;
+    }
+
+    class PhoneConnectivity : IConnectivity
+    {
+        public IEnumerable<ConnectionProfile> ConnectionProfiles => new[] { ConnectionProfile.Ethernet };
+        public NetworkAccess NetworkAccess => NetworkAccess.Internet;
+        public event EventHandler<ConnectivityChangedEventArgs> ConnectivityChanged { add { } remove { } }
+    }
+
+    class PhoneAppInfo : IAppInfo
+    {
+        public string PackageName => "com.syrera.app";
+        public string Name => "SyreRa";
+        public Version Version => typeof(App).Assembly.GetName().Version;
+        public string VersionString => Version.ToString(3);
+        public string BuildString => Version.Revision.ToString();
+        public void ShowSettingsUI() => Phone.Current.Show("[settings] the app's settings screen");
+        public AppTheme RequestedTheme => AppTheme.Light;
+        public AppPackagingModel PackagingModel => AppPackagingModel.Packaged;
+        public LayoutDirection RequestedLayoutDirection => LayoutDirection.LeftToRight;
+    }
+}

@@ -1,0 +1,99 @@
+// Stand-in for the Android phone: starts SyreRa as the phone does, then prints the screen after
+// each action and reads the user's actions from standard input.
+using System.Collections.Concurrent;
+
+namespace SyreRa.Host;
+
+public static class Program
+{
+    const string Help = """
+        actions:  tap <number or text>          a button, row, tab, toolbar item, switch or tappable text
+                  type <number or field> = <text>   types into a field ("type Email = a@b.c")
+                  done <number or field>        presses the keyboard's done key in a field
+                  pick <number or picker> = <item>  chooses in a picker, date or time
+                  answer <button or text>       answers the open alert, action sheet or prompt
+                  back                          the phone's back button
+                  wait                          lets the app work a few seconds more
+                  quit
+        """;
+
+    public static int Main(string[] args)
+    {
+        // The server stand-in's address, which ClientConstants.Init reads (SYRERA_SERVER).
+        if (args.Length > 0) Environment.SetEnvironmentVariable("SYRERA_SERVER", args[0]);
+        var phone = new Phone(Environment.GetEnvironmentVariable("SYRERA_PHONE_DATA")
+            ?? Path.Combine(Path.GetTempPath(), "syrera-phone"));
+        var screen = new Screen(phone);
+        phone.Start(CreateMauiApp);
+
+        // Lines come in on their own thread, so the app's work keeps running while nobody types.
+        var lines = new BlockingCollection<string>();
+        new Thread(() =>
+        {
+            string line;
+            while ((line = Console.ReadLine()) != null) lines.Add(line);
+            lines.CompleteAdding();
+        }) { IsBackground = true }.Start();
+
+        Console.WriteLine(Help);
+        var shown = "";
+        while (true)
+        {
+            phone.Pump();
+            var now = screen.Render();
+            if (now != shown) Console.Write(shown = now);
+            if (!lines.TryTake(out var line, 200))
+            {
+                if (lines.IsCompleted) return 0;
+                continue;
+            }
+            Console.WriteLine($"> {line}");
+            if (!Do(phone, screen, line.Trim())) return 0;
+            shown = "";
+        }
+    }
+
+    /// <summary>
+    /// The host's own platform services for the app (the Android build passes its
+    /// PlatformInitializer), and the app as MauiProgram builds it. MauiProgram is called by name
+    /// while it waits in 001's list of what does not compile yet (for the UI part's
+    /// UIInitializer); once it compiles this is MauiProgram.CreateMauiApp(new ...) again.
+    /// </summary>
+    public static MauiApp CreateMauiApp() =>
+        (MauiApp)typeof(App).Assembly.GetType("SyreRa.MauiProgram", throwOnError: true).GetMethod("CreateMauiApp")
+            .Invoke(null, System.Reflection.BindingFlags.DoNotWrapExceptions, null, new object[] { new HostPlatformInitializer() }, null);
+
+    /// <summary>
+    /// One action; false on quit.
+    /// </summary>
+    public static bool Do(Phone phone, Screen screen, string line)
+    {
+        var verb = line.Split(' ', 2)[0].ToLowerInvariant();
+        var rest = line.Length > verb.Length ? line[(verb.Length + 1)..] : "";
+        var parts = rest.Split('=', 2);
+        var done = verb switch
+        {
+            "tap" => screen.Act(rest, ""),
+            "type" or "pick" when parts.Length == 2 => screen.Act(parts[0], parts[1].Trim()),
+            "done" => screen.Act(rest, null),
+            "answer" => Answer(phone, rest.Trim()),
+            "back" => Run(phone.Back),
+            "wait" => Run(() => phone.Pump(3000)),
+            "quit" or "exit" => null,
+            "help" => Run(() => Console.WriteLine(Help)),
+            "" => true,
+            _ => false
+        };
+        if (done == null) return false;
+        if (done == false) Console.WriteLine($"(nothing on the screen answers \"{line}\"; type help for the actions)");
+        return true;
+    }
+
+    static bool? Answer(Phone phone, string answer) => phone.Answer(answer);
+
+    static bool? Run(Action action)
+    {
+        action();
+        return true;
+    }
+}

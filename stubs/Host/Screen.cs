@@ -1,0 +1,293 @@
+// Stand-in for the phone's screen and the user's finger: it prints the current page as text
+// (title, toolbar, tabs, labels, fields, buttons, list rows rendered through their templates,
+// dialogs, toasts) and performs the user's actions on the controls, as Android's views would.
+using System.Collections;
+using System.Reflection;
+using System.Text;
+
+namespace SyreRa.Host;
+
+public class Screen(Phone phone)
+{
+    // What the last Render numbered: the element (or row) a number or a text names.
+    readonly List<(string Text, Func<string, bool> Act)> targets = new();
+    // Rows made from a list's templates, kept so their state lives between prints.
+    readonly System.Runtime.CompilerServices.ConditionalWeakTable<ItemsView, Dictionary<object, View>> rows = new();
+    StringBuilder text;
+    int depth;
+    bool inRow;
+
+    public string Render()
+    {
+        text = new StringBuilder();
+        targets.Clear();
+        var page = phone.CurrentPage;
+        if (page == null) return "(no page yet)\n";
+        foreach (var tabbedPage in Ancestors(page).OfType<TabbedPage>())
+        {
+            Line("tabs: " + string.Join(" | ", tabbedPage.Children.Select(child =>
+                Target(child == tabbedPage.CurrentPage ? $"*{child.Title}*" : child.Title, child.Title, _ => { tabbedPage.CurrentPage = child; return true; }))));
+        }
+        Line($"==== {page.Title} ====");
+        if (NavigationPage.GetTitleView(page) is View titleView) View(titleView);
+        foreach (var item in page.ToolbarItems)
+        {
+            var name = item.Text ?? (item.IconImageSource as FileImageSource)?.File ?? item.AutomationId;
+            Line("toolbar " + Target(name, name, _ => { ((IMenuItemController)item).Activate(); return true; }));
+        }
+        depth = 0;
+        View(page);
+        lock (phone.Messages)
+        {
+            foreach (var message in phone.Messages) Line(message);
+            phone.Messages.Clear();
+        }
+        lock (phone.Dialogs)
+        {
+            foreach (var dialog in phone.Dialogs.Take(1))
+            {
+                Line($"---- {(dialog.IsPrompt ? "prompt" : "alert")}: {dialog.Title}");
+                if (!string.IsNullOrEmpty(dialog.Message)) Line(dialog.Message);
+                Line("answer: " + string.Join(" | ", dialog.Buttons.Where(b => b != null)));
+            }
+        }
+        return text.ToString();
+    }
+
+    static IEnumerable<Element> Ancestors(Element element)
+    {
+        for (var e = element; e != null; e = e.Parent) yield return e;
+    }
+
+    void Line(string line) => text.Append(new string(' ', depth * 2)).AppendLine(line);
+
+    string Target(string shown, string name, Func<string, bool> act)
+    {
+        targets.Add((name ?? "", act));
+        return $"[{targets.Count}] {shown}";
+    }
+
+    void View(Element element)
+    {
+        if (element is VisualElement { IsVisible: false }) return;
+        switch (element)
+        {
+            case Label label:
+                var content = label.FormattedText != null ? string.Concat(label.FormattedText.Spans.Select(s => s.Text)) : label.Text;
+                if (string.IsNullOrWhiteSpace(content)) return;
+                if (inRow && !label.GestureRecognizers.OfType<TapGestureRecognizer>().Any()) return;
+                Line(label.GestureRecognizers.OfType<TapGestureRecognizer>().Any() ? Target(content, content, _ => Tap(label)) : content);
+                return;
+            case Button button:
+                var buttonText = button.Text ?? (button.ImageSource as FileImageSource)?.File ?? button.AutomationId;
+                Line("button " + Target(button.IsEnabled ? buttonText : $"{buttonText} (disabled)", buttonText, _ => { if (!button.IsEnabled) return false; button.SendPressed(); button.SendReleased(); button.SendClicked(); return true; }));
+                return;
+            case ImageButton imageButton:
+                var imageName = (imageButton.Source as FileImageSource)?.File ?? imageButton.AutomationId;
+                Line("button " + Target(imageName, imageName, _ => { ((IButtonController)imageButton).SendClicked(); return true; }));
+                return;
+            case InputView input:
+                var name = new[] { (input as Entry)?.Placeholder, (input as Editor)?.Placeholder, Hint(input), input.AutomationId }
+                    .FirstOrDefault(n => !string.IsNullOrEmpty(n));
+                var shown = input is Entry { IsPassword: true } && !string.IsNullOrEmpty(input.Text) ? new string('*', input.Text.Length) : input.Text;
+                Line("field " + Target($"{name}: {shown}", name, value =>
+                {
+                    if (value == null) { (input as Entry)?.SendCompleted(); return true; }
+                    input.Text = value;
+                    return true;
+                }));
+                return;
+            case Switch @switch:
+                Line("switch " + Target(@switch.IsToggled ? "on" : "off", @switch.AutomationId, _ => { @switch.IsToggled = !@switch.IsToggled; return true; }));
+                return;
+            case CheckBox checkBox:
+                Line("check " + Target(checkBox.IsChecked ? "[x]" : "[ ]", checkBox.AutomationId, _ => { checkBox.IsChecked = !checkBox.IsChecked; return true; }));
+                return;
+            case Picker picker:
+                Line("picker " + Target($"{picker.Title}: {picker.SelectedItem}", picker.Title, value =>
+                {
+                    var index = picker.GetItemsAsArray().ToList().FindIndex(i => string.Equals(i, value, StringComparison.OrdinalIgnoreCase));
+                    if (index < 0) return false;
+                    picker.SelectedIndex = index;
+                    return true;
+                }));
+                return;
+            case DatePicker datePicker:
+                Line("date " + Target(datePicker.Date?.ToString("d"), datePicker.AutomationId, value => { datePicker.Date = DateTime.Parse(value); return true; }));
+                return;
+            case TimePicker timePicker:
+                Line("time " + Target(timePicker.Time?.ToString(), timePicker.AutomationId, value => { timePicker.Time = TimeSpan.Parse(value); return true; }));
+                return;
+            case ActivityIndicator { IsRunning: true }:
+                Line("(loading...)");
+                return;
+            case ListView listView:
+                ListRows(listView);
+                return;
+            case ItemsView itemsView:
+                ItemRows(itemsView);
+                return;
+            case WebView webView:
+                Line($"web page {(webView.Source as UrlWebViewSource)?.Url}");
+                return;
+            case Image:
+                return;
+        }
+        depth++;
+        if (element is View { GestureRecognizers.Count: > 0 } tappable && tappable.GestureRecognizers.OfType<TapGestureRecognizer>().Any())
+        {
+            var label = RowText(tappable);
+            Line("tap " + Target(label, label, _ => Tap(tappable)));
+        }
+        foreach (var child in ((IVisualTreeElement)element).GetVisualChildren().OfType<Element>()) View(child);
+        depth--;
+    }
+
+    void ListRows(ListView listView)
+    {
+        var templatedItems = ((ITemplatedItemsView<Cell>)listView).TemplatedItems;
+        if (listView.Header is View header) View(header);
+        if (listView.IsGroupingEnabled)
+        {
+            for (var g = 0; g < templatedItems.Count; g++)
+            {
+                var group = templatedItems.GetGroup(g);
+                if (group.HeaderContent != null) Cell(group.HeaderContent, null);
+                for (var i = 0; i < group.Count; i++)
+                {
+                    int groupIndex = g, index = i;
+                    Cell(group[i], cell => listView.NotifyRowTapped(groupIndex, index, cell));
+                }
+            }
+        }
+        else
+        {
+            for (var i = 0; i < templatedItems.Count; i++)
+            {
+                var index = i;
+                Cell(templatedItems[i], cell => listView.NotifyRowTapped(index, cell));
+            }
+        }
+        if (listView.Footer is View footer) View(footer);
+    }
+
+    void Cell(Cell cell, Action<Cell> tapped)
+    {
+        var label = cell switch
+        {
+            TextCell textCell => string.Join(" / ", new[] { textCell.Text, textCell.Detail }.Where(t => !string.IsNullOrEmpty(t))),
+            ViewCell viewCell => RowText(viewCell.View),
+            _ => cell.ToString()
+        };
+        Line("row " + (tapped == null ? label : Target(label, label, _ => { tapped(cell); return true; })));
+        if (cell is ViewCell { View: not null } rowCell)
+        {
+            Row(rowCell.View);
+        }
+    }
+
+    void ItemRows(ItemsView itemsView)
+    {
+        var items = itemsView.ItemsSource?.Cast<object>().ToList() ?? new List<object>();
+        if (items.Count == 0)
+        {
+            if (itemsView.EmptyView is View emptyView) View(emptyView);
+            else if (itemsView.EmptyView != null) Line(itemsView.EmptyView.ToString());
+            return;
+        }
+        var made = rows.GetOrCreateValue(itemsView);
+        var grouped = itemsView is GroupableItemsView { IsGrouped: true };
+        foreach (var item in items)
+        {
+            if (grouped && item is IEnumerable group)
+            {
+                Line(item.ToString());
+                foreach (var groupItem in group) ItemRow(itemsView, made, groupItem);
+            }
+            else ItemRow(itemsView, made, item);
+        }
+    }
+
+    void ItemRow(ItemsView itemsView, Dictionary<object, View> made, object item)
+    {
+        if (!made.TryGetValue(item, out var view))
+        {
+            var template = itemsView.ItemTemplate is DataTemplateSelector selector ? selector.SelectTemplate(item, itemsView) : itemsView.ItemTemplate;
+            view = template?.CreateContent() as View ?? new Label { Text = item?.ToString() };
+            view.BindingContext = item;
+            itemsView.AddLogicalChild(view);
+            made[item] = view;
+        }
+        var label = RowText(view);
+        Line("row " + Target(label, label, _ =>
+        {
+            if (view.GestureRecognizers.OfType<TapGestureRecognizer>().Any()) return Tap(view);
+            if (itemsView is SelectableItemsView selectable) selectable.SelectedItem = item;
+            return true;
+        }));
+        Row(view);
+    }
+
+    /// <summary>
+    /// A row's own controls, under its line; its plain texts are already in the line.
+    /// </summary>
+    void Row(View view)
+    {
+        depth++;
+        var wasInRow = inRow;
+        inRow = true;
+        View(view);
+        inRow = wasInRow;
+        depth--;
+    }
+
+    /// <summary>
+    /// The hint a text-input layout around a field shows in its place (its Hint property).
+    /// </summary>
+    static string Hint(Element element) =>
+        Ancestors(element).Skip(1).Take(3).Select(e => e.GetType().GetProperty("Hint")?.GetValue(e) as string).FirstOrDefault(h => !string.IsNullOrEmpty(h));
+
+    /// <summary>
+    /// A row's name: the texts of its labels, as the eye reads the row.
+    /// </summary>
+    static string RowText(Element element)
+    {
+        var texts = new List<string>();
+        void Walk(Element e)
+        {
+            if (e is VisualElement { IsVisible: false }) return;
+            if (e is Label label && !string.IsNullOrWhiteSpace(label.Text)) texts.Add(label.Text);
+            if (e is Button button && !string.IsNullOrWhiteSpace(button.Text)) texts.Add(button.Text);
+            foreach (var child in ((IVisualTreeElement)e).GetVisualChildren().OfType<Element>()) Walk(child);
+        }
+        Walk(element);
+        return string.Join(" / ", texts.Take(4));
+    }
+
+    static readonly MethodInfo SendTapped = typeof(TapGestureRecognizer).GetMethod("SendTapped", BindingFlags.Instance | BindingFlags.NonPublic);
+
+    static bool Tap(View view)
+    {
+        foreach (var recognizer in view.GestureRecognizers.OfType<TapGestureRecognizer>())
+        {
+            SendTapped.Invoke(recognizer, new object[] { view, null });
+        }
+        return true;
+    }
+
+    /// <summary>
+    /// Finds what the user named, by its number on the last print or by its text (exact first,
+    /// then contained), and acts on it with value. False when nothing matches.
+    /// </summary>
+    public bool Act(string target, string value)
+    {
+        target = target.Trim();
+        if (int.TryParse(target, out var number) && number >= 1 && number <= targets.Count)
+        {
+            return targets[number - 1].Act(value);
+        }
+        var match = targets.FirstOrDefault(t => string.Equals(t.Text, target, StringComparison.OrdinalIgnoreCase));
+        if (match.Act == null) match = targets.FirstOrDefault(t => t.Text.Contains(target, StringComparison.OrdinalIgnoreCase));
+        return match.Act != null && match.Act(value);
+    }
+}
