@@ -199,7 +199,7 @@ public class BudgetActualsPageViewModel : NavigatingViewModel, IBudgetActualsPag
     {
         NavigationHelper.SendDataToModel<IBudgetActualsPageViewModel, IProjectOverviewPageViewModel>(true);
 
-        await NavigationHelper.PopToAsync<IProjectOverviewPageViewModel>(Navigation);
+        await NavigationHelper.PopToAsync<IProjectOverviewPageViewModel>(Navigation, true);
     }
 
     private async Task ResetUIAsync()

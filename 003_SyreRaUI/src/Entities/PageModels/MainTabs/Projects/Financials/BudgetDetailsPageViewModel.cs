@@ -288,7 +288,7 @@ public class BudgetDetailsPageViewModel : NavigatingViewModel, PageModelInterfac
         // The overview page is told (true) that access was denied before the stack is popped back
         // to it.
         NavigationHelper.SendDataToModel<IBudgetDetailsPageViewModel, IProjectOverviewPageViewModel>(true);
-        await NavigationHelper.PopToAsync<IProjectOverviewPageViewModel>(Navigation);
+        await NavigationHelper.PopToAsync<IProjectOverviewPageViewModel>(Navigation, true);
     }
 
     private async Task ResetUIAsync()

@@ -113,7 +113,7 @@ public class BudgetMoreDetailsPageViewModel : NavigatingViewModel, PageModelInte
     private async Task PopOutWhenViewFinancialsPermissionDeniedAsync()
     {
         NavigationHelper.SendDataToModel<IBudgetMoreDetailsPageViewModel, IProjectOverviewPageViewModel>(true);
-        await NavigationHelper.PopToAsync<IProjectOverviewPageViewModel>(Navigation);
+        await NavigationHelper.PopToAsync<IProjectOverviewPageViewModel>(Navigation, true);
     }
 
     private async Task ResetUIAsync()

@@ -4,7 +4,6 @@ using SyreRa.Core.Entities.Interfaces.Platform;
 using SyreRa.Core.Entities.Interfaces.Repositories;
 using SyreRa.Core.Entities.Requests.Projects.Financials;
 using SyreRa.Core.Entities.Responses.Projects.Financials;
-using SyreRa.UI.Entities.Activators;
 using SyreRa.UI.Entities.Commands;
 using SyreRa.UI.Entities.DataTransfer.MainTabs.Projects.Financials;
 using SyreRa.UI.Entities.DisplayModels.Projects.Financials;
@@ -21,8 +20,6 @@ using MvvmHelpers;
 
 namespace SyreRa.UI.Entities.PageModels.MainTabs.Projects.Financials;
 
-[Instantiate(typeof(IProjectFinancialsBudgetViewModel), Transient = true)]
-[SubscribeToModel(typeof(IProjectFinancialsBudgetViewModel), typeof(IProjectFinancialsLandingPageViewModel), false)]
 public class ProjectFinancialsBudgetViewModel : NavigatingViewModel, IProjectFinancialsBudgetViewModel, INavigatingViewModel
 {
     private readonly IFeatureHelper _featureHelper;

@@ -20,7 +20,6 @@ using SyreRa.UI.Entities.Interfaces.MainTabs.Projects.Financials;
 using SyreRa.UI.Entities.Interfaces.Navigation;
 using SyreRa.UI.Entities.PageModels.Base;
 using SyreRa.UI.Entities.ViewModels;
-using SyreRa.UI.Entities.ViewModels.ObservableGroupCollections;
 
 namespace SyreRa.UI.Entities.PageModels.MainTabs.Projects.Financials;
 
@@ -156,7 +155,7 @@ public sealed class ProjectFinancialsLandingPageViewModel : NavigatingViewModel,
         {   
             TabHeader = GetTranslation("ProjectFinancialsTabs_Summary"),
             TabPosition = 0,
-            TemplatedView = NavigationHelper.SetupModelAndGetView<IProjectFinancialsSummaryViewModel>(transferredData: response)
+            TemplatedView = NavigationHelper.SetupModelAndGetView<IProjectFinancialsSummaryViewModel>(response)
         });
 
         // The budget tab appears only for projects that use cost codes. Contractors always get it.
@@ -182,7 +181,7 @@ public sealed class ProjectFinancialsLandingPageViewModel : NavigatingViewModel,
             {   
                 TabHeader = GetTranslation("Budget"),
                 TabPosition = 1,
-                TemplatedView = NavigationHelper.SetupModelAndGetView<IProjectFinancialsBudgetViewModel>()
+                TemplatedView = NavigationHelper.SetupModelAndGetView<IProjectFinancialsBudgetViewModel>(null)
             });
         }
         
@@ -259,8 +258,8 @@ public sealed class ProjectFinancialsLandingPageViewModel : NavigatingViewModel,
 
         // Both children receive every result, success or failure. The budget view gets it even
         // when its tab was never added.
-        NavigationHelper.SendDataToModel<IProjectFinancialsLandingPageViewModel, IProjectFinancialsSummaryViewModel>(transferredData: dataTransfer);
-        NavigationHelper.SendDataToModel<IProjectFinancialsLandingPageViewModel, IProjectFinancialsBudgetViewModel>(transferredData: dataTransfer);
+        NavigationHelper.SendDataToModel<IProjectFinancialsLandingPageViewModel, IProjectFinancialsSummaryViewModel>(dataTransfer);
+        NavigationHelper.SendDataToModel<IProjectFinancialsLandingPageViewModel, IProjectFinancialsBudgetViewModel>(dataTransfer);
         
         // A failure becomes the page error only when there are no tabs yet. With tabs present, the
         // children already received the failed transfer and show it in place, keeping the existing
@@ -279,14 +278,14 @@ public sealed class ProjectFinancialsLandingPageViewModel : NavigatingViewModel,
     {
         // The overview page is told that the financials permission was denied, and then this page
         // is popped without animation.
-        NavigationHelper.SendDataToModel<IProjectFinancialsLandingPageViewModel, IProjectOverviewPageViewModel>(transferredData: true);
+        NavigationHelper.SendDataToModel<IProjectFinancialsLandingPageViewModel, IProjectOverviewPageViewModel>(true);
         await NavigationHelper.PopAsync(Navigation, false);
     }
 
     private async Task SetBusyStateAsync(LoadDataResponse response)
     {
-        NavigationHelper.SendDataToModel<IProjectFinancialsLandingPageViewModel, IProjectFinancialsSummaryViewModel>(transferredData: response);
-        NavigationHelper.SendDataToModel<IProjectFinancialsLandingPageViewModel, IProjectFinancialsBudgetViewModel>(transferredData: response);
+        NavigationHelper.SendDataToModel<IProjectFinancialsLandingPageViewModel, IProjectFinancialsSummaryViewModel>(response);
+        NavigationHelper.SendDataToModel<IProjectFinancialsLandingPageViewModel, IProjectFinancialsBudgetViewModel>(response);
         await Task.CompletedTask;
     }
 

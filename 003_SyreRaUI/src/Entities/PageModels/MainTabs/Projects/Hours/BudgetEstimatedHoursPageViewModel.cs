@@ -104,7 +104,7 @@ public class BudgetEstimatedHoursPageViewModel : NavigatingViewModel, IBudgetEst
 
             TotalRevisedHours = _budgetHourDetails.RevisedHours.ToString("N2", CultureInfo.InvariantCulture);
 
-            PageTitle = NavigatingViewModel.GetTranslation("EstimatedHours", disableUpperCase: false, disableLowerCase: false);
+            PageTitle = NavigatingViewModel.GetTranslation("EstimatedHours");
 
             PageSubTitle = _budgetHourDetails.AccountingCodeDisplayName;
 

@@ -1,3 +1,15 @@
+using System.Windows.Input;
+using SyreRa.Core.Entities.Interfaces.Platform;
+using SyreRa.Core.Entities.Interfaces.Repositories;
+using SyreRa.Core.Entities.Interfaces.Services;
+using SyreRa.Core.Entities.Responses;
+using SyreRa.Core.Entities.Responses.Projects.Hours;
+using SyreRa.UI.Entities.Commands;
+using SyreRa.UI.Entities.Interfaces.Common;
+using SyreRa.UI.Entities.Interfaces.MainTabs.Projects.Hours;
+using SyreRa.UI.Entities.Interfaces.Navigation;
+using SyreRa.UI.Entities.PageModels.Base;
+
 namespace SyreRa.UI.Entities.PageModels.MainTabs.Projects.Hours;
 
 /// <summary>

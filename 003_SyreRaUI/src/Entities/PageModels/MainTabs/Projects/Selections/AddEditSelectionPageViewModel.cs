@@ -420,7 +420,7 @@ namespace SyreRa.UI.Entities.PageModels.MainTabs.Projects.Selections
                     // The line item is sent before popping so the change order page has it when it
                     // reappears.
                     NavigationHelper.SendDataToModel<IAddEditSelectionPageViewModel, IAddEditChangeOrderPageViewModel>(changeOrderLineItemToSend);
-                    await NavigationHelper.PopToAsync<IAddEditChangeOrderPageViewModel>(Navigation);
+                    await NavigationHelper.PopToAsync<IAddEditChangeOrderPageViewModel>(Navigation, true);
                 }
                 else
                 {

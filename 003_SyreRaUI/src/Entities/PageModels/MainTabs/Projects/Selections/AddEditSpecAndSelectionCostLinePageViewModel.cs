@@ -24,7 +24,6 @@ using SyreRa.UI.Entities.DisplayModels.Projects.SpecsAndSelections;
 using SyreRa.UI.Entities.Extensions;
 using SyreRa.UI.Entities.Interfaces.Common;
 using SyreRa.UI.Entities.Interfaces.MainTabs.Projects.Selections;
-using SyreRa.UI.Entities.Interfaces.MainTabs.Projects.Specifications;
 using SyreRa.UI.Entities.Interfaces.Navigation;
 using SyreRa.UI.Entities.Interfaces.Platform;
 using SyreRa.UI.Entities.Interfaces.Settings;
