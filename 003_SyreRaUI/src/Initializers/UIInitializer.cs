@@ -181,6 +181,7 @@ namespace SyreRa.UI.Initializers
 
             navigationHelper.Register<ITaskDetailsPageViewModel, TaskDetailsPage, TaskDetailsPageViewModel>();
             navigationHelper.Register<ITasksFilterPageViewModel, TasksFilterPage, TasksFilterPageViewModel>();
+            navigationHelper.Register<ITasksPageViewModel, TasksPage, TasksPageViewModel>();
 
             navigationHelper.Register<IAddEditTimeEntryPageViewModel, AddEditTimeEntryPage, AddEditTimeEntryPageViewModel>();
             navigationHelper.Register<IClockOutNotesPageViewModel, ClockOutNotesPage, ClockOutNotesPageViewModel>();
