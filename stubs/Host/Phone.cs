@@ -200,13 +200,10 @@ public class Phone
         {
             controller.NotifyBackButtonPressed(CancellationToken.None);
         }
-        else if (Window.Navigation.ModalStack.Count > 0 && !CurrentPage.SendBackButtonPressed())
+        else if (!(Window.Navigation.ModalStack.LastOrDefault() ?? Window.Page).SendBackButtonPressed())
         {
-            Window.Navigation.PopModalAsync();
-        }
-        else if (!CurrentPage.SendBackButtonPressed() && !Window.Page.SendBackButtonPressed())
-        {
-            Show("[back] leaves the app");
+            if (Window.Navigation.ModalStack.Count > 0) Window.Navigation.PopModalAsync();
+            else Show("[back] leaves the app");
         }
     }
 
