@@ -13,4 +13,8 @@ public class BudgetHourDetails
     public decimal RevisedHours { get; set; }
 
     public List<BudgetHourSelection> BudgetHourSelectionList { get; set; }
+
+    public decimal ActualHours { get; set; }
+
+    public string Notes { get; set; }
 }
