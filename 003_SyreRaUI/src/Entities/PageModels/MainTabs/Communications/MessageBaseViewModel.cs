@@ -26,6 +26,7 @@ using SyreRa.UI.Entities.Interfaces.Media;
 using SyreRa.UI.Entities.Interfaces.Navigation;
 using SyreRa.UI.Entities.PageModels.Base;
 using MvvmHelpers;
+using IConnectivity = SyreRa.Core.Entities.Interfaces.Http.IConnectivity;
 
 namespace SyreRa.UI.Entities.PageModels.MainTabs.Communications;
 

@@ -10,8 +10,6 @@ using SyreRa.Core.Entities.Interfaces.Platform;
 using SyreRa.Core.Entities.Interfaces.Repositories;
 using SyreRa.Core.Entities.Interfaces.Services;
 using SyreRa.UI.Entities.Commands;
-using SyreRa.UI.Entities.DisplayMessages;
-using SyreRa.UI.Entities.DisplayMessages.Contacts;
 using SyreRa.UI.Entities.DisplayModels.Contacts;
 using SyreRa.UI.Entities.DisplayModels.Defaults;
 using SyreRa.UI.Entities.Extensions;

@@ -13,7 +13,6 @@ using SyreRa.UI.Entities.Commands;
 using SyreRa.UI.Entities.DataTransfer.MainTabs.Tasks;
 using SyreRa.UI.Entities.Extensions;
 using SyreRa.UI.Entities.Interfaces;
-using SyreRa.UI.Entities.Interfaces.Analytics;
 using SyreRa.UI.Entities.Interfaces.Common;
 using SyreRa.UI.Entities.Interfaces.MainTabs.Tasks;
 using SyreRa.UI.Entities.Interfaces.Navigation;

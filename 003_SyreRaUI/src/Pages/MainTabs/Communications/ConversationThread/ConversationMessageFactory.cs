@@ -1,7 +1,7 @@
 using SyreRa.Components.Labels;
-using SyreRa.Core.Constants;
+using SyreRa.Core.Entities.Constants;
 using SyreRa.Core.Entities.Responses.Comments;
-using SyreRa.Core.Enums;
+using SyreRa.Core.Entities.Enums;
 using CommunityToolkit.Maui.Behaviors;
 using Microsoft.Maui.Controls.Shapes;
 

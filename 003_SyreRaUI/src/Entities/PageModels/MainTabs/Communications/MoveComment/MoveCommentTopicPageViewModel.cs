@@ -15,6 +15,7 @@ using SyreRa.UI.Entities.Interfaces.Navigation;
 using SyreRa.UI.Entities.PageModels.Base;
 using MvvmHelpers;
 using System.Windows.Input;
+using IConnectivity = SyreRa.Core.Entities.Interfaces.Http.IConnectivity;
 
 namespace SyreRa.UI.Entities.PageModels.MainTabs.Communications.MoveComment;
 

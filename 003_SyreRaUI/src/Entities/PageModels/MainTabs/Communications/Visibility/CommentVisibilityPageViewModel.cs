@@ -8,7 +8,6 @@ using SyreRa.Core.Entities.Interfaces.Repositories;
 using SyreRa.Core.Entities.Interfaces.Services;
 using SyreRa.Core.Entities.Responses.Authentication;
 using SyreRa.Core.Entities.Responses.Comments;
-using SyreRa.Core.Entities.Responses.Project;
 using SyreRa.UI.Entities.Commands;
 using SyreRa.UI.Entities.DataTransfer.MainTabs.Communications.MoveComment;
 using SyreRa.UI.Entities.DataTransfer.MainTabs.Communications.Visibility;
@@ -18,6 +17,7 @@ using SyreRa.UI.Entities.Interfaces.MainTabs.Communications.MoveComment;
 using SyreRa.UI.Entities.Interfaces.MainTabs.Communications.Visibility;
 using SyreRa.UI.Entities.Interfaces.Navigation;
 using SyreRa.UI.Entities.PageModels.Base;
+using IConnectivity = SyreRa.Core.Entities.Interfaces.Http.IConnectivity;
 
 namespace SyreRa.UI.Entities.PageModels.MainTabs.Communications.Visibility;
 
