@@ -1,24 +1,11 @@
 using System.Globalization;
 using System.Reflection;
 using Core.Entities.Shared;
-using Microsoft.AspNetCore.Builder;
 using Microsoft.Extensions.DependencyInjection;
-using SyreRa.Core.Data;
-using SyreRa.Core.Entities.Constants;
-using SyreRa.Core.Entities.Enums;
-using SyreRa.Core.Entities.Interfaces.BackgroundServices;
-using SyreRa.Core.Entities.Interfaces.Data;
-using SyreRa.Core.Entities.Interfaces.Http;
-using IConnectivity = SyreRa.Core.Entities.Interfaces.Http.IConnectivity;
 using SyreRa.Core.Entities.Interfaces.Platform;
-using SyreRa.Core.Entities.Interfaces.Proxies.LocalDatabase;
 using SyreRa.Core.Entities.Interfaces.Repositories;
 using SyreRa.Core.Entities.Interfaces.Repositories.Projects;
-using SyreRa.Core.Entities.Shared;
-using SyreRa.Core.Http;
 using SyreRa.Core.Initializers;
-using SyreRa.Core.Repositories.Auth;
-using SyreRa.Core.Services;
 using SyreRa.Tests.Core;
 using SyreRa.Tests.UI;
 using SyreRa.UI.Entities.Interfaces.Common;
@@ -29,14 +16,13 @@ using SyreRa.UI.Entities.PageModels.Auth;
 namespace SyreRa.Tests.Screens.Start;
 
 /// <summary>
-/// The sign-in screen's view model with the app's own AuthService, through HttpHelper, against the
-/// server stand-in on a free loopback port (the joined start cannot reach the screens until the
-/// UI's NavigationHelper compiles).
+/// The sign-in screen's view model with the app's own AuthService against the server stand-in
+/// (the joined start cannot reach the screens until the UI's NavigationHelper compiles).
 /// </summary>
 [Collection("CoreInitializer.Container")]
 public class SignInTests : IAsyncLifetime
 {
-    private WebApplication _server;
+    private ServerSession _session;
     private readonly Fake<IMessageDialogService> _dialogs = Fake<IMessageDialogService>.Create();
     private readonly INavigationHelper _navigation = DispatchProxy.Create<INavigationHelper, NavigatingViewModelTests.RecordingProxy>();
     private SignInPageViewModel _model;
@@ -45,36 +31,15 @@ public class SignInTests : IAsyncLifetime
 
     public async Task InitializeAsync()
     {
-        _server = SyreRa.Server.Program.Build(["http://127.0.0.1:0"]);
-        await _server.StartAsync();
-
-        ClientConstants.BuildConfiguration ??= new MSBuildConfiguration { Configuration = BuildConfigurations.Debug };
-        var analytics = Fake<IAnalyticsService>.Create().Object;
-        var appStatus = Fake<IAppStatusHelper>.Create().Object;
-        var userData = new UserDataHelper();
-        var nativeHandler = Fake<INativeHandler>.Create().On("get_" + nameof(INativeHandler.MessageHandler), _ => new HttpClientHandler());
-        var urlResolver = Fake<IUrlResolver>.Create().Returns(nameof(IUrlResolver.GetApiUrl), _server.Urls.First() + "/api/");
-        var http = new HttpHelper(analytics, nativeHandler.Object, userData, urlResolver.Object, appStatus);
-        string key = null;
-        var persisted = Fake<IPersistedDataWrapper>.Create()
-            .On(nameof(IPersistedDataWrapper.GetObject), args => args[1])
-            .On(nameof(IPersistedDataWrapper.PersistKeyToSecuredStorageAsync), args => { key = (string)args[1]; return Task.FromResult(true); })
-            .On(nameof(IPersistedDataWrapper.GetValueFromSecuredStorageAsync), _ => Task.FromResult(key))
-            .Returns(nameof(IPersistedDataWrapper.PersistAuthData), true);
-        var storage = new DataStorageServices(persisted.Object, appStatus, analytics,
-            Fake<ILocalDBProxy>.Create().Returns(nameof(ILocalDBProxy.InitializeDatabase), true).Object);
-        var connectivity = Fake<IConnectivity>.Create().Returns("get_" + nameof(IConnectivity.IsConnected), true).Object;
-        var auth = new AuthService(storage, analytics, Fake<IDevice>.Create().Object, http, persisted.Object, userData,
-            connectivity, Fake<ISyreRaJobManager>.Create().Object);
+        _session = await ServerSession.StartAsync();
         CoreInitializer.Container = new ServiceCollection().BuildServiceProvider();
-
-        _model = new SignInPageViewModel(analytics, _dialogs.Object, userData, auth, connectivity,
-            Fake<IFeatureHelper>.Create().Object, Fake<IPermissionsHelper>.Create().Object, persisted.Object,
-            Fake<IVersionHelper>.Create().Object, Fake<IDevice>.Create().Object, _navigation, http,
+        _model = new SignInPageViewModel(_session.Analytics, _dialogs.Object, _session.UserData, _session.Auth,
+            _session.Connectivity, Fake<IFeatureHelper>.Create().Object, Fake<IPermissionsHelper>.Create().Object,
+            _session.Persisted, Fake<IVersionHelper>.Create().Object, _session.Device, _navigation, _session.Http,
             Fake<IProjectServiceRepository>.Create().Object);
     }
 
-    public async Task DisposeAsync() => await _server.DisposeAsync();
+    public async Task DisposeAsync() => await _session.DisposeAsync();
 
     [Fact]
     public async Task AWrongPasswordIsRefusedWithTheScreensMessageAndTheRightOneOpensTheMainTabs()

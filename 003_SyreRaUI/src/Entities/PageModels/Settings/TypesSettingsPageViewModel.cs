@@ -55,8 +55,12 @@ public class TypesSettingsPageViewModel : NavigatingViewModel, ITypesSettingsPag
 
         // The list is rebuilt from the enum on every receive, so it always reflects the current
         // enum members and user type.
+        // None, All and ConversationThread are the project and conversation switches' values,
+        // not device types this screen lists (ConvertTypeToDescription has no text for them).
         _allNotificationTriggerTypesForUserType = Enum.GetValues(typeof(NotificationTriggerType))
-            .Cast<NotificationTriggerType>().ToList();
+            .Cast<NotificationTriggerType>()
+            .Where(t => t is not (NotificationTriggerType.None or NotificationTriggerType.All or NotificationTriggerType.ConversationThread))
+            .ToList();
         // Sorts by numeric enum value so the list order does not depend on how the members are
         // declared.
         _allNotificationTriggerTypesForUserType = _allNotificationTriggerTypesForUserType.OrderBy(SortNotificationTypes).ToList();
