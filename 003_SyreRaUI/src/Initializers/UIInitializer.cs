@@ -117,6 +117,7 @@ namespace SyreRa.UI.Initializers
             navigationHelper.Register<ISignInPageViewModel, SignInPage, SignInPageViewModel>();
 
             navigationHelper.Register<IAttachPhotoPageViewModel, AttachPhotoWebViewPage, AttachPhotoPageViewModel>();
+            navigationHelper.Register<ICommunityWebViewPageViewModel, CommunityWebViewPage, CommunityWebViewPageViewModel>();
             navigationHelper.Register<IForceAppUpdatePageViewModel, ForceAppUpdatePage, ForceAppUpdatePageViewModel>();
             navigationHelper.Register<IPhotoDisplayPageViewModel, PhotoDisplayPage, PhotoDisplayPageViewModel>();
             navigationHelper.Register<ISupportPageViewModel, SupportPage, SupportPageViewModel>();
