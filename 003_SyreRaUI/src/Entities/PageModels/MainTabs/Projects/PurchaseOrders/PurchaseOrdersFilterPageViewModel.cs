@@ -2,6 +2,7 @@ namespace SyreRa.UI.Entities.PageModels.MainTabs.Projects.PurchaseOrders
 {
     #region Library
     using SyreRa.Components.DisplayModels;
+    using SyreRa.Core.Entities.Enums;
     using SyreRa.Core.Entities.Interfaces.Platform;
     using SyreRa.Core.Entities.Interfaces.Repositories;
     using SyreRa.UI.Entities.Commands;
