@@ -2,7 +2,7 @@
 #region
 
 using SyreRa.Components.Enums;
-using SyreRa.Components.Managers.Dimensions;
+using SyreRa.Core.Entities.Constants;
 using SyreRa.Components.RowDisplays;
 using SyreRa.UI.Entities.Interfaces.MainTabs.Projects.Schedule;
 using Microsoft.Maui;
@@ -25,20 +25,28 @@ public partial class AddEditScheduleTaskPage : BaseAppPage<IAddEditScheduleTaskP
     #region Contructors
 
     /// <summary>
-    ///     Constructor
+    ///     Constructor; the page is opened through the keyed view-model factory, so the key picks
+    ///     the view model of the screen it was opened from.
     /// </summary>
-    /// <param name="viewModel">ScheduleTaskDetailsPage ViewModel</param>
-    /// <param name="size">Screen size and orieentation</param>
-    public AddEditScheduleTaskPage(
-            IAddEditScheduleTaskPageViewModel viewModel,
-            IScreenSizeManager                size
-        )
-        : base(
-            viewModel: viewModel,
-            size: size
-        )
+    /// <param name="key">The screen this page was opened from</param>
+    public AddEditScheduleTaskPage(ParentPageKey key)
     {
-        Prepare();
+        SetPageKey(key);
+        InitializeComponent();
+        AssigneesList.ItemTemplate = CreateAssigneeItemTemplate();
+    }
+
+    /// <summary>
+    ///     Typing work days blocks the date pickers; finishing recalculates the finish date.
+    /// </summary>
+    private void OnWorkDaysFocused(object sender, FocusEventArgs e)
+    {
+        if (Model.EditingWorkDaysStarted.CanExecute(null)) Model.EditingWorkDaysStarted.Execute(null);
+    }
+
+    private void OnWorkDaysCompleted(object sender, EventArgs e)
+    {
+        if (Model.CalculateFinishDateBasedOnWorkDays.CanExecute(null)) Model.CalculateFinishDateBasedOnWorkDays.Execute(null);
     }
 
     #endregion
@@ -73,7 +81,7 @@ public partial class AddEditScheduleTaskPage : BaseAppPage<IAddEditScheduleTaskP
                     converter: (IValueConverter)FindStaticResource("BoolToAssigneeConfirmImageSourceConverter")
                 )
             );
-            display.SetValue(DefaultOneRowDisplay.RowBalanceProperty, RowDisplayTextBalance.PrimaryOnly);
+            display.SetValue(DefaultOneRowDisplay.RowBalanceProperty, RowDisplayTextBalance.Primary);
             display.MainGridPadding = new Thickness(12, 0);
             display.SetBinding(DefaultOneRowDisplay.MainImageSourceProperty, new Binding("ThumbnailUrl"));
             // Each row's automation id follows its TypeId, so UI tests can target a specific

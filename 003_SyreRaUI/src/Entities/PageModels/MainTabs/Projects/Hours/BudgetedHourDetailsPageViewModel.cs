@@ -6,6 +6,7 @@ using SyreRa.Core.Entities.Responses;
 using SyreRa.Core.Entities.Responses.Projects.Hours;
 using SyreRa.UI.Entities.Commands;
 using SyreRa.UI.Entities.Interfaces.Common;
+using SyreRa.UI.Entities.Interfaces.MainTabs.Projects;
 using SyreRa.UI.Entities.Interfaces.MainTabs.Projects.Hours;
 using SyreRa.UI.Entities.Interfaces.Navigation;
 using SyreRa.UI.Entities.PageModels.Base;
