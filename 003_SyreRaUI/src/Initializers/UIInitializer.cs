@@ -142,6 +142,11 @@ namespace SyreRa.UI.Initializers
             navigationHelper.Register<IAddEditChangeOrderPageViewModel, AddEditChangeOrderPage, AddEditChangeOrderPageViewModel>();
             navigationHelper.Register<IAddEditPurchaseOrderPageViewModel, AddEditPurchaseOrdersPage, AddEditPurchaseOrderPageViewModel>();
             navigationHelper.Register<IAddEditScheduleTaskPageViewModel, AddEditScheduleTaskPage, AddEditScheduleTaskPageViewModel>();
+            navigationHelper.Register<IEditScheduleTaskAssigneesPageViewModel, EditScheduleTaskAssigneesPage, EditScheduleTaskAssigneesPageViewModel>();
+            navigationHelper.Register<IMoveScheduleTaskSequencePageViewModel, MoveScheduleTaskSequencePage, MoveScheduleTaskSequencePageViewModel>();
+            navigationHelper.Register<INewAddScheduleTaskPredecessorPageViewModel, NewAddScheduleTaskPredecessorPage, NewAddScheduleTaskPredecessorPageViewModel>();
+            navigationHelper.Register<INewEditScheduleTaskPredecessorPageViewModel, NewEditScheduleTaskPredecessorPage, NewEditScheduleTaskPredecessorPageViewModel>();
+            navigationHelper.Register<IProjectMilestonesPageViewModel, ProjectMilestonesPage, ProjectMilestonesPageViewModel>();
             navigationHelper.Register<IAddEditSelectionPageViewModel, AddEditSelectionPage, AddEditSelectionPageViewModel>();
             navigationHelper.Register<IAddSelectionItemOptionsPageViewModel, AddSelectionItemOptionsPage, AddSelectionItemOptionsPageViewModel>();
             navigationHelper.Register<IBudgetActualsPageViewModel, BudgetActualsPage, BudgetActualsPageViewModel>();
