@@ -739,7 +739,7 @@ public class AddEditPurchaseOrderPageViewModel : NavigatingViewModel, IAddEditPu
 
                 // The page is popped only when -801 is the single error returned. With any other
                 // codes alongside it, the user stays on this page.
-                if (result.OperationResult.ValidationErrorList.Length == 1 && result.OperationResult.ValidationErrorList.FirstOrDefault() == -801)
+                if (result.OperationResult.ValidationErrorList.Count == 1 && result.OperationResult.ValidationErrorList.FirstOrDefault() == -801)
                     await NavigationHelper.PopAsync<IPurchaseOrdersPageViewModel>(Navigation);
             }
         }

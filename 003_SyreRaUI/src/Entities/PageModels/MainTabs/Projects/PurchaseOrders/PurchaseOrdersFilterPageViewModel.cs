@@ -136,47 +136,47 @@ namespace SyreRa.UI.Entities.PageModels.MainTabs.Projects.PurchaseOrders
                 new SelectableItemDisplayModel
                 {
                     Description = $"{GetTranslation("Draft", false, false)}",
-                    TypeId = (long)StatusIdType.Draft
+                    TypeId = (int)StatusIdType.Draft
                 },
                 new SelectableItemDisplayModel
                 {
                     Description = $"{GetTranslation("Released", false, false)}",
-                    TypeId = (long)StatusIdType.Released
+                    TypeId = (int)StatusIdType.Released
                 },
                 new SelectableItemDisplayModel
                 {
                     Description = $"{GetTranslation("Accepted", false, false)}",
-                    TypeId = (long)StatusIdType.Accepted
+                    TypeId = (int)StatusIdType.Accepted
                 },
                 new SelectableItemDisplayModel
                 {
                     Description = $"{GetTranslation("Billed", false, false)}",
-                    TypeId = (long)StatusIdType.Billed
+                    TypeId = (int)StatusIdType.Billed
                 },
                 new SelectableItemDisplayModel
                 {
                     Description = $"{GetTranslation("ReadyToPay", false, false)}",
-                    TypeId = (long)StatusIdType.ReadyToPay
+                    TypeId = (int)StatusIdType.ReadyToPay
                 },
                 new SelectableItemDisplayModel
                 {
                     Description = $"{GetTranslation("Paid", false, false)}",
-                    TypeId = (long)StatusIdType.Paid
+                    TypeId = (int)StatusIdType.Paid
                 },
                 new SelectableItemDisplayModel
                 {
                     Description = $"{GetTranslation("CreditUsed", false, false)}",
-                    TypeId = (long)StatusIdType.CreditUsed
+                    TypeId = (int)StatusIdType.CreditUsed
                 },
                 new SelectableItemDisplayModel
                 {
                     Description = $"{GetTranslation("Declined", false, false)}",
-                    TypeId = (long)StatusIdType.Declined
+                    TypeId = (int)StatusIdType.Declined
                 },
                 new SelectableItemDisplayModel
                 {
                     Description = $"{GetTranslation("Voided", false, false)}",
-                    TypeId = (long)StatusIdType.Voided
+                    TypeId = (int)StatusIdType.Voided
                 }
             };
 
@@ -192,17 +192,17 @@ namespace SyreRa.UI.Entities.PageModels.MainTabs.Projects.PurchaseOrders
                 new SelectableItemDisplayModel
                 {
                     Description = $"{GetTranslation("Any", false, false)} {GetTranslation("Type", false, true)}",
-                    TypeId = (long)VarianceType.Any
+                    TypeId = (int)VarianceType.Any
                 },
                 new SelectableItemDisplayModel
                 {
                     Description = $"{GetTranslation("Non", false, false)}-{GetTranslation("Variance", false, false).ToLowerInvariant()}",
-                    TypeId = (long)VarianceType.NonVariance
+                    TypeId = (int)VarianceType.NonVariance
                 },
                 new SelectableItemDisplayModel
                 {
                     Description = $"{GetTranslation("Variance", false, false)}",
-                    TypeId = (long)VarianceType.Variance
+                    TypeId = (int)VarianceType.Variance
                 }
             };
 
