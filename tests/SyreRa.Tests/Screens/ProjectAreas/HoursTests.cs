@@ -1,0 +1,47 @@
+using Microsoft.Extensions.DependencyInjection;
+using SyreRa.Core.Entities.Interfaces.Repositories;
+using SyreRa.Core.Initializers;
+using SyreRa.Core.Services;
+using SyreRa.Tests.Core;
+using SyreRa.Tests.Screens.Start;
+using SyreRa.UI.Entities.Interfaces.Common;
+using SyreRa.UI.Entities.Interfaces.Navigation;
+using SyreRa.UI.Entities.PageModels.MainTabs.Projects.Hours;
+
+namespace SyreRa.Tests.Screens.ProjectAreas;
+
+/// <summary>
+/// The budgeted hours screen with the app's own service against the server stand-in.
+/// </summary>
+[Collection("CoreInitializer.Container")]
+public class HoursTests : IAsyncLifetime
+{
+    private ServerSession _session;
+
+    public async Task InitializeAsync()
+    {
+        _session = await ServerSession.StartAsync();
+        CoreInitializer.Container = new ServiceCollection().BuildServiceProvider();
+        Assert.True(await _session.Auth.SignIn("manager@northwind.test", "manager1"));
+    }
+
+    public async Task DisposeAsync() => await _session.DisposeAsync();
+
+    [Fact]
+    public async Task BudgetedHoursShowTheRemainingHoursTheServerComputes()
+    {
+        var project = Fake<ICurrentProjectHelper>.Create().Returns("get_" + nameof(ICurrentProjectHelper.ProjectId), 101)
+            .Returns("get_" + nameof(ICurrentProjectHelper.ProjectName), "Lakeside");
+        var model = new BudgetedHoursPageViewModel(new BudgetedHoursService(_session.Http), project.Object, _session.Analytics,
+            Fake<IMessageDialogService>.Create().Object, _session.UserData, Fake<INavigationHelper>.Create().Object);
+
+        model.Load.Execute(null);
+        for (var waited = 0; !model.LoadCompleted && waited < 10000; waited += 20)
+            await Task.Delay(20);
+
+        Assert.Equal("92.00", model.TotalHoursDisplayText);
+        Assert.Equal(["12.00", "80.00"], model.BudgetedHoursDisplayList.Select(r => r.ChevronText));
+        Assert.False(model.IsBudgetHoursListEmpty);
+        Assert.Equal("Lakeside", model.PageSubTitle);
+    }
+}
