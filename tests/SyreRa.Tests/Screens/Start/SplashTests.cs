@@ -12,6 +12,7 @@ using SyreRa.UI.Entities.Interfaces.Common;
 using SyreRa.UI.Entities.Interfaces.MainTabs;
 using SyreRa.UI.Entities.Interfaces.Navigation;
 using SyreRa.UI.Entities.PageModels.Auth;
+using SyreRa.UI.Entities.PageModels.DeadEnds;
 
 namespace SyreRa.Tests.Screens.Start;
 
@@ -45,6 +46,24 @@ public class SplashTests : IAsyncLifetime
         Assert.True(await _session.Auth.SignIn("manager@northwind.test", "manager1"));
         await LoadSplashAsync();
         Assert.Equal([$"SetMainPage<{nameof(IMainTabPageViewModel)}>"], Navigations);
+    }
+
+    [Fact]
+    public async Task SigningOutEndsTheSessionSoTheSplashAsksForSignInAgain()
+    {
+        Assert.True(await _session.Auth.SignIn("manager@northwind.test", "manager1"));
+        var forceUpdate = new ForceAppUpdatePageViewModel(_session.Analytics, Fake<IMessageDialogService>.Create().Object,
+            _session.UserData, _navigation, _session.Auth, Fake<IVersionHelper>.Create().Object);
+
+        forceUpdate.SignOut.Execute(null);
+        for (var waited = 0; !Navigations.Contains($"SetMainPage<{nameof(ISignInPageViewModel)}>") && waited < 10000; waited += 20)
+            await Task.Delay(20);
+        Assert.Contains(nameof(INavigationHelper.ClearData), Navigations);
+        Assert.Null(_session.UserData.GetUserData());
+
+        Navigations.Clear();
+        await LoadSplashAsync();
+        Assert.Equal([$"SetMainPage<{nameof(ISignInPageViewModel)}>"], Navigations);
     }
 
     private async Task LoadSplashAsync()
