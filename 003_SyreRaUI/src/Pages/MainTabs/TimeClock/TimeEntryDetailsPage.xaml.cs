@@ -27,29 +27,13 @@ public sealed partial class TimeEntryDetailsPage : BaseAppPage<ITimeEntryDetails
         Model.ShowErrorScreen = false;
         // Handlers are registered on every appearance and removed on disappearance, so messages
         // sent while the page is hidden are not handled.
-        WeakReferenceMessenger.Default.Register<UpdateTimeEntryDetailToolBarMessage>(
-            this,
-            (_, _) =>
-            {
-                UpdateToolBarItems();
-            }
-        );
+        // The messages carry plain object lists; the handlers (TimeEntryDetailsPage.2) keep the
+        // pins and history rows among them.
+        WeakReferenceMessenger.Default.Register<UpdateTimeEntryDetailToolBarMessage>(this, OnTimeEntryDetailsPageUpdateToolBarItemsMessageReceived);
 
-        WeakReferenceMessenger.Default.Register<PinsReadyMessage>(
-            this,
-            (_, message) =>
-            {
-                UpdatePins(message.Value.ToList());
-            }
-        );
+        WeakReferenceMessenger.Default.Register<PinsReadyMessage>(this, OnTimeEntryDetailPageUpdatePinsMessageReceived);
 
-        WeakReferenceMessenger.Default.Register<HistoryReadyMessage>(
-            this,
-            (_, message) =>
-            {
-                InsertHistoryCells(message.Value.ToList());
-            }
-        );
+        WeakReferenceMessenger.Default.Register<HistoryReadyMessage>(this, OnTimeEntryDetailPageUpdateHistoryMessageReceived);
         base.OnAppearing();
     }
 

@@ -549,7 +549,7 @@ public class AddEditTimeEntryPageViewModel : NavigatingViewModel, IAddEditTimeEn
                 // The user is asked to adjust other entries only when overlap with existing
                 // entries is the sole error and this attempt has not already allowed overlaps. Any
                 // extra error falls through to the message dialog.
-                if (operationResult.ValidationErrorList.Length == 1
+                if (operationResult.ValidationErrorList.Count == 1
                     && operationResult.ValidationErrorList.Contains((int)ValidationErrors.AttemptToUpdateEntryToOverlapWithOtherExistingEntries)
                     && !shouldOverlapTimeEntries)
                 {
@@ -779,8 +779,7 @@ public class AddEditTimeEntryPageViewModel : NavigatingViewModel, IAddEditTimeEn
         await DisplayErrorMessage(validationError);
 
         // Only the user and project ids go into the analytics event, joined by a hyphen.
-        var reportingProperties = new Dictionary<string, string> { { "UserId-ProjectId", $"{UserInfo.UserOId}-{_currentEntry.ProjectId}" } };
-        LogEvent("AddEditTimeEntryPage Invalid CostCode or EntryType: ", reportingProperties);
+        LogEvent("AddEditTimeEntryPage Invalid CostCode or EntryType: ", "UserId-ProjectId", $"{UserInfo.UserOId}-{_currentEntry.ProjectId}");
 
         // Clearing both names makes the user pick the entry type and activity again. The ids on
         // the entry stay unchanged.

@@ -395,7 +395,7 @@ namespace SyreRa.UI.Entities.PageModels.MainTabs.TimeClock
                     ImageSource = "ic_home_alt.png",
                     Label = _currentEntry.ProjectName,
                     Position = new Position(projectPosition.Latitude, projectPosition.Longitude),
-                    Type = PinType.AddressOrBusiness
+                    Type = (int)PinType.AddressOrBusiness
                 });
             }
 
@@ -410,7 +410,7 @@ namespace SyreRa.UI.Entities.PageModels.MainTabs.TimeClock
                     ImageSource = "ic_map_in.png",
                     Label = GetTranslation("ClockIn"),
                     Position = new Position(clockInPosition.Latitude, clockInPosition.Longitude),
-                    Type = PinType.AddressOrBusiness
+                    Type = (int)PinType.AddressOrBusiness
                 });
             }
 
@@ -425,7 +425,7 @@ namespace SyreRa.UI.Entities.PageModels.MainTabs.TimeClock
                     ImageSource = "ic_map_out.png",
                     Label = GetTranslation("ClockOut"),
                     Position = new(clockOutPosition.Latitude, clockOutPosition.Longitude),
-                    Type = PinType.AddressOrBusiness
+                    Type = (int)PinType.AddressOrBusiness
                 });
             }
 
