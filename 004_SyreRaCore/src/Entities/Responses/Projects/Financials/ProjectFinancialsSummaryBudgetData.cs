@@ -48,5 +48,5 @@ public class ProjectFinancialsSummaryBudgetData
 
     public string ContractorPerSquareUnitText { get; set; }
 
-    public List<BudgetLineItem> TotalsLineList { get; set; }
+    public List<AccountingCodeBudgetLineItem> TotalsLineList { get; set; }
 }
