@@ -79,7 +79,7 @@ public partial class AddEditSpecAndSelectionCostLinePage : BaseAppPage<MainTabIn
 					PromptLabelAutomationId = "calculationTypeDisplay",
 					PromptLabelText = "Type",
 					PickerSource = (ObservableCollection<SelectableItemDisplayModel>)estimateUserColumn.AvailableCalculationTypes,
-					PickerItemDisplayPropertyName = nameof(UIDisplayModels.SelectCalculationTypeDisplayModel.Description)
+					PickerItemDisplayPropertyName = nameof(SelectableItemDisplayModel.Description)
 				};
 
 				calculationTypePicker.SetBinding(PickerFieldCell.SelectedItemProperty, new Binding
@@ -151,7 +151,7 @@ public partial class AddEditSpecAndSelectionCostLinePage : BaseAppPage<MainTabIn
 				{
 					AutomationId = "estimateUserColumnAmountDisplay",
 					PrimaryText = "Amount",
-					RowBalance = RowDisplayTextBalance.BothTogetherLeft,
+					RowBalance = RowDisplayTextBalance.BalancedPrimaryAuto,
 					MainGridPadding = new Thickness(14, 0),
 					DecorationTextStyle = Application.Current?.Resources["FieldLabelStyle2"] as Style
 				};
