@@ -1,6 +1,4 @@
 using SyreRa.UI.Entities.DisplayModels.Defaults;
-using SyreRa.UI.Entities.DisplayModels.Table;
-using SyreRa.UI.Entities.Platform;
 using MvvmHelpers;
 using System.Windows.Input;
 
