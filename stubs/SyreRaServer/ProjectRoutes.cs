@@ -18,6 +18,7 @@ using SyreRa.Core.Entities.Requests.Projects.SpecsAndSelections;
 using SyreRa.Core.Entities.Requests.Tasks;
 using SyreRa.Core.Entities.Responses;
 using SyreRa.Core.Entities.Responses.Authorization;
+using SyreRa.Core.Entities.Responses.Bids;
 using SyreRa.Core.Entities.Responses.Comments;
 using SyreRa.Core.Entities.Responses.Projects;
 using SyreRa.Core.Entities.Responses.Projects.ChangeOrders;

@@ -4,6 +4,7 @@ using SyreRa.Core.Entities.Requests;
 using SyreRa.Core.Entities.Requests.Comments;
 using SyreRa.Core.Entities.Requests.Projects;
 using SyreRa.Core.Entities.Responses;
+using SyreRa.Core.Entities.Responses.Bids;
 using SyreRa.Core.Entities.Responses.Comments;
 using SyreRa.Core.Entities.Responses.Projects;
 using SyreRa.Core.Entities.Responses.SettingsNotification;

@@ -1,6 +1,7 @@
 using SyreRa.Core.Entities.Enums;
 using SyreRa.Core.Entities.Requests.Comments;
 using SyreRa.Core.Entities.Responses;
+using SyreRa.Core.Entities.Responses.Bids;
 using SyreRa.Core.Entities.Responses.Comments;
 using SyreRa.Core.Entities.Responses.SettingsNotification;
 using SyreRa.Core.Entities.Responses.Projects;
