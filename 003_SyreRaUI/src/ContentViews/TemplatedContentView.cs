@@ -36,7 +36,7 @@ public class TemplatedContentView : ContentView
 	{
 		var banner = new Label { AutomationId = "bannerDisplay" };
 		banner.SetBinding(Label.TextProperty, new Binding("BannerText", source: model));
-		banner.SetBinding(IsVisibleProperty, new Binding("IsBannerVisible", source: model));
+		banner.SetBinding(IsVisibleProperty, new Binding("ShouldShowBanner", source: model));
 
 		var content = new ContentPresenter();
 		content.SetBinding(IsVisibleProperty, new MultiBinding

@@ -88,7 +88,7 @@ public class NavigatingViewModelTests
         Assert.True(await _model.PerformInitialCheckForOfflineUsageAsync());
         Assert.Empty(Calls);
         Assert.True(_model.IsAppOffline);
-        Assert.True(_model.IsBannerVisible);
+        Assert.True(_model.ShouldShowBanner);
     }
 
     [Fact]
@@ -97,12 +97,12 @@ public class NavigatingViewModelTests
         _model.IsOfflineStorageEnabled = true;
         await _model.ReceiveBroadcast("Offline");
         Assert.True(_model.IsAppOffline);
-        Assert.True(_model.IsBannerVisible);
+        Assert.True(_model.ShouldShowBanner);
         Assert.True(_model.ShowOfflineNotSupportedScreen);
 
         await _model.ReceiveBroadcast("Online");
         Assert.False(_model.IsAppOffline);
-        Assert.False(_model.IsBannerVisible);
+        Assert.False(_model.ShouldShowBanner);
         Assert.False(_model.ShowOfflineNotSupportedScreen);
 
         await _model.ReceiveBroadcast("SiteUnderMaintenance");

@@ -270,7 +270,7 @@ public abstract class NavigatingViewModel : BaseViewModel, INavigatingViewModel
 			BannerType.SiteUnderMaintenance => GetTranslation("MaintenanceText"),
 			_ => GetTranslation("ConnectionFailure")
 		};
-		IsBannerVisible = true;
+		ShouldShowBanner = true;
 	}
 
 	public void HandleOfflineAlertViewProperties(bool isUnderMaintenance)
@@ -284,7 +284,7 @@ public abstract class NavigatingViewModel : BaseViewModel, INavigatingViewModel
 
 	#region Banner
 
-	public bool IsBannerVisible
+	public bool ShouldShowBanner
 	{
 		get => _isBannerVisible;
 		private set => SetProperty(ref _isBannerVisible, value);
@@ -298,7 +298,7 @@ public abstract class NavigatingViewModel : BaseViewModel, INavigatingViewModel
 
 	protected void HideBanner()
 	{
-		IsBannerVisible = false;
+		ShouldShowBanner = false;
 		BannerText = string.Empty;
 	}
 
