@@ -1,0 +1,60 @@
+using Microsoft.Extensions.DependencyInjection;
+using Newtonsoft.Json;
+using SyreRa.Core.Data;
+using SyreRa.Core.Entities.Interfaces.Data;
+using SyreRa.Core.Entities.Interfaces.Proxies.LocalDatabase;
+using SyreRa.Core.Entities.Interfaces.Repositories;
+using SyreRa.Core.Entities.Responses.TimeClock;
+using SyreRa.Core.Initializers;
+using SyreRa.Core.Repositories;
+using SyreRa.Core.Repositories.TimeClock;
+using SyreRa.Core.Services;
+using SyreRa.Tests.Core;
+using SyreRa.Tests.Screens.Start;
+using SyreRa.UI.Entities.Implementations.DisplayConversion;
+using SyreRa.UI.Entities.Interfaces.Common;
+using SyreRa.UI.Entities.Interfaces.Navigation;
+using SyreRa.UI.Entities.PageModels.MainTabs.TimeClock;
+
+namespace SyreRa.Tests.Screens.TimeClock;
+
+/// <summary>
+/// The add/edit time entry screen with the app's own time clock service and repository against
+/// the server stand-in.
+/// </summary>
+[Collection("CoreInitializer.Container")]
+public class TimeEntryEditTests : IAsyncLifetime
+{
+    private ServerSession _session;
+
+    public async Task InitializeAsync()
+    {
+        _session = await ServerSession.StartAsync();
+        CoreInitializer.Container = new ServiceCollection().BuildServiceProvider();
+        Assert.True(await _session.Auth.SignIn("manager@northwind.test", "manager1"));
+    }
+
+    public async Task DisposeAsync() => await _session.DisposeAsync();
+
+    [Fact]
+    public async Task EditingAnEntrysClockOutChangesItsHoursOnTheServer()
+    {
+        var service = new TimeClockService(_session.Analytics, _session.Http);
+        var storage = new DataStorageServices(_session.Persisted, Fake<IAppStatusHelper>.Create().Object, _session.Analytics,
+            Fake<ILocalDBProxy>.Create().Returns(nameof(ILocalDBProxy.InitializeDatabase), true).Object);
+        var model = new AddEditTimeEntryPageViewModel(service, new DateTimeHelper(), new TimeClockHelper(),
+            Fake<IValidationHelper>.Create().Object, _session.Analytics, Fake<IMessageDialogService>.Create().Object,
+            _session.UserData, Fake<INavigationHelper>.Create().Object, new TimeClockRepository(service, storage, _session.Analytics));
+        var entry = JsonConvert.DeserializeObject<TimeClockEntry>(await service.GetTimeClockEntryDetails(1001));
+
+        model.TransferredData = new Tuple<TimeClockEntry, bool, bool>(entry, true, false);
+        model.ClockOutValueSelected.Execute(model.ClockOutDisplay.Value.Add(TimeSpan.FromMinutes(30)));
+        model.ReasonForChange = "Stayed to finish the clean-up";
+        model.UpdateTimeClockEntry.Execute(null);
+        for (var waited = 0; model.IsBusy && waited < 10000; waited += 20)
+            await Task.Delay(20);
+
+        var stored = JsonConvert.DeserializeObject<TimeClockEntry>(await service.GetTimeClockEntryDetails(1001));
+        Assert.Equal((int)TimeSpan.FromHours(9).TotalMilliseconds, stored.LoggedTime);
+    }
+}
