@@ -41,8 +41,8 @@ public partial class MediaUploaderPage : global::SyreRa.UI.Pages.BaseAppPage<glo
             rowDisplay.HeightRequest = 53d;
             // ShowDecorationText="False"
             rowDisplay.ShowDecorationText = false;
-            // RowBalance="SecondaryDominant"
-            rowDisplay.SetValue(DefaultOneRowDisplay.RowBalanceProperty, RowDisplayTextBalance.SecondaryDominant);
+            // RowBalance="Decoration"
+            rowDisplay.SetValue(DefaultOneRowDisplay.RowBalanceProperty, RowDisplayTextBalance.Decoration);
             // VerticalOptions="Center"
             rowDisplay.VerticalOptions = LayoutOptions.Center;
             // AutomationId="{Binding TypeId}"

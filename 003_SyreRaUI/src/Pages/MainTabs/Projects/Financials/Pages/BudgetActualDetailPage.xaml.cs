@@ -1,4 +1,3 @@
-using SyreRa.Components.Controls;
 using SyreRa.Core.Entities.Interfaces.Repositories;
 using SyreRa.Core.Entities.Responses.Authorization;
 using SyreRa.Core.Initializers;
