@@ -36,15 +36,22 @@ public class TimeEntryEditTests : IAsyncLifetime
 
     public async Task DisposeAsync() => await _session.DisposeAsync();
 
+    private TimeClockRepository Repository(TimeClockService service)
+    {
+        var storage = new DataStorageServices(_session.Persisted, Fake<IAppStatusHelper>.Create().Object, _session.Analytics,
+            Fake<ILocalDBProxy>.Create().Returns(nameof(ILocalDBProxy.InitializeDatabase), true).Object);
+        storage.InitializeLocalDataStoreForUser("key", 1);
+        return new TimeClockRepository(service, storage, _session.Analytics);
+    }
+
     [Fact]
     public async Task EditingAnEntrysClockOutChangesItsHoursOnTheServer()
     {
         var service = new TimeClockService(_session.Analytics, _session.Http);
-        var storage = new DataStorageServices(_session.Persisted, Fake<IAppStatusHelper>.Create().Object, _session.Analytics,
-            Fake<ILocalDBProxy>.Create().Returns(nameof(ILocalDBProxy.InitializeDatabase), true).Object);
+        var dialog = Fake<IMessageDialogService>.Create();
         var model = new AddEditTimeEntryPageViewModel(service, new DateTimeHelper(), new TimeClockHelper(),
-            Fake<IValidationHelper>.Create().Object, _session.Analytics, Fake<IMessageDialogService>.Create().Object,
-            _session.UserData, Fake<INavigationHelper>.Create().Object, new TimeClockRepository(service, storage, _session.Analytics));
+            Fake<IValidationHelper>.Create().Object, _session.Analytics, dialog.Object,
+            _session.UserData, Fake<INavigationHelper>.Create().Object, Repository(service));
         var entry = JsonConvert.DeserializeObject<TimeClockEntry>(await service.GetTimeClockEntryDetails(1001));
 
         model.TransferredData = new Tuple<TimeClockEntry, bool, bool>(entry, true, false);
@@ -56,5 +63,6 @@ public class TimeEntryEditTests : IAsyncLifetime
 
         var stored = JsonConvert.DeserializeObject<TimeClockEntry>(await service.GetTimeClockEntryDetails(1001));
         Assert.Equal((int)TimeSpan.FromHours(9).TotalMilliseconds, stored.LoggedTime);
+        Assert.Empty(dialog.Calls);
     }
 }
