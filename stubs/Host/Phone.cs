@@ -68,7 +68,7 @@ public class Phone
     /// delays post their continuations here), marking new pages as shown so their pending
     /// dialogs open.
     /// </summary>
-    public void Pump(int quietMilliseconds = 400, int maxMilliseconds = 30000)
+    public void Pump(int quietMilliseconds = 400, int maxMilliseconds = 10000)
     {
         var started = Environment.TickCount64;
         do

@@ -37,9 +37,12 @@ public static class Program
 
         Console.WriteLine(Help);
         var shown = "";
+        var acted = true;
         while (true)
         {
-            phone.Pump();
+            // After an action the app gets up to 10 s to settle; between lines, a second at a time.
+            phone.Pump(maxMilliseconds: acted ? 10000 : 1000);
+            acted = false;
             var now = screen.Render();
             if (now != shown) Console.Write(shown = now);
             if (!lines.TryTake(out var line, 200))
@@ -50,6 +53,7 @@ public static class Program
             Console.WriteLine($"> {line}");
             if (!Do(phone, screen, line.Trim())) return 0;
             shown = "";
+            acted = true;
         }
     }
 
