@@ -3,7 +3,6 @@ using System.Windows.Input;
 using SyreRa.UI.Entities.Commands;
 using SyreRa.UI.Entities.Interfaces.Common;
 using SyreRa.UI.Entities.Interfaces.MainTabs.Projects.Shared;
-using SyreRa.UI.Entities.Interfaces.MainTabs.Projects.Shared.Conversations;
 using SyreRa.UI.Entities.Interfaces.Navigation;
 using SyreRa.Core.Entities.Interfaces.Platform;
 
