@@ -1,7 +1,8 @@
 // Stand-in for the Android side of MAUI Essentials: preferences and secure storage kept in files
-// under the phone's data folder, its file system, device and app info, connectivity and the main
-// thread, installed through the internal SetDefault/SetCurrent/SetCustomImplementation that the
-// Android build's own implementations stand behind.
+// under the phone's data folder, its file system, device and app info, connectivity, the main
+// thread, the share sheet and the maps app, installed through the internal
+// SetDefault/SetCurrent/SetCustomImplementation that the Android build's own implementations
+// stand behind.
 using System.Reflection;
 using System.Text.Json;
 using Microsoft.Maui.Dispatching;
@@ -19,6 +20,8 @@ static class Essentials
         Set(typeof(DeviceInfo), "SetCurrent", new PhoneDeviceInfo());
         Set(typeof(Connectivity), "SetCurrent", new PhoneConnectivity());
         Set(typeof(AppInfo), "SetCurrent", new PhoneAppInfo());
+        Set(typeof(Share), "SetDefault", new PhoneShare());
+        Set(typeof(Map), "SetDefault", new PhoneMap());
         typeof(MainThread).GetMethod("SetCustomImplementation", BindingFlags.Static | BindingFlags.NonPublic)
             .Invoke(null, new object[]
             {
@@ -144,6 +147,43 @@ static class Essentials
         public IEnumerable<ConnectionProfile> ConnectionProfiles => new[] { ConnectionProfile.Ethernet };
         public NetworkAccess NetworkAccess => NetworkAccess.Internet;
         public event EventHandler<ConnectivityChangedEventArgs> ConnectivityChanged { add { } remove { } }
+    }
+
+    /// <summary>
+    /// The share sheet: what the app shares shows on the screen.
+    /// </summary>
+    class PhoneShare : IShare
+    {
+        static Task Show(string what)
+        {
+            Phone.Current.Show($"[share] {what}");
+            return Task.CompletedTask;
+        }
+
+        public Task RequestAsync(ShareTextRequest request) => Show(request.Text ?? request.Uri);
+        public Task RequestAsync(ShareFileRequest request) => Show(request.File.FullPath);
+        public Task RequestAsync(ShareMultipleFilesRequest request) => Show(string.Join(", ", request.Files.Select(f => f.FullPath)));
+    }
+
+    /// <summary>
+    /// The maps app: the place the app opens shows on the screen.
+    /// </summary>
+    class PhoneMap : IMap
+    {
+        public Task OpenAsync(double latitude, double longitude, MapLaunchOptions options) => TryOpenAsync(latitude, longitude, options);
+        public Task OpenAsync(Placemark placemark, MapLaunchOptions options) => TryOpenAsync(placemark, options);
+
+        public Task<bool> TryOpenAsync(double latitude, double longitude, MapLaunchOptions options)
+        {
+            Phone.Current.Show($"[map] {options?.Name} {latitude.ToString(System.Globalization.CultureInfo.InvariantCulture)},{longitude.ToString(System.Globalization.CultureInfo.InvariantCulture)}");
+            return Task.FromResult(true);
+        }
+
+        public Task<bool> TryOpenAsync(Placemark placemark, MapLaunchOptions options)
+        {
+            Phone.Current.Show($"[map] {options?.Name} {placemark.Thoroughfare} {placemark.Locality}");
+            return Task.FromResult(true);
+        }
     }
 
     class PhoneAppInfo : IAppInfo
