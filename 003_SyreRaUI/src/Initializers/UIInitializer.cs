@@ -167,6 +167,7 @@ namespace SyreRa.UI.Initializers
             navigationHelper.Register<IFilesListPageViewModel, FilesListPage, FilesListPageViewModel>();
             navigationHelper.Register<IJobLogListPageViewModel, JobLogListPage, JobLogListPageViewModel>();
             navigationHelper.Register<IMediaUploaderPageViewModel, MediaUploaderPage, MediaUploaderPageViewModel>();
+            navigationHelper.Register<IMediaLabelsPageViewModel, MediaLabelsPage, MediaLabelsPageViewModel>();
             navigationHelper.Register<INewMediaLabelsPageViewModel, NewMediaLabelsPage, NewMediaLabelsPageViewModel>();
             navigationHelper.Register<INewProjectInfoPageViewModel, NewProjectInfoPage, NewProjectInfoPageViewModel>();
             navigationHelper.Register<INewScheduleTaskDetailsPageViewModel, NewScheduleTaskDetailsPage, NewScheduleTaskDetailsPageViewModel>();
