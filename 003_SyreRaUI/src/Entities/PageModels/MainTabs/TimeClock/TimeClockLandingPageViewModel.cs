@@ -160,8 +160,8 @@ namespace SyreRa.UI.Entities.PageModels.MainTabs.TimeClock
 
             // Each tab gets its own view model and view from the navigation helper. Position 0 is
             // for clocking time and position 1 is the entry list.
-            var addNewTimeModelAndPageView = NavigationHelper.SetupModelAndGetView<INewTimeClockViewModel>();
-            var viewTimeModelAndPageView = NavigationHelper.SetupModelAndGetView<ITimeClockEntriesViewModel>();
+            var addNewTimeModelAndPageView = NavigationHelper.SetupModelAndGetView<INewTimeClockViewModel>(null);
+            var viewTimeModelAndPageView = NavigationHelper.SetupModelAndGetView<ITimeClockEntriesViewModel>(null);
 
             var customTabView = new[]
             {
@@ -243,7 +243,7 @@ namespace SyreRa.UI.Entities.PageModels.MainTabs.TimeClock
 
             // The edit page receives a tuple of the prefilled entry, the manage-time-clock flag,
             // and true as the third item. The receiving view model depends on this order.
-            await NavigationHelper.NavigateAsync<IAddEditTimeEntryPageViewModel>(Navigation, data: new Tuple<TimeClockEntry, bool, bool>(newEntry, canManageTimeClock, true));
+            await NavigationHelper.NavigateAsync<IAddEditTimeEntryPageViewModel>(Navigation, commandParameter: new Tuple<TimeClockEntry, bool, bool>(newEntry, canManageTimeClock, true));
         }
 
         protected override Task ClearModelData()
