@@ -5,10 +5,9 @@ namespace SyreRa.UI.Pages.MainTabs.Projects.Shared;
 public partial class MediaUploaderPage : BaseAppPage<IMediaUploaderPageViewModel>
 {
 	/// <summary>
-	/// The view model is handed to the base page before the XAML loads, so the page's bindings to
-	/// Model can resolve.
+	/// The base page resolves Model from the container when the XAML's bindings first read it.
 	/// </summary>
-	public MediaUploaderPage(IMediaUploaderPageViewModel viewModel) : base(viewModel)
+	public MediaUploaderPage()
 	{
 		InstantiateViewContents();
 	}
