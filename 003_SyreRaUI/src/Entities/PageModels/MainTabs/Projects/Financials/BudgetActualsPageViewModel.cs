@@ -5,7 +5,6 @@ using SyreRa.Core.Entities.Interfaces.Services;
 using SyreRa.Core.Entities.Responses.Projects.Financials;
 using SyreRa.UI.Entities.Commands;
 using SyreRa.UI.Entities.DataTransfer.MainTabs.Projects.Financials;
-using SyreRa.UI.Entities.DataTransfer.Underlying;
 using SyreRa.UI.Entities.DisplayModels.Projects.Financials;
 using SyreRa.UI.Entities.Extensions;
 using SyreRa.UI.Entities.Interfaces;

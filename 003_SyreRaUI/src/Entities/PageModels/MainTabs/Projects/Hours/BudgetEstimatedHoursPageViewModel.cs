@@ -3,7 +3,6 @@ using SyreRa.Core.Entities.Interfaces.Repositories;
 using SyreRa.Core.Entities.Responses.Projects.Hours;
 using SyreRa.UI.Entities.Commands;
 using SyreRa.UI.Entities.DataTransfer.MainTabs.Projects.SpecsAndSelections;
-using SyreRa.UI.Entities.DataTransfer.Underlying;
 using SyreRa.UI.Entities.DisplayModels.Projects.Hours;
 using SyreRa.UI.Entities.Interfaces;
 using SyreRa.UI.Entities.Interfaces.Common;
