@@ -233,7 +233,7 @@ public sealed class AddEditOpportunityPageViewModel : NavigatingViewModel, IAddE
         if (_currentSettings.LeadStages.Any())
         {
             AvailableLeadStages.Clear();
-            AvailableLeadStages.ReplaceRange(_currentSettings.LeadStages.ConvertToDisplayList(_mapper, addBlank: true));
+            AvailableLeadStages.ReplaceRange(_currentSettings.LeadStages.ConvertToDisplayList(_mapper, isNoneTypeAllowed: true));
 
             OnPropertyChanged(nameof(AvailableLeadStages));
         }
@@ -241,7 +241,7 @@ public sealed class AddEditOpportunityPageViewModel : NavigatingViewModel, IAddE
         if (_currentSettings.LeadRatings.Any())
         {
             AvailableLeadRatings.Clear();
-            AvailableLeadRatings.ReplaceRange(_currentSettings.LeadRatings.ConvertToDisplayList(_mapper, addBlank: true));
+            AvailableLeadRatings.ReplaceRange(_currentSettings.LeadRatings.ConvertToDisplayList(_mapper, isNoneTypeAllowed: true));
 
             OnPropertyChanged(nameof(AvailableLeadRatings));
         }
@@ -249,7 +249,7 @@ public sealed class AddEditOpportunityPageViewModel : NavigatingViewModel, IAddE
         if (_currentSettings.LeadSources.Any())
         {
             AvailableLeadSources.Clear();
-            AvailableLeadSources.ReplaceRange(_currentSettings.LeadSources.ConvertToDisplayList(_mapper, addBlank: true));
+            AvailableLeadSources.ReplaceRange(_currentSettings.LeadSources.ConvertToDisplayList(_mapper, isNoneTypeAllowed: true));
 
             OnPropertyChanged(nameof(AvailableLeadSources));
         }
@@ -257,7 +257,7 @@ public sealed class AddEditOpportunityPageViewModel : NavigatingViewModel, IAddE
         if (_currentSettings.LeadProjectTypes.Any())
         {
             AvailableProjectTypes.Clear();
-            AvailableProjectTypes.ReplaceRange(_currentSettings.LeadProjectTypes.ConvertToDisplayList(_mapper, addBlank: true));
+            AvailableProjectTypes.ReplaceRange(_currentSettings.LeadProjectTypes.ConvertToDisplayList(_mapper, isNoneTypeAllowed: true));
 
             OnPropertyChanged(nameof(AvailableProjectTypes));
         }
@@ -265,7 +265,7 @@ public sealed class AddEditOpportunityPageViewModel : NavigatingViewModel, IAddE
         if (_currentSettings.ActiveUsers.Any())
         {
             AvailableActiveUsers.Clear();
-            AvailableActiveUsers.ReplaceRange(_currentSettings.ActiveUsers.ConvertToDisplayList(_mapper, addBlank: true));
+            AvailableActiveUsers.ReplaceRange(_currentSettings.ActiveUsers.ConvertToDisplayList(_mapper, isNoneTypeAllowed: true));
 
             OnPropertyChanged(nameof(AvailableActiveUsers));
         }
