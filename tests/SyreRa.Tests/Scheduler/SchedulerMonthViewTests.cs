@@ -130,7 +130,10 @@ public class SchedulerMonthViewTests
     {
         TestDispatcher.Install();
         // The SfScheduler element of the app's page, with its page-level resources put in plainly.
-        var page = File.ReadAllText(System.IO.Path.Combine(AppContext.BaseDirectory, "../../../../../003_SyreRaUI/src/Pages/MainTabs/Projects/Schedule/ScheduleCalendarPage.xaml"));
+        var root = new DirectoryInfo(AppContext.BaseDirectory);
+        while (!File.Exists(System.IO.Path.Combine(root.FullName, "SyreRa.slnx")))
+            root = root.Parent;
+        var page = File.ReadAllText(System.IO.Path.Combine(root.FullName, "003_SyreRaUI/src/Pages/MainTabs/Projects/Schedule/ScheduleCalendarPage.xaml"));
         var start = page.IndexOf("<scheduler:SfScheduler");
         var end = page.IndexOf("</scheduler:SfScheduler>") + "</scheduler:SfScheduler>".Length;
         var element = page[start..end].Replace("{StaticResource HeaderTemplate}", "{x:Null}").Replace("{DynamicResource PrimaryBlue}", "Blue").Replace("{DynamicResource Color20}", "Gray");
