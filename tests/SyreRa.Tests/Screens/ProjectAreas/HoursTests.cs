@@ -1,10 +1,12 @@
 using Microsoft.Extensions.DependencyInjection;
 using SyreRa.Core.Entities.Interfaces.Repositories;
+using SyreRa.Core.Entities.Responses.Projects.Hours;
 using SyreRa.Core.Initializers;
 using SyreRa.Core.Services;
 using SyreRa.Tests.Core;
 using SyreRa.Tests.Screens.Start;
 using SyreRa.UI.Entities.Interfaces.Common;
+using SyreRa.UI.Entities.Interfaces.MainTabs.Projects.Hours;
 using SyreRa.UI.Entities.Interfaces.Navigation;
 using SyreRa.UI.Entities.PageModels.MainTabs.Projects.Hours;
 
@@ -43,5 +45,28 @@ public class HoursTests : IAsyncLifetime
         Assert.Equal(["12.00", "80.00"], model.BudgetedHoursDisplayList.Select(r => r.ChevronText));
         Assert.False(model.IsBudgetHoursListEmpty);
         Assert.Equal("Lakeside", model.PageSubTitle);
+    }
+
+    [Fact]
+    public async Task AnEditedBudgetHourIsKeptByTheServer()
+    {
+        var project = Fake<ICurrentProjectHelper>.Create().Returns("get_" + nameof(ICurrentProjectHelper.ProjectId), 101);
+        var service = new BudgetedHoursService(_session.Http);
+        var navigation = Fake<INavigationHelper>.Create();
+        var hour = (await service.GetBudgetHoursToActualsAsync(101)).BudgetHoursToActuals.BudgetHourList.First(h => h.CostCodeId == 10);
+        var model = new BudgetedHourDetailsPageViewModel(service, project.Object, Fake<IValidationHelper>.Create().Object, _session.Analytics,
+            Fake<IMessageDialogService>.Create().Object, _session.UserData, navigation.Object) { TransferredData = hour };
+        model.Load.Execute(null);
+        for (var waited = 0; !model.LoadCompleted && waited < 10000; waited += 20)
+            await Task.Delay(20);
+
+        model.Notes = "Framing crew starts Monday";
+        model.UpdateBudgetHour.Execute(null);
+        for (var waited = 0; navigation.Calls.All(c => c.Name != nameof(INavigationHelper.SendDataToModel)) && waited < 10000; waited += 20)
+            await Task.Delay(20);
+
+        Assert.Equal(true, navigation.Calls.Single(c => c.Name == nameof(INavigationHelper.SendDataToModel)).Args[0]);
+        var stored = (await service.GetBudgetHoursToActualsAsync(101)).BudgetHoursToActuals.BudgetHourList.First(h => h.CostCodeId == 10);
+        Assert.Equal("Framing crew starts Monday", stored.Notes);
     }
 }
