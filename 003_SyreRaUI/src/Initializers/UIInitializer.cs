@@ -164,6 +164,7 @@ namespace SyreRa.UI.Initializers
             navigationHelper.Register<IChangeOrderDetailsWebViewPageViewModel, ChangeOrderDetailsWebViewPage, ChangeOrderDetailsWebViewPageViewModel>();
             navigationHelper.Register<IChangeOrderLineItemDetailsPageViewModel, ChangeOrderLineItemDetailsPage, ChangeOrderLineItemDetailsPageViewModel>();
             navigationHelper.Register<IChangeOrderListPageViewModel, ChangeOrderListPage, ChangeOrderListPageViewModel>();
+            navigationHelper.Register<IEventHistoryPageViewModel, EventHistoryPage, EventHistoryPageViewModel>();
             navigationHelper.Register<IFilesListPageViewModel, FilesListPage, FilesListPageViewModel>();
             navigationHelper.Register<IJobLogListPageViewModel, JobLogListPage, JobLogListPageViewModel>();
             navigationHelper.Register<IMediaUploaderPageViewModel, MediaUploaderPage, MediaUploaderPageViewModel>();
@@ -176,8 +177,15 @@ namespace SyreRa.UI.Initializers
             navigationHelper.Register<IPartnerMyTasksPageViewModel, PartnerMyTasksPage, PartnerMyTasksPageViewModel>();
             navigationHelper.Register<IPhotoUploaderWebViewPageViewModel, PhotoUploaderPage, PhotoUploaderWebViewPageViewModel>();
             navigationHelper.Register<IProjectFinancialsLandingPageViewModel, ProjectFinancialsLandingPage, ProjectFinancialsLandingPageViewModel>();
+            navigationHelper.Register<IProjectOverviewPageViewModel, ProjectOverviewPage, ProjectOverviewPageViewModel>();
+            navigationHelper.Register<IProjectsFilterPageViewModel, ProjectsFilterPage, ProjectsFilterPageViewModel>();
+            navigationHelper.Register<IProjectsPageViewModel, ProjectsPage, ProjectsPageViewModel>();
             navigationHelper.Register<IPurchaseOrderBillsPageViewModel, PurchaseOrderBillsPage, PurchaseOrderBillsPageViewModel>();
             navigationHelper.Register<IPurchaseOrderDetailsPageViewModel, PurchaseOrderDetailsPage, PurchaseOrderDetailsPageViewModel>();
+            navigationHelper.Register<IPurchaseOrderPaymentsAndCreditsPageViewModel, PurchaseOrderPaymentsAndCreditsPage, PurchaseOrderPaymentsAndCreditsPageViewModel>();
+            navigationHelper.Register<IPurchaseOrderVarianceFilterPageViewModel, PurchaseOrderVarianceFilterPage, PurchaseOrderVarianceFilterPageViewModel>();
+            navigationHelper.Register<IPurchaseOrdersAssigneeFilterPageViewModel, PurchaseOrdersAssigneeFilterPage, PurchaseOrdersAssigneeFilterPageViewModel>();
+            navigationHelper.Register<IPurchaseOrdersFilterPageViewModel, PurchaseOrdersFilterPage, PurchaseOrdersFilterPageViewModel>();
             navigationHelper.Register<IPurchaseOrdersPageViewModel, PurchaseOrdersPage, PurchaseOrdersPageViewModel>();
             navigationHelper.Register<IQuestionListPageViewModel, QuestionListPage, QuestionListPageViewModel>();
             navigationHelper.Register<IScheduleCalendarPageViewModel, ScheduleCalendarPage, ScheduleCalendarPageViewModel>();
@@ -185,6 +193,7 @@ namespace SyreRa.UI.Initializers
             navigationHelper.Register<ISelectionOptionDetailsPageViewModel, SelectionOptionDetailsPage, SelectionOptionDetailsPageViewModel>();
             navigationHelper.Register<ISpecAndSelectionDetailsPageViewModel, SpecAndSelectionDetailsPage, SpecAndSelectionDetailsPageViewModel>();
             navigationHelper.Register<IToDoListPageViewModel, ToDoListPage, ToDoListPageViewModel>();
+            navigationHelper.Register<IViewAddEditPurchaseOrderLineItemPageViewModel, ViewAddEditPurchaseOrderLineItemPage, ViewAddEditPurchaseOrderLineItemPageViewModel>();
             navigationHelper.Register<IWarrantyListPageViewModel, WarrantyListPage, WarrantyListPageViewModel>();
 
             navigationHelper.Register<ITaskDetailsPageViewModel, TaskDetailsPage, TaskDetailsPageViewModel>();
