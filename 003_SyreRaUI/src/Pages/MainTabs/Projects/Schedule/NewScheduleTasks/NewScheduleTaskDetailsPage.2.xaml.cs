@@ -1,3 +1,4 @@
+using SyreRa.Core.Entities.Constants;
 using SyreRa.UI.Entities.Interfaces.MainTabs.Projects.Schedule.NewScheduleTasks;
 
 namespace SyreRa.UI.Pages.MainTabs.Projects.Schedule.NewScheduleTasks;
@@ -6,10 +7,11 @@ public partial class NewScheduleTaskDetailsPage : BaseAppPage<INewScheduleTaskDe
 {
     /// <summary>
     /// Binding context and navigation commands come from the BaseAppPage view model, not this
-    /// constructor.
+    /// constructor; the key picks the view model of the screen that opened the page.
     /// </summary>
-    public NewScheduleTaskDetailsPage()
+    public NewScheduleTaskDetailsPage(ParentPageKey key)
     {
+        SetPageKey(key);
         // Must run first so the XAML card bindings exist before the page appears.
         InitializeComponent();
     }
