@@ -256,7 +256,7 @@ public class ContactsPageViewModel : NavigatingViewModel, IContactsPageViewModel
         NavigationHelper.SendDataToModel<IContactsPageViewModel, IContactDetailsPageViewModel>(contactModel, ParentPageKey.ContactsTab);
         NavigationHelper.SendDataToModel<IContactsPageViewModel, IContactDetailsPageViewModel>(_contactSettings, ParentPageKey.ContactsTab);
         await NavigationHelper.NavigateAsync<IContactDetailsPageViewModel>(Navigation,
-            destinationKey: ParentPageKey.ContactsTab);
+            ParentPageKey.ContactsTab);
     }
 
     private async Task LoadContactSettingsAsync(int secondsBetweenLoads)
