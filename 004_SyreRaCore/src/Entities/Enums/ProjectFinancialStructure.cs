@@ -8,5 +8,6 @@ public enum ProjectFinancialStructure
     SimpleMargin,
     SimpleBudget,
     BudgetBased,
-    Preconstruction
+    Preconstruction,
+    FixedPrice
 }

@@ -2,6 +2,8 @@ namespace SyreRa.Core.Entities.Responses.Projects;
 
 public class PublishedScheduleTaskBasicInfo
 {
+    public int PublishedTaskId { get; set; }
+
     public int SequenceNumber { get; set; }
 
     public string Name { get; set; }

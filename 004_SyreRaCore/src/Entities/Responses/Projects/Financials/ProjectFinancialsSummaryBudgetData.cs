@@ -6,6 +6,10 @@ public class ProjectFinancialsSummaryBudgetData
 {
     public bool IsBudgetVisibleToClients { get; set; }
 
+    public bool UsesCostCodes { get; set; }
+
+    public string UserCurrencySymbol { get; set; }
+
     public ProjectFinancialStructure FinancialStructure { get; set; }
 
     public bool IsBudgetIncludesTBDSelection { get; set; }
