@@ -35,7 +35,7 @@ public sealed class ImageLongPressHandler : IRecipient<ImageLongPressMessage>, I
     public async void Receive(ImageLongPressMessage msg)
     {
         await HandleAsync(
-            msg,
+            msg.Value,
             onUrl: url => _share.SharePhotoAsync(url),
             onBase64: base64 => _share.ShareBase64Async(base64, CancellationToken.None),
             onBytes: bytes => _share.ShareBytesAsync(bytes, CancellationToken.None));
