@@ -16,6 +16,7 @@ namespace SyreRa.UI.Entities.DisplayModels.Defaults
         private string? _chevronText;
         private string? _rightImageSource;
         private bool _isEmpty;
+        private bool _isAddButton;
         #endregion
 
         #region public properties
@@ -62,6 +63,15 @@ namespace SyreRa.UI.Entities.DisplayModels.Defaults
         {
             get => _isEmpty;
             set => SetProperty(ref _isEmpty, value);
+        }
+
+        /// <summary>
+        /// Marks the "add" row a list shows after its items.
+        /// </summary>
+        public bool IsAddButton
+        {
+            get => _isAddButton;
+            set => SetProperty(ref _isAddButton, value);
         }
         #endregion
     }

@@ -15,6 +15,13 @@ namespace SyreRa.UI.Entities.DisplayModels.Defaults
         private ScheduleTaskAssigneeConfirmationType _confirmationType;
         private int _assigneeId;
 
+        /// <summary>
+        /// The list's name and the text its placeholder row (IsEmpty) shows when it has no one.
+        /// </summary>
+        public string ItemType { get; set; }
+
+        public string EmptyPlaceHolderText { get; set; }
+
         public string ThumbnailUrl
         {
             get => _thumbnailUrl;

@@ -364,7 +364,7 @@ public abstract class NavigatingViewModel : BaseViewModel, INavigatingViewModel
 		LastRefreshTime = DateTime.MinValue;
 	}
 
-	public static string GetTranslation(string key) => TranslateHelper.GetValue(CultureInfo.CurrentUICulture, key);
+	public static string GetTranslation(string key, bool allCaps = false, bool allLower = false) => TranslateHelper.GetValue(CultureInfo.CurrentUICulture, key, allCaps, allLower);
 
 	/// <summary>
 	/// Logs the error and shows the error screen.

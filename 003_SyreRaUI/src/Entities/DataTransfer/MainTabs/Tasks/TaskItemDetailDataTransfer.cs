@@ -1,0 +1,16 @@
+using SyreRa.Core.Entities.Enums;
+
+namespace SyreRa.UI.Entities.DataTransfer.MainTabs.Tasks
+{
+    /// <summary>
+    /// Sent to a task's details page: the task, what kind of item it is, and its project.
+    /// </summary>
+    public class TaskItemDetailDataTransfer
+    {
+        public int TaskId { get; set; }
+
+        public ItemType TaskItemType { get; set; }
+
+        public int ProjectId { get; set; }
+    }
+}

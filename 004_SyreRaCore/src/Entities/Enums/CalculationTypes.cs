@@ -1,6 +1,0 @@
-namespace SyreRa.Core.Entities.Enums;
-
-public enum CalculationTypes
-{
-    FixedAmount
-}
