@@ -284,21 +284,22 @@ namespace SyreRa.UI.Entities.Initializers
             builder.AddSingleton<IDefaultOneRowMultiSelectableItemsListPageViewModel, DefaultOneRowMultiSelectableItemsListPageViewModel>();
             builder.AddSingleton<ICommunityWebViewPageViewModel, CommunityWebViewPageViewModel>();
 
-            // Transient so that the two GetRequiredService calls above give two separate
+            // Transient so that the GetRequiredService calls below give separate
             // instances.
             builder.AddTransient<PhotoUploaderWebViewPageViewModel>();
 
             builder.AddSingleton<Func<ParentPageKey, IPhotoUploaderWebViewPageViewModel>>(provider =>
             {
-                // One PhotoUploaderWebViewPageViewModel per origin, GlobalSearch and Tasks,
+                // One PhotoUploaderWebViewPageViewModel per origin, GlobalSearch, Tasks and Schedule,
                 // created on the first resolve of the Func and reused for the rest of the app's
                 // life.
                 var viewModelInstances = new Dictionary<ParentPageKey, IPhotoUploaderWebViewPageViewModel>
                 {
                     { ParentPageKey.GlobalSearch, provider.GetRequiredService<PhotoUploaderWebViewPageViewModel>() },
-                    { ParentPageKey.Tasks, provider.GetRequiredService<PhotoUploaderWebViewPageViewModel>() }
+                    { ParentPageKey.Tasks, provider.GetRequiredService<PhotoUploaderWebViewPageViewModel>() },
+                    { ParentPageKey.Schedule, provider.GetRequiredService<PhotoUploaderWebViewPageViewModel>() }
                 };
-                // Only GlobalSearch and Tasks are accepted. Any other key throws ArgumentException
+                // Only GlobalSearch, Tasks and Schedule are accepted. Any other key throws ArgumentException
                 // at call time.
                 return key => viewModelInstances.TryGetValue(key, out var viewModel)
                     ? viewModel
@@ -317,14 +318,15 @@ namespace SyreRa.UI.Entities.Initializers
 
             builder.AddSingleton<Func<ParentPageKey, ITaskDetailsPageViewModel>>(provider =>
             {
-                // GlobalSearch and Tasks each get their own TaskDetailsPageViewModel, made once on
+                // GlobalSearch, Tasks and Schedule each get their own TaskDetailsPageViewModel, made once on
                 // the first resolve of the Func and kept from then on. Resolving
                 // TaskDetailsPageViewModel directly from the container gives a third instance that
                 // neither key uses.
                 var viewModelInstances = new Dictionary<ParentPageKey, ITaskDetailsPageViewModel>
                 {
                     { ParentPageKey.GlobalSearch, provider.GetRequiredService<TaskDetailsPageViewModel>() },
-                    { ParentPageKey.Tasks, provider.GetRequiredService<TaskDetailsPageViewModel>() }
+                    { ParentPageKey.Tasks, provider.GetRequiredService<TaskDetailsPageViewModel>() },
+                    { ParentPageKey.Schedule, provider.GetRequiredService<TaskDetailsPageViewModel>() }
                 };
                 // Unknown keys throw ArgumentException when the Func is called. Only GlobalSearch
                 // and Tasks are mapped here.
@@ -333,8 +335,8 @@ namespace SyreRa.UI.Entities.Initializers
                     : throw new ArgumentException("Unknown key", nameof(key));
             });
             // The schedule-task screens below follow the same pattern as task details. There is
-            // one instance per origin, for GlobalSearch and Tasks, handed out by a singleton Func
-            // that throws on any other key. These view models are reached from both origins, so
+            // one instance per origin, for GlobalSearch, Tasks and Schedule, handed out by a singleton Func
+            // that throws on any other key. These view models are reached from each origin, so
             // each origin needs its own copy.
             builder.AddTransient<AddEditScheduleTaskPageViewModel>();
 
@@ -343,7 +345,8 @@ namespace SyreRa.UI.Entities.Initializers
                 var viewModelInstances = new Dictionary<ParentPageKey, IAddEditScheduleTaskPageViewModel>
                 {
                     { ParentPageKey.GlobalSearch, provider.GetRequiredService<AddEditScheduleTaskPageViewModel>() },
-                    { ParentPageKey.Tasks, provider.GetRequiredService<AddEditScheduleTaskPageViewModel>() }
+                    { ParentPageKey.Tasks, provider.GetRequiredService<AddEditScheduleTaskPageViewModel>() },
+                    { ParentPageKey.Schedule, provider.GetRequiredService<AddEditScheduleTaskPageViewModel>() }
                 };
                 return key => viewModelInstances.TryGetValue(key, out var viewModel)
                     ? viewModel
@@ -356,7 +359,8 @@ namespace SyreRa.UI.Entities.Initializers
                 var viewModelInstances = new Dictionary<ParentPageKey, IEditScheduleTaskAssigneesPageViewModel>
                 {
                     { ParentPageKey.GlobalSearch, provider.GetRequiredService<EditScheduleTaskAssigneesPageViewModel>() },
-                    { ParentPageKey.Tasks, provider.GetRequiredService<EditScheduleTaskAssigneesPageViewModel>() }
+                    { ParentPageKey.Tasks, provider.GetRequiredService<EditScheduleTaskAssigneesPageViewModel>() },
+                    { ParentPageKey.Schedule, provider.GetRequiredService<EditScheduleTaskAssigneesPageViewModel>() }
                 };
                 return key => viewModelInstances.TryGetValue(key, out var viewModel)
                     ? viewModel
@@ -369,7 +373,8 @@ namespace SyreRa.UI.Entities.Initializers
                 var viewModelInstances = new Dictionary<ParentPageKey, IMoveScheduleTaskSequencePageViewModel>
                 {
                     { ParentPageKey.GlobalSearch, provider.GetRequiredService<MoveScheduleTaskSequencePageViewModel>() },
-                    { ParentPageKey.Tasks, provider.GetRequiredService<MoveScheduleTaskSequencePageViewModel>() }
+                    { ParentPageKey.Tasks, provider.GetRequiredService<MoveScheduleTaskSequencePageViewModel>() },
+                    { ParentPageKey.Schedule, provider.GetRequiredService<MoveScheduleTaskSequencePageViewModel>() }
                 };
                 return key => viewModelInstances.TryGetValue(key, out var viewModel)
                     ? viewModel
@@ -382,7 +387,8 @@ namespace SyreRa.UI.Entities.Initializers
                 var viewModelInstances = new Dictionary<ParentPageKey, INewAddScheduleTaskPredecessorPageViewModel>
                 {
                     { ParentPageKey.GlobalSearch, provider.GetRequiredService<NewAddScheduleTaskPredecessorPageViewModel>() },
-                    { ParentPageKey.Tasks, provider.GetRequiredService<NewAddScheduleTaskPredecessorPageViewModel>() }
+                    { ParentPageKey.Tasks, provider.GetRequiredService<NewAddScheduleTaskPredecessorPageViewModel>() },
+                    { ParentPageKey.Schedule, provider.GetRequiredService<NewAddScheduleTaskPredecessorPageViewModel>() }
                 };
                 return key => viewModelInstances.TryGetValue(key, out var viewModel)
                     ? viewModel
@@ -395,7 +401,8 @@ namespace SyreRa.UI.Entities.Initializers
                 var viewModelInstances = new Dictionary<ParentPageKey, INewEditScheduleTaskPredecessorPageViewModel>
                 {
                     { ParentPageKey.GlobalSearch, provider.GetRequiredService<NewEditScheduleTaskPredecessorPageViewModel>() },
-                    { ParentPageKey.Tasks, provider.GetRequiredService<NewEditScheduleTaskPredecessorPageViewModel>() }
+                    { ParentPageKey.Tasks, provider.GetRequiredService<NewEditScheduleTaskPredecessorPageViewModel>() },
+                    { ParentPageKey.Schedule, provider.GetRequiredService<NewEditScheduleTaskPredecessorPageViewModel>() }
                 };
                 return key => viewModelInstances.TryGetValue(key, out var viewModel)
                     ? viewModel
@@ -408,7 +415,8 @@ namespace SyreRa.UI.Entities.Initializers
                 var viewModelInstances = new Dictionary<ParentPageKey, INewScheduleTaskDetailsPageViewModel>
                 {
                     { ParentPageKey.GlobalSearch, provider.GetRequiredService<NewScheduleTaskDetailsPageViewModel>() },
-                    { ParentPageKey.Tasks, provider.GetRequiredService<NewScheduleTaskDetailsPageViewModel>() }
+                    { ParentPageKey.Tasks, provider.GetRequiredService<NewScheduleTaskDetailsPageViewModel>() },
+                    { ParentPageKey.Schedule, provider.GetRequiredService<NewScheduleTaskDetailsPageViewModel>() }
                 };
                 return key => viewModelInstances.TryGetValue(key, out var viewModel)
                     ? viewModel

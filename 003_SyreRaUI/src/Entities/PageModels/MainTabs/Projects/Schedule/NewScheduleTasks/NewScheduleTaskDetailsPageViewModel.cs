@@ -7,7 +7,6 @@ using SyreRa.Core.Entities.Interfaces.Platform;
 using SyreRa.Core.Entities.Interfaces.Repositories;
 using SyreRa.Core.Entities.Interfaces.Repositories.Schedule;
 using SyreRa.Core.Entities.Interfaces.Services;
-using SyreRa.Core.Entities.Models.Shared.UIRefreshInfo;
 using SyreRa.Core.Entities.Requests.Projects.Schedule;
 using SyreRa.Core.Entities.Responses;
 using SyreRa.Core.Entities.Responses.Comments;
