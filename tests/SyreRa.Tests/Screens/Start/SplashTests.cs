@@ -12,7 +12,8 @@ using SyreRa.UI.Entities.Interfaces.Common;
 using SyreRa.UI.Entities.Interfaces.MainTabs;
 using SyreRa.UI.Entities.Interfaces.Navigation;
 using SyreRa.UI.Entities.PageModels.Auth;
-using SyreRa.UI.Entities.PageModels.DeadEnds;
+using SyreRa.UI.Entities.Interfaces.Platform;
+using SyreRa.UI.Entities.PageModels.Settings;
 
 namespace SyreRa.Tests.Screens.Start;
 
@@ -52,10 +53,11 @@ public class SplashTests : IAsyncLifetime
     public async Task SigningOutEndsTheSessionSoTheSplashAsksForSignInAgain()
     {
         Assert.True(await _session.Auth.SignIn("manager@northwind.test", "manager1"));
-        var forceUpdate = new ForceAppUpdatePageViewModel(_session.Analytics, Fake<IMessageDialogService>.Create().Object,
-            _session.UserData, _navigation, _session.Auth, Fake<IVersionHelper>.Create().Object);
+        var settingsTab = new AppSettingsPageViewModel(_session.Auth, _session.Device, Fake<ILauncherShortcut>.Create().Object,
+            Fake<ISettingsService>.Create().Object, _session.Analytics, Fake<IMessageDialogService>.Create().Object,
+            _session.UserData, Fake<IVersionHelper>.Create().Object, _navigation);
 
-        forceUpdate.SignOut.Execute(null);
+        settingsTab.SignOut.Execute(null);
         for (var waited = 0; !Navigations.Contains($"SetMainPage<{nameof(ISignInPageViewModel)}>") && waited < 10000; waited += 20)
             await Task.Delay(20);
         Assert.Contains(nameof(INavigationHelper.ClearData), Navigations);
