@@ -1,6 +1,8 @@
 using System.Reflection;
 using Microsoft.Extensions.DependencyInjection;
 using SyreRa.Core.Entities.Enums;
+using SyreRa.Core.Entities.Interfaces.Platform;
+using SyreRa.Core.Entities.Interfaces.Repositories;
 using SyreRa.Core.Initializers;
 using SyreRa.Core.Services;
 using SyreRa.Tests.Core;
@@ -8,6 +10,7 @@ using SyreRa.Tests.UI;
 using SyreRa.UI.Entities.DataTransfer.Settings;
 using SyreRa.UI.Entities.Interfaces.Common;
 using SyreRa.UI.Entities.Interfaces.Navigation;
+using SyreRa.UI.Entities.Interfaces.Platform;
 using SyreRa.UI.Entities.Interfaces.Settings;
 using SyreRa.UI.Entities.PageModels.Settings;
 
@@ -29,6 +32,7 @@ public class SettingsTests : IAsyncLifetime
         _session = await ServerSession.StartAsync();
         CoreInitializer.Container = new ServiceCollection().BuildServiceProvider();
         Assert.True(await _session.Auth.SignIn("employee@northwind.test", "employee1"));
+        await _session.Auth.UpdateUserInfo();
         _settings = new SettingsService(_session.Analytics, _session.Device, _session.Http);
     }
 
@@ -55,5 +59,21 @@ public class SettingsTests : IAsyncLifetime
         Assert.Equal([NotificationTriggerType.TypesWhereIResponded, NotificationTriggerType.TypesAtMentionsOnly],
             (await _settings.GetPushNotificationSettings()).NotificationTriggerTypeList);
         Assert.Contains($"SendDataToModel<{nameof(ITypesSettingsPageViewModel)},{nameof(INotificationSettingsPageViewModel)}>", calls);
+    }
+
+    [Fact]
+    public async Task TheSettingsTabShowsTheUsersWorkspaceAndTheCommunityTheServerOffers()
+    {
+        var model = new AppSettingsPageViewModel(_session.Auth, _session.Device, Fake<ILauncherShortcut>.Create().Object,
+            _settings, _session.Analytics, Fake<IMessageDialogService>.Create().Object, _session.UserData,
+            Fake<IVersionHelper>.Create().Object, _navigation);
+
+        model.Load.Execute(null);
+        for (var waited = 0; !model.LoadCompleted && !model.ShowErrorScreen && waited < 10000; waited += 20)
+            await Task.Delay(20);
+
+        Assert.False(model.ShowErrorScreen);
+        Assert.Equal("Northwind Builders", model.CurrentWorkSpaceDisplayModel.PrimaryText);
+        Assert.True(model.IsCommunityVisible);
     }
 }
