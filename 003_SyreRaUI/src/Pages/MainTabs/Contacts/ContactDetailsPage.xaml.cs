@@ -1,28 +1,17 @@
-using SyreRa.UI.Components.Base;
 using SyreRa.Components.MarkupExtensions;
-using SyreRa.Components.Rendering;
-using SyreRa.UI.Components;
 using SyreRa.Core.Entities.Constants;
 using SyreRa.Core.Entities.Enums;
 using SyreRa.Core.Entities.Extensions;
-using SyreRa.Core.Entities.Interfaces.Aggregators;
 using SyreRa.Core.Entities.Interfaces.Repositories;
-using SyreRa.Core.Entities.Messages.Contacts;
 using SyreRa.Core.Entities.Responses.Authorization;
 using SyreRa.Core.Initializers;
-using SyreRa.Core.Logic;
-using SyreRa.UI.Constants;
-using SyreRa.UI.DisplayModels;
-using SyreRa.UI.DisplayModels.Contacts;
 using SyreRa.UI.Entities.Interfaces;
 using SyreRa.UI.Entities.Interfaces.MainTabs.Contacts;
-using SyreRa.Util.Additional.DependencyService;
 using CommunityToolkit.Maui.Views;
 using Microsoft.Extensions.DependencyInjection;
 using Microsoft.Maui.ApplicationModel;
 using Microsoft.Maui.Controls;
 using Microsoft.Maui.Platform;
-using Syncfusion.Maui.Expander;
 using System.Collections.Specialized;
 using TranslateExtension = SyreRa.Components.MarkupExtensions.TranslateExtension;
 
