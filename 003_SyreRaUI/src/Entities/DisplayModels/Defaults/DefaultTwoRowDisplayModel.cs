@@ -3,8 +3,8 @@ using MvvmHelpers;
 namespace SyreRa.UI.Entities.DisplayModels.Defaults
 {
     /// <summary>
-    /// Base for two-line list rows (primary and secondary text, a chevron text and a right-hand
-    /// image); every property raises change notifications through SetProperty.
+    /// Base for two-line list rows (primary and secondary text, a chevron and its text, a
+    /// right-hand image); every property raises change notifications through SetProperty.
     /// </summary>
     public class DefaultTwoRowDisplayModel : ObservableObject
     {
@@ -16,6 +16,7 @@ namespace SyreRa.UI.Entities.DisplayModels.Defaults
         private string? _chevronText;
         private string? _rightImageSource;
         private bool _isEmpty;
+        private bool _showChevron;
         private bool _isAddButton;
         #endregion
 
@@ -54,6 +55,12 @@ namespace SyreRa.UI.Entities.DisplayModels.Defaults
         {
             get => _rightImageSource;
             set => SetProperty(ref _rightImageSource, value);
+        }
+
+        public bool ShowChevron
+        {
+            get => _showChevron;
+            set => SetProperty(ref _showChevron, value);
         }
 
         /// <summary>
