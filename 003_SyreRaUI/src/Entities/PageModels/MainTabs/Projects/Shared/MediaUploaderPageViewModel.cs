@@ -10,13 +10,10 @@ using SyreRa.Core.Entities.Extensions;
 using SyreRa.Core.Entities.Interfaces.Services;
 using SyreRa.Core.Entities.Requests.Projects.Shared;
 using SyreRa.Core.Entities.Responses.Authentication;
-using SyreRa.Core.Entities.Responses.Operations;
 using SyreRa.Core.Entities.Responses.Projects.Shared;
 using SyreRa.UI.Entities.Commands;
 using SyreRa.UI.Entities.DataTransfer.MainTabs.DeadEnds;
 using SyreRa.UI.Entities.DisplayModels.Defaults;
-using SyreRa.UI.Entities.Enums.Navigation;
-using SyreRa.UI.Entities.Installers.Maui;
 using SyreRa.UI.Entities.Interfaces.Common;
 using SyreRa.UI.Entities.Interfaces.Media;
 using SyreRa.UI.Entities.Interfaces.MainTabs.Projects.Shared;
@@ -236,7 +233,7 @@ namespace SyreRa.UI.Entities.PageModels.MainTabs.Projects.Shared
             }
             catch (Exception ex)
             {
-                ErrorHappened(ex, "/Users/runner/work/1/s/SyreRaMobile/UI/Entities/PageModels/MainTabs/Projects/Shared/MediaUploaderPageViewModel.cs");
+                ErrorHappened(ex);
             }
         }
 
