@@ -12,7 +12,9 @@ using SyreRa.Core.Services;
 using SyreRa.Tests.Core;
 using SyreRa.Tests.Screens.Start;
 using SyreRa.UI.Entities.Implementations.DisplayConversion;
+using SyreRa.UI.Entities.Interfaces;
 using SyreRa.UI.Entities.Interfaces.Common;
+using SyreRa.UI.Entities.Interfaces.Location;
 using SyreRa.UI.Entities.Interfaces.Navigation;
 using SyreRa.UI.Entities.PageModels.MainTabs.TimeClock;
 
@@ -64,5 +66,24 @@ public class TimeEntryEditTests : IAsyncLifetime
         var stored = JsonConvert.DeserializeObject<TimeClockEntry>(await service.GetTimeClockEntryDetails(1001));
         Assert.Equal((int)TimeSpan.FromHours(9).TotalMilliseconds, stored.LoggedTime);
         Assert.Empty(dialog.Calls);
+    }
+
+    [Fact]
+    public async Task AnEntrysDetailsShowItsProjectAndHours()
+    {
+        var repository = Repository(new TimeClockService(_session.Analytics, _session.Http));
+        var model = new TimeEntryDetailsPageViewModel(Fake<INewLocationHelper>.Create().Object, new DateTimeHelper(), _session.Persisted,
+            Fake<IToastHelper>.Create().Object, _session.Analytics, Fake<IMessageDialogService>.Create().Object, _session.UserData,
+            Fake<INavigationHelper>.Create().Object, repository);
+        model.TransferredData = new Tuple<TimeClockEntry, bool, bool>(await repository.GetTimeClockEntryDetails(1002), true, true);
+
+        model.Load.Execute(null);
+        for (var waited = 0; !model.LoadCompleted && !model.ShowErrorScreen && waited < 10000; waited += 20)
+            await Task.Delay(20);
+
+        Assert.True(model.LoadCompleted);
+        Assert.Equal("Main Street Office", model.ProjectName);
+        Assert.Equal("02 Framing", model.ActivityName);
+        Assert.Equal("5:00", model.TotalHoursDisplay);
     }
 }
