@@ -1,10 +1,8 @@
 using CommunityToolkit.Mvvm.Messaging;
 using Microsoft.Extensions.DependencyInjection;
 using Microsoft.Maui.Controls.Xaml;
-using SyreRa.Core.Entities.Enums.Authorization;
 using SyreRa.UI.Entities.Interfaces;
 using SyreRa.UI.Entities.Interfaces.MainTabs.Projects.Financials;
-using SyreRa.UI.Pages.MainTabs.Projects.Financials.ViewModels;
 using SyreRa.Core.Entities.Messages;
 using SyreRa.Core.Entities.Interfaces.Repositories;
 using SyreRa.Core.Entities.Responses.Authorization;
