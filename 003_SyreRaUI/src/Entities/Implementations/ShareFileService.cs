@@ -42,7 +42,7 @@ public class ShareFileService : IShareFileService
     public async Task ShareFileAsync(
         string url,
         string fileName,
-        IProgress<(long BytesReceived, long? TotalBytes)> progress = null,
+        IProgress<(long downloaded, long? total)> progress = null,
         CancellationToken ct = default)
     {
         using CancellationTokenSource linkedCts = CancellationTokenSource.CreateLinkedTokenSource(ct);

@@ -48,7 +48,7 @@ public abstract class BaseFileDownloadService : IFileDownloadService
         string url,
         string fileName,
         bool openFromCache = false,
-        IProgress<(long BytesReceived, long? TotalBytes)>? progress = null,
+        IProgress<(long downloaded, long? total)>? progress = null,
         CancellationToken ct = default)
     {
         using var linkedCts = CancellationTokenSource.CreateLinkedTokenSource(ct);
@@ -91,7 +91,7 @@ public abstract class BaseFileDownloadService : IFileDownloadService
     public async Task DownloadBase64AndOpenItAsync(
         string data,
         bool openFromCache = false,
-        IProgress<(long BytesSent, long? TotalBytes)>? progress = null,
+        IProgress<(long downloaded, long? total)>? progress = null,
         CancellationToken ct = default)
     {
         if (string.IsNullOrEmpty(data))
@@ -192,7 +192,7 @@ public abstract class BaseFileDownloadService : IFileDownloadService
         string url,
         string fileName,
         string? expectedSha256 = null,
-        IProgress<(long BytesReceived, long? TotalBytes)>? progress = null,
+        IProgress<(long downloaded, long? total)>? progress = null,
         int maxAttempts = 3,
         CancellationToken ct = default)
     {
@@ -404,7 +404,7 @@ public abstract class BaseFileDownloadService : IFileDownloadService
     public async Task DownloadBytesAsync(
         byte[] data,
         bool openFromCache = false,
-        IProgress<(long BytesSent, long? TotalBytes)>? progress = null,
+        IProgress<(long downloaded, long? total)>? progress = null,
         CancellationToken ct = default)
     {
         if (data == null || data.Length == 0)
