@@ -148,6 +148,7 @@ namespace SyreRa.UI.Initializers
             navigationHelper.Register<INewEditScheduleTaskPredecessorPageViewModel, NewEditScheduleTaskPredecessorPage, NewEditScheduleTaskPredecessorPageViewModel>();
             navigationHelper.Register<IProjectMilestonesPageViewModel, ProjectMilestonesPage, ProjectMilestonesPageViewModel>();
             navigationHelper.Register<IAddEditSelectionPageViewModel, AddEditSelectionPage, AddEditSelectionPageViewModel>();
+            navigationHelper.Register<IAddEditSpecAndSelectionCostLinePageViewModel, AddEditSpecAndSelectionCostLinePage, AddEditSpecAndSelectionCostLinePageViewModel>();
             navigationHelper.Register<IAddSelectionItemOptionsPageViewModel, AddSelectionItemOptionsPage, AddSelectionItemOptionsPageViewModel>();
             navigationHelper.Register<IBudgetActualsPageViewModel, BudgetActualsPage, BudgetActualsPageViewModel>();
             navigationHelper.Register<IBudgetDetailsPageViewModel, BudgetDetailsPage, BudgetDetailsPageViewModel>();
