@@ -13,6 +13,7 @@ using SyreRa.Core.Entities.Interfaces.Http;
 using SyreRa.Core.Entities.Interfaces.Http;
 using SyreRa.Core.Entities.Interfaces.Initializers;
 using SyreRa.Core.Entities.Interfaces.Platform;
+using SyreRa.UI.Entities.Implementations.Platform;
 using SyreRa.UI.Entities.Interfaces.Platform;
 
 namespace SyreRa.Host;
@@ -142,82 +143,23 @@ class HostBackgroundJobService(ICommonJobService commonJobService) : IBackground
 
 
 /// <summary>
-/// Downloads into the phone's cache folder through the app's HTTP client; "opening" a file shows
-/// its path on the screen, and the clipboard holds the saved file's path.
+/// The shared download logic (003's BaseFileDownloadService) with the phone's parts: "opening" a
+/// file shows its path on the screen, and the clipboard holds the saved file's path.
 /// </summary>
-class HostFileDownloadService(IHttpHelper httpHelper) : IFileDownloadService
+class HostFileDownloadService(IHttpHelper httpHelper) : BaseFileDownloadService(httpHelper)
 {
-    static string CachePath(string fileName) => Path.Combine(FileSystem.CacheDirectory, fileName);
+    public override void DownloadBase64AndCopyToClipboard(string data) => DownloadBytesAndCopyToClipboard(Convert.FromBase64String(data));
 
-    static string SaveBytes(byte[] data)
+    public override void DownloadBytesAndCopyToClipboard(byte[] data)
     {
-        var path = CachePath(Convert.ToHexString(SHA256.HashData(data))[..16]);
+        var path = GetFilePath(Convert.ToHexString(SHA256.HashData(data))[..16]);
         File.WriteAllBytes(path, data);
-        return path;
+        Phone.Current.Show($"[clipboard] {path}");
     }
 
-    static void Open(string path) => Phone.Current.Show($"[opened] {path}");
+    protected override void OnDownloadComplete(string fileName) => Phone.Current.Show($"[downloaded] {fileName}");
 
-    public async Task DownloadFileAndOpenItAsync(string url, string fileName, bool openFromCache = false,
-        IProgress<(long downloaded, long? total)> progress = null, CancellationToken ct = default)
-    {
-        var path = CachePath(fileName);
-        if (!openFromCache || !File.Exists(path)) await DownloadAsync(url, path, progress, ct);
-        Open(path);
-    }
+    protected override void OpenFromCache(string filePath) => Phone.Current.Show($"[opened] {filePath}");
 
-    public Task DownloadBase64AndOpenItAsync(string data, bool openFromCache = false,
-        IProgress<(long downloaded, long? total)> progress = null, CancellationToken ct = default) =>
-        DownloadBytesAsync(Convert.FromBase64String(data), openFromCache, progress, ct);
-
-    public async Task<FileDownloadResult> DownloadFileToCacheAsync(string url, string fileName, string expectedSha256 = null,
-        IProgress<(long downloaded, long? total)> progress = null, int maxAttempts = 3, CancellationToken ct = default)
-    {
-        var path = CachePath(fileName);
-        string error = null;
-        for (var attempt = 0; attempt < maxAttempts; attempt++)
-        {
-            try
-            {
-                await DownloadAsync(url, path, progress, ct);
-                if (expectedSha256 == null || Convert.ToHexString(SHA256.HashData(await File.ReadAllBytesAsync(path, ct))).Equals(expectedSha256, StringComparison.OrdinalIgnoreCase))
-                {
-                    return new FileDownloadResult { Success = true, FilePath = path };
-                }
-                error = "SHA-256 mismatch";
-            }
-            catch (HttpRequestException e)
-            {
-                error = e.Message;
-            }
-        }
-        return new FileDownloadResult { Success = false, FilePath = path, Error = error };
-    }
-
-    public Task DownloadBytesAsync(byte[] data, bool openFromCache = false,
-        IProgress<(long downloaded, long? total)> progress = null, CancellationToken ct = default)
-    {
-        progress?.Report((data.Length, data.Length));
-        Open(SaveBytes(data));
-        return Task.CompletedTask;
-    }
-
-    public async Task DownloadPhotoAndOpenItAsync(string url) => await DownloadBytesAsync(await DownloadPhotoAsync(url));
-
-    public async Task DownloadPhotoAndCopyToClipboardAsync(string url) => DownloadBytesAndCopyToClipboard(await DownloadPhotoAsync(url));
-
-    public void DownloadBase64AndCopyToClipboard(string data) => DownloadBytesAndCopyToClipboard(Convert.FromBase64String(data));
-
-    public void DownloadBytesAndCopyToClipboard(byte[] data) => Phone.Current.Show($"[clipboard] {SaveBytes(data)}");
-
-    public Task<byte[]> DownloadPhotoAsync(string url, CancellationToken ct = default) => httpHelper.GetClient().GetByteArrayAsync(url, ct);
-
-    async Task DownloadAsync(string url, string path, IProgress<(long downloaded, long? total)> progress, CancellationToken ct)
-    {
-        using var response = await httpHelper.GetClient().GetAsync(url, HttpCompletionOption.ResponseHeadersRead, ct);
-        response.EnsureSuccessStatusCode();
-        await using var file = File.Create(path);
-        await (await response.Content.ReadAsStreamAsync(ct)).CopyToAsync(file, ct);
-        progress?.Report((file.Length, response.Content.Headers.ContentLength));
-    }
+    protected override void OnDownloadInterrupted(string fileName, string message) => Phone.Current.Show($"[download failed] {fileName} {message}");
 }
