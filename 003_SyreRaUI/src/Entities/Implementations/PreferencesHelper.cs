@@ -37,7 +37,7 @@ public class PreferencesHelper : IPreferencesHelper
     {
         // With nothing stored, the filter defaults to all three statuses: NULL, Inactive and
         // Active.
-        get => _persistedData.GetObject(nameof(ProjectStatusFilters), [ProjectStatus.NULL, ProjectStatus.Inactive, ProjectStatus.Active]);
+        get => _persistedData.GetObject<List<ProjectStatus>>(nameof(ProjectStatusFilters), [ProjectStatus.NULL, ProjectStatus.Inactive, ProjectStatus.Active]);
 
         set => _persistedData.PersistObject(nameof(ProjectStatusFilters), value);
     }

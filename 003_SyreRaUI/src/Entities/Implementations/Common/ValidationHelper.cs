@@ -2,7 +2,6 @@ using SyreRa.Components.MarkupExtensions;
 using SyreRa.Core.Entities.Exceptions;
 using SyreRa.Core.Entities.Extensions;
 using SyreRa.Core.Entities.Interfaces.Common;
-using SyreRa.Core.Entities.Utilities;
 using SyreRa.UI.Entities.DisplayModels.Defaults;
 using SyreRa.UI.Entities.Enums;
 using SyreRa.UI.Entities.Interfaces.Common;
