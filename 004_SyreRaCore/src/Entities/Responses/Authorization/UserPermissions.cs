@@ -7,4 +7,8 @@ public class UserPermissions
     public bool CanViewFinancials { get; set; }
 
     public bool CanEditFinancials { get; set; }
+
+    public bool CanViewContacts { get; set; }
+
+    public bool CanManageTimeClock { get; set; }
 }

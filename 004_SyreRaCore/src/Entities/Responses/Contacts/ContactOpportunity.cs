@@ -1,3 +1,5 @@
+using SyreRa.Core.Entities.Responses.Projects;
+
 namespace SyreRa.Core.Entities.Responses.Contacts;
 
 public class ContactOpportunity
@@ -20,5 +22,5 @@ public class ContactOpportunity
 
     public int OpportunityId { get; set; }
 
-    public string AssociatedProject { get; set; }
+    public ProjectBasicInfo AssociatedProject { get; set; }
 }

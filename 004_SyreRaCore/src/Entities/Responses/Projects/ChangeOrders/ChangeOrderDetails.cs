@@ -59,7 +59,7 @@ public class ChangeOrderDetails
 
     public int ChangeOrderOId { get; set; }
 
-    public string AccountingConfig { get; set; }
+    public ChangeOrderAccountingConfig AccountingConfig { get; set; }
 
     public ChangeOrderStatusType Status { get; set; }
 
