@@ -44,7 +44,7 @@ public class SpecAndSelectionCostLineItemDisplayModel : ObservableObject
         _shouldFireUpdateTotalCost = false;
         IsExtendedCostVisible = isExtendedCostVisible;
         MarkupMarginAndTaxDisplayList = new ObservableRangeCollection<MarkupMarginAndTaxEditorDisplayModel>();
-        _specAndSelectionToSave = new SpecAndSelectionCostLine();
+        _specAndSelectionToSave = new SpecAndSelectionCostLine { EstimateUserColumnList = new() };
         // -1 marks no accounting code. The setter then stores -1 as the cost code id and an empty
         // name.
         AccountingCodeDisplayModel = new SelectableItemDisplayModel { TypeId = -1 };
@@ -66,7 +66,8 @@ public class SpecAndSelectionCostLineItemDisplayModel : ObservableObject
         _specAndSelectionToSave = new SpecAndSelectionCostLine
         {
             TemporaryGuid = costLineToSave.TemporaryGuid,
-            EstimateId = costLineToSave.EstimateId
+            EstimateId = costLineToSave.EstimateId,
+            EstimateUserColumnList = new()
         };
         UnitCost = costLineToSave.UnitCost;
         Quantity = costLineToSave.Quantity;
