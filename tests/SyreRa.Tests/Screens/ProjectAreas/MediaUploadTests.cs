@@ -1,0 +1,72 @@
+using System.Text;
+using Microsoft.Extensions.DependencyInjection;
+using SyreRa.Core.Entities.Enums;
+using SyreRa.Core.Entities.Responses.Comments;
+using SyreRa.Core.Initializers;
+using SyreRa.Core.Repositories.Projects;
+using SyreRa.Core.Services;
+using SyreRa.Tests.Core;
+using SyreRa.Tests.Screens.Start;
+using SyreRa.UI.Entities.DataTransfer.MainTabs.DeadEnds;
+using SyreRa.UI.Entities.Interfaces.Common;
+using SyreRa.UI.Entities.Interfaces.Media;
+using SyreRa.UI.Entities.Interfaces.Navigation;
+using SyreRa.UI.Entities.Interfaces.Platform;
+using SyreRa.UI.Entities.PageModels.MainTabs.Projects.Shared;
+using SyreRa.UI.Entities.Platform;
+
+namespace SyreRa.Tests.Screens.ProjectAreas;
+
+/// <summary>
+/// The media uploader with the app's own files service against the server stand-in: a picked file
+/// is listed, uploaded, handed to the screen that asked for it, and served back by the server.
+/// </summary>
+[Collection("CoreInitializer.Container")]
+public class MediaUploadTests : IAsyncLifetime
+{
+    private ServerSession _session;
+
+    public async Task InitializeAsync()
+    {
+        _session = await ServerSession.StartAsync();
+        CoreInitializer.Container = new ServiceCollection().BuildServiceProvider();
+        Assert.True(await _session.Auth.SignIn("manager@northwind.test", "manager1"));
+    }
+
+    public async Task DisposeAsync() => await _session.DisposeAsync();
+
+    [Fact]
+    public async Task APickedFileIsUploadedAndListed()
+    {
+        var content = Encoding.UTF8.GetBytes("%PDF kitchen plan");
+        var media = Fake<IMediaService>.Create().Returns(nameof(IMediaService.PickFilesAsync),
+            Task.FromResult(new List<FileData> { new("/picked/plan.pdf", "plan.pdf", ".pdf", () => new MemoryStream(content)) }));
+        List<FileAttachment> uploaded = null;
+        var model = new MediaUploaderPageViewModel(new FilesService(_session.Http), Fake<ICustomAlertHelper>.Create().Object, Fake<IValidationHelper>.Create().Object,
+            new ProjectClientServiceRepository(new ProjectClientService(_session.Http), _session.UserData), media.Object, _session.Analytics,
+            Fake<IMessageDialogService>.Create().Object, _session.UserData, Fake<INavigationHelper>.Create().Object)
+        {
+            TransferredData = new MediaUploaderDataTransfer
+            {
+                SelectedMediaType = MediaType.Files, ProjectId = 101,
+                FilesUploadSuccessfullCallback = files => { uploaded = files; return Task.CompletedTask; }
+            }
+        };
+        model.Load.Execute(null);
+        for (var waited = 0; !model.LoadCompleted && waited < 10000; waited += 20)
+            await Task.Delay(20);
+
+        model.AddMedia.Execute(null);
+        for (var waited = 0; !model.MediaDisplayList.Any() && waited < 10000; waited += 20)
+            await Task.Delay(20);
+        Assert.Equal(["plan.pdf"], model.MediaDisplayList.Select(f => f.FileAttachmentName));
+
+        model.UploadMedia.Execute(null);
+        for (var waited = 0; uploaded is null && waited < 10000; waited += 20)
+            await Task.Delay(20);
+
+        var file = Assert.Single(uploaded);
+        Assert.Equal("plan.pdf", file.FileAttachmentName);
+        Assert.Equal(content, await new HttpClient().GetByteArrayAsync(file.FileAttachmentUrl));
+    }
+}
