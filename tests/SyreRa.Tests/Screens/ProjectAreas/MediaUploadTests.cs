@@ -2,6 +2,7 @@ using System.Text;
 using Microsoft.Extensions.DependencyInjection;
 using SyreRa.Core.Entities.Enums;
 using SyreRa.Core.Entities.Responses.Comments;
+using SyreRa.Components.DisplayModels;
 using SyreRa.Core.Initializers;
 using SyreRa.Core.Repositories.Projects;
 using SyreRa.Core.Services;
@@ -12,6 +13,8 @@ using SyreRa.UI.Entities.Interfaces.Common;
 using SyreRa.UI.Entities.Interfaces.Media;
 using SyreRa.UI.Entities.Interfaces.Navigation;
 using SyreRa.UI.Entities.Interfaces.Platform;
+using SyreRa.UI.Entities.Interfaces.MainTabs.Projects.Shared;
+using SyreRa.UI.Entities.PageModels.Base;
 using SyreRa.UI.Entities.PageModels.MainTabs.Projects.Shared;
 using SyreRa.UI.Entities.Platform;
 
@@ -68,5 +71,52 @@ public class MediaUploadTests : IAsyncLifetime
         var file = Assert.Single(uploaded);
         Assert.Equal("plan.pdf", file.FileAttachmentName);
         Assert.Equal(content, await new HttpClient().GetByteArrayAsync(file.FileAttachmentUrl));
+    }
+
+    [Fact]
+    public async Task ATakenPhotoIsLabelledOnTheLabelsScreenAndUploaded()
+    {
+        var photo = new byte[] { 0x89, 0x50, 0x4E, 0x47 };
+        var media = Fake<IMediaService>.Create().Returns(nameof(IMediaService.TakePhotoAsync), Task.FromResult(photo));
+        var dialog = Fake<IMessageDialogService>.Create().Returns(nameof(IMessageDialogService.DisplayActionSheet),
+            Task.FromResult(NavigatingViewModel.GetTranslation("TakePicture")));
+        var navigation = Fake<INavigationHelper>.Create();
+        List<FileAttachment> uploaded = null;
+        var uploader = new MediaUploaderPageViewModel(new FilesService(_session.Http), Fake<ICustomAlertHelper>.Create().Object, Fake<IValidationHelper>.Create().Object,
+            new ProjectClientServiceRepository(new ProjectClientService(_session.Http), _session.UserData), media.Object, _session.Analytics,
+            dialog.Object, _session.UserData, navigation.Object)
+        {
+            TransferredData = new MediaUploaderDataTransfer
+            {
+                SelectedMediaType = MediaType.Image, ProjectId = 101,
+                FilesUploadSuccessfullCallback = files => { uploaded = files; return Task.CompletedTask; }
+            }
+        };
+        uploader.Load.Execute(null);
+        for (var waited = 0; !uploader.LoadCompleted && waited < 10000; waited += 20)
+            await Task.Delay(20);
+
+        uploader.AddLabels.Execute(null);
+        var labelsNavigation = Fake<INavigationHelper>.Create();
+        var labels = new MediaLabelsPageViewModel(_session.Analytics, dialog.Object, _session.UserData, labelsNavigation.Object)
+        {
+            TransferredData = navigation.Calls.Single(c => c.Name == nameof(INavigationHelper.NavigateAsync)).Args[1]
+        };
+        labels.Load.Execute(null);
+        for (var waited = 0; !labels.LoadCompleted && waited < 10000; waited += 20)
+            await Task.Delay(20);
+        labels.LabelSelected.Execute(labels.MediaLabelDisplayList.SelectMany(g => g).Single(l => l.Description == "Before"));
+        labels.PopToMediaUploader.Execute(null);
+        uploader.ReceiveData<IMediaLabelsPageViewModel>(labelsNavigation.Calls.Single(c => c.Name == nameof(INavigationHelper.SendDataToModel)).Args[0]);
+        Assert.Equal(["Before"], uploader.SelectedLabels.Select(l => l.Description));
+
+        uploader.AddMedia.Execute(null);
+        for (var waited = 0; !uploader.MediaDisplayList.Any() && waited < 10000; waited += 20)
+            await Task.Delay(20);
+        uploader.UploadMedia.Execute(null);
+        for (var waited = 0; uploaded is null && waited < 10000; waited += 20)
+            await Task.Delay(20);
+
+        Assert.True(Assert.Single(uploaded).IsPhoto);
     }
 }
