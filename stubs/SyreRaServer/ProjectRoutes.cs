@@ -192,8 +192,8 @@ public static partial class Program
             task.LatestComment = comments.MaxBy(c => c.CommentDateTime);
             return task;
         });
-        // A task id of zero or less adds the task below AddTaskBelowOId (or last); a changed finish
-        // moves the tasks that follow it when asked.
+        // A task id of zero or less adds the task below AddTaskBelowOId (or last); a known task moves
+        // below it (see below); a changed finish moves the tasks that follow it when asked.
         Post<UpdateScheduleTaskItemRequest>(schedule, "UpdatePublishedScheduleTaskV2", state, (r, u) =>
         {
             var p = Of(u, r.ProjectId);
@@ -221,6 +221,16 @@ public static partial class Program
                         t.StartDate += shift;
                         t.FinishDate += shift;
                     }
+                // The task stays where it is while AddTaskBelowOId names its closest task (the
+                // next one, else the one before); another task there moves it below that task.
+                var ordered = p.ScheduleTasks.OrderBy(t => t.SequenceNumber).ToList();
+                var next = ordered.FirstOrDefault(t => t.SequenceNumber > stored.SequenceNumber) ?? ordered.LastOrDefault(t => t.SequenceNumber < stored.SequenceNumber);
+                if (r.AddTaskBelowOId != next?.TaskId && ordered.FirstOrDefault(t => t.TaskId == r.AddTaskBelowOId && t != stored) is { } target)
+                {
+                    ordered.Remove(stored);
+                    ordered.Insert(ordered.IndexOf(target) + 1, stored);
+                    for (var i = 0; i < ordered.Count; i++) ordered[i].SequenceNumber = i + 1;
+                }
                 task.SequenceNumber = stored.SequenceNumber;
                 p.ScheduleTasks[p.ScheduleTasks.IndexOf(stored)] = task;
             }

@@ -60,9 +60,10 @@ public class ScheduleTaskTests : IAsyncLifetime
         var edited = await SaveAsync(new AddEditScheduleTaskDataTransfer
         {
             ScheduleTaskToEdit = added, ProjectId = 101, NeedRefresh = true,
-            ClosestScheduleTask = new PublishedScheduleTaskBasicInfo { PublishedTaskId = 201, SequenceNumber = 1, Name = "Demolition" }
-        }, "Tile and grout", _ => { });
-        Assert.Equal((added.TaskId, "Tile and grout"), (edited.TaskId, edited.TaskName));
+            ClosestScheduleTask = new PublishedScheduleTaskBasicInfo { PublishedTaskId = 202, SequenceNumber = 3, Name = "Rough plumbing" }
+        }, "Tile and grout", model => model.ReceiveData<IMoveScheduleTaskSequencePageViewModel>(
+            new ScheduleTaskDetailListItemDisplayModel { ItemId = 203, PrimaryText = "4 Framing inspection" }));
+        Assert.Equal((added.TaskId, "Tile and grout", 4), (edited.TaskId, edited.TaskName, edited.SequenceNumber));
 
         var predecessors = new NewEditScheduleTaskPredecessorPageViewModel(Fake<IValidationHelper>.Create().Object, _service, _session.Analytics,
             Fake<IMessageDialogService>.Create().Object, _session.UserData, Fake<INavigationHelper>.Create().Object)
