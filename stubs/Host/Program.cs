@@ -59,13 +59,9 @@ public static class Program
 
     /// <summary>
     /// The host's own platform services for the app (the Android build passes its
-    /// PlatformInitializer), and the app as MauiProgram builds it. MauiProgram is called by name
-    /// while it waits in 001's list of what does not compile yet (for the UI part's
-    /// UIInitializer); once it compiles this is MauiProgram.CreateMauiApp(new ...) again.
+    /// PlatformInitializer), and the app as MauiProgram builds it.
     /// </summary>
-    public static MauiApp CreateMauiApp() =>
-        (MauiApp)typeof(App).Assembly.GetType("SyreRa.MauiProgram", throwOnError: true).GetMethod("CreateMauiApp")
-            .Invoke(null, System.Reflection.BindingFlags.DoNotWrapExceptions, null, new object[] { new HostPlatformInitializer() }, null);
+    public static MauiApp CreateMauiApp() => MauiProgram.CreateMauiApp(new HostPlatformInitializer());
 
     /// <summary>
     /// One action; false on quit.

@@ -34,10 +34,12 @@ using SyreRa.UI.Entities.PageModels;
 using SyreRa.UI.Entities.PageModels.Auth;
 using SyreRa.UI.Entities.PageModels.DeadEnds;
 using SyreRa.UI.Entities.PageModels.MainTabs.CeoDashboard;
+#if NOT_YET_COMPILED
 using SyreRa.UI.Entities.PageModels.MainTabs.Communications;
 using SyreRa.UI.Entities.PageModels.MainTabs.Communications.MoveComment;
 using SyreRa.UI.Entities.PageModels.MainTabs.Communications.NewMessage;
 using SyreRa.UI.Entities.PageModels.MainTabs.Communications.Visibility;
+#endif
 using SyreRa.UI.Entities.PageModels.MainTabs.Contacts;
 using SyreRa.UI.Entities.PageModels.MainTabs.Projects;
 using SyreRa.UI.Entities.PageModels.MainTabs.Projects.ChangeOrders;
@@ -52,7 +54,9 @@ using SyreRa.UI.Entities.PageModels.MainTabs.Projects.Schedule.NewScheduleTasks;
 using SyreRa.UI.Entities.PageModels.MainTabs.Projects.Selections;
 using SyreRa.UI.Entities.PageModels.MainTabs.Projects.Shared;
 using SyreRa.UI.Entities.PageModels.MainTabs.Projects.ToDosAndWarranty;
+#if NOT_YET_COMPILED
 using SyreRa.UI.Entities.PageModels.MainTabs.Tasks;
+#endif
 using SyreRa.UI.Entities.PageModels.MainTabs.TimeClock;
 using SyreRa.UI.Entities.PageModels.Settings;
 using SyreRa.UI.Entities.PageModels.Shared;
@@ -109,14 +113,18 @@ namespace SyreRa.UI.Initializers
         public override void RegisterElements(IServiceProvider builder)
         {
             var navigationHelper = builder.GetRequiredService<INavigationHelper>();
+#if NOT_YET_COMPILED
             navigationHelper.Register<IMainTabPageViewModel, MainTabPage, MainTabPageViewModel>();
+#endif
 
             navigationHelper.Register<IExtendedSplashScreenViewModel, ExtendedSplashScreenPage, ExtendedSplashScreenViewModel>();
             navigationHelper.Register<IMaintenancePageViewModel, MaintenancePage, MaintenancePageViewModel>();
             navigationHelper.Register<IRetrySignInPageViewModel, RetrySignInPage, RetrySignInPageViewModel>();
             navigationHelper.Register<ISignInPageViewModel, SignInPage, SignInPageViewModel>();
 
+#if NOT_YET_COMPILED
             navigationHelper.Register<IAttachPhotoPageViewModel, AttachPhotoWebViewPage, AttachPhotoPageViewModel>();
+#endif
             navigationHelper.Register<ICommunityWebViewPageViewModel, CommunityWebViewPage, CommunityWebViewPageViewModel>();
             navigationHelper.Register<IForceAppUpdatePageViewModel, ForceAppUpdatePage, ForceAppUpdatePageViewModel>();
             navigationHelper.Register<IPhotoDisplayPageViewModel, PhotoDisplayPage, PhotoDisplayPageViewModel>();
@@ -124,6 +132,7 @@ namespace SyreRa.UI.Initializers
 
             navigationHelper.Register<ICeoDashboardPageViewModel, CeoDashboardPage, CeoDashboardPageViewModel>();
 
+#if NOT_YET_COMPILED
             navigationHelper.Register<ICommentVisibilityPageViewModel, CommentVisibilityPage, CommentVisibilityPageViewModel>();
             navigationHelper.Register<IConversationThreadPageViewModel, ConversationThreadPage, ConversationThreadPageViewModel>();
             navigationHelper.Register<IMoveCommentTopicPageViewModel, MoveCommentTopicPage, MoveCommentTopicPageViewModel>();
@@ -132,83 +141,122 @@ namespace SyreRa.UI.Initializers
             navigationHelper.Register<ISelectProjectPageViewModel, SelectProjectPage, SelectProjectPageViewModel>();
             navigationHelper.Register<ISelectPartnersPageViewModel, SelectPartnersPage, SelectPartnersPageViewModel>();
             navigationHelper.Register<IVisibilityPageViewModel, VisibilityPage, VisibilityPageViewModel>();
+#endif
 
+#if NOT_YET_COMPILED
             navigationHelper.Register<IAddEditContactPageViewModel, AddEditContactPage, AddEditContactPageViewModel>();
+#endif
             navigationHelper.Register<IAddEditOpportunityPageViewModel, AddEditOpportunityPage, AddEditOpportunityPageViewModel>();
             navigationHelper.Register<IContactActivityDetailsPageViewModel, ContactActivityDetailPage, ContactActivityDetailPageViewModel>();
+#if NOT_YET_COMPILED
             navigationHelper.Register<IContactDetailsPageViewModel, ContactDetailsPage, ContactDetailsPageViewModel>();
+#endif
             navigationHelper.Register<IContactFilterPageViewModel, ContactFilterPage, ContactFilterPageViewModel>();
 
+#if NOT_YET_COMPILED
             navigationHelper.Register<IAddEditChangeOrderPageViewModel, AddEditChangeOrderPage, AddEditChangeOrderPageViewModel>();
             navigationHelper.Register<IAddEditPurchaseOrderPageViewModel, AddEditPurchaseOrdersPage, AddEditPurchaseOrderPageViewModel>();
+#endif
             navigationHelper.Register<IAddEditScheduleTaskPageViewModel, AddEditScheduleTaskPage, AddEditScheduleTaskPageViewModel>();
             navigationHelper.Register<IEditScheduleTaskAssigneesPageViewModel, EditScheduleTaskAssigneesPage, EditScheduleTaskAssigneesPageViewModel>();
             navigationHelper.Register<IMoveScheduleTaskSequencePageViewModel, MoveScheduleTaskSequencePage, MoveScheduleTaskSequencePageViewModel>();
             navigationHelper.Register<INewAddScheduleTaskPredecessorPageViewModel, NewAddScheduleTaskPredecessorPage, NewAddScheduleTaskPredecessorPageViewModel>();
             navigationHelper.Register<INewEditScheduleTaskPredecessorPageViewModel, NewEditScheduleTaskPredecessorPage, NewEditScheduleTaskPredecessorPageViewModel>();
             navigationHelper.Register<IProjectMilestonesPageViewModel, ProjectMilestonesPage, ProjectMilestonesPageViewModel>();
+#if NOT_YET_COMPILED
             navigationHelper.Register<IAddEditSelectionPageViewModel, AddEditSelectionPage, AddEditSelectionPageViewModel>();
+#endif
             navigationHelper.Register<IAddEditSpecAndSelectionCostLinePageViewModel, AddEditSpecAndSelectionCostLinePage, AddEditSpecAndSelectionCostLinePageViewModel>();
             navigationHelper.Register<IAddSelectionItemOptionsPageViewModel, AddSelectionItemOptionsPage, AddSelectionItemOptionsPageViewModel>();
             navigationHelper.Register<IBudgetActualsPageViewModel, BudgetActualsPage, BudgetActualsPageViewModel>();
             navigationHelper.Register<IBudgetDetailsPageViewModel, BudgetDetailsPage, BudgetDetailsPageViewModel>();
             navigationHelper.Register<IBudgetEstimatedHoursPageViewModel, BudgetEstimatedHoursPage, BudgetEstimatedHoursPageViewModel>();
+#if NOT_YET_COMPILED
             navigationHelper.Register<IBudgetMoreDetailsPageViewModel, BudgetMoreDetailsPage, BudgetMoreDetailsPageViewModel>();
+#endif
             navigationHelper.Register<IBudgetedHourDetailsPageViewModel, BudgetedHourDetailsPage, BudgetedHourDetailsPageViewModel>();
             navigationHelper.Register<IBudgetedHoursPageViewModel, BudgetedHoursPage, BudgetedHoursPageViewModel>();
+#if NOT_YET_COMPILED
             navigationHelper.Register<ICOAddEditExtraChargePageViewModel, COAddEditExtraChargePage, COAddEditExtraChargePageViewModel>();
+#endif
             navigationHelper.Register<IChangeOrderAllLineItemsPageViewModel, ChangeOrderAllLineItemsPage, ChangeOrderAllLineItemsPageViewModel>();
+#if NOT_YET_COMPILED
             navigationHelper.Register<IChangeOrderApprovalFilesPageViewModel, ChangeOrderApprovalFilesPage, ChangeOrderApprovalFilesPageViewModel>();
             navigationHelper.Register<IChangeOrderApprovalSignaturePageViewModel, ChangeOrderApprovalSignaturePage, ChangeOrderApprovalSignaturePageViewModel>();
             navigationHelper.Register<IChangeOrderDeclineReasonPageViewModel, ChangeOrderDeclineReasonPage, ChangeOrderDeclineReasonPageViewModel>();
             navigationHelper.Register<IChangeOrderDetailsPageViewModel, ChangeOrderDetailsPage, ChangeOrderDetailsPageViewModel>();
+#endif
             navigationHelper.Register<IChangeOrderDetailsWebViewPageViewModel, ChangeOrderDetailsWebViewPage, ChangeOrderDetailsWebViewPageViewModel>();
             navigationHelper.Register<IChangeOrderLineItemDetailsPageViewModel, ChangeOrderLineItemDetailsPage, ChangeOrderLineItemDetailsPageViewModel>();
+#if NOT_YET_COMPILED
             navigationHelper.Register<IChangeOrderListPageViewModel, ChangeOrderListPage, ChangeOrderListPageViewModel>();
             navigationHelper.Register<IEventHistoryPageViewModel, EventHistoryPage, EventHistoryPageViewModel>();
+#endif
             navigationHelper.Register<IFilesListPageViewModel, FilesListPage, FilesListPageViewModel>();
             navigationHelper.Register<IJobLogListPageViewModel, JobLogListPage, JobLogListPageViewModel>();
             navigationHelper.Register<IMediaUploaderPageViewModel, MediaUploaderPage, MediaUploaderPageViewModel>();
             navigationHelper.Register<IMediaLabelsPageViewModel, MediaLabelsPage, MediaLabelsPageViewModel>();
             navigationHelper.Register<INewMediaLabelsPageViewModel, NewMediaLabelsPage, NewMediaLabelsPageViewModel>();
+#if NOT_YET_COMPILED
             navigationHelper.Register<INewProjectInfoPageViewModel, NewProjectInfoPage, NewProjectInfoPageViewModel>();
+#endif
             navigationHelper.Register<INewScheduleTaskDetailsPageViewModel, NewScheduleTaskDetailsPage, NewScheduleTaskDetailsPageViewModel>();
             navigationHelper.Register<INewScheduleTasksPageViewModel, NewScheduleTasksPage, NewScheduleTasksPageViewModel>();
+#if NOT_YET_COMPILED
             navigationHelper.Register<INoViewFinancialUserChangeOrderDetailsPageViewModel, NoViewFinancialUserChangeOrderDetailsPage, NoViewFinancialUserChangeOrderDetailsPageViewModel>();
+#endif
             navigationHelper.Register<IPartnerMyTasksPageViewModel, PartnerMyTasksPage, PartnerMyTasksPageViewModel>();
             navigationHelper.Register<IPhotoUploaderWebViewPageViewModel, PhotoUploaderPage, PhotoUploaderWebViewPageViewModel>();
             navigationHelper.Register<IProjectFinancialsLandingPageViewModel, ProjectFinancialsLandingPage, ProjectFinancialsLandingPageViewModel>();
+#if NOT_YET_COMPILED
             navigationHelper.Register<IProjectOverviewPageViewModel, ProjectOverviewPage, ProjectOverviewPageViewModel>();
             navigationHelper.Register<IProjectsFilterPageViewModel, ProjectsFilterPage, ProjectsFilterPageViewModel>();
             navigationHelper.Register<IProjectsPageViewModel, ProjectsPage, ProjectsPageViewModel>();
+#endif
             navigationHelper.Register<IPurchaseOrderBillsPageViewModel, PurchaseOrderBillsPage, PurchaseOrderBillsPageViewModel>();
+#if NOT_YET_COMPILED
             navigationHelper.Register<IPurchaseOrderDetailsPageViewModel, PurchaseOrderDetailsPage, PurchaseOrderDetailsPageViewModel>();
             navigationHelper.Register<IPurchaseOrderPaymentsAndCreditsPageViewModel, PurchaseOrderPaymentsAndCreditsPage, PurchaseOrderPaymentsAndCreditsPageViewModel>();
+#endif
             navigationHelper.Register<IPurchaseOrderVarianceFilterPageViewModel, PurchaseOrderVarianceFilterPage, PurchaseOrderVarianceFilterPageViewModel>();
             navigationHelper.Register<IPurchaseOrdersAssigneeFilterPageViewModel, PurchaseOrdersAssigneeFilterPage, PurchaseOrdersAssigneeFilterPageViewModel>();
             navigationHelper.Register<IPurchaseOrdersFilterPageViewModel, PurchaseOrdersFilterPage, PurchaseOrdersFilterPageViewModel>();
+#if NOT_YET_COMPILED
             navigationHelper.Register<IPurchaseOrdersPageViewModel, PurchaseOrdersPage, PurchaseOrdersPageViewModel>();
+#endif
             navigationHelper.Register<IQuestionListPageViewModel, QuestionListPage, QuestionListPageViewModel>();
             navigationHelper.Register<IScheduleCalendarPageViewModel, ScheduleCalendarPage, ScheduleCalendarPageViewModel>();
             navigationHelper.Register<ISelectionListPageViewModel, SelectionListPage, SelectionListPageViewModel>();
+#if NOT_YET_COMPILED
             navigationHelper.Register<ISelectionOptionDetailsPageViewModel, SelectionOptionDetailsPage, SelectionOptionDetailsPageViewModel>();
             navigationHelper.Register<ISpecAndSelectionDetailsPageViewModel, SpecAndSelectionDetailsPage, SpecAndSelectionDetailsPageViewModel>();
+#endif
             navigationHelper.Register<IToDoListPageViewModel, ToDoListPage, ToDoListPageViewModel>();
+#if NOT_YET_COMPILED
             navigationHelper.Register<IViewAddEditPurchaseOrderLineItemPageViewModel, ViewAddEditPurchaseOrderLineItemPage, ViewAddEditPurchaseOrderLineItemPageViewModel>();
+#endif
             navigationHelper.Register<IWarrantyListPageViewModel, WarrantyListPage, WarrantyListPageViewModel>();
 
+#if NOT_YET_COMPILED
             navigationHelper.Register<ITaskDetailsPageViewModel, TaskDetailsPage, TaskDetailsPageViewModel>();
             navigationHelper.Register<ITasksFilterPageViewModel, TasksFilterPage, TasksFilterPageViewModel>();
             navigationHelper.Register<ITasksPageViewModel, TasksPage, TasksPageViewModel>();
+#endif
 
+#if NOT_YET_COMPILED
             navigationHelper.Register<IAddEditTimeEntryPageViewModel, AddEditTimeEntryPage, AddEditTimeEntryPageViewModel>();
+#endif
             navigationHelper.Register<IClockOutNotesPageViewModel, ClockOutNotesPage, ClockOutNotesPageViewModel>();
             navigationHelper.Register<ITimeClockEntriesFilterPageViewModel, TimeClockEntriesFilterPage, TimeClockEntriesFilterPageViewModel>();
             navigationHelper.Register<ITimeClockLandingPageViewModel, TimeClockLandingPage, TimeClockLandingPageViewModel>();
+#if NOT_YET_COMPILED
             navigationHelper.Register<ITimeClockSelectableItemsPageViewModel, TimeClockSelectableItemsPage, TimeClockSelectableItemsPageViewModel>();
+#endif
             navigationHelper.Register<ITimeEntryDetailsPageViewModel, TimeEntryDetailsPage, TimeEntryDetailsPageViewModel>();
             // The landing page's two tabs, which it builds through SetupModelAndGetView.
+#if NOT_YET_COMPILED
             navigationHelper.Register<INewTimeClockViewModel, NewTimeClock, NewTimeClockViewModel>();
+#endif
             navigationHelper.Register<ITimeClockEntriesViewModel, TimeClockEntries, TimeClockEntriesViewModel>();
 
             navigationHelper.Register<IAccountSettingsPageViewModel, AccountingSettingsPage, AccountSettingsPageViewModel>();
@@ -220,7 +268,9 @@ namespace SyreRa.UI.Initializers
             navigationHelper.Register<IDefaultOneRowDisplayListPageViewModel, DefaultOneRowDisplayListPage, DefaultOneRowDisplayListPageViewModel>();
             navigationHelper.Register<IDefaultOneRowMultiSelectableItemsListPageViewModel, DefaultOneRowMultiSelectableItemsListPage, DefaultOneRowMultiSelectableItemsListPageViewModel>();
 
+#if NOT_YET_COMPILED
             navigationHelper.Register<IContactsPageViewModel, ContactsPage, ContactsPageViewModel>();
+#endif
 
             // Pages bound to a plain display model rather than a screen view model.
             navigationHelper.RegisterReadOnlyPage<ImageCarouselDisplayModel, ImagesCarouselPage>();

@@ -18,13 +18,21 @@ using SyreRa.UI.Entities.Interfaces.Platform;
 using SyreRa.UI.Entities.Interfaces;
 using SyreRa.UI.Entities.PageModels.MainTabs.CeoDashboard;
 using SyreRa.UI.Entities.Interfaces.MainTabs.CeoDashboard;
+#if NOT_YET_COMPILED
 using SyreRa.UI.Entities.PageModels.MainTabs.Communications;
+#endif
 using SyreRa.UI.Entities.Interfaces.MainTabs.Communications;
+#if NOT_YET_COMPILED
 using SyreRa.UI.Entities.PageModels.MainTabs.Communications.Visibility;
+#endif
 using SyreRa.UI.Entities.Interfaces.MainTabs.Communications.NewMessage;
+#if NOT_YET_COMPILED
 using SyreRa.UI.Entities.PageModels.MainTabs.Communications.NewMessage;
+#endif
 using SyreRa.UI.Entities.Interfaces.MainTabs.Communications.MoveComment;
+#if NOT_YET_COMPILED
 using SyreRa.UI.Entities.PageModels.MainTabs.Communications.MoveComment;
+#endif
 using SyreRa.UI.Entities.Interfaces.MainTabs.Communications.Visibility;
 using SyreRa.UI.Entities.PageModels.MainTabs.Contacts;
 using SyreRa.UI.Entities.Interfaces.MainTabs.Contacts;
@@ -65,7 +73,9 @@ using SyreRa.UI.Entities.PageModels;
 using SyreRa.UI.Entities.Interfaces.MainTabs;
 using SyreRa.UI.Entities.Interfaces.Shared;
 using SyreRa.UI.Entities.PageModels.Shared;
+#if NOT_YET_COMPILED
 using SyreRa.UI.Entities.PageModels.MainTabs.Tasks;
+#endif
 using SyreRa.UI.Entities.Interfaces.MainTabs.Tasks;
 using SyreRa.UI.Entities.PageModels.MainTabs.TimeClock;
 using SyreRa.UI.Entities.Interfaces.MainTabs.TimeClock;
@@ -153,6 +163,7 @@ namespace SyreRa.UI.Entities.Initializers
 
         private static void RegisterCommunicationModels(IServiceCollection builder)
         {
+#if NOT_YET_COMPILED
             builder.AddSingleton<IBidConversationsPageViewModel, BidConversationsPageViewModel>();
             builder.AddSingleton<IConversationsPageViewModel, ConversationsPageViewModel>();
             builder.AddSingleton<ICommunicationsPageViewModel, CommunicationsPageViewModel>();
@@ -167,14 +178,18 @@ namespace SyreRa.UI.Entities.Initializers
             // MessageBaseViewModel is registered as a singleton like the page view models, so
             // everything that resolves IMessageBaseViewModel gets the same instance.
             builder.AddSingleton<IMessageBaseViewModel, MessageBaseViewModel>();
+#endif
         }
 
         private static void RegisterContactsModels(IServiceCollection builder)
         {
+#if NOT_YET_COMPILED
             builder.AddSingleton<IAddEditContactPageViewModel, AddEditContactPageViewModel>();
+#endif
             builder.AddSingleton<IAddEditOpportunityPageViewModel, AddEditOpportunityPageViewModel>();
             builder.AddSingleton<IContactActivityDetailsPageViewModel, ContactActivityDetailPageViewModel>();
             builder.AddSingleton<IContactFilterPageViewModel, ContactFilterPageViewModel>();
+#if NOT_YET_COMPILED
             builder.AddSingleton<IContactsPageViewModel, ContactsPageViewModel>();
             // Transient on purpose. Each GetRequiredService call in the factory below needs a
             // fresh instance. As a singleton, both keys would share one view model and one
@@ -204,59 +219,86 @@ namespace SyreRa.UI.Entities.Initializers
                     ? viewModel
                     : throw new ArgumentException("Unknown key", nameof(key));
             });
+#endif
         }
 
         private static void RegisterProjectsModels(IServiceCollection builder)
         {
             builder.AddSingleton<IBudgetActualsPageViewModel, BudgetActualsPageViewModel>();
             builder.AddSingleton<IBudgetDetailsPageViewModel, BudgetDetailsPageViewModel>();
+#if NOT_YET_COMPILED
             builder.AddSingleton<IBudgetMoreDetailsPageViewModel, BudgetMoreDetailsPageViewModel>();
             builder.AddSingleton<IChangeOrderListPageViewModel, ChangeOrderListPageViewModel>();
             builder.AddSingleton<IChangeOrderDetailsPageViewModel, ChangeOrderDetailsPageViewModel>();
             builder.AddSingleton<IChangeOrderDeclineReasonPageViewModel, ChangeOrderDeclineReasonPageViewModel>();
+#endif
             builder.AddSingleton<IChangeOrderAllLineItemsPageViewModel, ChangeOrderAllLineItemsPageViewModel>();
             builder.AddSingleton<IChangeOrderDetailsWebViewPageViewModel, ChangeOrderDetailsWebViewPageViewModel>();
+#if NOT_YET_COMPILED
             builder.AddSingleton<IChangeOrderApprovalFilesPageViewModel, ChangeOrderApprovalFilesPageViewModel>();
             builder.AddSingleton<IChangeOrderApprovalSignaturePageViewModel, ChangeOrderApprovalSignaturePageViewModel>();
+#endif
             builder.AddSingleton<IChangeOrderLineItemDetailsPageViewModel, ChangeOrderLineItemDetailsPageViewModel>();
+#if NOT_YET_COMPILED
             builder.AddSingleton<IAddEditChangeOrderPageViewModel, AddEditChangeOrderPageViewModel>();
             builder.AddSingleton<INoViewFinancialUserChangeOrderDetailsPageViewModel, NoViewFinancialUserChangeOrderDetailsPageViewModel>();
+#endif
             builder.AddSingleton<IAddSelectionItemOptionsPageViewModel, AddSelectionItemOptionsPageViewModel>();
+#if NOT_YET_COMPILED
             builder.AddSingleton<ICOAddEditExtraChargePageViewModel, COAddEditExtraChargePageViewModel>();
+#endif
             builder.AddSingleton<IJobLogListPageViewModel, JobLogListPageViewModel>();
             builder.AddSingleton<IFilesListPageViewModel, FilesListPageViewModel>();
             builder.AddSingleton<IPartnerMyTasksPageViewModel, PartnerMyTasksPageViewModel>();
+#if NOT_YET_COMPILED
             builder.AddSingleton<IAttachPhotoPageViewModel, AttachPhotoPageViewModel>();
+#endif
             builder.AddSingleton<INewMediaLabelsPageViewModel, NewMediaLabelsPageViewModel>();
+#if NOT_YET_COMPILED
             builder.AddSingleton<INewProjectInfoPageViewModel, NewProjectInfoPageViewModel>();
             builder.AddSingleton<IProjectOverviewPageViewModel, ProjectOverviewPageViewModel>();
             builder.AddSingleton<IProjectsFilterPageViewModel, ProjectsFilterPageViewModel>();
+#endif
             builder.AddSingleton<IProjectFinancialsBudgetViewModel, ProjectFinancialsBudgetViewModel>();
             builder.AddSingleton<IProjectFinancialsLandingPageViewModel, ProjectFinancialsLandingPageViewModel>();
             builder.AddSingleton<IProjectFinancialsSummaryViewModel, ProjectFinancialsSummaryViewModel>();
             builder.AddSingleton<IProjectMilestonesPageViewModel, ProjectMilestonesPageViewModel>();
+#if NOT_YET_COMPILED
             builder.AddSingleton<IProjectsPageViewModel, ProjectsPageViewModel>();
+#endif
             builder.AddSingleton<IQuestionListPageViewModel, QuestionListPageViewModel>();
             builder.AddSingleton<ISelectionListPageViewModel, SelectionListPageViewModel>();
             builder.AddSingleton<IToDoListPageViewModel, ToDoListPageViewModel>();
             builder.AddSingleton<IWarrantyListPageViewModel, WarrantyListPageViewModel>();
             builder.AddSingleton<IScheduleCalendarPageViewModel, ScheduleCalendarPageViewModel>();
             builder.AddSingleton<INewScheduleTasksPageViewModel, NewScheduleTasksPageViewModel>();
+#if NOT_YET_COMPILED
             builder.AddSingleton<IPurchaseOrdersPageViewModel, PurchaseOrdersPageViewModel>();
+#endif
             builder.AddSingleton<IPurchaseOrdersFilterPageViewModel, PurchaseOrdersFilterPageViewModel>();
             builder.AddSingleton<IPurchaseOrdersAssigneeFilterPageViewModel, PurchaseOrdersAssigneeFilterPageViewModel>();
+#if NOT_YET_COMPILED
             builder.AddSingleton<IPurchaseOrderDetailsPageViewModel, PurchaseOrderDetailsPageViewModel>();
             builder.AddSingleton<IViewAddEditPurchaseOrderLineItemPageViewModel, ViewAddEditPurchaseOrderLineItemPageViewModel>();
+#endif
             builder.AddSingleton<IPurchaseOrderBillsPageViewModel, PurchaseOrderBillsPageViewModel>();
+#if NOT_YET_COMPILED
             builder.AddSingleton<IPurchaseOrderPaymentsAndCreditsPageViewModel, PurchaseOrderPaymentsAndCreditsPageViewModel>();
             builder.AddSingleton<IAddEditPurchaseOrderPageViewModel, AddEditPurchaseOrderPageViewModel>();
+#endif
             builder.AddSingleton<IPurchaseOrderVarianceFilterPageViewModel, PurchaseOrderVarianceFilterPageViewModel>();
+#if NOT_YET_COMPILED
             builder.AddSingleton<IEventHistoryPageViewModel, EventHistoryPageViewModel>();
             builder.AddSingleton<IAddEditSelectionPageViewModel, AddEditSelectionPageViewModel>();
+#endif
             builder.AddSingleton<IAddEditSpecAndSelectionCostLinePageViewModel, AddEditSpecAndSelectionCostLinePageViewModel>();
+#if NOT_YET_COMPILED
             builder.AddSingleton<ISpecAndSelectionsPageViewModel, SpecAndSelectionsPageViewModel>();
+#endif
             builder.AddSingleton<ISpecAndSelectionDetailsPageViewModel, SpecAndSelectionDetailsPageViewModel>();
+#if NOT_YET_COMPILED
             builder.AddSingleton<ISelectionOptionDetailsPageViewModel, SelectionOptionDetailsPageViewModel>();
+#endif
             builder.AddSingleton<IBudgetedHoursPageViewModel, BudgetedHoursPageViewModel>();
             builder.AddSingleton<IBudgetedHourDetailsPageViewModel, BudgetedHourDetailsPageViewModel>();
             builder.AddSingleton<IBudgetEstimatedHoursPageViewModel, BudgetEstimatedHoursPageViewModel>();
@@ -309,6 +351,7 @@ namespace SyreRa.UI.Entities.Initializers
 
         private static void RegisterTasksModels(IServiceCollection builder)
         {
+#if NOT_YET_COMPILED
             builder.AddSingleton<ITasksPageViewModel, TasksPageViewModel>();
             builder.AddSingleton<ITasksFilterPageViewModel, TasksFilterPageViewModel>();
 
@@ -334,6 +377,7 @@ namespace SyreRa.UI.Entities.Initializers
                     ? viewModel
                     : throw new ArgumentException("Unknown key", nameof(key));
             });
+#endif
             // The schedule-task screens below follow the same pattern as task details. There is
             // one instance per origin, for GlobalSearch, Tasks and Schedule, handed out by a singleton Func
             // that throws on any other key. These view models are reached from each origin, so
@@ -431,10 +475,12 @@ namespace SyreRa.UI.Entities.Initializers
             builder.AddSingleton<IAddEditTimeEntryPageViewModel, AddEditTimeEntryPageViewModel>();
             builder.AddSingleton<IClockOutNotesPageViewModel, ClockOutNotesPageViewModel>();
             builder.AddSingleton<ITimeClockEntriesFilterPageViewModel, TimeClockEntriesFilterPageViewModel>();
+#if NOT_YET_COMPILED
             builder.AddSingleton<ITimeClockEntriesViewModel, TimeClockEntriesViewModel>();
             builder.AddSingleton<ITimeClockLandingPageViewModel, TimeClockLandingPageViewModel>();
             builder.AddSingleton<ITimeClockSelectableItemsPageViewModel, TimeClockSelectableItemsPageViewModel>();
             builder.AddSingleton<INewTimeClockViewModel, NewTimeClockViewModel>();
+#endif
             builder.AddSingleton<ITimeEntryDetailsPageViewModel, TimeEntryDetailsPageViewModel>();
         }
     }

@@ -57,15 +57,15 @@ namespace SyreRa.UI.Entities.Mapping
                     dest.PhoneNumbers = context.Mapper.Map<List<Core.Entities.Shared.ContactPhoneNumber>>(src.PhoneNumbers);
                 });
 
-            // This is the reverse of the map above. PhoneNumbers is built as an
-            // ObservableRangeCollection so the screen can observe changes to the list.
+            // This is the reverse of the map above. PhoneNumbers is filled into the model's own
+            // ObservableRangeCollection, the one the screen observes.
             cfg.CreateMap<Core.Entities.DataTransfer.FullContact, FullContactDisplayModel>()
                 .AfterMap((src, dest, context) =>
                 {
                     dest.Address = context.Mapper.Map<AddressDisplayModel>(src.Address);
                     dest.PrimaryEmail = src.PrimaryEmail;
                     dest.SecondaryEmail = src.SecondaryEmail;
-                    dest.PhoneNumbers = context.Mapper.Map<MvvmHelpers.ObservableRangeCollection<PhoneNumberDisplayModel>>(src.PhoneNumbers);
+                    dest.PhoneNumbers.ReplaceRange(context.Mapper.Map<List<PhoneNumberDisplayModel>>(src.PhoneNumbers));
                 });
 
            
