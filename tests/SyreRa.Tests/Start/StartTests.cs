@@ -37,7 +37,7 @@ public class StartTests : IAsyncLifetime
         await _server.DisposeAsync();
     }
 
-    [Fact(Skip = "MauiProgram waits in 001's Remove list for the UI part's UIInitializer (ImplementationsInitializer) to compile")]
+    [Fact]
     public void StartBuildsTheAppOnceAndShowsItsFirstPage()
     {
         _phone.Start(Program.CreateMauiApp);
