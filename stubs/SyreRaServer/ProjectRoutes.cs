@@ -161,7 +161,13 @@ public static partial class Program
                     MenuItemType.Question => (counts.QuestionOverdueCount, 0),
                     _ => (0, 0)
                 };
-            return new ProjectOverview { MenuItems = menu };
+            return new ProjectOverview
+            {
+                MenuItems = menu,
+                ProjectCurrencySymbol = p.Financials.UserCurrencySymbol,
+                ProjectDateFormat = state.Data.Contractor.DateFormat,
+                FinancialStructure = p.Financials.FinancialStructure
+            };
         });
         Post<ProjectBaseRequest>(project, "GetProjectCountInfo", state, (r, u) => Of(u, r.ProjectId) is { } p ? Counts(p) : Missing());
         Post<ProjectBaseRequest>(project, "GetClientPermissionsForProject", state, (r, u) => Of(u, r.ProjectId) is { } p

@@ -257,15 +257,13 @@ namespace SyreRa.UI.Entities.Initializers
 #if NOT_YET_COMPILED
             builder.AddSingleton<INewProjectInfoPageViewModel, NewProjectInfoPageViewModel>();
             builder.AddSingleton<IProjectOverviewPageViewModel, ProjectOverviewPageViewModel>();
-            builder.AddSingleton<IProjectsFilterPageViewModel, ProjectsFilterPageViewModel>();
 #endif
+            builder.AddSingleton<IProjectsFilterPageViewModel, ProjectsFilterPageViewModel>();
             builder.AddSingleton<IProjectFinancialsBudgetViewModel, ProjectFinancialsBudgetViewModel>();
             builder.AddSingleton<IProjectFinancialsLandingPageViewModel, ProjectFinancialsLandingPageViewModel>();
             builder.AddSingleton<IProjectFinancialsSummaryViewModel, ProjectFinancialsSummaryViewModel>();
             builder.AddSingleton<IProjectMilestonesPageViewModel, ProjectMilestonesPageViewModel>();
-#if NOT_YET_COMPILED
             builder.AddSingleton<IProjectsPageViewModel, ProjectsPageViewModel>();
-#endif
             builder.AddSingleton<IQuestionListPageViewModel, QuestionListPageViewModel>();
             builder.AddSingleton<ISelectionListPageViewModel, SelectionListPageViewModel>();
             builder.AddSingleton<IToDoListPageViewModel, ToDoListPageViewModel>();
@@ -287,8 +285,8 @@ namespace SyreRa.UI.Entities.Initializers
             builder.AddSingleton<IAddEditPurchaseOrderPageViewModel, AddEditPurchaseOrderPageViewModel>();
 #endif
             builder.AddSingleton<IPurchaseOrderVarianceFilterPageViewModel, PurchaseOrderVarianceFilterPageViewModel>();
-#if NOT_YET_COMPILED
             builder.AddSingleton<IEventHistoryPageViewModel, EventHistoryPageViewModel>();
+#if NOT_YET_COMPILED
             builder.AddSingleton<IAddEditSelectionPageViewModel, AddEditSelectionPageViewModel>();
 #endif
             builder.AddSingleton<IAddEditSpecAndSelectionCostLinePageViewModel, AddEditSpecAndSelectionCostLinePageViewModel>();
