@@ -291,7 +291,7 @@ namespace SyreRa.UI.Entities.PageModels.MainTabs.Projects
                         };
 
                         await NavigationHelper.NavigateModalAsync<IConversationsPageViewModel>(Navigation,
-                            selected);
+                            selected, false);
                         break;
                     case MenuItemType.Question:
                         await NavigationHelper.NavigateAsync<IQuestionListPageViewModel>(Navigation,
