@@ -14,6 +14,9 @@ static class Essentials
     public static void Install(string dataDirectory)
     {
         Directory.CreateDirectory(dataDirectory);
+        // .NET's LocalApplicationData, where the app keeps its local database, is the app's own
+        // folder on the phone (as on Android), not one the host's user shares with every phone.
+        Environment.SetEnvironmentVariable("XDG_DATA_HOME", Path.Combine(dataDirectory, "local"));
         Set(typeof(Preferences), "SetDefault", new FilePreferences(Path.Combine(dataDirectory, "preferences.json")));
         Set(typeof(SecureStorage), "SetDefault", new FileSecureStorage(new FilePreferences(Path.Combine(dataDirectory, "secure.json"))));
         Set(typeof(FileSystem), "SetCurrent", new PhoneFileSystem(dataDirectory));

@@ -56,8 +56,7 @@ public class Phone
         Window = (Window)((IApplication)App).CreateWindow(new ActivationState(context));
         Window.Handler = new HostElementHandler<IWindow>(context);
         // As the activity does once its window exists: dialogs now reach the ones AddDialogs gave.
-        var alertManager = typeof(Window).GetProperty("AlertManager", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(Window);
-        alertManager.GetType().GetMethod("Subscribe").Invoke(alertManager, null);
+        SubscribeDialogs();
         ((IWindow)Window).Created();
         ((IWindow)Window).Activated();
         Pump();
@@ -83,15 +82,29 @@ public class Phone
 
     /// <summary>
     /// A page counts as on the screen once the platform has a view for it; pages queue their
-    /// DisplayAlert until then.
+    /// DisplayAlert until then. MAUI drops the window's dialogs when its page changes and takes
+    /// them again when the new page gets its view, so a new main page subscribes them again.
     /// </summary>
     void EnablePages()
     {
         if (Window?.Page == null) return;
+        if (Window.Page != dialogsPage)
+        {
+            dialogsPage = Window.Page;
+            SubscribeDialogs();
+        }
         foreach (var page in PageTree(Window.Page).Concat(Window.Navigation.ModalStack.SelectMany(PageTree)))
         {
             if (!page.IsPlatformEnabled) page.IsPlatformEnabled = true;
         }
+    }
+
+    Page dialogsPage;
+
+    void SubscribeDialogs()
+    {
+        var alertManager = typeof(Window).GetProperty("AlertManager", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(Window);
+        alertManager.GetType().GetMethod("Subscribe").Invoke(alertManager, null);
     }
 
     static IEnumerable<Page> PageTree(Page page)

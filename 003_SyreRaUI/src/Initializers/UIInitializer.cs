@@ -34,7 +34,7 @@ using SyreRa.UI.Entities.PageModels;
 using SyreRa.UI.Entities.PageModels.Auth;
 using SyreRa.UI.Entities.PageModels.DeadEnds;
 using SyreRa.UI.Entities.PageModels.MainTabs.CeoDashboard;
-#if NOT_YET_COMPILED
+#if NOT_YET_COMPILED // What still waits in UI.csproj's Remove list; each block goes as its types compile.
 using SyreRa.UI.Entities.PageModels.MainTabs.Communications;
 using SyreRa.UI.Entities.PageModels.MainTabs.Communications.MoveComment;
 using SyreRa.UI.Entities.PageModels.MainTabs.Communications.NewMessage;
@@ -113,9 +113,7 @@ namespace SyreRa.UI.Initializers
         public override void RegisterElements(IServiceProvider builder)
         {
             var navigationHelper = builder.GetRequiredService<INavigationHelper>();
-#if NOT_YET_COMPILED
             navigationHelper.Register<IMainTabPageViewModel, MainTabPage, MainTabPageViewModel>();
-#endif
 
             navigationHelper.Register<IExtendedSplashScreenViewModel, ExtendedSplashScreenPage, ExtendedSplashScreenViewModel>();
             navigationHelper.Register<IMaintenancePageViewModel, MaintenancePage, MaintenancePageViewModel>();

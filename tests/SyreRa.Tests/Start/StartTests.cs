@@ -1,9 +1,13 @@
+using System.Globalization;
+using Core.Entities.Shared;
 using Microsoft.AspNetCore.Builder;
 using Microsoft.Extensions.DependencyInjection;
 using SyreRa.Core.Entities.Constants;
 using SyreRa.Core.Initializers;
 using SyreRa.Host;
 using SyreRa.UI.Entities.Interfaces.Navigation;
+using SyreRa.UI.Pages;
+using SyreRa.UI.Pages.Auth;
 
 namespace SyreRa.Tests.Start;
 
@@ -47,5 +51,44 @@ public class StartTests : IAsyncLifetime
         Assert.NotNull(_phone.Services.GetService<INavigationHelper>());
         Assert.NotNull(_phone.CurrentPage);
         Assert.Contains("====", _screen.Render());
+    }
+
+    [Fact]
+    public void AWrongPasswordShowsTheAppsOwnMessageOnTheSignInScreen()
+    {
+        SignIn("manager@northwind.test", "wrong");
+
+        var refusal = Assert.Single(_phone.Dialogs);
+        Assert.Equal(TranslateHelper.GetValue(CultureInfo.CurrentCulture, "InvalidEmailAddressOrPassword"), refusal.Title);
+        Assert.True(Program.Do(_phone, _screen, "answer Ok"));
+        _phone.Pump();
+        Assert.Empty(_phone.Dialogs);
+        Assert.IsType<SignInPage>(_phone.CurrentPage);
+    }
+
+    [Fact]
+    public void SigningInShowsTheMainTabs()
+    {
+        SignIn("manager@northwind.test", "manager1");
+
+        Assert.Empty(_phone.Dialogs);
+        Assert.IsType<MainTabPage>(((NavigationPage)_phone.Window.Page).RootPage);
+    }
+
+    /// <summary>
+    /// Starts the app, waits for the sign-in screen, and types and taps on it as the user does.
+    /// </summary>
+    private void SignIn(string email, string password)
+    {
+        _phone.Start(Program.CreateMauiApp);
+        for (var waited = 0; _phone.CurrentPage is not SignInPage && waited < 20; waited++)
+            _phone.Pump();
+        _screen.Render();
+        foreach (var action in new[] { $"type Email = {email}", $"type Password = {password}", "tap Sign In" })
+        {
+            Assert.True(Program.Do(_phone, _screen, action), action);
+            _phone.Pump();
+            _screen.Render();
+        }
     }
 }

@@ -18,7 +18,7 @@ using SyreRa.UI.Entities.Interfaces.Platform;
 using SyreRa.UI.Entities.Interfaces;
 using SyreRa.UI.Entities.PageModels.MainTabs.CeoDashboard;
 using SyreRa.UI.Entities.Interfaces.MainTabs.CeoDashboard;
-#if NOT_YET_COMPILED
+#if NOT_YET_COMPILED // What still waits in UI.csproj's Remove list; each block goes as its types compile.
 using SyreRa.UI.Entities.PageModels.MainTabs.Communications;
 #endif
 using SyreRa.UI.Entities.Interfaces.MainTabs.Communications;

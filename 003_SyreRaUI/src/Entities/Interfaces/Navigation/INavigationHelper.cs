@@ -71,7 +71,7 @@ namespace SyreRa.UI.Entities.Interfaces.Navigation
         /// Replaces the app main page; useNavigationPage wraps it in a navigation page.
         /// </summary>
         void SetMainPage<T>(Microsoft.Maui.Controls.Application app, bool useNavigationPage = true, object loadParameter = null, bool preload = false, object transferData = null) where T : class, INavigatingViewModel;
-        IBaseAppView<T> SetupModelAndGetView<T>(object commandParameter, object loadParameter = null, bool preload = false, ParentPageKey pageKey = ParentPageKey.None) where T : class, INavigatingViewModel;
+        IBaseAppView<T> SetupModelAndGetView<T>(object commandParameter = null, object loadParameter = null, bool preload = false, ParentPageKey pageKey = ParentPageKey.None) where T : class, INavigatingViewModel;
         /// <summary>
         /// Holds notification payload options as a dictionary of name and value.
         /// </summary>
