@@ -16,7 +16,7 @@ static class Essentials
         Directory.CreateDirectory(dataDirectory);
         // .NET's LocalApplicationData, where the app keeps its local database, is the app's own
         // folder on the phone (as on Android), not one the host's user shares with every phone.
-        Environment.SetEnvironmentVariable("XDG_DATA_HOME", Path.Combine(dataDirectory, "local"));
+        Environment.SetEnvironmentVariable("XDG_DATA_HOME", Directory.CreateDirectory(Path.Combine(dataDirectory, "local")).FullName);
         Set(typeof(Preferences), "SetDefault", new FilePreferences(Path.Combine(dataDirectory, "preferences.json")));
         Set(typeof(SecureStorage), "SetDefault", new FileSecureStorage(new FilePreferences(Path.Combine(dataDirectory, "secure.json"))));
         Set(typeof(FileSystem), "SetCurrent", new PhoneFileSystem(dataDirectory));
