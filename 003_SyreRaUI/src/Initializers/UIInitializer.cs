@@ -120,9 +120,7 @@ namespace SyreRa.UI.Initializers
             navigationHelper.Register<IRetrySignInPageViewModel, RetrySignInPage, RetrySignInPageViewModel>();
             navigationHelper.Register<ISignInPageViewModel, SignInPage, SignInPageViewModel>();
 
-#if NOT_YET_COMPILED
             navigationHelper.Register<IAttachPhotoPageViewModel, AttachPhotoWebViewPage, AttachPhotoPageViewModel>();
-#endif
             navigationHelper.Register<ICommunityWebViewPageViewModel, CommunityWebViewPage, CommunityWebViewPageViewModel>();
             navigationHelper.Register<IForceAppUpdatePageViewModel, ForceAppUpdatePage, ForceAppUpdatePageViewModel>();
             navigationHelper.Register<IPhotoDisplayPageViewModel, PhotoDisplayPage, PhotoDisplayPageViewModel>();
@@ -139,9 +137,7 @@ namespace SyreRa.UI.Initializers
             navigationHelper.Register<ISelectProjectPageViewModel, SelectProjectPage, SelectProjectPageViewModel>();
             navigationHelper.Register<ISelectPartnersPageViewModel, SelectPartnersPage, SelectPartnersPageViewModel>();
             navigationHelper.Register<IVisibilityPageViewModel, VisibilityPage, VisibilityPageViewModel>();
-#endif
 
-#if NOT_YET_COMPILED
             navigationHelper.Register<IAddEditContactPageViewModel, AddEditContactPage, AddEditContactPageViewModel>();
 #endif
             navigationHelper.Register<IAddEditOpportunityPageViewModel, AddEditOpportunityPage, AddEditOpportunityPageViewModel>();
@@ -239,9 +235,7 @@ namespace SyreRa.UI.Initializers
             navigationHelper.Register<ITaskDetailsPageViewModel, TaskDetailsPage, TaskDetailsPageViewModel>();
             navigationHelper.Register<ITasksFilterPageViewModel, TasksFilterPage, TasksFilterPageViewModel>();
             navigationHelper.Register<ITasksPageViewModel, TasksPage, TasksPageViewModel>();
-#endif
 
-#if NOT_YET_COMPILED
             navigationHelper.Register<IAddEditTimeEntryPageViewModel, AddEditTimeEntryPage, AddEditTimeEntryPageViewModel>();
 #endif
             navigationHelper.Register<IClockOutNotesPageViewModel, ClockOutNotesPage, ClockOutNotesPageViewModel>();
@@ -251,8 +245,8 @@ namespace SyreRa.UI.Initializers
             navigationHelper.Register<ITimeClockSelectableItemsPageViewModel, TimeClockSelectableItemsPage, TimeClockSelectableItemsPageViewModel>();
 #endif
             navigationHelper.Register<ITimeEntryDetailsPageViewModel, TimeEntryDetailsPage, TimeEntryDetailsPageViewModel>();
-            // The landing page's two tabs, which it builds through SetupModelAndGetView.
 #if NOT_YET_COMPILED
+            // The landing page's two tabs, which it builds through SetupModelAndGetView.
             navigationHelper.Register<INewTimeClockViewModel, NewTimeClock, NewTimeClockViewModel>();
 #endif
             navigationHelper.Register<ITimeClockEntriesViewModel, TimeClockEntries, TimeClockEntriesViewModel>();

@@ -250,9 +250,7 @@ namespace SyreRa.UI.Entities.Initializers
             builder.AddSingleton<IJobLogListPageViewModel, JobLogListPageViewModel>();
             builder.AddSingleton<IFilesListPageViewModel, FilesListPageViewModel>();
             builder.AddSingleton<IPartnerMyTasksPageViewModel, PartnerMyTasksPageViewModel>();
-#if NOT_YET_COMPILED
             builder.AddSingleton<IAttachPhotoPageViewModel, AttachPhotoPageViewModel>();
-#endif
             builder.AddSingleton<INewMediaLabelsPageViewModel, NewMediaLabelsPageViewModel>();
 #if NOT_YET_COMPILED
             builder.AddSingleton<INewProjectInfoPageViewModel, NewProjectInfoPageViewModel>();
@@ -473,9 +471,9 @@ namespace SyreRa.UI.Entities.Initializers
             builder.AddSingleton<IAddEditTimeEntryPageViewModel, AddEditTimeEntryPageViewModel>();
             builder.AddSingleton<IClockOutNotesPageViewModel, ClockOutNotesPageViewModel>();
             builder.AddSingleton<ITimeClockEntriesFilterPageViewModel, TimeClockEntriesFilterPageViewModel>();
-#if NOT_YET_COMPILED
             builder.AddSingleton<ITimeClockEntriesViewModel, TimeClockEntriesViewModel>();
             builder.AddSingleton<ITimeClockLandingPageViewModel, TimeClockLandingPageViewModel>();
+#if NOT_YET_COMPILED
             builder.AddSingleton<ITimeClockSelectableItemsPageViewModel, TimeClockSelectableItemsPageViewModel>();
             builder.AddSingleton<INewTimeClockViewModel, NewTimeClockViewModel>();
 #endif
