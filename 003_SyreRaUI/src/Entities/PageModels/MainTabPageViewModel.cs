@@ -188,7 +188,7 @@ public class MainTabPageViewModel : NavigatingViewModel, IMainTabPageViewModel
 
 			switch (UserData.CurrentUserType)
 			{
-				case UserType.ContractorUser:
+				case UserType.Contractor:
 					LogEvent("NavigateToMainContractor", "");
 					await LoadForContractorAsync(shouldFetchFromService);
 					break;
@@ -197,7 +197,7 @@ public class MainTabPageViewModel : NavigatingViewModel, IMainTabPageViewModel
 					await LoadForClientAsync(shouldFetchFromService);
 					break;
 
-				case UserType.PartnerUser:
+				case UserType.Partner:
 					LogEvent("NavigateToMain", "");
 					await LoadForPartnerAsync();
 					break;

@@ -28,7 +28,7 @@ public class MainTabsTests
     private static MainTabPageViewModel Open(bool hasTimeClock, bool canViewContacts)
     {
         CoreInitializer.Container = new ServiceCollection().BuildServiceProvider();
-        var user = new UserData { UserId = 1, ContractorId = 1, CurrentUserType = UserType.ContractorUser };
+        var user = new UserData { UserId = 1, ContractorId = 1, CurrentUserType = UserType.Contractor };
         var features = Fake<IFeatureHelper>.Create()
             .On(nameof(IFeatureHelper.IsFeatureEnabled), args => Task.FromResult((FeatureType)args[0] == FeatureType.TimeClock && hasTimeClock));
         var permissions = Fake<IPermissionsHelper>.Create()
