@@ -254,8 +254,8 @@ namespace SyreRa.UI.Entities.Initializers
             builder.AddSingleton<INewMediaLabelsPageViewModel, NewMediaLabelsPageViewModel>();
 #if NOT_YET_COMPILED
             builder.AddSingleton<INewProjectInfoPageViewModel, NewProjectInfoPageViewModel>();
-            builder.AddSingleton<IProjectOverviewPageViewModel, ProjectOverviewPageViewModel>();
 #endif
+            builder.AddSingleton<IProjectOverviewPageViewModel, ProjectOverviewPageViewModel>();
             builder.AddSingleton<IProjectsFilterPageViewModel, ProjectsFilterPageViewModel>();
             builder.AddSingleton<IProjectFinancialsBudgetViewModel, ProjectFinancialsBudgetViewModel>();
             builder.AddSingleton<IProjectFinancialsLandingPageViewModel, ProjectFinancialsLandingPageViewModel>();
