@@ -239,14 +239,10 @@ namespace SyreRa.UI.Initializers
             navigationHelper.Register<IClockOutNotesPageViewModel, ClockOutNotesPage, ClockOutNotesPageViewModel>();
             navigationHelper.Register<ITimeClockEntriesFilterPageViewModel, TimeClockEntriesFilterPage, TimeClockEntriesFilterPageViewModel>();
             navigationHelper.Register<ITimeClockLandingPageViewModel, TimeClockLandingPage, TimeClockLandingPageViewModel>();
-#if NOT_YET_COMPILED
             navigationHelper.Register<ITimeClockSelectableItemsPageViewModel, TimeClockSelectableItemsPage, TimeClockSelectableItemsPageViewModel>();
-#endif
             navigationHelper.Register<ITimeEntryDetailsPageViewModel, TimeEntryDetailsPage, TimeEntryDetailsPageViewModel>();
-#if NOT_YET_COMPILED
             // The landing page's two tabs, which it builds through SetupModelAndGetView.
             navigationHelper.Register<INewTimeClockViewModel, NewTimeClock, NewTimeClockViewModel>();
-#endif
             navigationHelper.Register<ITimeClockEntriesViewModel, TimeClockEntries, TimeClockEntriesViewModel>();
 
             navigationHelper.Register<IAccountSettingsPageViewModel, AccountingSettingsPage, AccountSettingsPageViewModel>();

@@ -473,10 +473,8 @@ namespace SyreRa.UI.Entities.Initializers
             builder.AddSingleton<ITimeClockEntriesFilterPageViewModel, TimeClockEntriesFilterPageViewModel>();
             builder.AddSingleton<ITimeClockEntriesViewModel, TimeClockEntriesViewModel>();
             builder.AddSingleton<ITimeClockLandingPageViewModel, TimeClockLandingPageViewModel>();
-#if NOT_YET_COMPILED
             builder.AddSingleton<ITimeClockSelectableItemsPageViewModel, TimeClockSelectableItemsPageViewModel>();
             builder.AddSingleton<INewTimeClockViewModel, NewTimeClockViewModel>();
-#endif
             builder.AddSingleton<ITimeEntryDetailsPageViewModel, TimeEntryDetailsPageViewModel>();
         }
     }
