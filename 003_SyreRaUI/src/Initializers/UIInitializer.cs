@@ -34,8 +34,8 @@ using SyreRa.UI.Entities.PageModels;
 using SyreRa.UI.Entities.PageModels.Auth;
 using SyreRa.UI.Entities.PageModels.DeadEnds;
 using SyreRa.UI.Entities.PageModels.MainTabs.CeoDashboard;
-#if NOT_YET_COMPILED // What still waits in UI.csproj's Remove list; each block goes as its types compile.
 using SyreRa.UI.Entities.PageModels.MainTabs.Communications;
+#if NOT_YET_COMPILED // What still waits in UI.csproj's Remove list; each block goes as its types compile.
 using SyreRa.UI.Entities.PageModels.MainTabs.Communications.MoveComment;
 using SyreRa.UI.Entities.PageModels.MainTabs.Communications.NewMessage;
 using SyreRa.UI.Entities.PageModels.MainTabs.Communications.Visibility;
@@ -128,6 +128,9 @@ namespace SyreRa.UI.Initializers
 
             navigationHelper.Register<ICeoDashboardPageViewModel, CeoDashboardPage, CeoDashboardPageViewModel>();
 
+            navigationHelper.Register<ICommunicationsPageViewModel, CommunicationsPage, CommunicationsPageViewModel>();
+            navigationHelper.Register<IConversationsPageViewModel, ConversationsPage, ConversationsPageViewModel>();
+            navigationHelper.Register<IBidConversationsPageViewModel, BidConversationsPage, BidConversationsPageViewModel>();
 #if NOT_YET_COMPILED
             navigationHelper.Register<ICommentVisibilityPageViewModel, CommentVisibilityPage, CommentVisibilityPageViewModel>();
             navigationHelper.Register<IConversationThreadPageViewModel, ConversationThreadPage, ConversationThreadPageViewModel>();

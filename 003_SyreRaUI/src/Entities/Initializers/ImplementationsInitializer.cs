@@ -18,9 +18,7 @@ using SyreRa.UI.Entities.Interfaces.Platform;
 using SyreRa.UI.Entities.Interfaces;
 using SyreRa.UI.Entities.PageModels.MainTabs.CeoDashboard;
 using SyreRa.UI.Entities.Interfaces.MainTabs.CeoDashboard;
-#if NOT_YET_COMPILED // What still waits in UI.csproj's Remove list; each block goes as its types compile.
 using SyreRa.UI.Entities.PageModels.MainTabs.Communications;
-#endif
 using SyreRa.UI.Entities.Interfaces.MainTabs.Communications;
 #if NOT_YET_COMPILED
 using SyreRa.UI.Entities.PageModels.MainTabs.Communications.Visibility;
@@ -163,10 +161,10 @@ namespace SyreRa.UI.Entities.Initializers
 
         private static void RegisterCommunicationModels(IServiceCollection builder)
         {
-#if NOT_YET_COMPILED
             builder.AddSingleton<IBidConversationsPageViewModel, BidConversationsPageViewModel>();
             builder.AddSingleton<IConversationsPageViewModel, ConversationsPageViewModel>();
             builder.AddSingleton<ICommunicationsPageViewModel, CommunicationsPageViewModel>();
+#if NOT_YET_COMPILED
             builder.AddSingleton<ICommunicationSelectableItemsPageViewModel, CommunicationSelectableItemsPageViewModel>();
             builder.AddSingleton<IConversationThreadPageViewModel, ConversationThreadPageViewModel>();
             builder.AddSingleton<ISelectProjectPageViewModel, SelectProjectPageViewModel>();

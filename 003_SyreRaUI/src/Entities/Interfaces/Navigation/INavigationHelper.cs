@@ -38,7 +38,7 @@ namespace SyreRa.UI.Entities.Interfaces.Navigation
         /// <summary>
         /// useActualModal chooses between a true modal push and the other presentation.
         /// </summary>
-        Task NavigateModalAsync<T>(INavigation navigation, object commandParameter, bool useActualModal, object loadParameter = null) where T : class, INavigatingViewModel;
+        Task NavigateModalAsync<T>(INavigation navigation, object commandParameter = null, bool useActualModal = false, object loadParameter = null) where T : class, INavigatingViewModel;
         Task NavigateModalAsync<T>(INavigation navigation, object commandParameter, bool useActualModal, ParentPageKey key, object loadParameter = null) where T : class, INavigatingViewModel;
         /// <summary>
         /// Opens a plain ObservableObject on a page registered with RegisterReadOnlyPage.

@@ -424,7 +424,7 @@ public class CommunicationsPageViewModel : NavigatingViewModel, ICommunicationsP
             UserDisplayName = conversation.UserInfoData?.UserOId == UserInfo?.UserOId ?
                                     "You" :
                                     conversation.UserInfoData?.DisplayName ?? "",
-            ProjectStatus = conversation.Status
+            ProjectStatus = Enum.Parse<ProjectStatus>(conversation.Status)
         };
 
         return viewModel;

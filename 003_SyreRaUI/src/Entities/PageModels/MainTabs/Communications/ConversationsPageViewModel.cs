@@ -506,7 +506,7 @@ public class ConversationsPageViewModel : NavigatingViewModel, IConversationsPag
 			CommentDateTime = conversation.CommentDateTime,
 			DisplayedItemName = conversation.DisplayedItemName,
 			IsQuestion = conversation.IsQuestion,
-			CType = conversation.CommentType,
+			CType = Enum.Parse<CommentType>(conversation.CommentType),
 			UserDisplayName = conversation.UserFullName,
 			CommentText = conversation.CommentText,
 			ProjectId = _projectId
