@@ -54,9 +54,7 @@ using SyreRa.UI.Entities.PageModels.MainTabs.Projects.Schedule.NewScheduleTasks;
 using SyreRa.UI.Entities.PageModels.MainTabs.Projects.Selections;
 using SyreRa.UI.Entities.PageModels.MainTabs.Projects.Shared;
 using SyreRa.UI.Entities.PageModels.MainTabs.Projects.ToDosAndWarranty;
-#if NOT_YET_COMPILED
 using SyreRa.UI.Entities.PageModels.MainTabs.Tasks;
-#endif
 using SyreRa.UI.Entities.PageModels.MainTabs.TimeClock;
 using SyreRa.UI.Entities.PageModels.Settings;
 using SyreRa.UI.Entities.PageModels.Shared;
@@ -232,11 +230,11 @@ namespace SyreRa.UI.Initializers
 #endif
             navigationHelper.Register<IWarrantyListPageViewModel, WarrantyListPage, WarrantyListPageViewModel>();
 
-#if NOT_YET_COMPILED
             navigationHelper.Register<ITaskDetailsPageViewModel, TaskDetailsPage, TaskDetailsPageViewModel>();
             navigationHelper.Register<ITasksFilterPageViewModel, TasksFilterPage, TasksFilterPageViewModel>();
             navigationHelper.Register<ITasksPageViewModel, TasksPage, TasksPageViewModel>();
 
+#if NOT_YET_COMPILED
             navigationHelper.Register<IAddEditTimeEntryPageViewModel, AddEditTimeEntryPage, AddEditTimeEntryPageViewModel>();
 #endif
             navigationHelper.Register<IClockOutNotesPageViewModel, ClockOutNotesPage, ClockOutNotesPageViewModel>();

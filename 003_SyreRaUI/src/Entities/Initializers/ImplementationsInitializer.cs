@@ -71,9 +71,7 @@ using SyreRa.UI.Entities.PageModels;
 using SyreRa.UI.Entities.Interfaces.MainTabs;
 using SyreRa.UI.Entities.Interfaces.Shared;
 using SyreRa.UI.Entities.PageModels.Shared;
-#if NOT_YET_COMPILED
 using SyreRa.UI.Entities.PageModels.MainTabs.Tasks;
-#endif
 using SyreRa.UI.Entities.Interfaces.MainTabs.Tasks;
 using SyreRa.UI.Entities.PageModels.MainTabs.TimeClock;
 using SyreRa.UI.Entities.Interfaces.MainTabs.TimeClock;
@@ -345,7 +343,6 @@ namespace SyreRa.UI.Entities.Initializers
 
         private static void RegisterTasksModels(IServiceCollection builder)
         {
-#if NOT_YET_COMPILED
             builder.AddSingleton<ITasksPageViewModel, TasksPageViewModel>();
             builder.AddSingleton<ITasksFilterPageViewModel, TasksFilterPageViewModel>();
 
@@ -371,7 +368,6 @@ namespace SyreRa.UI.Entities.Initializers
                     ? viewModel
                     : throw new ArgumentException("Unknown key", nameof(key));
             });
-#endif
             // The schedule-task screens below follow the same pattern as task details. There is
             // one instance per origin, for GlobalSearch, Tasks and Schedule, handed out by a singleton Func
             // that throws on any other key. These view models are reached from each origin, so

@@ -1,9 +1,12 @@
+using System;
+
 using SyreRa.Core.Entities.Enums;
 
 namespace SyreRa.UI.Entities.DataTransfer.MainTabs.Tasks
 {
     /// <summary>
-    /// Sent to a task's details page: the task, what kind of item it is, and its project.
+    /// Sent to a task's details page: the task, what kind of item it is, and its project; schedule
+    /// items also carry their start and finish dates.
     /// </summary>
     public class TaskItemDetailDataTransfer
     {
@@ -12,5 +15,9 @@ namespace SyreRa.UI.Entities.DataTransfer.MainTabs.Tasks
         public ItemType TaskItemType { get; set; }
 
         public int ProjectId { get; set; }
+
+        public DateTime StartDate { get; set; }
+
+        public DateTime FinishDate { get; set; }
     }
 }

@@ -100,7 +100,7 @@ public class TaskDetailsPageViewModel : WebPageViewModel, ITaskDetailsPageViewMo
                         }
                     }
                 };
-                await NavigationHelper.NavigateToReadOnlyPageAsync(Navigation, imageCarouselDisplayModel, shouldHideNavBar: true);
+                await NavigationHelper.NavigateToReadOnlyPageAsync(Navigation, imageCarouselDisplayModel, isModal: true);
             }
             else
             {
