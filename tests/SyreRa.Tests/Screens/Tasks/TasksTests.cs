@@ -73,6 +73,13 @@ public class TasksTests : IAsyncLifetime
         filter.PersistTaskFilter.Execute(assignees.Single(a => a.Description == "All or None"));
         Assert.Equal(["Confirm permit", "Order cabinet hardware", "Rough plumbing"], await ListAfterLoad());
 
+        // A schedule item shows its progress and opens the schedule task's details with its dates.
+        var plumbing = tasks.TasksDisplayList.Single(t => t.FirstLabelText == "Rough plumbing");
+        Assert.Equal("40%", plumbing.ChevronText);
+        tasks.NavigateToTaskDetails.Execute(plumbing);
+        var details = Assert.IsType<TaskItemDetailDataTransfer>(Assert.Single(_navigation.Calls, c => c.Name == nameof(INavigationHelper.NavigateModalAsync)).Args[1]);
+        Assert.Equal((202, new DateTime(2026, 12, 11)), (details.TaskId, details.FinishDate));
+
         filter.PersistTaskFilter.Execute(assignees.Single(a => a.TypeId == 2));
         Assert.Equal(["Order cabinet hardware"], await ListAfterLoad());
     }
