@@ -162,6 +162,9 @@ namespace SyreRa.UI.Entities.Initializers
             builder.AddSingleton<IBidConversationsPageViewModel, BidConversationsPageViewModel>();
             builder.AddSingleton<IConversationsPageViewModel, ConversationsPageViewModel>();
             builder.AddSingleton<ICommunicationsPageViewModel, CommunicationsPageViewModel>();
+            // MessageBaseViewModel is registered as a singleton like the page view models, so
+            // everything that resolves IMessageBaseViewModel gets the same instance.
+            builder.AddSingleton<IMessageBaseViewModel, MessageBaseViewModel>();
 #if NOT_YET_COMPILED
             builder.AddSingleton<ICommunicationSelectableItemsPageViewModel, CommunicationSelectableItemsPageViewModel>();
             builder.AddSingleton<IConversationThreadPageViewModel, ConversationThreadPageViewModel>();
@@ -171,9 +174,6 @@ namespace SyreRa.UI.Entities.Initializers
             builder.AddSingleton<ISelectPartnersPageViewModel, SelectPartnersPageViewModel>();
             builder.AddSingleton<ICommentVisibilityPageViewModel, CommentVisibilityPageViewModel>();
             builder.AddSingleton<IMoveCommentTopicPageViewModel, MoveCommentTopicPageViewModel>();
-            // MessageBaseViewModel is registered as a singleton like the page view models, so
-            // everything that resolves IMessageBaseViewModel gets the same instance.
-            builder.AddSingleton<IMessageBaseViewModel, MessageBaseViewModel>();
 #endif
         }
 

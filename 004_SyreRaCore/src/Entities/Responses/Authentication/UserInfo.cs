@@ -1,9 +1,28 @@
 using SyreRa.Core.Entities.Enums;
+using SyreRa.Core.Entities.Responses.Projects;
 
 namespace SyreRa.Core.Entities.Responses.Authentication;
 
 public class UserInfo
 {
+    public UserInfo()
+    {
+    }
+
+    // A user picked from the assignable (mention) list, e.g. a mentioned partner added to a conversation.
+    public UserInfo(AssignableUser user)
+    {
+        UserOId = user.AssigneeOId;
+        DisplayName = user.DisplayName;
+        AvatarText = user.AvatarText;
+        PhotoName = user.PhotoName;
+        FirstName = user.FirstName;
+        LastName = user.LastName;
+        Email = user.Email;
+        BelroVikUserType = user.BelroVikUserType;
+        CoConUserType = user.CoConUserType;
+    }
+
     public DateFormat DateFormat { get; set; }
 
     public string DisplayName { get; set; }
