@@ -35,11 +35,9 @@ using SyreRa.UI.Entities.PageModels.Auth;
 using SyreRa.UI.Entities.PageModels.DeadEnds;
 using SyreRa.UI.Entities.PageModels.MainTabs.CeoDashboard;
 using SyreRa.UI.Entities.PageModels.MainTabs.Communications;
-#if NOT_YET_COMPILED // What still waits in UI.csproj's Remove list; each block goes as its types compile.
 using SyreRa.UI.Entities.PageModels.MainTabs.Communications.MoveComment;
 using SyreRa.UI.Entities.PageModels.MainTabs.Communications.NewMessage;
 using SyreRa.UI.Entities.PageModels.MainTabs.Communications.Visibility;
-#endif
 using SyreRa.UI.Entities.PageModels.MainTabs.Contacts;
 using SyreRa.UI.Entities.PageModels.MainTabs.Projects;
 using SyreRa.UI.Entities.PageModels.MainTabs.Projects.ChangeOrders;
@@ -129,15 +127,15 @@ namespace SyreRa.UI.Initializers
             navigationHelper.Register<ICommunicationsPageViewModel, CommunicationsPage, CommunicationsPageViewModel>();
             navigationHelper.Register<IConversationsPageViewModel, ConversationsPage, ConversationsPageViewModel>();
             navigationHelper.Register<IBidConversationsPageViewModel, BidConversationsPage, BidConversationsPageViewModel>();
-#if NOT_YET_COMPILED
             navigationHelper.Register<ICommentVisibilityPageViewModel, CommentVisibilityPage, CommentVisibilityPageViewModel>();
-            navigationHelper.Register<IConversationThreadPageViewModel, ConversationThreadPage, ConversationThreadPageViewModel>();
             navigationHelper.Register<IMoveCommentTopicPageViewModel, MoveCommentTopicPage, MoveCommentTopicPageViewModel>();
             navigationHelper.Register<ICommunicationSelectableItemsPageViewModel, CommunicationSelectableItemsPage, CommunicationSelectableItemsPageViewModel>();
             navigationHelper.Register<IComposeNewMessagePageViewModel, ComposeNewMessagePage, ComposeNewMessagePageViewModel>();
             navigationHelper.Register<ISelectProjectPageViewModel, SelectProjectPage, SelectProjectPageViewModel>();
             navigationHelper.Register<ISelectPartnersPageViewModel, SelectPartnersPage, SelectPartnersPageViewModel>();
             navigationHelper.Register<IVisibilityPageViewModel, VisibilityPage, VisibilityPageViewModel>();
+#if NOT_YET_COMPILED
+            navigationHelper.Register<IConversationThreadPageViewModel, ConversationThreadPage, ConversationThreadPageViewModel>();
 
             navigationHelper.Register<IAddEditContactPageViewModel, AddEditContactPage, AddEditContactPageViewModel>();
 #endif

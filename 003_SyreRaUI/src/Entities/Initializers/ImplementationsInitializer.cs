@@ -20,17 +20,11 @@ using SyreRa.UI.Entities.PageModels.MainTabs.CeoDashboard;
 using SyreRa.UI.Entities.Interfaces.MainTabs.CeoDashboard;
 using SyreRa.UI.Entities.PageModels.MainTabs.Communications;
 using SyreRa.UI.Entities.Interfaces.MainTabs.Communications;
-#if NOT_YET_COMPILED
 using SyreRa.UI.Entities.PageModels.MainTabs.Communications.Visibility;
-#endif
 using SyreRa.UI.Entities.Interfaces.MainTabs.Communications.NewMessage;
-#if NOT_YET_COMPILED
 using SyreRa.UI.Entities.PageModels.MainTabs.Communications.NewMessage;
-#endif
 using SyreRa.UI.Entities.Interfaces.MainTabs.Communications.MoveComment;
-#if NOT_YET_COMPILED
 using SyreRa.UI.Entities.PageModels.MainTabs.Communications.MoveComment;
-#endif
 using SyreRa.UI.Entities.Interfaces.MainTabs.Communications.Visibility;
 using SyreRa.UI.Entities.PageModels.MainTabs.Contacts;
 using SyreRa.UI.Entities.Interfaces.MainTabs.Contacts;
@@ -165,16 +159,16 @@ namespace SyreRa.UI.Entities.Initializers
             // MessageBaseViewModel is registered as a singleton like the page view models, so
             // everything that resolves IMessageBaseViewModel gets the same instance.
             builder.AddSingleton<IMessageBaseViewModel, MessageBaseViewModel>();
-#if NOT_YET_COMPILED
             builder.AddSingleton<ICommunicationSelectableItemsPageViewModel, CommunicationSelectableItemsPageViewModel>();
+#if NOT_YET_COMPILED
             builder.AddSingleton<IConversationThreadPageViewModel, ConversationThreadPageViewModel>();
+#endif
             builder.AddSingleton<ISelectProjectPageViewModel, SelectProjectPageViewModel>();
             builder.AddSingleton<IComposeNewMessagePageViewModel, ComposeNewMessagePageViewModel>();
             builder.AddSingleton<IVisibilityPageViewModel, VisibilityPageViewModel>();
             builder.AddSingleton<ISelectPartnersPageViewModel, SelectPartnersPageViewModel>();
             builder.AddSingleton<ICommentVisibilityPageViewModel, CommentVisibilityPageViewModel>();
             builder.AddSingleton<IMoveCommentTopicPageViewModel, MoveCommentTopicPageViewModel>();
-#endif
         }
 
         private static void RegisterContactsModels(IServiceCollection builder)

@@ -39,6 +39,24 @@ public static class EnumExtensions
     };
 
     /// <summary>
+    /// The kind of item a conversation of this type belongs to (the reverse of ToCommentType).
+    /// </summary>
+    public static ItemType ToItemType(this CommentType commentType) => commentType switch
+    {
+        CommentType.ToDo or CommentType.DraftToDoAssigned => ItemType.ToDo,
+        CommentType.Warranty => ItemType.WarrantyItem,
+        CommentType.Question or CommentType.QuestionSent => ItemType.RequestForInformation,
+        CommentType.PurchaseOrder => ItemType.PurchaseOrder,
+        CommentType.Bid or CommentType.BidRequest or CommentType.BidInvitationSent => ItemType.Bid,
+        CommentType.SpecAndSelection or CommentType.Selectionhanged => ItemType.SelectionCategory,
+        CommentType.ScheduleTask or CommentType.ScheduleTaskMessage or CommentType.ScheduleChanged => ItemType.ScheduleTask,
+        CommentType.General => ItemType.GeneralProjectAssistance,
+        CommentType.ContractorInquiry => ItemType.ClientInquiry,
+        CommentType.ProjectMessage => ItemType.Discussion,
+        _ => ItemType.Message
+    };
+
+    /// <summary>
     /// The notification setting that governs a conversation of this kind.
     /// </summary>
     public static NotificationAssociationType ToNotificationAssociationType(this CommentType commentType) => commentType switch

@@ -47,7 +47,7 @@ namespace SyreRa.UI.Entities.Interfaces.Navigation
         Task PopAsync<T>(INavigation navigation) where T : INavigatingViewModel;
         Task PopAsync(INavigation navigation, bool isModal = false);
         Task PopModalAsync();
-        Task PopToAsync<T>(INavigation navigation, bool isAnimated, bool useMainPageNavigation = false) where T : class, INavigatingViewModel;
+        Task PopToAsync<T>(INavigation navigation, bool isAnimated = true, bool useMainPageNavigation = false) where T : class, INavigatingViewModel;
         Task PopToAsync<T>(INavigation navigation, bool isAnimated, ParentPageKey parentPage, bool useMainPageNavigation = false) where T : class, INavigatingViewModel;
         Task PopToRootAndNavigateAsync<T>(INavigation navigation, object commandParameter = null, bool isAnalyticsTracked = false, object loadParameter = null) where T : class, INavigatingViewModel;
         /// <summary>

@@ -369,7 +369,7 @@ public abstract class NavigatingViewModel : BaseViewModel, INavigatingViewModel
 	/// <summary>
 	/// Logs the error and shows the error screen.
 	/// </summary>
-	protected void ErrorHappened(Exception exception)
+	protected void ErrorHappened(Exception exception, string sourceFile = null)
 	{
 		LogException(exception);
 		ShowErrorMessage();

@@ -147,7 +147,7 @@ namespace SyreRa.UI.Entities.PageModels.MainTabs.Communications.Visibility
 
                 // Wraps every partner from the transferred data in a fresh display model;
                 // selection state lives on these wrappers, not on the UserInfo objects.
-                foreach (var item in _transferredData.AllPartners.Select(p => new SelectableTypeDisplayModel<UserInfo>(p)))
+                foreach (var item in _transferredData.AllPartners.Select(p => new SelectableTypeDisplayModel<UserInfo>(p, false)))
                 {
                     _allPartners.Add(item);
                 }
