@@ -20,7 +20,8 @@ namespace Syncfusion.Maui.Picker
 	{
 		HH_mm,
 		hh_mm_tt,
-		h_mm_tt
+		h_mm_tt,
+		H_mm
 	}
 
 	public class PickerTextStyle : BindableObject

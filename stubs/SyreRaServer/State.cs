@@ -240,13 +240,15 @@ public class State
     }
 
     /// <summary>
-    /// Edits an existing entry; the entry as it was goes into its change history. An edit that
-    /// overlaps another entry of the employee is refused unless the request asks to adjust the
-    /// others, which are then cut at the edited entry's edges.
+    /// Edits an existing entry, or adds a new one (id -1); an edited entry as it was goes into its
+    /// change history with what changed, the reason, who and when. An edit that overlaps another
+    /// entry of the employee is refused unless the request asks to adjust the others, which are
+    /// then cut at the edited entry's edges.
     /// </summary>
-    public OperationResult UpdateEntry(ServerUser caller, TimeClockEntry entry, bool adjustOverlapping)
+    public OperationResult UpdateEntry(ServerUser caller, TimeClockEntry entry, bool adjustOverlapping, string reason)
     {
-        var stored = FindEntry(entry, caller);
+        var isNew = entry?.TimeEntryId == -1;
+        var stored = isNew ? NewEntry(caller, entry) : FindEntry(entry, caller);
         if (stored is null)
             return Refused(ValidationErrors.CanOnlyEditExistingEntries);
 
@@ -274,9 +276,19 @@ public class State
             }
         }
 
-        if (!_entryHistory.TryGetValue(stored.TimeEntryId.Value, out var history))
-            _entryHistory[stored.TimeEntryId.Value] = history = [];
-        history.Add(JsonConvert.DeserializeObject<TimeClockEntry>(JsonConvert.SerializeObject(stored)));
+        if (isNew)
+            Data.TimeEntries.Add(stored);
+        else
+        {
+            if (!_entryHistory.TryGetValue(stored.TimeEntryId.Value, out var history))
+                _entryHistory[stored.TimeEntryId.Value] = history = [];
+            var before = JsonConvert.DeserializeObject<TimeClockEntry>(JsonConvert.SerializeObject(stored));
+            before.ChangeList = Changes(stored, entry, start, end);
+            before.ReasonForChange = reason;
+            before.ChangeMadeByUserDisplayName = caller.DisplayName;
+            before.ChangeDate = DateTime.UtcNow;
+            history.Add(before);
+        }
 
         stored.StartTimeUtc = stored.StartTime = start;
         stored.UserLocalStartTime = start.AddMilliseconds(OffsetMs(employee));
@@ -335,6 +347,30 @@ public class State
         return Data.TimeEntries.FirstOrDefault(e => entry.TimeEntryId > 0 && e.TimeEntryId == entry.TimeEntryId)
                ?? Data.TimeEntries.FirstOrDefault(e => entry.EntryGUID != Guid.Empty && e.EntryGUID == entry.EntryGUID)
                ?? (entry.TimeEntryId is null or <= 0 ? OpenEntry(entry.UserId ?? caller.UserId) : null);
+    }
+
+    private TimeClockEntry NewEntry(ServerUser caller, TimeClockEntry entry)
+    {
+        var employee = User(entry.UserId ?? caller.UserId);
+        return employee is null ? null : new TimeClockEntry
+        {
+            TimeEntryId = NextId(), UserId = employee.UserId, UserFirstName = employee.FirstName, UserLastName = employee.LastName,
+            ContractorId = Data.Contractor.ContractorId, EnteredById = caller.UserId, EntryGUID = entry.EntryGUID,
+            StartTimeUtc = entry.StartTimeUtc ?? entry.StartTime
+        };
+    }
+
+    /// <summary>What an edit changes in the stored entry, one line a field.</summary>
+    private static List<string> Changes(TimeClockEntry stored, TimeClockEntry entry, DateTime start, DateTime? end)
+    {
+        var changes = new List<string>();
+        if (stored.StartTimeUtc != start) changes.Add("Clock in time changed");
+        if (stored.EndTime != end) changes.Add("Clock out time changed");
+        if (stored.ProjectId != entry.ProjectId) changes.Add("Project changed");
+        if (stored.CostCodeId != entry.CostCodeId) changes.Add("Activity changed");
+        if (stored.ContractorTimeEntryTypeId != entry.ContractorTimeEntryTypeId) changes.Add("Entry type changed");
+        if (entry.Note is not null && stored.Note != entry.Note) changes.Add("Note changed");
+        return changes;
     }
 
     private void Close(TimeClockEntry entry, DateTime end, ServerUser employee, string note, ServerUser caller)

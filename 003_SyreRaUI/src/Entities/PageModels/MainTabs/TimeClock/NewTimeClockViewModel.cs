@@ -994,8 +994,8 @@ public sealed class NewTimeClockViewModel : NavigatingViewModel, INewTimeClockVi
     {
         if (!_persistedData.Contains("LastSavedNotes"))
             _persistedData.PersistValue("LastSavedNotes", _currentTimeClockData.CurrentEntry.Note);
-        // Trim throws on null, so the entry's note must not be null when nothing is persisted.
-        var notes = _persistedData.GetValueOrDefault("LastSavedNotes", _currentTimeClockData.CurrentEntry.Note).Trim();
+        // A new entry has no note yet, which counts as empty.
+        var notes = (_persistedData.GetValueOrDefault("LastSavedNotes", _currentTimeClockData.CurrentEntry.Note) ?? string.Empty).Trim();
         NotesText = notes.IsBlank() ? GetTranslation("AddTeamMemberNotes") : notes;
         return notes;
     }

@@ -1,0 +1,96 @@
+using AutoMapper;
+using Microsoft.Extensions.DependencyInjection;
+using Newtonsoft.Json;
+using SyreRa.Components.DisplayModels;
+using SyreRa.Core.Data;
+using SyreRa.Core.Entities.Interfaces.Data;
+using SyreRa.Core.Entities.Interfaces.Proxies.LocalDatabase;
+using SyreRa.Core.Entities.Interfaces.Repositories;
+using SyreRa.Core.Entities.Responses.TimeClock;
+using SyreRa.Core.Initializers;
+using SyreRa.Core.Repositories;
+using SyreRa.Core.Repositories.TimeClock;
+using SyreRa.Core.Services;
+using SyreRa.Tests.Core;
+using SyreRa.Tests.Screens.Start;
+using SyreRa.UI.Entities.Enums;
+using SyreRa.UI.Entities.Implementations.DisplayConversion;
+using SyreRa.UI.Entities.Interfaces;
+using SyreRa.UI.Entities.Interfaces.Common;
+using SyreRa.UI.Entities.Interfaces.Location;
+using SyreRa.UI.Entities.Interfaces.MainTabs.TimeClock;
+using SyreRa.UI.Entities.Interfaces.Navigation;
+using SyreRa.UI.Entities.Mapping;
+using SyreRa.UI.Entities.PageModels.MainTabs.TimeClock;
+
+namespace SyreRa.Tests.Screens.TimeClock;
+
+/// <summary>
+/// The time clock's Clock tab with the app's own repository against the server stand-in.
+/// </summary>
+[Collection("CoreInitializer.Container")]
+public class ClockTabTests : IAsyncLifetime
+{
+    private ServerSession _session;
+
+    public async Task InitializeAsync()
+    {
+        _session = await ServerSession.StartAsync();
+        CoreInitializer.Container = new ServiceCollection().BuildServiceProvider();
+        Assert.True(await _session.Auth.SignIn("employee@northwind.test", "employee1"));
+    }
+
+    public async Task DisposeAsync() => await _session.DisposeAsync();
+
+    private static async Task WaitAsync(Func<bool> done)
+    {
+        for (var waited = 0; !done() && waited < 10000; waited += 20)
+            await Task.Delay(20);
+    }
+
+    [Fact]
+    public async Task ClockingInWithAChosenActivityAndOutClosesTheEntryOnTheServer()
+    {
+        // The tab re-reads the stored time clock data before clocking in.
+        var stored = new Dictionary<string, object> { ["IsOfflineStorageEnabled"] = true };
+        var persisted = Fake<IPersistedDataWrapper>.Create()
+            .On(nameof(IPersistedDataWrapper.GetObject), args => stored.GetValueOrDefault((string)args[0], args[1]))
+            .On(nameof(IPersistedDataWrapper.PersistObject), args => { stored[(string)args[0]] = args[1]; return true; })
+            .On(nameof(IPersistedDataWrapper.GetValueOrDefault), args => stored.GetValueOrDefault((string)args[0], args[1]))
+            .On(nameof(IPersistedDataWrapper.PersistValue), args => { stored[(string)args[0]] = args[1]; return true; })
+            .On(nameof(IPersistedDataWrapper.Contains), args => stored.ContainsKey((string)args[0]))
+            .On(nameof(IPersistedDataWrapper.RemoveValue), args => stored.Remove((string)args[0])).Object;
+        var local = new Dictionary<string, string>();
+        var storage = new DataStorageServices(persisted, Fake<IAppStatusHelper>.Create().Object, _session.Analytics,
+            Fake<ILocalDBProxy>.Create().Returns(nameof(ILocalDBProxy.InitializeDatabase), true)
+                .On(nameof(ILocalDBProxy.SetString), args => local[args[0] + "/" + args[1]] = (string)args[2])
+                .On(nameof(ILocalDBProxy.GetString), args => local.GetValueOrDefault(args[0] + "/" + args[1]))
+                .On(nameof(ILocalDBProxy.CheckIfDocumentExists), args => local.ContainsKey(args[0] + "/" + args[1])).Object);
+        storage.InitializeLocalDataStoreForUser("key", 2);
+        var service = new TimeClockService(_session.Analytics, _session.Http);
+        var automap = new Automap();
+        automap.Initialize(new MapperConfigurationExpression());
+        var repository = new TimeClockRepository(service, storage, _session.Analytics);
+        // The landing page's Entries tab has loaded the days the clock-in is added to.
+        await repository.GetTimeClockDayEntries(DateTime.Today.AddDays(-30), DateTime.Today, []);
+        var model = new NewTimeClockViewModel(Fake<INewLocationHelper>.Create().Object, persisted, new TimeClockHelper(),
+            new DateTimeHelper(), Fake<IToastHelper>.Create().Object, _session.Device, _session.Analytics,
+            Fake<IMessageDialogService>.Create().Object, _session.UserData, Fake<INavigationHelper>.Create().Object, automap.Mapper,
+            repository);
+
+        model.Load.Execute(null);
+        await WaitAsync(() => model.LoadCompleted || model.ShowErrorScreen);
+        Assert.True(model.ShowClockInView);
+        model.ReceiveData<ITimeClockSelectableItemsPageViewModel>(Tuple.Create(TimeClockSelectableItemType.Activity,
+            new SelectableItemDisplayModel { TypeId = 11, Description = "02 Framing" }));
+        model.ClockIn.Execute(null);
+        await WaitAsync(() => model.ShowClockOutView);
+
+        var open = JsonConvert.DeserializeObject<TimeClockData>(await service.GetTimeClockData()).CurrentEntry;
+        Assert.Equal(11, open.CostCodeId);
+        model.ClockOut.Execute(null);
+        await WaitAsync(() => model.ShowClockInView);
+
+        Assert.Null(JsonConvert.DeserializeObject<TimeClockData>(await service.GetTimeClockData()).CurrentEntry);
+    }
+}
