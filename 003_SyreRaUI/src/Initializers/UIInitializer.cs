@@ -232,9 +232,7 @@ namespace SyreRa.UI.Initializers
             navigationHelper.Register<ITasksFilterPageViewModel, TasksFilterPage, TasksFilterPageViewModel>();
             navigationHelper.Register<ITasksPageViewModel, TasksPage, TasksPageViewModel>();
 
-#if NOT_YET_COMPILED
             navigationHelper.Register<IAddEditTimeEntryPageViewModel, AddEditTimeEntryPage, AddEditTimeEntryPageViewModel>();
-#endif
             navigationHelper.Register<IClockOutNotesPageViewModel, ClockOutNotesPage, ClockOutNotesPageViewModel>();
             navigationHelper.Register<ITimeClockEntriesFilterPageViewModel, TimeClockEntriesFilterPage, TimeClockEntriesFilterPageViewModel>();
             navigationHelper.Register<ITimeClockLandingPageViewModel, TimeClockLandingPage, TimeClockLandingPageViewModel>();
