@@ -8,6 +8,8 @@ public enum DefaultMessageViewState
 {
 	Custom,
 
+	Empty,
+
 	[StateMetadata("lt_error.json", "NoResultsFound", "TryChangingYourSearch")]
 	NoMatchesFound
 }
