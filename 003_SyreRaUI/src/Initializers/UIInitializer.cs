@@ -156,9 +156,7 @@ namespace SyreRa.UI.Initializers
             navigationHelper.Register<INewAddScheduleTaskPredecessorPageViewModel, NewAddScheduleTaskPredecessorPage, NewAddScheduleTaskPredecessorPageViewModel>();
             navigationHelper.Register<INewEditScheduleTaskPredecessorPageViewModel, NewEditScheduleTaskPredecessorPage, NewEditScheduleTaskPredecessorPageViewModel>();
             navigationHelper.Register<IProjectMilestonesPageViewModel, ProjectMilestonesPage, ProjectMilestonesPageViewModel>();
-#if NOT_YET_COMPILED
             navigationHelper.Register<IAddEditSelectionPageViewModel, AddEditSelectionPage, AddEditSelectionPageViewModel>();
-#endif
             navigationHelper.Register<IAddEditSpecAndSelectionCostLinePageViewModel, AddEditSpecAndSelectionCostLinePage, AddEditSpecAndSelectionCostLinePageViewModel>();
             navigationHelper.Register<IAddSelectionItemOptionsPageViewModel, AddSelectionItemOptionsPage, AddSelectionItemOptionsPageViewModel>();
             navigationHelper.Register<IBudgetActualsPageViewModel, BudgetActualsPage, BudgetActualsPageViewModel>();
@@ -190,9 +188,7 @@ namespace SyreRa.UI.Initializers
             navigationHelper.Register<IMediaUploaderPageViewModel, MediaUploaderPage, MediaUploaderPageViewModel>();
             navigationHelper.Register<IMediaLabelsPageViewModel, MediaLabelsPage, MediaLabelsPageViewModel>();
             navigationHelper.Register<INewMediaLabelsPageViewModel, NewMediaLabelsPage, NewMediaLabelsPageViewModel>();
-#if NOT_YET_COMPILED
             navigationHelper.Register<INewProjectInfoPageViewModel, NewProjectInfoPage, NewProjectInfoPageViewModel>();
-#endif
             navigationHelper.Register<INewScheduleTaskDetailsPageViewModel, NewScheduleTaskDetailsPage, NewScheduleTaskDetailsPageViewModel>();
             navigationHelper.Register<INewScheduleTasksPageViewModel, NewScheduleTasksPage, NewScheduleTasksPageViewModel>();
 #if NOT_YET_COMPILED

@@ -242,9 +242,7 @@ namespace SyreRa.UI.Entities.Initializers
             builder.AddSingleton<IPartnerMyTasksPageViewModel, PartnerMyTasksPageViewModel>();
             builder.AddSingleton<IAttachPhotoPageViewModel, AttachPhotoPageViewModel>();
             builder.AddSingleton<INewMediaLabelsPageViewModel, NewMediaLabelsPageViewModel>();
-#if NOT_YET_COMPILED
             builder.AddSingleton<INewProjectInfoPageViewModel, NewProjectInfoPageViewModel>();
-#endif
             builder.AddSingleton<IProjectOverviewPageViewModel, ProjectOverviewPageViewModel>();
             builder.AddSingleton<IProjectsFilterPageViewModel, ProjectsFilterPageViewModel>();
             builder.AddSingleton<IProjectFinancialsBudgetViewModel, ProjectFinancialsBudgetViewModel>();
@@ -274,9 +272,7 @@ namespace SyreRa.UI.Entities.Initializers
 #endif
             builder.AddSingleton<IPurchaseOrderVarianceFilterPageViewModel, PurchaseOrderVarianceFilterPageViewModel>();
             builder.AddSingleton<IEventHistoryPageViewModel, EventHistoryPageViewModel>();
-#if NOT_YET_COMPILED
             builder.AddSingleton<IAddEditSelectionPageViewModel, AddEditSelectionPageViewModel>();
-#endif
             builder.AddSingleton<IAddEditSpecAndSelectionCostLinePageViewModel, AddEditSpecAndSelectionCostLinePageViewModel>();
 #if NOT_YET_COMPILED
             builder.AddSingleton<ISpecAndSelectionsPageViewModel, SpecAndSelectionsPageViewModel>();

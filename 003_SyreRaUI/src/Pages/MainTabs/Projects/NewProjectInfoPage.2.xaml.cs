@@ -1,5 +1,6 @@
 using SyreRa.Components.RowDisplays;
 using SyreRa.UI.Entities.Interfaces.MainTabs.Projects;
+using SyreRa.UI.Selectors;
 using Microsoft.Maui.Graphics;
 using System.Runtime.CompilerServices;
 
@@ -11,6 +12,11 @@ public partial class NewProjectInfoPage : BaseAppPage<INewProjectInfoPageViewMod
     public NewProjectInfoPage()
     {
         InitializeComponent();
+        // The milestone list is a ListView, whose rows must be cells: the selector takes the
+        // cell templates built here (full progress and partial progress rows).
+        var selector = (ProjectMilestoneTemplateSelector)Resources["Selector"];
+        selector.FullMilestoneTemplate = CreateProjectProgressTemplate();
+        selector.PartialMilestoneTemplate = CreatePartialProgressTemplate();
     }
 
     private DataTemplate CreateProjectProgressTemplate()

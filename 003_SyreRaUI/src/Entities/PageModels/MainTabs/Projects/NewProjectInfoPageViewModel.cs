@@ -324,7 +324,7 @@ public class NewProjectInfoPageViewModel : NavigatingViewModel, INewProjectInfoP
                 Address = Address1, Id = _currentProjectHelper.ProjectName, 
                 Label = _currentProjectHelper.ProjectName, ImageSource = "ic_map_out.png",
                 Position = new Position(Convert.ToDouble(_projectInfo.Latitude), Convert.ToDouble(_projectInfo.Longitude)),
-                Type = MapMarkerType.SinglePin
+                Type = (int)MapMarkerType.SinglePin
             }
         };
 
