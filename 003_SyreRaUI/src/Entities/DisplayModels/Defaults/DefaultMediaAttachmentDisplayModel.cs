@@ -11,6 +11,7 @@ namespace SyreRa.UI.Entities.DisplayModels.Defaults
     {
         private byte[]? _mainImageWithBytes;
         private byte[]? _thumbnailImageWithBytes;
+        private bool _isSelected;
         /// <summary>
         /// Guid.Empty means no id has been assigned for a new upload.
         /// </summary>
@@ -32,6 +33,15 @@ namespace SyreRa.UI.Entities.DisplayModels.Defaults
         public DateTime UploadedDate { get; set; }
 
         public bool IsNewlyUploadedMedia { get; set; }
+
+        /// <summary>
+        /// Ticked by an approver who has seen the file; the row's check image follows it.
+        /// </summary>
+        public bool IsSelected
+        {
+            get => _isSelected;
+            set => SetProperty(ref _isSelected, value);
+        }
 
         public byte[]? MainImageWithBytes 
         {

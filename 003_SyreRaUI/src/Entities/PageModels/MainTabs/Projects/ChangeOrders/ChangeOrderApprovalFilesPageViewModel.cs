@@ -11,7 +11,7 @@ using SyreRa.UI.Entities.Interfaces;
 using SyreRa.UI.Entities.Interfaces.Common;
 using SyreRa.UI.Entities.Interfaces.MainTabs.Projects.ChangeOrders;
 using SyreRa.UI.Entities.Interfaces.Navigation;
-using SyreRa.UI.Entities.PageModels.MainTabs.Shared;
+using SyreRa.UI.Entities.PageModels.Shared;
 using SyreRa.Core.Entities.Interfaces.Repositories;
 using SyreRa.Core.Entities.Responses;
 using SyreRa.UI.Entities.DisplayModels.Defaults;

@@ -206,7 +206,7 @@ namespace SyreRa.UI.Entities.PageModels.MainTabs.Projects.ChangeOrders
                 // earlier response exists, so the file list keeps showing the last loaded data.
                 if (_changeOrderDetailsResponse != null)
                 {
-                    SetupFileAndPhotoDisplayList(_changeOrderDetailsResponse.FileAttachmentList, refreshList: true);
+                    SetupFileAndPhotoDisplayList(_changeOrderDetailsResponse.FileAttachmentList, preLoadMedia: true);
                 }
             }
         }
