@@ -298,10 +298,19 @@ public static partial class Program
     private static void MapSelectionsAndFiles(RouteGroupBuilder api, State state, Func<ServerUser, int, ServerProject> Of, Func<object> Missing)
     {
         var selections = api.MapGroup("SpecsAndSelections");
-        // The sent selection replaces the stored one, unless its choice is locked for the caller.
+        // The sent selection replaces the stored one, unless its choice is locked for the caller; a
+        // contractor's new selection (no id yet) is added with new ids for it and its options.
         object Update(UpdateSelectionItemRequest r, ServerUser u)
         {
             var p = Of(u, r.ProjectId);
+            if (p is not null && r.SelectionToUpdate is { SelectionId: 0 } created && u.UserType == UserType.Contractor)
+            {
+                created.SelectionId = state.NextId();
+                foreach (var option in (created.SelectionOptionList ?? []).Where(o => o.OptionId == 0))
+                    option.OptionId = state.NextId();
+                p.Selections.Add(created);
+                return new UpdateSelectionItemResponse { ItemId = created.SelectionId, UpdatedSelectionItem = created };
+            }
             var stored = p?.Selections.FirstOrDefault(s => s.SelectionId == r.SelectionToUpdate?.SelectionId);
             if (stored is null || (!stored.IsUserAllowedToUpdateSelectionChoice && u.UserType != UserType.Contractor))
                 return new UpdateSelectionItemResponse { ValidationError = true, ValidationErrorList = [0] };
@@ -598,7 +607,7 @@ public static partial class Program
                 ConversationDateTime = c.CommentDateTime, HasConversation = true
             }).ToList());
         Post<CommentThreadRequest>(communication, "GetBidId", state, (r, u) => Thread(u, r.ThreadId, CommentType.Bid).Any() ? new BidIdResponse { BidRequestId = r.ThreadId } : Missing());
-        Post<CommentThreadRequest>(communication, "GetConversationThread", state, (r, u) => new ConversationThread { CommentMobileList = Thread(u, r.ThreadId, r.CommentType).Cast<CommentItem>().ToList() });
+        Post<CommentThreadRequest>(communication, "GetConversationThread", state, (r, u) => Thread(u, r.ThreadId, r.CommentType).ToList());
         // The question, its first answer, and what followed.
         Post<CommentThreadRequest>(communication, "GetQuestionAndAnswerThread", state, (r, u) =>
         {
@@ -608,18 +617,33 @@ public static partial class Program
             var answer = comments.FirstOrDefault(c => !c.IsQuestion);
             return new ConversationThread
             {
-                QuestionText = question.CommentText, QuestionUserInfo = question.UserInfoData, AnswerText = answer?.CommentText, AnswerUserInfo = answer?.UserInfoData,
-                CommentMobileList = comments.Where(c => c != question && c != answer).Cast<CommentItem>().ToList()
+                QuestionText = question.CommentText, QuestionUserInfo = question.UserInfoData, QuestionDateTime = question.CommentDateTime,
+                AnswerText = answer?.CommentText, AnswerUserInfo = answer?.UserInfoData, AnswerDateTime = answer?.CommentDateTime ?? default,
+                CommentMobileList = comments.Where(c => c != question && c != answer).ToList()
             };
         });
+        // The project's partners; those of the comment (or of the thread, for a new message) while
+        // it is visible to partners. Clients see what is visible to them, partners the ones chosen.
         Post<CommentVisibilityRequest>(communication, "GetConversationVisibilitySettings", state, (r, u) =>
-            new UpdateCommentOperationResult { ItemId = r.CommentOId, ConversationMentionsList = Mentionable(r.ProjectId).Where(x => r.IncludePartners || x.BelroVikUserType != UserType.Partner).ToList() });
+        {
+            var people = state.Data.Users.Where(x => x.IsActive && x.ProjectIds.Contains(r.ProjectId)).ToList();
+            var partners = people.Where(x => x.UserType == UserType.Partner).Select(state.UserInfo).ToList();
+            var shared = r.CommentOId > 0 ? FindComment(u, r.CommentOId).Comment?.IsVisibleToPartner == true : Thread(u, r.ThreadId, r.CommentType).Any(c => c.IsVisibleToPartner);
+            return new UpdateCommentOperationResult
+            {
+                ItemId = r.CommentOId, ConversationMentionsList = Mentionable(r.ProjectId).Where(x => r.IncludePartners || x.BelroVikUserType != UserType.Partner).ToList(),
+                ProjectPartners = partners, ConversationPartners = shared ? partners : [],
+                ClientConversationVisibilityType = people.Any(x => x.UserType == UserType.Client) ? ConversationVisibilityType.VisibleToClientOnly : ConversationVisibilityType.NotAvailable,
+                PartnerConversationVisibilityType = partners.Count > 0 ? ConversationVisibilityType.SpecificUsers : ConversationVisibilityType.NotAvailable
+            };
+        });
         Post<UpdateCommentRequest>(communication, "UpdateComment", state, (r, u) =>
         {
             var p = Of(u, r.ProjectId);
             if (p is null || string.IsNullOrWhiteSpace(r.CommentText) && r.FileAttachmentList is not { Length: > 0 })
                 return new UpdateCommentOperationResult { ValidationError = true, ValidationErrorList = [0] };
-            var comment = NewComment(u, r.AssociationId, r.CommentType, r.CommentText, r.IsVisibleToClient || u.UserType == UserType.Client, r.IsVisibleToPartner || u.UserType == UserType.Partner);
+            // A new message (no thread yet) starts the project's own thread.
+            var comment = NewComment(u, r.AssociationId > 0 ? r.AssociationId : p.Info.ProjectId, r.CommentType, r.CommentText, r.IsVisibleToClient || u.UserType == UserType.Client, r.IsVisibleToPartner || u.UserType == UserType.Partner);
             comment.IsQuestion = r.CommentType == CommentType.Question && !Thread(u, r.AssociationId, CommentType.Question).Any();
             comment.FileAttachmentList = [.. r.FileAttachmentList ?? []];
             comment.HasAttachments = comment.FileAttachmentList.Count > 0;

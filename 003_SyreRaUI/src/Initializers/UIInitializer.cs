@@ -134,9 +134,8 @@ namespace SyreRa.UI.Initializers
             navigationHelper.Register<ISelectProjectPageViewModel, SelectProjectPage, SelectProjectPageViewModel>();
             navigationHelper.Register<ISelectPartnersPageViewModel, SelectPartnersPage, SelectPartnersPageViewModel>();
             navigationHelper.Register<IVisibilityPageViewModel, VisibilityPage, VisibilityPageViewModel>();
-#if NOT_YET_COMPILED
             navigationHelper.Register<IConversationThreadPageViewModel, ConversationThreadPage, ConversationThreadPageViewModel>();
-
+#if NOT_YET_COMPILED
             navigationHelper.Register<IAddEditContactPageViewModel, AddEditContactPage, AddEditContactPageViewModel>();
 #endif
             navigationHelper.Register<IAddEditOpportunityPageViewModel, AddEditOpportunityPage, AddEditOpportunityPageViewModel>();
@@ -156,9 +155,7 @@ namespace SyreRa.UI.Initializers
             navigationHelper.Register<INewAddScheduleTaskPredecessorPageViewModel, NewAddScheduleTaskPredecessorPage, NewAddScheduleTaskPredecessorPageViewModel>();
             navigationHelper.Register<INewEditScheduleTaskPredecessorPageViewModel, NewEditScheduleTaskPredecessorPage, NewEditScheduleTaskPredecessorPageViewModel>();
             navigationHelper.Register<IProjectMilestonesPageViewModel, ProjectMilestonesPage, ProjectMilestonesPageViewModel>();
-#if NOT_YET_COMPILED
             navigationHelper.Register<IAddEditSelectionPageViewModel, AddEditSelectionPage, AddEditSelectionPageViewModel>();
-#endif
             navigationHelper.Register<IAddEditSpecAndSelectionCostLinePageViewModel, AddEditSpecAndSelectionCostLinePage, AddEditSpecAndSelectionCostLinePageViewModel>();
             navigationHelper.Register<IAddSelectionItemOptionsPageViewModel, AddSelectionItemOptionsPage, AddSelectionItemOptionsPageViewModel>();
             navigationHelper.Register<IBudgetActualsPageViewModel, BudgetActualsPage, BudgetActualsPageViewModel>();
@@ -173,9 +170,9 @@ namespace SyreRa.UI.Initializers
             navigationHelper.Register<ICOAddEditExtraChargePageViewModel, COAddEditExtraChargePage, COAddEditExtraChargePageViewModel>();
 #endif
             navigationHelper.Register<IChangeOrderAllLineItemsPageViewModel, ChangeOrderAllLineItemsPage, ChangeOrderAllLineItemsPageViewModel>();
+#if NOT_YET_COMPILED
             navigationHelper.Register<IChangeOrderApprovalFilesPageViewModel, ChangeOrderApprovalFilesPage, ChangeOrderApprovalFilesPageViewModel>();
             navigationHelper.Register<IChangeOrderApprovalSignaturePageViewModel, ChangeOrderApprovalSignaturePage, ChangeOrderApprovalSignaturePageViewModel>();
-#if NOT_YET_COMPILED
             navigationHelper.Register<IChangeOrderDeclineReasonPageViewModel, ChangeOrderDeclineReasonPage, ChangeOrderDeclineReasonPageViewModel>();
             navigationHelper.Register<IChangeOrderDetailsPageViewModel, ChangeOrderDetailsPage, ChangeOrderDetailsPageViewModel>();
 #endif
@@ -190,9 +187,7 @@ namespace SyreRa.UI.Initializers
             navigationHelper.Register<IMediaUploaderPageViewModel, MediaUploaderPage, MediaUploaderPageViewModel>();
             navigationHelper.Register<IMediaLabelsPageViewModel, MediaLabelsPage, MediaLabelsPageViewModel>();
             navigationHelper.Register<INewMediaLabelsPageViewModel, NewMediaLabelsPage, NewMediaLabelsPageViewModel>();
-#if NOT_YET_COMPILED
             navigationHelper.Register<INewProjectInfoPageViewModel, NewProjectInfoPage, NewProjectInfoPageViewModel>();
-#endif
             navigationHelper.Register<INewScheduleTaskDetailsPageViewModel, NewScheduleTaskDetailsPage, NewScheduleTaskDetailsPageViewModel>();
             navigationHelper.Register<INewScheduleTasksPageViewModel, NewScheduleTasksPage, NewScheduleTasksPageViewModel>();
 #if NOT_YET_COMPILED

@@ -48,8 +48,8 @@ public class CommunicationService(IHttpHelper httpHelper) : ServiceBase, ICommun
     public async Task<BidIdResponse> GetBidId(int commentFk) =>
         await SendThreadRequest<BidIdResponse>(commentFk, CommentType.Bid, nameof(GetBidId));
 
-    public async Task<ConversationThread> GetConversationThread(int threadId, CommentType commentType) =>
-        await SendThreadRequest<ConversationThread>(threadId, commentType, nameof(GetConversationThread));
+    public async Task<List<Comment>> GetConversationThread(int threadId, CommentType commentType) =>
+        await SendThreadRequest<List<Comment>>(threadId, commentType, nameof(GetConversationThread));
 
     public async Task<ConversationThread> GetQuestionAndAnswerThread(int threadId) =>
         await SendThreadRequest<ConversationThread>(threadId, CommentType.General, nameof(GetQuestionAndAnswerThread));

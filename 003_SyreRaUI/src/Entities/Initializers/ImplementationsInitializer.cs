@@ -160,9 +160,7 @@ namespace SyreRa.UI.Entities.Initializers
             // everything that resolves IMessageBaseViewModel gets the same instance.
             builder.AddSingleton<IMessageBaseViewModel, MessageBaseViewModel>();
             builder.AddSingleton<ICommunicationSelectableItemsPageViewModel, CommunicationSelectableItemsPageViewModel>();
-#if NOT_YET_COMPILED
             builder.AddSingleton<IConversationThreadPageViewModel, ConversationThreadPageViewModel>();
-#endif
             builder.AddSingleton<ISelectProjectPageViewModel, SelectProjectPageViewModel>();
             builder.AddSingleton<IComposeNewMessagePageViewModel, ComposeNewMessagePageViewModel>();
             builder.AddSingleton<IVisibilityPageViewModel, VisibilityPageViewModel>();
@@ -219,18 +217,20 @@ namespace SyreRa.UI.Entities.Initializers
 #if NOT_YET_COMPILED
             builder.AddSingleton<IBudgetMoreDetailsPageViewModel, BudgetMoreDetailsPageViewModel>();
             builder.AddSingleton<IChangeOrderListPageViewModel, ChangeOrderListPageViewModel>();
+            builder.AddSingleton<IChangeOrderDetailsPageViewModel, ChangeOrderDetailsPageViewModel>();
             builder.AddSingleton<IChangeOrderDeclineReasonPageViewModel, ChangeOrderDeclineReasonPageViewModel>();
 #endif
-            builder.AddSingleton<IChangeOrderDetailsPageViewModel, ChangeOrderDetailsPageViewModel>();
             builder.AddSingleton<IChangeOrderAllLineItemsPageViewModel, ChangeOrderAllLineItemsPageViewModel>();
             builder.AddSingleton<IChangeOrderDetailsWebViewPageViewModel, ChangeOrderDetailsWebViewPageViewModel>();
+#if NOT_YET_COMPILED
             builder.AddSingleton<IChangeOrderApprovalFilesPageViewModel, ChangeOrderApprovalFilesPageViewModel>();
             builder.AddSingleton<IChangeOrderApprovalSignaturePageViewModel, ChangeOrderApprovalSignaturePageViewModel>();
+#endif
             builder.AddSingleton<IChangeOrderLineItemDetailsPageViewModel, ChangeOrderLineItemDetailsPageViewModel>();
 #if NOT_YET_COMPILED
             builder.AddSingleton<IAddEditChangeOrderPageViewModel, AddEditChangeOrderPageViewModel>();
-#endif
             builder.AddSingleton<INoViewFinancialUserChangeOrderDetailsPageViewModel, NoViewFinancialUserChangeOrderDetailsPageViewModel>();
+#endif
             builder.AddSingleton<IAddSelectionItemOptionsPageViewModel, AddSelectionItemOptionsPageViewModel>();
 #if NOT_YET_COMPILED
             builder.AddSingleton<ICOAddEditExtraChargePageViewModel, COAddEditExtraChargePageViewModel>();
@@ -240,9 +240,7 @@ namespace SyreRa.UI.Entities.Initializers
             builder.AddSingleton<IPartnerMyTasksPageViewModel, PartnerMyTasksPageViewModel>();
             builder.AddSingleton<IAttachPhotoPageViewModel, AttachPhotoPageViewModel>();
             builder.AddSingleton<INewMediaLabelsPageViewModel, NewMediaLabelsPageViewModel>();
-#if NOT_YET_COMPILED
             builder.AddSingleton<INewProjectInfoPageViewModel, NewProjectInfoPageViewModel>();
-#endif
             builder.AddSingleton<IProjectOverviewPageViewModel, ProjectOverviewPageViewModel>();
             builder.AddSingleton<IProjectsFilterPageViewModel, ProjectsFilterPageViewModel>();
             builder.AddSingleton<IProjectFinancialsBudgetViewModel, ProjectFinancialsBudgetViewModel>();
@@ -272,9 +270,7 @@ namespace SyreRa.UI.Entities.Initializers
 #endif
             builder.AddSingleton<IPurchaseOrderVarianceFilterPageViewModel, PurchaseOrderVarianceFilterPageViewModel>();
             builder.AddSingleton<IEventHistoryPageViewModel, EventHistoryPageViewModel>();
-#if NOT_YET_COMPILED
             builder.AddSingleton<IAddEditSelectionPageViewModel, AddEditSelectionPageViewModel>();
-#endif
             builder.AddSingleton<IAddEditSpecAndSelectionCostLinePageViewModel, AddEditSpecAndSelectionCostLinePageViewModel>();
 #if NOT_YET_COMPILED
             builder.AddSingleton<ISpecAndSelectionsPageViewModel, SpecAndSelectionsPageViewModel>();

@@ -215,6 +215,26 @@ public sealed partial class ConversationThreadPage : BaseAppPage<IConversationTh
 
     #endregion
 
+    #region Messenger
+
+    private void OnUnfocusMessage(object recipient, UnfocusMessage message)
+    {
+        MainThread.BeginInvokeOnMainThread(() => ChatMessageInput.MessageEditorView.Unfocus());
+    }
+
+    private void OnLocalPendingCommentMessage(object recipient, LocalPendingCommentMessage message)
+    {
+        // The pending row was just added to the model: the window jumps to it.
+        MainThread.BeginInvokeOnMainThread(async () => await _window.ForceJumpToLatestAsync());
+    }
+
+    private void OnUpdateToolbarItemsMessage(object recipient, UpdateConversationThreadPageToolbarItemsMessage message)
+    {
+        UpdateToolbarItems();
+    }
+
+    #endregion
+
     #region Toolbar
 
     private void UpdateToolbarItems()

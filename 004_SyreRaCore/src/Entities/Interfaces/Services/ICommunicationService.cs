@@ -15,7 +15,7 @@ public interface ICommunicationService
     Task<List<ConversationSearchResult>> SearchConversations(int projectId, string searchText);
     Task<List<BidBidderConversation>> GetBidBidderConversationList(int bidId);
     Task<BidIdResponse> GetBidId(int commentFk);
-    Task<ConversationThread> GetConversationThread(int threadId, CommentType commentType);
+    Task<List<Comment>> GetConversationThread(int threadId, CommentType commentType);
     Task<ConversationThread> GetQuestionAndAnswerThread(int threadId);
     Task<UpdateCommentOperationResult> GetConversationVisibilitySettings(int threadId, int commentOId, CommentType commentType, int projectId, bool isBid = false, bool includePartners = false);
     Task<UpdateCommentOperationResult> UpdateComment(UpdateCommentRequest request);

@@ -9,7 +9,9 @@ public class ConversationThread
 {
     public string QuestionText { get; set; }
     public UserInfo QuestionUserInfo { get; set; }
+    public DateTime QuestionDateTime { get; set; }
     public string AnswerText { get; set; }
     public UserInfo AnswerUserInfo { get; set; }
-    public List<CommentItem> CommentMobileList { get; set; }
+    public DateTime AnswerDateTime { get; set; }
+    public List<Comment> CommentMobileList { get; set; }
 }

@@ -274,7 +274,7 @@ public class ConversationThreadPageViewModel : MessageBaseViewModel, IConversati
 
         comments.AddRange(result
                           .OrderBy(i => i.CommentDateTime)
-                          .Select(i => new Comment(i) { IsCommentByCurrentUser = i.UserOId == UserData?.UserId }));
+                          .Select(i => new Comment(i) { IsCommentByCurrentUser = i.UserInfoData?.UserOId == UserData?.UserId }));
 
         return comments;
     }

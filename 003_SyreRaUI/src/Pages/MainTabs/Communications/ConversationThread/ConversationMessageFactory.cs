@@ -31,6 +31,15 @@ public static class ConversationMessageFactory
         // Your own comments are right-aligned with a pending state; everyone else's get an avatar
         // and a left-side tail.
         var result = comment.IsCommentByCurrentUser ? BuildMyComment(weakReference, comment) : BuildOtherUserComment(weakReference, comment);
+
+        // A tapped comment opens its visibility page (who sees it, and moving it elsewhere).
+        var tapGesture = new TapGestureRecognizer();
+        tapGesture.Tapped += (_, _) =>
+        {
+            if (weakReference.TryGetTarget(out var pageRef) && pageRef.Model.NavigateToCommentVisibility.CanExecute(comment))
+                pageRef.Model.NavigateToCommentVisibility.Execute(comment);
+        };
+        result.GestureRecognizers.Add(tapGesture);
         return result;
     }
     static View BuildOtherUserComment(WeakReference<ConversationThreadPage> weakReference, Comment comment)
