@@ -147,8 +147,8 @@ namespace SyreRa.UI.Initializers
 
 #if NOT_YET_COMPILED
             navigationHelper.Register<IAddEditChangeOrderPageViewModel, AddEditChangeOrderPage, AddEditChangeOrderPageViewModel>();
-            navigationHelper.Register<IAddEditPurchaseOrderPageViewModel, AddEditPurchaseOrdersPage, AddEditPurchaseOrderPageViewModel>();
 #endif
+            navigationHelper.Register<IAddEditPurchaseOrderPageViewModel, AddEditPurchaseOrdersPage, AddEditPurchaseOrderPageViewModel>();
             navigationHelper.Register<IAddEditScheduleTaskPageViewModel, AddEditScheduleTaskPage, AddEditScheduleTaskPageViewModel>();
             navigationHelper.Register<IEditScheduleTaskAssigneesPageViewModel, EditScheduleTaskAssigneesPage, EditScheduleTaskAssigneesPageViewModel>();
             navigationHelper.Register<IMoveScheduleTaskSequencePageViewModel, MoveScheduleTaskSequencePage, MoveScheduleTaskSequencePageViewModel>();
@@ -200,16 +200,12 @@ namespace SyreRa.UI.Initializers
             navigationHelper.Register<IProjectsFilterPageViewModel, ProjectsFilterPage, ProjectsFilterPageViewModel>();
             navigationHelper.Register<IProjectsPageViewModel, ProjectsPage, ProjectsPageViewModel>();
             navigationHelper.Register<IPurchaseOrderBillsPageViewModel, PurchaseOrderBillsPage, PurchaseOrderBillsPageViewModel>();
-#if NOT_YET_COMPILED
             navigationHelper.Register<IPurchaseOrderDetailsPageViewModel, PurchaseOrderDetailsPage, PurchaseOrderDetailsPageViewModel>();
             navigationHelper.Register<IPurchaseOrderPaymentsAndCreditsPageViewModel, PurchaseOrderPaymentsAndCreditsPage, PurchaseOrderPaymentsAndCreditsPageViewModel>();
-#endif
             navigationHelper.Register<IPurchaseOrderVarianceFilterPageViewModel, PurchaseOrderVarianceFilterPage, PurchaseOrderVarianceFilterPageViewModel>();
             navigationHelper.Register<IPurchaseOrdersAssigneeFilterPageViewModel, PurchaseOrdersAssigneeFilterPage, PurchaseOrdersAssigneeFilterPageViewModel>();
             navigationHelper.Register<IPurchaseOrdersFilterPageViewModel, PurchaseOrdersFilterPage, PurchaseOrdersFilterPageViewModel>();
-#if NOT_YET_COMPILED
             navigationHelper.Register<IPurchaseOrdersPageViewModel, PurchaseOrdersPage, PurchaseOrdersPageViewModel>();
-#endif
             navigationHelper.Register<IQuestionListPageViewModel, QuestionListPage, QuestionListPageViewModel>();
             navigationHelper.Register<IScheduleCalendarPageViewModel, ScheduleCalendarPage, ScheduleCalendarPageViewModel>();
             navigationHelper.Register<ISelectionListPageViewModel, SelectionListPage, SelectionListPageViewModel>();
@@ -218,9 +214,7 @@ namespace SyreRa.UI.Initializers
             navigationHelper.Register<ISpecAndSelectionDetailsPageViewModel, SpecAndSelectionDetailsPage, SpecAndSelectionDetailsPageViewModel>();
 #endif
             navigationHelper.Register<IToDoListPageViewModel, ToDoListPage, ToDoListPageViewModel>();
-#if NOT_YET_COMPILED
             navigationHelper.Register<IViewAddEditPurchaseOrderLineItemPageViewModel, ViewAddEditPurchaseOrderLineItemPage, ViewAddEditPurchaseOrderLineItemPageViewModel>();
-#endif
             navigationHelper.Register<IWarrantyListPageViewModel, WarrantyListPage, WarrantyListPageViewModel>();
 
             navigationHelper.Register<ITaskDetailsPageViewModel, TaskDetailsPage, TaskDetailsPageViewModel>();

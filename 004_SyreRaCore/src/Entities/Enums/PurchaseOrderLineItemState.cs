@@ -5,8 +5,5 @@ public enum PurchaseOrderLineItemState
     AddLineItem,
     EditLineItem,
     ViewLineItem,
-    Add,
-    View,
-    DeleteLineItem,
-    Delete
+    DeleteLineItem
 }

@@ -20,5 +20,11 @@ public class PurchaseOrderLineItem
 
     public int CostCodeOId { get; set; }
 
+    public string CostCodeDisplayName { get; set; }
+
     public int ContractorVarianceCodeId { get; set; }
+
+    public string VarianceCodeDisplayName { get; set; }
+
+    public int ContractorUnitOfMeasureId { get; set; }
 }

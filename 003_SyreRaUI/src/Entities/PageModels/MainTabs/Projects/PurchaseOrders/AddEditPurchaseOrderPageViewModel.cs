@@ -36,7 +36,6 @@ using SyreRa.UI.Entities.DisplayModels.Projects.PurchaseOrders;
 using SyreRa.UI.Entities.PageModels.Base;
 using SyreRa.UI.Entities.DataTransfer.MainTabs.Projects.PurchaseOrders;
 using SyreRa.UI.Entities.Extensions.MainTabs.Projects.PurchaseOrders;
-using SyreRa.UI.Entities.DataTransfer.Uploader;
 
 namespace SyreRa.UI.Entities.PageModels.MainTabs.Projects.PurchaseOrders;
 
@@ -544,7 +543,7 @@ public class AddEditPurchaseOrderPageViewModel : NavigatingViewModel, IAddEditPu
                 DisplayOrder = _purchaseOrderDetails.PurchaseOrderLineItemsList.IsEmpty() ? 1 : _purchaseOrderDetails.PurchaseOrderLineItemsList.Count + 1,
             },
             IsVariancePO = _purchaseOrderDetails.IsVariance,
-            LineItemState = PurchaseOrderLineItemState.Add,
+            LineItemState = PurchaseOrderLineItemState.AddLineItem,
         };
 
         await NavigationHelper.NavigateAsync<IViewAddEditPurchaseOrderLineItemPageViewModel>(Navigation, transferDataToSend, true);
@@ -559,7 +558,7 @@ public class AddEditPurchaseOrderPageViewModel : NavigatingViewModel, IAddEditPu
         {
             PurchaseOrderLineItem = lineItemDataToTransfer,
             IsVariancePO = _purchaseOrderDetails.IsVariance,
-            LineItemState = PurchaseOrderLineItemState.View,
+            LineItemState = PurchaseOrderLineItemState.EditLineItem,
         };
 
         await NavigationHelper.NavigateAsync<IViewAddEditPurchaseOrderLineItemPageViewModel>(Navigation, transferDataToSend, true);
@@ -1231,7 +1230,7 @@ public class AddEditPurchaseOrderPageViewModel : NavigatingViewModel, IAddEditPu
         {
             // A delete subtracts the removed item's total from the running total. Other paths
             // recompute the total from all items.
-            if (data.LineItemState == PurchaseOrderLineItemState.Delete)
+            if (data.LineItemState == PurchaseOrderLineItemState.DeleteLineItem)
             {
                 _purchaseOrderDetails.PurchaseOrderLineItemsList?.RemoveAll(x => x.POLineTempId == data.PurchaseOrderLineItem.POLineTempId);
                 _purchaseOrderDetails.Total -= data.PurchaseOrderLineItem.Total;

@@ -722,7 +722,7 @@ public class PurchaseOrderDetailsPageViewModel : NavigatingViewModel, IPurchaseO
         {
             PurchaseOrderLineItem = lineItemDataToTransfer,
             IsVariancePO = _purchaseOrderDetails.IsVariance,
-            LineItemState = PurchaseOrderLineItemState.View
+            LineItemState = PurchaseOrderLineItemState.ViewLineItem
         };
 
         await NavigationHelper.NavigateAsync<IViewAddEditPurchaseOrderLineItemPageViewModel>(Navigation, transferDataToSend);

@@ -421,8 +421,7 @@ namespace SyreRa.UI.Entities.PageModels.MainTabs.Projects.PurchaseOrders
 				CanUserEditFinancials = _canUserEditFinancials,
 				IsPONotificationsEnabled = _isPONotificationsEnabled
 			};
-			// Opens as a new root, unlike editing a draft.
-			await NavigationHelper.NavigateAsync<IAddEditPurchaseOrderPageViewModel>(Navigation, dataTransfer, isRoot: true);
+			await NavigationHelper.NavigateAsync<IAddEditPurchaseOrderPageViewModel>(Navigation, dataTransfer);
 		}
 
 		public override void ReceiveData<T>(object dataToReceive)
