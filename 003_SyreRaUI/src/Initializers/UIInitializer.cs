@@ -145,10 +145,10 @@ namespace SyreRa.UI.Initializers
 #endif
             navigationHelper.Register<IContactFilterPageViewModel, ContactFilterPage, ContactFilterPageViewModel>();
 
-#if NOT_YET_COMPILED
             navigationHelper.Register<IAddEditChangeOrderPageViewModel, AddEditChangeOrderPage, AddEditChangeOrderPageViewModel>();
-#endif
+#if NOT_YET_COMPILED
             navigationHelper.Register<IAddEditPurchaseOrderPageViewModel, AddEditPurchaseOrdersPage, AddEditPurchaseOrderPageViewModel>();
+#endif
             navigationHelper.Register<IAddEditScheduleTaskPageViewModel, AddEditScheduleTaskPage, AddEditScheduleTaskPageViewModel>();
             navigationHelper.Register<IEditScheduleTaskAssigneesPageViewModel, EditScheduleTaskAssigneesPage, EditScheduleTaskAssigneesPageViewModel>();
             navigationHelper.Register<IMoveScheduleTaskSequencePageViewModel, MoveScheduleTaskSequencePage, MoveScheduleTaskSequencePageViewModel>();
@@ -161,14 +161,10 @@ namespace SyreRa.UI.Initializers
             navigationHelper.Register<IBudgetActualsPageViewModel, BudgetActualsPage, BudgetActualsPageViewModel>();
             navigationHelper.Register<IBudgetDetailsPageViewModel, BudgetDetailsPage, BudgetDetailsPageViewModel>();
             navigationHelper.Register<IBudgetEstimatedHoursPageViewModel, BudgetEstimatedHoursPage, BudgetEstimatedHoursPageViewModel>();
-#if NOT_YET_COMPILED
             navigationHelper.Register<IBudgetMoreDetailsPageViewModel, BudgetMoreDetailsPage, BudgetMoreDetailsPageViewModel>();
-#endif
             navigationHelper.Register<IBudgetedHourDetailsPageViewModel, BudgetedHourDetailsPage, BudgetedHourDetailsPageViewModel>();
             navigationHelper.Register<IBudgetedHoursPageViewModel, BudgetedHoursPage, BudgetedHoursPageViewModel>();
-#if NOT_YET_COMPILED
             navigationHelper.Register<ICOAddEditExtraChargePageViewModel, COAddEditExtraChargePage, COAddEditExtraChargePageViewModel>();
-#endif
             navigationHelper.Register<IChangeOrderAllLineItemsPageViewModel, ChangeOrderAllLineItemsPage, ChangeOrderAllLineItemsPageViewModel>();
 #if NOT_YET_COMPILED
             navigationHelper.Register<IChangeOrderApprovalFilesPageViewModel, ChangeOrderApprovalFilesPage, ChangeOrderApprovalFilesPageViewModel>();
@@ -200,12 +196,16 @@ namespace SyreRa.UI.Initializers
             navigationHelper.Register<IProjectsFilterPageViewModel, ProjectsFilterPage, ProjectsFilterPageViewModel>();
             navigationHelper.Register<IProjectsPageViewModel, ProjectsPage, ProjectsPageViewModel>();
             navigationHelper.Register<IPurchaseOrderBillsPageViewModel, PurchaseOrderBillsPage, PurchaseOrderBillsPageViewModel>();
+#if NOT_YET_COMPILED
             navigationHelper.Register<IPurchaseOrderDetailsPageViewModel, PurchaseOrderDetailsPage, PurchaseOrderDetailsPageViewModel>();
             navigationHelper.Register<IPurchaseOrderPaymentsAndCreditsPageViewModel, PurchaseOrderPaymentsAndCreditsPage, PurchaseOrderPaymentsAndCreditsPageViewModel>();
+#endif
             navigationHelper.Register<IPurchaseOrderVarianceFilterPageViewModel, PurchaseOrderVarianceFilterPage, PurchaseOrderVarianceFilterPageViewModel>();
             navigationHelper.Register<IPurchaseOrdersAssigneeFilterPageViewModel, PurchaseOrdersAssigneeFilterPage, PurchaseOrdersAssigneeFilterPageViewModel>();
             navigationHelper.Register<IPurchaseOrdersFilterPageViewModel, PurchaseOrdersFilterPage, PurchaseOrdersFilterPageViewModel>();
+#if NOT_YET_COMPILED
             navigationHelper.Register<IPurchaseOrdersPageViewModel, PurchaseOrdersPage, PurchaseOrdersPageViewModel>();
+#endif
             navigationHelper.Register<IQuestionListPageViewModel, QuestionListPage, QuestionListPageViewModel>();
             navigationHelper.Register<IScheduleCalendarPageViewModel, ScheduleCalendarPage, ScheduleCalendarPageViewModel>();
             navigationHelper.Register<ISelectionListPageViewModel, SelectionListPage, SelectionListPageViewModel>();
@@ -214,7 +214,9 @@ namespace SyreRa.UI.Initializers
             navigationHelper.Register<ISpecAndSelectionDetailsPageViewModel, SpecAndSelectionDetailsPage, SpecAndSelectionDetailsPageViewModel>();
 #endif
             navigationHelper.Register<IToDoListPageViewModel, ToDoListPage, ToDoListPageViewModel>();
+#if NOT_YET_COMPILED
             navigationHelper.Register<IViewAddEditPurchaseOrderLineItemPageViewModel, ViewAddEditPurchaseOrderLineItemPage, ViewAddEditPurchaseOrderLineItemPageViewModel>();
+#endif
             navigationHelper.Register<IWarrantyListPageViewModel, WarrantyListPage, WarrantyListPageViewModel>();
 
             navigationHelper.Register<ITaskDetailsPageViewModel, TaskDetailsPage, TaskDetailsPageViewModel>();

@@ -214,8 +214,8 @@ namespace SyreRa.UI.Entities.Initializers
         {
             builder.AddSingleton<IBudgetActualsPageViewModel, BudgetActualsPageViewModel>();
             builder.AddSingleton<IBudgetDetailsPageViewModel, BudgetDetailsPageViewModel>();
-#if NOT_YET_COMPILED
             builder.AddSingleton<IBudgetMoreDetailsPageViewModel, BudgetMoreDetailsPageViewModel>();
+#if NOT_YET_COMPILED
             builder.AddSingleton<IChangeOrderListPageViewModel, ChangeOrderListPageViewModel>();
             builder.AddSingleton<IChangeOrderDetailsPageViewModel, ChangeOrderDetailsPageViewModel>();
             builder.AddSingleton<IChangeOrderDeclineReasonPageViewModel, ChangeOrderDeclineReasonPageViewModel>();
@@ -227,14 +227,12 @@ namespace SyreRa.UI.Entities.Initializers
             builder.AddSingleton<IChangeOrderApprovalSignaturePageViewModel, ChangeOrderApprovalSignaturePageViewModel>();
 #endif
             builder.AddSingleton<IChangeOrderLineItemDetailsPageViewModel, ChangeOrderLineItemDetailsPageViewModel>();
-#if NOT_YET_COMPILED
             builder.AddSingleton<IAddEditChangeOrderPageViewModel, AddEditChangeOrderPageViewModel>();
+#if NOT_YET_COMPILED
             builder.AddSingleton<INoViewFinancialUserChangeOrderDetailsPageViewModel, NoViewFinancialUserChangeOrderDetailsPageViewModel>();
 #endif
             builder.AddSingleton<IAddSelectionItemOptionsPageViewModel, AddSelectionItemOptionsPageViewModel>();
-#if NOT_YET_COMPILED
             builder.AddSingleton<ICOAddEditExtraChargePageViewModel, COAddEditExtraChargePageViewModel>();
-#endif
             builder.AddSingleton<IJobLogListPageViewModel, JobLogListPageViewModel>();
             builder.AddSingleton<IFilesListPageViewModel, FilesListPageViewModel>();
             builder.AddSingleton<IPartnerMyTasksPageViewModel, PartnerMyTasksPageViewModel>();
@@ -254,14 +252,20 @@ namespace SyreRa.UI.Entities.Initializers
             builder.AddSingleton<IWarrantyListPageViewModel, WarrantyListPageViewModel>();
             builder.AddSingleton<IScheduleCalendarPageViewModel, ScheduleCalendarPageViewModel>();
             builder.AddSingleton<INewScheduleTasksPageViewModel, NewScheduleTasksPageViewModel>();
+#if NOT_YET_COMPILED
             builder.AddSingleton<IPurchaseOrdersPageViewModel, PurchaseOrdersPageViewModel>();
+#endif
             builder.AddSingleton<IPurchaseOrdersFilterPageViewModel, PurchaseOrdersFilterPageViewModel>();
             builder.AddSingleton<IPurchaseOrdersAssigneeFilterPageViewModel, PurchaseOrdersAssigneeFilterPageViewModel>();
+#if NOT_YET_COMPILED
             builder.AddSingleton<IPurchaseOrderDetailsPageViewModel, PurchaseOrderDetailsPageViewModel>();
             builder.AddSingleton<IViewAddEditPurchaseOrderLineItemPageViewModel, ViewAddEditPurchaseOrderLineItemPageViewModel>();
+#endif
             builder.AddSingleton<IPurchaseOrderBillsPageViewModel, PurchaseOrderBillsPageViewModel>();
+#if NOT_YET_COMPILED
             builder.AddSingleton<IPurchaseOrderPaymentsAndCreditsPageViewModel, PurchaseOrderPaymentsAndCreditsPageViewModel>();
             builder.AddSingleton<IAddEditPurchaseOrderPageViewModel, AddEditPurchaseOrderPageViewModel>();
+#endif
             builder.AddSingleton<IPurchaseOrderVarianceFilterPageViewModel, PurchaseOrderVarianceFilterPageViewModel>();
             builder.AddSingleton<IEventHistoryPageViewModel, EventHistoryPageViewModel>();
             builder.AddSingleton<IAddEditSelectionPageViewModel, AddEditSelectionPageViewModel>();

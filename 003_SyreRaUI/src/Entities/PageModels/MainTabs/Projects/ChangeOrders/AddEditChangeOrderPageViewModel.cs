@@ -100,12 +100,12 @@ public class AddEditChangeOrderPageViewModel : ChangeOrderBasePageViewModel, IAd
 
         NavigateToAddExtraChargePage = BaseCommand.FromTask<bool>(async (x) =>
         {
-            await NavigateToAddExtraChargePageAsync(x, ChangeOrderExtraChargeState.InToBeAdded);
+            await NavigateToAddExtraChargePageAsync(x, ChangeOrderExtraChargeState.Add);
         });
 
         NavigateToEditExtraChargePage = BaseCommand.FromTask<bool>(async (x) =>
         {
-            await NavigateToAddExtraChargePageAsync(x, ChangeOrderExtraChargeState.InToBeEdited);
+            await NavigateToAddExtraChargePageAsync(x, ChangeOrderExtraChargeState.Edit);
         });
 
         NavigateToOtherApprovedChangeOrdersPage = BaseCommand.FromTask(async () =>

@@ -5,5 +5,7 @@ public enum MarkupMarginType
     Markup,
     Margin,
     ProfitsTax,
-    SalesTax
+    SalesTax,
+    // An extra charge on the estimate's last column, whose revised budget the user may set.
+    LastColumn
 }
