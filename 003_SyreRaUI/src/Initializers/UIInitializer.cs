@@ -209,10 +209,8 @@ namespace SyreRa.UI.Initializers
             navigationHelper.Register<IQuestionListPageViewModel, QuestionListPage, QuestionListPageViewModel>();
             navigationHelper.Register<IScheduleCalendarPageViewModel, ScheduleCalendarPage, ScheduleCalendarPageViewModel>();
             navigationHelper.Register<ISelectionListPageViewModel, SelectionListPage, SelectionListPageViewModel>();
-#if NOT_YET_COMPILED
             navigationHelper.Register<ISelectionOptionDetailsPageViewModel, SelectionOptionDetailsPage, SelectionOptionDetailsPageViewModel>();
             navigationHelper.Register<ISpecAndSelectionDetailsPageViewModel, SpecAndSelectionDetailsPage, SpecAndSelectionDetailsPageViewModel>();
-#endif
             navigationHelper.Register<IToDoListPageViewModel, ToDoListPage, ToDoListPageViewModel>();
 #if NOT_YET_COMPILED
             navigationHelper.Register<IViewAddEditPurchaseOrderLineItemPageViewModel, ViewAddEditPurchaseOrderLineItemPage, ViewAddEditPurchaseOrderLineItemPageViewModel>();

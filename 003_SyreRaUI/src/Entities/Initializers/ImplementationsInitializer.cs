@@ -274,9 +274,7 @@ namespace SyreRa.UI.Entities.Initializers
             builder.AddSingleton<ISpecAndSelectionsPageViewModel, SpecAndSelectionsPageViewModel>();
 #endif
             builder.AddSingleton<ISpecAndSelectionDetailsPageViewModel, SpecAndSelectionDetailsPageViewModel>();
-#if NOT_YET_COMPILED
             builder.AddSingleton<ISelectionOptionDetailsPageViewModel, SelectionOptionDetailsPageViewModel>();
-#endif
             builder.AddSingleton<IBudgetedHoursPageViewModel, BudgetedHoursPageViewModel>();
             builder.AddSingleton<IBudgetedHourDetailsPageViewModel, BudgetedHourDetailsPageViewModel>();
             builder.AddSingleton<IBudgetEstimatedHoursPageViewModel, BudgetEstimatedHoursPageViewModel>();

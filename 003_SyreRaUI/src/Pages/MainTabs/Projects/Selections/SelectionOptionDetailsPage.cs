@@ -7,6 +7,13 @@ namespace SyreRa.UI.Pages.MainTabs.Projects.Selections;
 
 public partial class SelectionOptionDetailsPage : BaseAppPage<ISelectionOptionDetailsPageViewModel>
 {
+	public SelectionOptionDetailsPage()
+	{
+		InitializeComponent();
+		// The option's estimate user columns take their rows from LoadDataTemplate.
+		OptionEstimateUserColumnList.ItemTemplate = new DataTemplate(LoadDataTemplate);
+	}
+
 	object LoadDataTemplate()
 	{
 		Grid grid = new Grid();

@@ -1,20 +1,5 @@
-using System.Linq.Expressions;
-
-using Components.Buttons;
-using SyreRa.Common;
-using SyreRa.Components.DataEntry;
 using SyreRa.Components.RowDisplays;
-using SyreRa.Components.Toolbar;
-using SyreRa.Domain.Interfaces.Entities.Allowables;
-using SyreRa.Domain.Interfaces.Entities.Line_Items.Specifications_And_Selections;
-using SyreRa.Domain.Interfaces.Entities.Line_Items.Specifications_And_Selections.Specification_And_Selection_Items;
-using SyreRa.UI.ContentViews.AdditionalInfo;
-using SyreRa.UI.ContentViews.Toolbars;
 using SyreRa.UI.Entities.Interfaces.MainTabs.Projects.Selections;
-using SyreRa.UI.Mapping;
-using SyreRa.UI.Services;
-using SyreRa.UI.Services.MessageBus;
-using SyreRa.UI.Services.RowCreation.Selections;
 
 using Microsoft.Maui;
 using Microsoft.Maui.Controls;
@@ -25,6 +10,13 @@ namespace SyreRa.UI.Pages.MainTabs.Projects.Selections;
 [XamlCompilation(XamlCompilationOptions.Compile)]
 public partial class SpecAndSelectionDetailsPage : BaseAppPage<ISpecAndSelectionDetailsPageViewModel>
 {
+    public SpecAndSelectionDetailsPage()
+    {
+        InitializeComponent();
+        // The budget lines take their row template from the builder below.
+        OriginalBudgetLineItemList.ItemTemplate = CreateCostLineRowTemplate();
+    }
+
     /// <summary>
     /// Builds the item-list row template: one DefaultOneRowDisplay per cost line, with the
     /// description on the left and the formatted total in a fixed 200-unit column on the right.

@@ -9,4 +9,8 @@ public interface ISpecsAndSelectionsRepository
     Task<SelectionItemBasicInfoListResponse> GetSelectionItemBasicInfosAsync(int projectId, bool needsToRefresh = true);
     Task<EstimateSpecAndSelectionItem?> GetSelectionItemDetails(int selectionId, int projectId, bool loadFromServer);
     Task<UpdateSelectionItemResponse?> AddNewFilesToSelectionAsync(int selectionId, int projectId, List<FileAttachment> newFileAttachments);
+    Task<SpecAndSelectionDetailsListResponse> GetSelectionItemDetailList(int projectId);
+    Task<UpdateSelectionItemResponse> MakeSelection(int selectionId, int projectId, int choosenOptionId, string description = "");
+    Task<UpdateSelectionItemResponse?> ClearSelection(int selectionId, int projectId, int optionId, bool clearDeclinedOption);
+    Task<UpdateSelectionItemResponse> DeclineSelection(int selectionId, int projectId);
 }

@@ -18,9 +18,9 @@ public class EstimateSelectionOption
 
     public int OptionNumber { get; set; }
 
-    public List<SpecAndSelectionCostLine> CostLines { get; set; }
+    public List<SpecAndSelectionCostLine> CostLines { get; set; } = new();
 
-    public List<EstimateUserColumn> EstimateUserColumnList { get; set; }
+    public List<EstimateUserColumn> EstimateUserColumnList { get; set; } = new();
 
     public decimal RevisedBudgetPrice { get; set; }
 

@@ -15,7 +15,7 @@ public class EstimateSpecAndSelectionItem
 
     public bool IsDeclined { get; set; }
 
-    public List<EstimateSelectionOption> SelectionOptionList { get; set; }
+    public List<EstimateSelectionOption> SelectionOptionList { get; set; } = new();
 
     public List<FileAttachment>? FileAttachmentList { get; set; }
 
@@ -37,7 +37,7 @@ public class EstimateSpecAndSelectionItem
 
     public int EstimateId { get; set; }
 
-    public List<SpecAndSelectionCostLine> BudgetLineList { get; set; }
+    public List<SpecAndSelectionCostLine> BudgetLineList { get; set; } = new();
 
-    public List<EstimateUserColumn> EstimateUserColumnList { get; set; }
+    public List<EstimateUserColumn> EstimateUserColumnList { get; set; } = new();
 }

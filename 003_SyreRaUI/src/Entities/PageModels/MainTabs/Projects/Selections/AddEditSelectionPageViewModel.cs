@@ -336,7 +336,7 @@ namespace SyreRa.UI.Entities.PageModels.MainTabs.Projects.Selections
             TotalPriceLabelText = _currentProjectHelper.FinancialStructure == ProjectFinancialStructure.BudgetBased ? GetTranslation("RevisedBudget") : GetTranslation("Client_Price");
             TotalAmount = 0;
             // -1 means no category chosen; validation relies on this sentinel through CategoryId.
-            _selectedCategory = -1;
+            _selectedCategory = _selectionItemToSave.CategoryId = -1;
 
             CostLineDisplayList = new ObservableRangeCollection<DefaultTwoRowAmountDisplayModel>();
 
