@@ -166,12 +166,12 @@ namespace SyreRa.UI.Initializers
             navigationHelper.Register<IBudgetedHoursPageViewModel, BudgetedHoursPage, BudgetedHoursPageViewModel>();
             navigationHelper.Register<ICOAddEditExtraChargePageViewModel, COAddEditExtraChargePage, COAddEditExtraChargePageViewModel>();
             navigationHelper.Register<IChangeOrderAllLineItemsPageViewModel, ChangeOrderAllLineItemsPage, ChangeOrderAllLineItemsPageViewModel>();
-#if NOT_YET_COMPILED
             navigationHelper.Register<IChangeOrderApprovalFilesPageViewModel, ChangeOrderApprovalFilesPage, ChangeOrderApprovalFilesPageViewModel>();
             navigationHelper.Register<IChangeOrderApprovalSignaturePageViewModel, ChangeOrderApprovalSignaturePage, ChangeOrderApprovalSignaturePageViewModel>();
+#if NOT_YET_COMPILED
             navigationHelper.Register<IChangeOrderDeclineReasonPageViewModel, ChangeOrderDeclineReasonPage, ChangeOrderDeclineReasonPageViewModel>();
-            navigationHelper.Register<IChangeOrderDetailsPageViewModel, ChangeOrderDetailsPage, ChangeOrderDetailsPageViewModel>();
 #endif
+            navigationHelper.Register<IChangeOrderDetailsPageViewModel, ChangeOrderDetailsPage, ChangeOrderDetailsPageViewModel>();
             navigationHelper.Register<IChangeOrderDetailsWebViewPageViewModel, ChangeOrderDetailsWebViewPage, ChangeOrderDetailsWebViewPageViewModel>();
             navigationHelper.Register<IChangeOrderLineItemDetailsPageViewModel, ChangeOrderLineItemDetailsPage, ChangeOrderLineItemDetailsPageViewModel>();
 #if NOT_YET_COMPILED
@@ -186,9 +186,7 @@ namespace SyreRa.UI.Initializers
             navigationHelper.Register<INewProjectInfoPageViewModel, NewProjectInfoPage, NewProjectInfoPageViewModel>();
             navigationHelper.Register<INewScheduleTaskDetailsPageViewModel, NewScheduleTaskDetailsPage, NewScheduleTaskDetailsPageViewModel>();
             navigationHelper.Register<INewScheduleTasksPageViewModel, NewScheduleTasksPage, NewScheduleTasksPageViewModel>();
-#if NOT_YET_COMPILED
             navigationHelper.Register<INoViewFinancialUserChangeOrderDetailsPageViewModel, NoViewFinancialUserChangeOrderDetailsPage, NoViewFinancialUserChangeOrderDetailsPageViewModel>();
-#endif
             navigationHelper.Register<IPartnerMyTasksPageViewModel, PartnerMyTasksPage, PartnerMyTasksPageViewModel>();
             navigationHelper.Register<IPhotoUploaderWebViewPageViewModel, PhotoUploaderPage, PhotoUploaderWebViewPageViewModel>();
             navigationHelper.Register<IProjectFinancialsLandingPageViewModel, ProjectFinancialsLandingPage, ProjectFinancialsLandingPageViewModel>();
@@ -209,8 +207,10 @@ namespace SyreRa.UI.Initializers
             navigationHelper.Register<IQuestionListPageViewModel, QuestionListPage, QuestionListPageViewModel>();
             navigationHelper.Register<IScheduleCalendarPageViewModel, ScheduleCalendarPage, ScheduleCalendarPageViewModel>();
             navigationHelper.Register<ISelectionListPageViewModel, SelectionListPage, SelectionListPageViewModel>();
+#if NOT_YET_COMPILED
             navigationHelper.Register<ISelectionOptionDetailsPageViewModel, SelectionOptionDetailsPage, SelectionOptionDetailsPageViewModel>();
             navigationHelper.Register<ISpecAndSelectionDetailsPageViewModel, SpecAndSelectionDetailsPage, SpecAndSelectionDetailsPageViewModel>();
+#endif
             navigationHelper.Register<IToDoListPageViewModel, ToDoListPage, ToDoListPageViewModel>();
 #if NOT_YET_COMPILED
             navigationHelper.Register<IViewAddEditPurchaseOrderLineItemPageViewModel, ViewAddEditPurchaseOrderLineItemPage, ViewAddEditPurchaseOrderLineItemPageViewModel>();

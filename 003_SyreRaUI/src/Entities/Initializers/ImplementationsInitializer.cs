@@ -217,20 +217,16 @@ namespace SyreRa.UI.Entities.Initializers
             builder.AddSingleton<IBudgetMoreDetailsPageViewModel, BudgetMoreDetailsPageViewModel>();
 #if NOT_YET_COMPILED
             builder.AddSingleton<IChangeOrderListPageViewModel, ChangeOrderListPageViewModel>();
-            builder.AddSingleton<IChangeOrderDetailsPageViewModel, ChangeOrderDetailsPageViewModel>();
             builder.AddSingleton<IChangeOrderDeclineReasonPageViewModel, ChangeOrderDeclineReasonPageViewModel>();
 #endif
+            builder.AddSingleton<IChangeOrderDetailsPageViewModel, ChangeOrderDetailsPageViewModel>();
             builder.AddSingleton<IChangeOrderAllLineItemsPageViewModel, ChangeOrderAllLineItemsPageViewModel>();
             builder.AddSingleton<IChangeOrderDetailsWebViewPageViewModel, ChangeOrderDetailsWebViewPageViewModel>();
-#if NOT_YET_COMPILED
             builder.AddSingleton<IChangeOrderApprovalFilesPageViewModel, ChangeOrderApprovalFilesPageViewModel>();
             builder.AddSingleton<IChangeOrderApprovalSignaturePageViewModel, ChangeOrderApprovalSignaturePageViewModel>();
-#endif
             builder.AddSingleton<IChangeOrderLineItemDetailsPageViewModel, ChangeOrderLineItemDetailsPageViewModel>();
             builder.AddSingleton<IAddEditChangeOrderPageViewModel, AddEditChangeOrderPageViewModel>();
-#if NOT_YET_COMPILED
             builder.AddSingleton<INoViewFinancialUserChangeOrderDetailsPageViewModel, NoViewFinancialUserChangeOrderDetailsPageViewModel>();
-#endif
             builder.AddSingleton<IAddSelectionItemOptionsPageViewModel, AddSelectionItemOptionsPageViewModel>();
             builder.AddSingleton<ICOAddEditExtraChargePageViewModel, COAddEditExtraChargePageViewModel>();
             builder.AddSingleton<IJobLogListPageViewModel, JobLogListPageViewModel>();
@@ -274,7 +270,9 @@ namespace SyreRa.UI.Entities.Initializers
             builder.AddSingleton<ISpecAndSelectionsPageViewModel, SpecAndSelectionsPageViewModel>();
 #endif
             builder.AddSingleton<ISpecAndSelectionDetailsPageViewModel, SpecAndSelectionDetailsPageViewModel>();
+#if NOT_YET_COMPILED
             builder.AddSingleton<ISelectionOptionDetailsPageViewModel, SelectionOptionDetailsPageViewModel>();
+#endif
             builder.AddSingleton<IBudgetedHoursPageViewModel, BudgetedHoursPageViewModel>();
             builder.AddSingleton<IBudgetedHourDetailsPageViewModel, BudgetedHourDetailsPageViewModel>();
             builder.AddSingleton<IBudgetEstimatedHoursPageViewModel, BudgetEstimatedHoursPageViewModel>();
