@@ -54,7 +54,7 @@ public class TextFieldCell : ContentView
 
     public string PromptLabelAutomationId { set => PromptLabel.AutomationId = value; }
 
-    public string TextEntryAutomationId { set => TextEntry.AutomationId = value?.Trim(); }
+    public string TextEntryAutomationId { get => TextEntry.AutomationId; set => TextEntry.AutomationId = value?.Trim(); }
 
     public Keyboard Keyboard { set => TextEntry.Keyboard = value; }
 
@@ -62,4 +62,24 @@ public class TextFieldCell : ContentView
     /// Setting true requests focus for the entry; false leaves focus as it is.
     /// </summary>
     public bool HasInitialFocus { set { if (value) TextEntry.Focus(); } }
+
+    /// <summary>
+    /// Shows source's values: the prompt from promptLabelTextPath and the entry, two-way, from
+    /// textEntryTextPath (a page binding a cell to one item of a list).
+    /// </summary>
+    public void UpdateBinding(object source, string promptLabelTextPath, string textEntryTextPath)
+    {
+        BindingContext = source;
+        SetBinding(PromptLabelTextProperty, new Binding(promptLabelTextPath));
+        SetBinding(TextEntryTextProperty, new Binding(textEntryTextPath, BindingMode.TwoWay));
+    }
+
+    /// <summary>
+    /// Drops the bindings UpdateBinding made; the cell keeps the values it shows.
+    /// </summary>
+    public void RemoveBindings()
+    {
+        RemoveBinding(PromptLabelTextProperty);
+        RemoveBinding(TextEntryTextProperty);
+    }
 }

@@ -3,6 +3,7 @@ using SyreRa.Core.Entities.Interfaces.Services;
 using SyreRa.Core.Entities.Requests.Contacts;
 using SyreRa.Core.Entities.Responses;
 using SyreRa.Core.Entities.Responses.Contacts;
+using Contact = SyreRa.Core.Entities.Responses.Contacts.Contact;
 
 namespace SyreRa.Core.Services;
 

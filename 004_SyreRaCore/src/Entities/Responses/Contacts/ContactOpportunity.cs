@@ -22,5 +22,15 @@ public class ContactOpportunity
 
     public int OpportunityId { get; set; }
 
+    public string Title { get; set; }
+
+    public DateTime? OpenedDate { get; set; }
+
+    public DateTime? EstimatedSaleDate { get; set; }
+
+    public DateTime? ContractDate { get; set; }
+
+    public DateTime? ClosedDate { get; set; }
+
     public ProjectBasicInfo AssociatedProject { get; set; }
 }

@@ -7,6 +7,7 @@ using SyreRa.Core.Entities.Interfaces.Repositories;
 using SyreRa.Core.Entities.Interfaces.Services;
 using SyreRa.Core.Entities.Responses;
 using SyreRa.Core.Entities.Responses.Contacts;
+using Contact = SyreRa.Core.Entities.Responses.Contacts.Contact;
 using SyreRa.Core.Entities.Responses.Settings;
 using SyreRa.UI.Entities.Commands;
 using SyreRa.UI.Entities.DisplayModels.Contacts;
@@ -251,12 +252,13 @@ public class ContactsPageViewModel : NavigatingViewModel, IContactsPageViewModel
     {
         LogEvent("Contact Selected", "Contact ID", $"{contactModel.ContactId}");
         _contactHelper.CurrentContact = _mapper.Map<FullContact>(contactModel);
-        // The contact and the settings are sent separately, both keyed to the Contacts tab. The
-        // details page receives both before navigation.
-        NavigationHelper.SendDataToModel<IContactsPageViewModel, IContactDetailsPageViewModel>(contactModel, ParentPageKey.ContactsTab);
-        NavigationHelper.SendDataToModel<IContactsPageViewModel, IContactDetailsPageViewModel>(_contactSettings, ParentPageKey.ContactsTab);
+        // The contact and the settings are sent separately, both keyed to Contacts, the key the
+        // details model is registered and the add/edit page sends under. The details page
+        // receives both before navigation.
+        NavigationHelper.SendDataToModel<IContactsPageViewModel, IContactDetailsPageViewModel>(contactModel, ParentPageKey.Contacts);
+        NavigationHelper.SendDataToModel<IContactsPageViewModel, IContactDetailsPageViewModel>(_contactSettings, ParentPageKey.Contacts);
         await NavigationHelper.NavigateAsync<IContactDetailsPageViewModel>(Navigation,
-            ParentPageKey.ContactsTab);
+            ParentPageKey.Contacts);
     }
 
     private async Task LoadContactSettingsAsync(int secondsBetweenLoads)
