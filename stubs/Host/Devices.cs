@@ -13,6 +13,9 @@ using SyreRa.Core.Entities.Interfaces.Http;
 using SyreRa.Core.Entities.Interfaces.Http;
 using SyreRa.Core.Entities.Interfaces.Initializers;
 using SyreRa.Core.Entities.Interfaces.Platform;
+using SyreRa.Core.Entities.Interfaces.Data;
+using SyreRa.Core.Entities.Interfaces.Services;
+using SyreRa.Core.Entities.Responses;
 using SyreRa.UI.Entities.Implementations.Platform;
 using SyreRa.UI.Entities.Interfaces.Platform;
 
@@ -119,6 +122,24 @@ class HostNotificationHelper : INotificationHelper
     public Task<PermissionStatus> RequestPermissionAsync() => Task.FromResult(PermissionStatus.Granted);
 
     public Task<bool> AreNotificationsPermittedAsync() => Task.FromResult(true);
+}
+
+/// <summary>
+/// Firebase Cloud Messaging: on the app's first start on a phone it hands the app a push token,
+/// which FcmListenerService.OnNewToken keeps as the registered device and registers with the
+/// server (a refusal before sign-in is retried by the sign-in).
+/// </summary>
+static class HostPushTokens
+{
+    public static void GiveTokenOnFirstStart(IServiceProvider services)
+    {
+        var path = Path.Combine(Phone.Current.DataDirectory, "fcm_token");
+        if (File.Exists(path)) return;
+        var token = Convert.ToHexString(RandomNumberGenerator.GetBytes(32));
+        File.WriteAllText(path, token);
+        services.GetService<IPersistedDataWrapper>()?.PersistObject("RegisteredMobileDevice", new MobileDeviceInformation(token, MobileDeviceType.GoogleServices));
+        _ = services.GetService<IAuthService>()?.RegisterDevice(token, MobileDeviceType.GoogleServices);
+    }
 }
 
 /// <summary>

@@ -59,6 +59,7 @@ public class Phone
         SubscribeDialogs();
         ((IWindow)Window).Created();
         ((IWindow)Window).Activated();
+        HostPushTokens.GiveTokenOnFirstStart(Services);
         Pump();
     }
 

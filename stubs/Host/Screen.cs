@@ -130,7 +130,9 @@ public class Screen(Phone phone)
             case WebView webView:
                 Line($"web page {(webView.Source as UrlWebViewSource)?.Url}");
                 return;
-            case Image:
+            case Image image:
+                // In a row a shown image tells its state (a check mark on the chosen row).
+                if (inRow && image.Source is FileImageSource file) Line($"({file.File})");
                 return;
         }
         depth++;
@@ -179,7 +181,13 @@ public class Screen(Phone phone)
             ViewCell viewCell => RowText(viewCell.View),
             _ => cell.ToString()
         };
-        Line("row " + (tapped == null ? label : Target(label, label, _ => { tapped(cell); return true; })));
+        // A finger on a row whose view takes taps itself hits that view, as in ItemRow.
+        Line("row " + (tapped == null ? label : Target(label, label, _ =>
+        {
+            if (cell is ViewCell { View: { } rowView } && Tappable(rowView) is { } tappable) return Tap(tappable);
+            tapped(cell);
+            return true;
+        })));
         if (cell is ViewCell { View: not null } rowCell)
         {
             Row(rowCell.View);
@@ -262,6 +270,16 @@ public class Screen(Phone phone)
         }
         Walk(element);
         return string.Join(" / ", texts.Take(4));
+    }
+
+    /// <summary>
+    /// The outermost view in a row that takes taps, if any.
+    /// </summary>
+    static View Tappable(Element element)
+    {
+        if (element is VisualElement { IsVisible: false }) return null;
+        if (element is View view && view.GestureRecognizers.OfType<TapGestureRecognizer>().Any()) return view;
+        return ((IVisualTreeElement)element).GetVisualChildren().OfType<Element>().Select(Tappable).FirstOrDefault(v => v != null);
     }
 
     static readonly MethodInfo SendTapped = typeof(TapGestureRecognizer).GetMethod("SendTapped", BindingFlags.Instance | BindingFlags.NonPublic);

@@ -176,23 +176,26 @@ public static partial class Program
         Post<BaseRequest>(settings, "GetAccountingSettings", state, (_, _) => contractor.AccountingSettings);
         Post<DevicePushNotificationProjectGroupRequest>(settings, "GetContractorBrandingInfoForUser", state, (_, _) => contractor.Branding);
         Post<BaseRequest>(settings, "GetContactSettings", state, (_, _) => contractor.ContactSettings);
-        // Pages the data file names by a relative path are this server's web-view pages.
+        // Pages the data file names by a relative path are this server's web-view pages; the
+        // community's is the path the app opens under its own mobile/ pages.
         Post<BaseRequest>(settings, "GetZenDeskUrl", state, (_, _, http) => OnThisServer(http, contractor.ZenDeskUrl));
-        Post<BaseRequest>(settings, "GetCommunitySettings", state, (_, _, http) => new CommunitySettings
-        {
-            UserHasAccessToCommunity = contractor.Community.UserHasAccessToCommunity,
-            ShouldOpenInWebView = contractor.Community.ShouldOpenInWebView,
-            CommunityUrl = OnThisServer(http, contractor.Community.CommunityUrl)
-        });
+        Post<BaseRequest>(settings, "GetCommunitySettings", state, (_, _) => contractor.Community);
 
-        Post<DevicePushNotificationSettingsRequest>(settings, "GetDevicePushNotificationSettings", state, (r, _) =>
+        // A new device gets every type, from all the user's projects, unpaused.
+        Post<DevicePushNotificationSettingsRequest>(settings, "GetDevicePushNotificationSettings", state, (r, user) =>
         {
             if (!state.DeviceSettingIds.TryGetValue(r.MobileDeviceIdentifier ?? "", out var id))
             {
                 state.DeviceSettingIds[r.MobileDeviceIdentifier ?? ""] = id = state.NextId();
-                state.DeviceTriggers[id] = [NotificationTriggerType.All];
+                state.DeviceTriggers[id] = [NotificationTriggerType.TypeAll];
             }
-            return new DevicePushNotificationSettingsResult { NotificationSettingId = id, NotificationTriggerTypeList = state.DeviceTriggers[id] };
+            return new DevicePushNotificationSettingsResult
+            {
+                NotificationSettingId = id, NotificationTriggerTypeList = state.DeviceTriggers[id], CurrentUserId = user.UserId,
+                NotificationPaused = state.DevicePaused.GetValueOrDefault(id),
+                NotificationSourceType = state.DeviceSourceType.GetValueOrDefault(id, NotificationSourceType.AllUserProjects),
+                NotificationProjectGroupId = state.DeviceDefaultProjectGroup.GetValueOrDefault(id)
+            };
         });
         Post<DevicePushNotificationTriggerTypeRequest>(settings, "UpdateDevicePushNotificationTriggerType", state, (r, _) =>
         {
@@ -210,6 +213,7 @@ public static partial class Program
         {
             if (!state.DeviceSettingIds.TryGetValue(r.MobileDeviceIdentifier ?? "", out var id)) return Refused();
             state.DeviceDefaultProjectGroup[id] = r.ProjectGroupId;
+            state.DeviceSourceType[id] = r.NotificationSourceType;
             return Done(id);
         });
         // A project or conversation without its own setting follows the device's.
@@ -242,7 +246,7 @@ public static partial class Program
             if (!state.DeviceSettingIds.TryGetValue(r.MobileDeviceIdentifier ?? "", out var id)) return Refused();
             foreach (var key in state.ProjectTriggers.Keys.Where(k => k.SettingId == id).ToList()) state.ProjectTriggers.Remove(key);
             foreach (var key in state.ConversationTriggers.Keys.Where(k => k.SettingId == id).ToList()) state.ConversationTriggers.Remove(key);
-            state.DeviceTriggers[id] = [NotificationTriggerType.All];
+            state.DeviceTriggers[id] = [NotificationTriggerType.TypeAll];
             return Done(id);
         });
     }

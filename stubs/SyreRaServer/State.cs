@@ -30,6 +30,7 @@ public class State
     public Dictionary<int, List<NotificationTriggerType>> DeviceTriggers { get; } = [];
     public Dictionary<int, bool> DevicePaused { get; } = [];
     public Dictionary<int, int> DeviceDefaultProjectGroup { get; } = [];
+    public Dictionary<int, NotificationSourceType> DeviceSourceType { get; } = [];
     public Dictionary<(int SettingId, int ProjectId), List<NotificationTriggerType>> ProjectTriggers { get; } = [];
     public Dictionary<(int SettingId, int AssociationId, NotificationAssociationType Type), List<NotificationTriggerType>> ConversationTriggers { get; } = [];
 

@@ -3,6 +3,8 @@ using Core.Entities.Shared;
 using Microsoft.AspNetCore.Builder;
 using Microsoft.Extensions.DependencyInjection;
 using SyreRa.Core.Entities.Constants;
+using SyreRa.Core.Entities.Enums;
+using SyreRa.Core.Entities.Interfaces.Services;
 using SyreRa.Core.Initializers;
 using SyreRa.Host;
 using SyreRa.UI.Entities.Interfaces.Navigation;
@@ -75,6 +77,22 @@ public class StartTests : IAsyncLifetime
         Assert.IsType<MainTabPage>(((NavigationPage)_phone.Window.Page).RootPage);
     }
 
+    [Fact]
+    public void TheMoreTabsNotificationSettingsAreSavedOnTheServerAndSigningOutGoesBackToSignIn()
+    {
+        SignIn("manager@northwind.test", "manager1");
+        Act("tap More", "tap Notifications", "tap Types", "tap Where responded", "tap Done", "tap Projects / All", "tap Commercial");
+
+        Assert.Contains("Where responded", _screen.Render());
+        var read = _phone.Services.GetRequiredService<ISettingsService>().GetPushNotificationSettings();
+        while (!read.IsCompleted) _phone.Pump();
+        Assert.Equal([NotificationTriggerType.TypesWhereIResponded], read.Result.NotificationTriggerTypeList);
+        Assert.Equal((NotificationSourceType.ProjectGroup, 2), (read.Result.NotificationSourceType, read.Result.NotificationProjectGroupId));
+
+        Act("back", "tap Sign out");
+        Assert.IsType<SignInPage>(_phone.CurrentPage);
+    }
+
     /// <summary>
     /// Starts the app, waits for the sign-in screen, and types and taps on it as the user does.
     /// </summary>
@@ -84,7 +102,15 @@ public class StartTests : IAsyncLifetime
         for (var waited = 0; _phone.CurrentPage is not SignInPage && waited < 20; waited++)
             _phone.Pump();
         _screen.Render();
-        foreach (var action in new[] { $"type Email = {email}", $"type Password = {password}", "tap Sign In" })
+        Act($"type Email = {email}", $"type Password = {password}", "tap Sign In");
+    }
+
+    /// <summary>
+    /// Acts on the screen as the user does, letting the app settle after each action.
+    /// </summary>
+    private void Act(params string[] actions)
+    {
+        foreach (var action in actions)
         {
             Assert.True(Program.Do(_phone, _screen, action), action);
             _phone.Pump();
