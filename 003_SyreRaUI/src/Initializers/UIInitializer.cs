@@ -136,11 +136,13 @@ namespace SyreRa.UI.Initializers
             navigationHelper.Register<IVisibilityPageViewModel, VisibilityPage, VisibilityPageViewModel>();
             navigationHelper.Register<IConversationThreadPageViewModel, ConversationThreadPage, ConversationThreadPageViewModel>();
 #if NOT_YET_COMPILED
-#endif
             navigationHelper.Register<IAddEditContactPageViewModel, AddEditContactPage, AddEditContactPageViewModel>();
+#endif
             navigationHelper.Register<IAddEditOpportunityPageViewModel, AddEditOpportunityPage, AddEditOpportunityPageViewModel>();
             navigationHelper.Register<IContactActivityDetailsPageViewModel, ContactActivityDetailPage, ContactActivityDetailPageViewModel>();
+#if NOT_YET_COMPILED
             navigationHelper.Register<IContactDetailsPageViewModel, ContactDetailsPage, ContactDetailsPageViewModel>();
+#endif
             navigationHelper.Register<IContactFilterPageViewModel, ContactFilterPage, ContactFilterPageViewModel>();
 
             navigationHelper.Register<IAddEditChangeOrderPageViewModel, AddEditChangeOrderPage, AddEditChangeOrderPageViewModel>();
@@ -164,12 +166,12 @@ namespace SyreRa.UI.Initializers
             navigationHelper.Register<IBudgetedHoursPageViewModel, BudgetedHoursPage, BudgetedHoursPageViewModel>();
             navigationHelper.Register<ICOAddEditExtraChargePageViewModel, COAddEditExtraChargePage, COAddEditExtraChargePageViewModel>();
             navigationHelper.Register<IChangeOrderAllLineItemsPageViewModel, ChangeOrderAllLineItemsPage, ChangeOrderAllLineItemsPageViewModel>();
-#if NOT_YET_COMPILED
             navigationHelper.Register<IChangeOrderApprovalFilesPageViewModel, ChangeOrderApprovalFilesPage, ChangeOrderApprovalFilesPageViewModel>();
             navigationHelper.Register<IChangeOrderApprovalSignaturePageViewModel, ChangeOrderApprovalSignaturePage, ChangeOrderApprovalSignaturePageViewModel>();
+#if NOT_YET_COMPILED
             navigationHelper.Register<IChangeOrderDeclineReasonPageViewModel, ChangeOrderDeclineReasonPage, ChangeOrderDeclineReasonPageViewModel>();
-            navigationHelper.Register<IChangeOrderDetailsPageViewModel, ChangeOrderDetailsPage, ChangeOrderDetailsPageViewModel>();
 #endif
+            navigationHelper.Register<IChangeOrderDetailsPageViewModel, ChangeOrderDetailsPage, ChangeOrderDetailsPageViewModel>();
             navigationHelper.Register<IChangeOrderDetailsWebViewPageViewModel, ChangeOrderDetailsWebViewPage, ChangeOrderDetailsWebViewPageViewModel>();
             navigationHelper.Register<IChangeOrderLineItemDetailsPageViewModel, ChangeOrderLineItemDetailsPage, ChangeOrderLineItemDetailsPageViewModel>();
 #if NOT_YET_COMPILED
@@ -184,9 +186,7 @@ namespace SyreRa.UI.Initializers
             navigationHelper.Register<INewProjectInfoPageViewModel, NewProjectInfoPage, NewProjectInfoPageViewModel>();
             navigationHelper.Register<INewScheduleTaskDetailsPageViewModel, NewScheduleTaskDetailsPage, NewScheduleTaskDetailsPageViewModel>();
             navigationHelper.Register<INewScheduleTasksPageViewModel, NewScheduleTasksPage, NewScheduleTasksPageViewModel>();
-#if NOT_YET_COMPILED
             navigationHelper.Register<INoViewFinancialUserChangeOrderDetailsPageViewModel, NoViewFinancialUserChangeOrderDetailsPage, NoViewFinancialUserChangeOrderDetailsPageViewModel>();
-#endif
             navigationHelper.Register<IPartnerMyTasksPageViewModel, PartnerMyTasksPage, PartnerMyTasksPageViewModel>();
             navigationHelper.Register<IPhotoUploaderWebViewPageViewModel, PhotoUploaderPage, PhotoUploaderWebViewPageViewModel>();
             navigationHelper.Register<IProjectFinancialsLandingPageViewModel, ProjectFinancialsLandingPage, ProjectFinancialsLandingPageViewModel>();
@@ -207,10 +207,9 @@ namespace SyreRa.UI.Initializers
             navigationHelper.Register<IQuestionListPageViewModel, QuestionListPage, QuestionListPageViewModel>();
             navigationHelper.Register<IScheduleCalendarPageViewModel, ScheduleCalendarPage, ScheduleCalendarPageViewModel>();
             navigationHelper.Register<ISelectionListPageViewModel, SelectionListPage, SelectionListPageViewModel>();
-#if NOT_YET_COMPILED
             navigationHelper.Register<ISelectionOptionDetailsPageViewModel, SelectionOptionDetailsPage, SelectionOptionDetailsPageViewModel>();
             navigationHelper.Register<ISpecAndSelectionDetailsPageViewModel, SpecAndSelectionDetailsPage, SpecAndSelectionDetailsPageViewModel>();
-#endif
+            navigationHelper.Register<ISpecAndSelectionsPageViewModel, SpecAndSelectionsPage, SpecAndSelectionsPageViewModel>();
             navigationHelper.Register<IToDoListPageViewModel, ToDoListPage, ToDoListPageViewModel>();
 #if NOT_YET_COMPILED
             navigationHelper.Register<IViewAddEditPurchaseOrderLineItemPageViewModel, ViewAddEditPurchaseOrderLineItemPage, ViewAddEditPurchaseOrderLineItemPageViewModel>();
@@ -240,7 +239,9 @@ namespace SyreRa.UI.Initializers
             navigationHelper.Register<IDefaultOneRowDisplayListPageViewModel, DefaultOneRowDisplayListPage, DefaultOneRowDisplayListPageViewModel>();
             navigationHelper.Register<IDefaultOneRowMultiSelectableItemsListPageViewModel, DefaultOneRowMultiSelectableItemsListPage, DefaultOneRowMultiSelectableItemsListPageViewModel>();
 
+#if NOT_YET_COMPILED
             navigationHelper.Register<IContactsPageViewModel, ContactsPage, ContactsPageViewModel>();
+#endif
 
             // Pages bound to a plain display model rather than a screen view model.
             navigationHelper.RegisterReadOnlyPage<ImageCarouselDisplayModel, ImagesCarouselPage>();

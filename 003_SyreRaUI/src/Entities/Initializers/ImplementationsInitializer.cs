@@ -171,10 +171,13 @@ namespace SyreRa.UI.Entities.Initializers
 
         private static void RegisterContactsModels(IServiceCollection builder)
         {
+#if NOT_YET_COMPILED
             builder.AddSingleton<IAddEditContactPageViewModel, AddEditContactPageViewModel>();
+#endif
             builder.AddSingleton<IAddEditOpportunityPageViewModel, AddEditOpportunityPageViewModel>();
             builder.AddSingleton<IContactActivityDetailsPageViewModel, ContactActivityDetailPageViewModel>();
             builder.AddSingleton<IContactFilterPageViewModel, ContactFilterPageViewModel>();
+#if NOT_YET_COMPILED
             builder.AddSingleton<IContactsPageViewModel, ContactsPageViewModel>();
             // Transient on purpose. Each GetRequiredService call in the factory below needs a
             // fresh instance. As a singleton, both keys would share one view model and one
@@ -204,6 +207,7 @@ namespace SyreRa.UI.Entities.Initializers
                     ? viewModel
                     : throw new ArgumentException("Unknown key", nameof(key));
             });
+#endif
         }
 
         private static void RegisterProjectsModels(IServiceCollection builder)
@@ -213,20 +217,16 @@ namespace SyreRa.UI.Entities.Initializers
             builder.AddSingleton<IBudgetMoreDetailsPageViewModel, BudgetMoreDetailsPageViewModel>();
 #if NOT_YET_COMPILED
             builder.AddSingleton<IChangeOrderListPageViewModel, ChangeOrderListPageViewModel>();
-            builder.AddSingleton<IChangeOrderDetailsPageViewModel, ChangeOrderDetailsPageViewModel>();
             builder.AddSingleton<IChangeOrderDeclineReasonPageViewModel, ChangeOrderDeclineReasonPageViewModel>();
 #endif
+            builder.AddSingleton<IChangeOrderDetailsPageViewModel, ChangeOrderDetailsPageViewModel>();
             builder.AddSingleton<IChangeOrderAllLineItemsPageViewModel, ChangeOrderAllLineItemsPageViewModel>();
             builder.AddSingleton<IChangeOrderDetailsWebViewPageViewModel, ChangeOrderDetailsWebViewPageViewModel>();
-#if NOT_YET_COMPILED
             builder.AddSingleton<IChangeOrderApprovalFilesPageViewModel, ChangeOrderApprovalFilesPageViewModel>();
             builder.AddSingleton<IChangeOrderApprovalSignaturePageViewModel, ChangeOrderApprovalSignaturePageViewModel>();
-#endif
             builder.AddSingleton<IChangeOrderLineItemDetailsPageViewModel, ChangeOrderLineItemDetailsPageViewModel>();
             builder.AddSingleton<IAddEditChangeOrderPageViewModel, AddEditChangeOrderPageViewModel>();
-#if NOT_YET_COMPILED
             builder.AddSingleton<INoViewFinancialUserChangeOrderDetailsPageViewModel, NoViewFinancialUserChangeOrderDetailsPageViewModel>();
-#endif
             builder.AddSingleton<IAddSelectionItemOptionsPageViewModel, AddSelectionItemOptionsPageViewModel>();
             builder.AddSingleton<ICOAddEditExtraChargePageViewModel, COAddEditExtraChargePageViewModel>();
             builder.AddSingleton<IJobLogListPageViewModel, JobLogListPageViewModel>();
@@ -266,13 +266,9 @@ namespace SyreRa.UI.Entities.Initializers
             builder.AddSingleton<IEventHistoryPageViewModel, EventHistoryPageViewModel>();
             builder.AddSingleton<IAddEditSelectionPageViewModel, AddEditSelectionPageViewModel>();
             builder.AddSingleton<IAddEditSpecAndSelectionCostLinePageViewModel, AddEditSpecAndSelectionCostLinePageViewModel>();
-#if NOT_YET_COMPILED
             builder.AddSingleton<ISpecAndSelectionsPageViewModel, SpecAndSelectionsPageViewModel>();
-#endif
             builder.AddSingleton<ISpecAndSelectionDetailsPageViewModel, SpecAndSelectionDetailsPageViewModel>();
-#if NOT_YET_COMPILED
             builder.AddSingleton<ISelectionOptionDetailsPageViewModel, SelectionOptionDetailsPageViewModel>();
-#endif
             builder.AddSingleton<IBudgetedHoursPageViewModel, BudgetedHoursPageViewModel>();
             builder.AddSingleton<IBudgetedHourDetailsPageViewModel, BudgetedHourDetailsPageViewModel>();
             builder.AddSingleton<IBudgetEstimatedHoursPageViewModel, BudgetEstimatedHoursPageViewModel>();
