@@ -52,4 +52,9 @@ public class NotesEditorFieldCell : ContentView
         get => (bool)GetValue(IsEditorDisabledProperty);
         set => SetValue(IsEditorDisabledProperty, value);
     }
+
+    /// <summary>
+    /// Setting true requests focus for the editor; false leaves focus as it is.
+    /// </summary>
+    public bool HasInitialFocus { set { if (value) _editor.Focus(); } }
 }

@@ -168,9 +168,7 @@ namespace SyreRa.UI.Initializers
             navigationHelper.Register<IChangeOrderAllLineItemsPageViewModel, ChangeOrderAllLineItemsPage, ChangeOrderAllLineItemsPageViewModel>();
             navigationHelper.Register<IChangeOrderApprovalFilesPageViewModel, ChangeOrderApprovalFilesPage, ChangeOrderApprovalFilesPageViewModel>();
             navigationHelper.Register<IChangeOrderApprovalSignaturePageViewModel, ChangeOrderApprovalSignaturePage, ChangeOrderApprovalSignaturePageViewModel>();
-#if NOT_YET_COMPILED
             navigationHelper.Register<IChangeOrderDeclineReasonPageViewModel, ChangeOrderDeclineReasonPage, ChangeOrderDeclineReasonPageViewModel>();
-#endif
             navigationHelper.Register<IChangeOrderDetailsPageViewModel, ChangeOrderDetailsPage, ChangeOrderDetailsPageViewModel>();
             navigationHelper.Register<IChangeOrderDetailsWebViewPageViewModel, ChangeOrderDetailsWebViewPage, ChangeOrderDetailsWebViewPageViewModel>();
             navigationHelper.Register<IChangeOrderLineItemDetailsPageViewModel, ChangeOrderLineItemDetailsPage, ChangeOrderLineItemDetailsPageViewModel>();

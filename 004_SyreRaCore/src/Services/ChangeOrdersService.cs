@@ -73,6 +73,22 @@ public class ChangeOrdersService(IHttpHelper httpHelper) : ServiceBase, IChangeO
         return await _httpHelper.SendRequest<List<AssignableUser>, ProjectBaseRequest>(request, $"{ControllerName}/{nameof(GetAssignableUsersForChangeOrderApprovals)}");
     }
 
+    public async Task<ChangeOrderListResponse> GetChangeOrderList(int projectId)
+    {
+        var request = _httpHelper.GetBaseRequest<ProjectBaseRequest>();
+        request.ProjectId = projectId;
+        return await _httpHelper.SendRequest<ChangeOrderListResponse, ProjectBaseRequest>(request, $"{ControllerName}/{nameof(GetChangeOrderList)}");
+    }
+
+    public async Task<OperationResult> DeclineChangeOrderAsync(int changeOrderId, int projectId, string declineReason)
+    {
+        var request = _httpHelper.GetBaseRequest<DeclineChangeOrderRequest>();
+        request.ChangeOrderId = changeOrderId;
+        request.ProjectId = projectId;
+        request.DeclineReason = declineReason;
+        return await _httpHelper.SendRequest<OperationResult, DeclineChangeOrderRequest>(request, $"{ControllerName}/DeclineChangeOrder");
+    }
+
     private async Task<T> SendChangeOrderRequest<T>(int changeOrderId, int projectId, string action)
     {
         var request = _httpHelper.GetBaseRequest<ChangeOrderRequest>();

@@ -215,10 +215,8 @@ namespace SyreRa.UI.Entities.Initializers
             builder.AddSingleton<IBudgetActualsPageViewModel, BudgetActualsPageViewModel>();
             builder.AddSingleton<IBudgetDetailsPageViewModel, BudgetDetailsPageViewModel>();
             builder.AddSingleton<IBudgetMoreDetailsPageViewModel, BudgetMoreDetailsPageViewModel>();
-#if NOT_YET_COMPILED
             builder.AddSingleton<IChangeOrderListPageViewModel, ChangeOrderListPageViewModel>();
             builder.AddSingleton<IChangeOrderDeclineReasonPageViewModel, ChangeOrderDeclineReasonPageViewModel>();
-#endif
             builder.AddSingleton<IChangeOrderDetailsPageViewModel, ChangeOrderDetailsPageViewModel>();
             builder.AddSingleton<IChangeOrderAllLineItemsPageViewModel, ChangeOrderAllLineItemsPageViewModel>();
             builder.AddSingleton<IChangeOrderDetailsWebViewPageViewModel, ChangeOrderDetailsWebViewPageViewModel>();

@@ -32,5 +32,9 @@ public class ChangeOrderRepository(IChangeOrdersService changeOrdersService, IDa
         await RetrieveDocument<ChangeOrderDetailsResponse>(_dataStorageServices, ChangeOrderRepositoryConstants.GetChangeOrderDetailsDocument(changeOrderId), "ChangeOrderDetailsForNoViewFinancialUsers",
             async () => Serialize(await _changeOrdersService.GetChangeOrderDetailsForNoViewFinancialUsers(changeOrderId)), true, false);
 
+    public async Task<ChangeOrderListResponse> GetChangeOrderList(int projectId) =>
+        await RetrieveDocument<ChangeOrderListResponse>(_dataStorageServices, ChangeOrderRepositoryConstants.GetProjectChangeOrderListDocumentId(projectId), "ChangeOrderList",
+            async () => Serialize(await _changeOrdersService.GetChangeOrderList(projectId)), true, false);
+
     private static string Serialize(object result) => result is null ? string.Empty : JsonConvert.SerializeObject(result);
 }

@@ -16,4 +16,6 @@ public interface IChangeOrdersService
     Task<OperationResult> ClearChoiceAndDeleteChangeOrderLineItems(int projectId, int changeOrderId, List<int> selectionIds, bool shouldClearChoices, bool shouldDeleteSelections);
     Task<OperationResult> ApproveChangeOrderAsync(int changeOrderId, int projectId, string signatureContents);
     Task<List<AssignableUser>> GetAssignableUsersForChangeOrderApprovals(int projectId);
+    Task<ChangeOrderListResponse> GetChangeOrderList(int projectId);
+    Task<OperationResult> DeclineChangeOrderAsync(int changeOrderId, int projectId, string declineReason);
 }

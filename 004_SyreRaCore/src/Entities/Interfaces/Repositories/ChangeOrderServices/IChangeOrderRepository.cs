@@ -8,4 +8,5 @@ public interface IChangeOrderRepository
     Task<List<AssignableUser>> GetAssignableUsersForChangeOrderApprovals(int projectId);
     Task<ChangeOrderDetailsResponse> GetChangeOrderDetails(int changeOrderId);
     Task<ChangeOrderDetailsResponse> GetChangeOrderDetailsForNoViewFinancialUsers(int changeOrderId);
+    Task<ChangeOrderListResponse> GetChangeOrderList(int projectId);
 }

@@ -1,3 +1,5 @@
+using SyreRa.Core.Entities.Enums;
+
 namespace SyreRa.Core.Entities.Responses.Projects.ChangeOrders;
 
 public class ChangeOrder
@@ -5,4 +7,10 @@ public class ChangeOrder
     public string Name { get; set; }
 
     public decimal TotalAmount { get; set; }
+
+    public int ChangeOrderId { get; set; }
+
+    public ChangeOrderStatusType Status { get; set; }
+
+    public DateTime CreatedDate { get; set; }
 }

@@ -118,8 +118,9 @@ public class ChangeOrderApprovalSignaturePageViewModel : NavigatingViewModel, IC
             {
                 _signatureContents = string.Empty;
 
-                // The details page is told of the approval before this modal closes.
+                // The details page and the list are told of the approval before this modal closes.
                 NavigationHelper.SendDataToModel<IChangeOrderApprovalSignaturePageViewModel, IChangeOrderDetailsPageViewModel>(true);
+                NavigationHelper.SendDataToModel<IChangeOrderApprovalSignaturePageViewModel, IChangeOrderListPageViewModel>(true);
                 await NavigationHelper.PopAsync(Navigation);
 
                 // The files page hears of the approval only after this modal has closed, so it
