@@ -146,9 +146,7 @@ namespace SyreRa.UI.Initializers
             navigationHelper.Register<IContactFilterPageViewModel, ContactFilterPage, ContactFilterPageViewModel>();
 
             navigationHelper.Register<IAddEditChangeOrderPageViewModel, AddEditChangeOrderPage, AddEditChangeOrderPageViewModel>();
-#if NOT_YET_COMPILED
             navigationHelper.Register<IAddEditPurchaseOrderPageViewModel, AddEditPurchaseOrdersPage, AddEditPurchaseOrderPageViewModel>();
-#endif
             navigationHelper.Register<IAddEditScheduleTaskPageViewModel, AddEditScheduleTaskPage, AddEditScheduleTaskPageViewModel>();
             navigationHelper.Register<IEditScheduleTaskAssigneesPageViewModel, EditScheduleTaskAssigneesPage, EditScheduleTaskAssigneesPageViewModel>();
             navigationHelper.Register<IMoveScheduleTaskSequencePageViewModel, MoveScheduleTaskSequencePage, MoveScheduleTaskSequencePageViewModel>();
@@ -192,16 +190,12 @@ namespace SyreRa.UI.Initializers
             navigationHelper.Register<IProjectsFilterPageViewModel, ProjectsFilterPage, ProjectsFilterPageViewModel>();
             navigationHelper.Register<IProjectsPageViewModel, ProjectsPage, ProjectsPageViewModel>();
             navigationHelper.Register<IPurchaseOrderBillsPageViewModel, PurchaseOrderBillsPage, PurchaseOrderBillsPageViewModel>();
-#if NOT_YET_COMPILED
             navigationHelper.Register<IPurchaseOrderDetailsPageViewModel, PurchaseOrderDetailsPage, PurchaseOrderDetailsPageViewModel>();
             navigationHelper.Register<IPurchaseOrderPaymentsAndCreditsPageViewModel, PurchaseOrderPaymentsAndCreditsPage, PurchaseOrderPaymentsAndCreditsPageViewModel>();
-#endif
             navigationHelper.Register<IPurchaseOrderVarianceFilterPageViewModel, PurchaseOrderVarianceFilterPage, PurchaseOrderVarianceFilterPageViewModel>();
             navigationHelper.Register<IPurchaseOrdersAssigneeFilterPageViewModel, PurchaseOrdersAssigneeFilterPage, PurchaseOrdersAssigneeFilterPageViewModel>();
             navigationHelper.Register<IPurchaseOrdersFilterPageViewModel, PurchaseOrdersFilterPage, PurchaseOrdersFilterPageViewModel>();
-#if NOT_YET_COMPILED
             navigationHelper.Register<IPurchaseOrdersPageViewModel, PurchaseOrdersPage, PurchaseOrdersPageViewModel>();
-#endif
             navigationHelper.Register<IQuestionListPageViewModel, QuestionListPage, QuestionListPageViewModel>();
             navigationHelper.Register<IScheduleCalendarPageViewModel, ScheduleCalendarPage, ScheduleCalendarPageViewModel>();
             navigationHelper.Register<ISelectionListPageViewModel, SelectionListPage, SelectionListPageViewModel>();
@@ -209,9 +203,7 @@ namespace SyreRa.UI.Initializers
             navigationHelper.Register<ISpecAndSelectionDetailsPageViewModel, SpecAndSelectionDetailsPage, SpecAndSelectionDetailsPageViewModel>();
             navigationHelper.Register<ISpecAndSelectionsPageViewModel, SpecAndSelectionsPage, SpecAndSelectionsPageViewModel>();
             navigationHelper.Register<IToDoListPageViewModel, ToDoListPage, ToDoListPageViewModel>();
-#if NOT_YET_COMPILED
             navigationHelper.Register<IViewAddEditPurchaseOrderLineItemPageViewModel, ViewAddEditPurchaseOrderLineItemPage, ViewAddEditPurchaseOrderLineItemPageViewModel>();
-#endif
             navigationHelper.Register<IWarrantyListPageViewModel, WarrantyListPage, WarrantyListPageViewModel>();
 
             navigationHelper.Register<ITaskDetailsPageViewModel, TaskDetailsPage, TaskDetailsPageViewModel>();

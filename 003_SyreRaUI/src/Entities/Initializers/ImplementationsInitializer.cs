@@ -246,20 +246,14 @@ namespace SyreRa.UI.Entities.Initializers
             builder.AddSingleton<IWarrantyListPageViewModel, WarrantyListPageViewModel>();
             builder.AddSingleton<IScheduleCalendarPageViewModel, ScheduleCalendarPageViewModel>();
             builder.AddSingleton<INewScheduleTasksPageViewModel, NewScheduleTasksPageViewModel>();
-#if NOT_YET_COMPILED
             builder.AddSingleton<IPurchaseOrdersPageViewModel, PurchaseOrdersPageViewModel>();
-#endif
             builder.AddSingleton<IPurchaseOrdersFilterPageViewModel, PurchaseOrdersFilterPageViewModel>();
             builder.AddSingleton<IPurchaseOrdersAssigneeFilterPageViewModel, PurchaseOrdersAssigneeFilterPageViewModel>();
-#if NOT_YET_COMPILED
             builder.AddSingleton<IPurchaseOrderDetailsPageViewModel, PurchaseOrderDetailsPageViewModel>();
             builder.AddSingleton<IViewAddEditPurchaseOrderLineItemPageViewModel, ViewAddEditPurchaseOrderLineItemPageViewModel>();
-#endif
             builder.AddSingleton<IPurchaseOrderBillsPageViewModel, PurchaseOrderBillsPageViewModel>();
-#if NOT_YET_COMPILED
             builder.AddSingleton<IPurchaseOrderPaymentsAndCreditsPageViewModel, PurchaseOrderPaymentsAndCreditsPageViewModel>();
             builder.AddSingleton<IAddEditPurchaseOrderPageViewModel, AddEditPurchaseOrderPageViewModel>();
-#endif
             builder.AddSingleton<IPurchaseOrderVarianceFilterPageViewModel, PurchaseOrderVarianceFilterPageViewModel>();
             builder.AddSingleton<IEventHistoryPageViewModel, EventHistoryPageViewModel>();
             builder.AddSingleton<IAddEditSelectionPageViewModel, AddEditSelectionPageViewModel>();

@@ -68,9 +68,9 @@ public class PurchaseOrderDetails
 
     public DateTime UpdatedDate { get; set; }
 
-    public List<PurchaseOrderLineItem> PurchaseOrderLineItemsList { get; set; }
+    public List<PurchaseOrderLineItem> PurchaseOrderLineItemsList { get; set; } = [];
 
-    public List<FileAttachment> FileAttachmentList { get; set; }
+    public List<FileAttachment> FileAttachmentList { get; set; } = [];
 
     public PurchaseOrderStatusType PurchaseOrderStatusType { get; set; }
 
@@ -78,7 +78,7 @@ public class PurchaseOrderDetails
 
     public List<PurchaseOrderPayment> PurchaseOrderPaymentList { get; set; }
 
-    public List<AssignableUser> NotificationRecipients { get; set; }
+    public List<AssignableUser> NotificationRecipients { get; set; } = [];
 
     public DateTime? DeclinedDate { get; set; }
 
