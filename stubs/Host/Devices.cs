@@ -143,15 +143,17 @@ static class HostPushTokens
 }
 
 /// <summary>
-/// Android's 15-minute alarm that sends the queued clock-ins, as a timer.
+/// Android's BackgroundJobService: Start sends the queued clock-ins at once and sets the
+/// 15-minute repeating alarm (a timer here) that sends them again; Stop cancels the alarm.
 /// </summary>
-class HostBackgroundJobService(ICommonJobService commonJobService) : IBackgroundJobService
+public class HostBackgroundJobService(ICommonJobService commonJobService) : IBackgroundJobService
 {
     Timer timer;
 
     public void Start()
     {
-        timer ??= new Timer(_ => MainThread.BeginInvokeOnMainThread(() => commonJobService.ProcessQueueMessagesAsync()),
+        _ = commonJobService.ProcessQueueMessagesAsync();
+        timer ??= new Timer(_ => MainThread.BeginInvokeOnMainThread(() => Ring()),
             null, TimeSpan.FromMinutes(15), TimeSpan.FromMinutes(15));
     }
 
@@ -160,6 +162,14 @@ class HostBackgroundJobService(ICommonJobService commonJobService) : IBackground
         timer?.Dispose();
         timer = null;
     }
+
+    public bool IsScheduled => timer != null;
+
+    /// <summary>
+    /// The alarm going off, as AlarmReceiver takes it: the queue is sent. The phone's "alarm"
+    /// action rings it before its 15 minutes are up.
+    /// </summary>
+    public Task Ring() => commonJobService.ProcessQueueMessagesAsync();
 }
 
 

@@ -1,6 +1,7 @@
 // Stand-in for the Android phone: starts SyreRa as the phone does, then prints the screen after
 // each action and reads the user's actions from standard input.
 using System.Collections.Concurrent;
+using SyreRa.Core.BackgroundServices.TimeClock;
 
 namespace SyreRa.Host;
 
@@ -13,6 +14,7 @@ public static class Program
                   pick <number or picker> = <item>  chooses in a picker, date or time
                   answer <button or text>       answers the open alert, action sheet or prompt
                   back                          the phone's back button
+                  alarm                         the background job's alarm goes off now (sends queued clock-ins)
                   wait                          lets the app work a few seconds more
                   quit
         """;
@@ -78,6 +80,7 @@ public static class Program
             "done" => screen.Act(rest, null),
             "answer" => Answer(phone, rest.Trim()),
             "back" => Run(phone.Back),
+            "alarm" => phone.Services.GetService<IBackgroundJobService>() is HostBackgroundJobService { IsScheduled: true } job ? Run(() => job.Ring()) : false,
             "wait" => Run(() => phone.Pump(3000)),
             "quit" or "exit" => null,
             "help" => Run(() => Console.WriteLine(Help)),

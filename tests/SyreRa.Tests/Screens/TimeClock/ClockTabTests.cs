@@ -2,15 +2,19 @@ using AutoMapper;
 using Microsoft.Extensions.DependencyInjection;
 using Newtonsoft.Json;
 using SyreRa.Components.DisplayModels;
+using SyreRa.Core.BackgroundServices.TimeClock;
 using SyreRa.Core.Data;
 using SyreRa.Core.Entities.Interfaces.Data;
 using SyreRa.Core.Entities.Interfaces.Proxies.LocalDatabase;
+using SyreRa.Core.Entities.Enums;
 using SyreRa.Core.Entities.Interfaces.Repositories;
+using SyreRa.Core.Entities.Interfaces.Repositories.TimeClock;
 using SyreRa.Core.Entities.Responses.TimeClock;
 using SyreRa.Core.Initializers;
 using SyreRa.Core.Repositories;
 using SyreRa.Core.Repositories.TimeClock;
 using SyreRa.Core.Services;
+using SyreRa.Host;
 using SyreRa.Tests.Core;
 using SyreRa.Tests.Screens.Start;
 using SyreRa.UI.Entities.Enums;
@@ -48,11 +52,18 @@ public class ClockTabTests : IAsyncLifetime
             await Task.Delay(20);
     }
 
-    [Fact]
-    public async Task ClockingInWithAChosenActivityAndOutClosesTheEntryOnTheServer()
+    private bool _offline;
+    private TimeClockService _service;
+    private TimeClockRepository _repository;
+
+    /// <summary>
+    /// The Clock tab as the app builds it, over the stored time clock data and a local store; the
+    /// Entries tab has loaded the days a clock-in is added to.
+    /// </summary>
+    private async Task<NewTimeClockViewModel> OpenAsync()
     {
         // The tab re-reads the stored time clock data before clocking in.
-        var stored = new Dictionary<string, object> { ["IsOfflineStorageEnabled"] = true };
+        var stored = new Dictionary<string, object> { ["IsOfflineStorageEnabled"] = true, ["IsOfflineTimeClockEnabled"] = true };
         var persisted = Fake<IPersistedDataWrapper>.Create()
             .On(nameof(IPersistedDataWrapper.GetObject), args => stored.GetValueOrDefault((string)args[0], args[1]))
             .On(nameof(IPersistedDataWrapper.PersistObject), args => { stored[(string)args[0]] = args[1]; return true; })
@@ -61,36 +72,72 @@ public class ClockTabTests : IAsyncLifetime
             .On(nameof(IPersistedDataWrapper.Contains), args => stored.ContainsKey((string)args[0]))
             .On(nameof(IPersistedDataWrapper.RemoveValue), args => stored.Remove((string)args[0])).Object;
         var local = new Dictionary<string, string>();
-        var storage = new DataStorageServices(persisted, Fake<IAppStatusHelper>.Create().Object, _session.Analytics,
+        var storage = new DataStorageServices(persisted, Fake<IAppStatusHelper>.Create().On("get_" + nameof(IAppStatusHelper.IsOffline), _ => _offline).Object, _session.Analytics,
             Fake<ILocalDBProxy>.Create().Returns(nameof(ILocalDBProxy.InitializeDatabase), true)
                 .On(nameof(ILocalDBProxy.SetString), args => local[args[0] + "/" + args[1]] = (string)args[2])
                 .On(nameof(ILocalDBProxy.GetString), args => local.GetValueOrDefault(args[0] + "/" + args[1]))
                 .On(nameof(ILocalDBProxy.CheckIfDocumentExists), args => local.ContainsKey(args[0] + "/" + args[1])).Object);
         storage.InitializeLocalDataStoreForUser("key", 2);
-        var service = new TimeClockService(_session.Analytics, _session.Http);
+        _service = new TimeClockService(_session.Analytics, _session.Http);
         var automap = new Automap();
         automap.Initialize(new MapperConfigurationExpression());
-        var repository = new TimeClockRepository(service, storage, _session.Analytics);
-        // The landing page's Entries tab has loaded the days the clock-in is added to.
-        await repository.GetTimeClockDayEntries(DateTime.Today.AddDays(-30), DateTime.Today, []);
+        _repository = new TimeClockRepository(_service, storage, _session.Analytics);
+        CoreInitializer.Container = new ServiceCollection().AddSingleton<ITimeClockRepository>(_repository).AddSingleton(persisted).BuildServiceProvider();
+        await _repository.GetTimeClockDayEntries(DateTime.Today.AddDays(-30), DateTime.Today, []);
         var model = new NewTimeClockViewModel(Fake<INewLocationHelper>.Create().Object, persisted, new TimeClockHelper(),
             new DateTimeHelper(), Fake<IToastHelper>.Create().Object, _session.Device, _session.Analytics,
             Fake<IMessageDialogService>.Create().Object, _session.UserData, Fake<INavigationHelper>.Create().Object, automap.Mapper,
-            repository);
+            _repository);
 
         model.Load.Execute(null);
         await WaitAsync(() => model.LoadCompleted || model.ShowErrorScreen);
         Assert.True(model.ShowClockInView);
         model.ReceiveData<ITimeClockSelectableItemsPageViewModel>(Tuple.Create(TimeClockSelectableItemType.Activity,
             new SelectableItemDisplayModel { TypeId = 11, Description = "02 Framing" }));
+        return model;
+    }
+
+    private async Task<TimeClockEntry> OpenEntryOnServerAsync() =>
+        JsonConvert.DeserializeObject<TimeClockData>(await _service.GetTimeClockData()).CurrentEntry;
+
+    [Fact]
+    public async Task ClockingInWithAChosenActivityAndOutClosesTheEntryOnTheServer()
+    {
+        var model = await OpenAsync();
         model.ClockIn.Execute(null);
         await WaitAsync(() => model.ShowClockOutView);
 
-        var open = JsonConvert.DeserializeObject<TimeClockData>(await service.GetTimeClockData()).CurrentEntry;
-        Assert.Equal(11, open.CostCodeId);
+        Assert.Equal(11, (await OpenEntryOnServerAsync()).CostCodeId);
         model.ClockOut.Execute(null);
         await WaitAsync(() => model.ShowClockInView);
 
-        Assert.Null(JsonConvert.DeserializeObject<TimeClockData>(await service.GetTimeClockData()).CurrentEntry);
+        Assert.Null(await OpenEntryOnServerAsync());
+    }
+
+    /// <summary>
+    /// The background job is scheduled at the start (the main tabs' StartAll); a clock-in made
+    /// offline waits in the local queue until the phone's alarm runs the job.
+    /// </summary>
+    [Fact]
+    public async Task AClockInMadeOfflineIsSentWhenTheJobRuns()
+    {
+        var model = await OpenAsync();
+        var job = new HostBackgroundJobService(new CommonJobService());
+        new SyreRaJobManager(new TimeClockQueueMessagingService(CoreInitializer.Container.GetService<IPersistedDataWrapper>(), job)).StartAll();
+        Assert.True(job.IsScheduled);
+
+        _offline = true;
+        await model.ReceiveBroadcast("Offline");
+        model.ClockIn.Execute(null);
+        await WaitAsync(() => model.ShowClockOutView);
+        Assert.Null(await OpenEntryOnServerAsync());
+        Assert.Equal(QueueMessageStatus.Pending, (await _repository.GetSavedTimeClockQueuedMessages()).Single().Status);
+
+        _offline = false;
+        await model.ReceiveBroadcast("Online");
+        await job.Ring();
+
+        Assert.Equal(11, (await OpenEntryOnServerAsync()).CostCodeId);
+        Assert.Equal(QueueMessageStatus.Sent, (await _repository.GetSavedTimeClockQueuedMessages()).Single().Status);
     }
 }
