@@ -5,6 +5,7 @@ using Microsoft.AspNetCore.Http;
 using Microsoft.AspNetCore.Routing;
 using Newtonsoft.Json;
 using SyreRa.Core.Entities.Enums;
+using SyreRa.Core.Entities.Extensions;
 using SyreRa.Core.Entities.Requests;
 using SyreRa.Core.Entities.Requests.Comments;
 using SyreRa.Core.Entities.Requests.Projects;
@@ -72,7 +73,7 @@ public static partial class Program
     private static PublishedScheduleTaskBasicInfo Published(ScheduleTaskDetailItem t) => new()
     {
         SequenceNumber = t.SequenceNumber, Name = t.TaskName, PercentComplete = t.PercentComplete, StartDate = t.StartDate,
-        FinishDate = t.FinishDate.ToString("yyyy-MM-dd"), PublishedDate = t.PublishedDate
+        FinishDate = t.FinishDate.ToString("M/d/yyyy h:mm:ss tt", System.Globalization.CultureInfo.InvariantCulture), PublishedDate = t.PublishedDate
     };
 
     private static bool Sees(ServerUser user, Comment c) =>
@@ -134,8 +135,10 @@ public static partial class Program
                 CommentDateTime = x.Latest.CommentDateTime, CommentText = x.Latest.CommentText, CommentType = x.Latest.CommentTypeId,
                 AssociatedItemName = ItemName(x.Project, x.Latest.CommentFK), UserInfoData = x.Latest.UserInfoData
             }).OrderByDescending(x => x.CommentDateTime).ToList());
+        // A type asked under another of its names (Tasks for the schedule's tasks) lists the same items.
         Post<ProjectEntitiesRequest>(project, "GetEntitiesInfoForProject", state, (r, u) => Of(u, r.ProjectId) is { } p
-            ? Entities(p).Where(e => r.ItemTypes is not { Count: > 0 } || r.ItemTypes.Contains(e.ItemType)).ToList() : Missing());
+            ? Entities(p).Where(e => r.ItemTypes is not { Count: > 0 } || r.ItemTypes.Any(t => t == e.ItemType
+                || t.ToCommentType() == e.ItemType.ToCommentType() && t.ToCommentType() != CommentType.Message)).ToList() : Missing());
         Post<EventHistoryRequest>(project, "GetProjectFeatureEventHistoryList", state, (r, _) =>
             state.Events.Where(e => e.Type == r.AssociationType && e.Id == r.AssociationId).Select(e => e.Item).Reverse().ToList());
         Post<ProjectBaseRequest>(project, "GetProjectInfo", state, (r, u) => Of(u, r.ProjectId)?.ProjectInfo ?? Missing());
@@ -608,17 +611,19 @@ public static partial class Program
             }).ToList());
         Post<CommentThreadRequest>(communication, "GetBidId", state, (r, u) => Thread(u, r.ThreadId, CommentType.Bid).Any() ? new BidIdResponse { BidRequestId = r.ThreadId } : Missing());
         Post<CommentThreadRequest>(communication, "GetConversationThread", state, (r, u) => Thread(u, r.ThreadId, r.CommentType).ToList());
-        // The question, its first answer, and what followed.
+        // The question, its first answer (no answer yet: an empty text), and what followed.
         Post<CommentThreadRequest>(communication, "GetQuestionAndAnswerThread", state, (r, u) =>
         {
-            var comments = Thread(u, r.ThreadId, CommentType.Question).ToList();
+            // The app names a question thread by its question's id.
+            var asked = FindComment(u, r.ThreadId).Comment;
+            var comments = Thread(u, asked is { IsQuestion: true } ? asked.CommentFK : r.ThreadId, CommentType.Question).ToList();
             var question = comments.FirstOrDefault(c => c.IsQuestion);
             if (question is null) return Missing();
             var answer = comments.FirstOrDefault(c => !c.IsQuestion);
             return new ConversationThread
             {
                 QuestionText = question.CommentText, QuestionUserInfo = question.UserInfoData, QuestionDateTime = question.CommentDateTime,
-                AnswerText = answer?.CommentText, AnswerUserInfo = answer?.UserInfoData, AnswerDateTime = answer?.CommentDateTime ?? default,
+                AnswerText = answer?.CommentText ?? "", AnswerUserInfo = answer?.UserInfoData, AnswerDateTime = answer?.CommentDateTime ?? default,
                 CommentMobileList = comments.Where(c => c != question && c != answer).ToList()
             };
         });
@@ -642,9 +647,12 @@ public static partial class Program
             var p = Of(u, r.ProjectId);
             if (p is null || string.IsNullOrWhiteSpace(r.CommentText) && r.FileAttachmentList is not { Length: > 0 })
                 return new UpdateCommentOperationResult { ValidationError = true, ValidationErrorList = [0] };
-            // A new message (no thread yet) starts the project's own thread.
-            var comment = NewComment(u, r.AssociationId > 0 ? r.AssociationId : p.Info.ProjectId, r.CommentType, r.CommentText, r.IsVisibleToClient || u.UserType == UserType.Client, r.IsVisibleToPartner || u.UserType == UserType.Partner);
-            comment.IsQuestion = r.CommentType == CommentType.Question && !Thread(u, r.AssociationId, CommentType.Question).Any();
+            // A new message (no thread yet) starts the project's own thread; a reply to a question
+            // joins its question's thread.
+            var threadId = r.AssociationId > 0 ? r.AssociationId : p.Info.ProjectId;
+            if (r.CommentType == CommentType.Question && FindComment(u, threadId).Comment is { IsQuestion: true } asked) threadId = asked.CommentFK;
+            var comment = NewComment(u, threadId, r.CommentType, r.CommentText, r.IsVisibleToClient || u.UserType == UserType.Client, r.IsVisibleToPartner || u.UserType == UserType.Partner);
+            comment.IsQuestion = r.CommentType == CommentType.Question && !Thread(u, threadId, CommentType.Question).Any();
             comment.FileAttachmentList = [.. r.FileAttachmentList ?? []];
             comment.HasAttachments = comment.FileAttachmentList.Count > 0;
             comment.MentionList = (r.AtMentionedUserList ?? []).Select(m => new CommentMention { UserId = m.UserOId, UserDisplayName = m.DisplayName }).ToList();

@@ -567,6 +567,10 @@ public class ConversationThreadPageViewModel : MessageBaseViewModel, IConversati
     }
     private async Task RefreshOnlyPendingMessageAsync()
     {
+        // A message sent from the compose page signals this model before it shows any thread.
+        if (_transferred is null)
+            return;
+
         var finalComments = new List<Comment>();
 
         // Fetch from remote only (no local persistence for comments)

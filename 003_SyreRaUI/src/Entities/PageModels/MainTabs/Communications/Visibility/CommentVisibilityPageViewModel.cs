@@ -468,9 +468,9 @@ public class CommentVisibilityPageViewModel : NavigatingViewModel, ICommentVisib
     /// </summary>
     private async Task UpdateUIAsync()
     {
-        // The move button shows only for builders, and only when the comment is not a legacy move
-        // type and has no moved text.
-        IsMoveCommentButtonVisible = UserType.Builder ==
+        // The move button shows only for builders (the contractor's users, whose type is
+        // Contractor), and only when the comment is not a legacy move type and has no moved text.
+        IsMoveCommentButtonVisible = UserType.Contractor ==
                                      UserData?.CurrentUserType &&
                                      SelectedComment.CommentTypeId != SyreRa.Core.Entities.Enums.CommentType
                                          .CommunicationLegacyMove &&
@@ -478,8 +478,8 @@ public class CommentVisibilityPageViewModel : NavigatingViewModel, ICommentVisib
                                          .CommentMovedTextExists;
         ClientMessageVisibility = _trasferredData.Comment.IsVisibleToClient;
         PartnerMessageVisibility = _trasferredData.Comment.IsVisibleToPartner;
-        IsPageHeaderVisible = UserType.Builder == UserData?.CurrentUserType;
-        var isAdminHero = UserType.Builder == UserData?.CurrentUserType;
+        IsPageHeaderVisible = UserType.Contractor == UserData?.CurrentUserType;
+        var isAdminHero = UserType.Contractor == UserData?.CurrentUserType;
         // Builders can edit partners only while partner visibility is Hidden or SpecificUsers.
         IsUpdatePartnerVisible = isAdminHero &&
                                  (ConversationVisibilityType.Hidden ==
