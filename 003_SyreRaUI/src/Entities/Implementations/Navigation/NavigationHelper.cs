@@ -204,7 +204,7 @@ namespace SyreRa.UI.Entities.Implementations.Navigation
             CurrentPage = page;
         }
         public async Task NavigateAndRemovePreviousAsync<T>(INavigation navigation, ParentPageKey key,
-            object commandParameter,
+            object commandParameter = null,
             object loadParameter = null) where T : class, INavigatingViewModel
         {
             // None would bypass the reusable-model path, so the key overloads reject it.

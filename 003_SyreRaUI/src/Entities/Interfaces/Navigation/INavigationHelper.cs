@@ -27,7 +27,7 @@ namespace SyreRa.UI.Entities.Interfaces.Navigation
         /// ParentPageKey keys the target model, so the same model type can have separate instances
         /// under different parent pages.
         /// </summary>
-        Task NavigateAndRemovePreviousAsync<T>(INavigation navigation, ParentPageKey key, object commandParameter, object loadParameter = null) where T : class, INavigatingViewModel;
+        Task NavigateAndRemovePreviousAsync<T>(INavigation navigation, ParentPageKey key, object commandParameter = null, object loadParameter = null) where T : class, INavigatingViewModel;
         Task NavigateModalAndRemovePreviousAsync<T>(INavigation navigation, object commandParameter, object loadParameter = null) where T : class, INavigatingViewModel;
         Task NavigateModalAndRemovePreviousAsync<T>(INavigation navigation, ParentPageKey key, object commandParameter, object loadParameter = null) where T : class, INavigatingViewModel;
         Task NavigateAsync<T>(INavigation navigation, object commandParameter = null, bool isAnalyticsTracked = false, object loadParameter = null) where T : class, INavigatingViewModel;
