@@ -56,6 +56,7 @@ public static partial class Program
         MapSettings(api.MapGroup("Settings"), state);
         MapContacts(api, state);
         MapProjects(api, state);
+        MapChangeOrderScreens(api, state);
 
         // Files uploaded through FilesService/UploadFiles.
         app.MapGet("/files/{id:int}", (int id) => state.Files.TryGetValue(id, out var bytes) ? Results.Bytes(bytes, "application/octet-stream") : Results.NotFound());

@@ -170,9 +170,7 @@ namespace SyreRa.UI.Initializers
             navigationHelper.Register<IChangeOrderDetailsPageViewModel, ChangeOrderDetailsPage, ChangeOrderDetailsPageViewModel>();
             navigationHelper.Register<IChangeOrderDetailsWebViewPageViewModel, ChangeOrderDetailsWebViewPage, ChangeOrderDetailsWebViewPageViewModel>();
             navigationHelper.Register<IChangeOrderLineItemDetailsPageViewModel, ChangeOrderLineItemDetailsPage, ChangeOrderLineItemDetailsPageViewModel>();
-#if NOT_YET_COMPILED
             navigationHelper.Register<IChangeOrderListPageViewModel, ChangeOrderListPage, ChangeOrderListPageViewModel>();
-#endif
             navigationHelper.Register<IEventHistoryPageViewModel, EventHistoryPage, EventHistoryPageViewModel>();
             navigationHelper.Register<IFilesListPageViewModel, FilesListPage, FilesListPageViewModel>();
             navigationHelper.Register<IJobLogListPageViewModel, JobLogListPage, JobLogListPageViewModel>();

@@ -1,24 +1,11 @@
-using Core.Context.MainTabs.Projects.ChangeOrders;
 using SyreRa.Components.RowDisplays;
 using SyreRa.Components.Search;
-using SyreRa.Components.Shimmer;
-using SyreRa.UI.Background;
-using SyreRa.UI.ContentViews.HeaderViews;
-using SyreRa.UI.Converters.General;
-using SyreRa.UI.Converters.MainTabs.Projects.ChangeOrders;
 using SyreRa.UI.Entities.Interfaces.MainTabs.Projects.ChangeOrders;
-using SyreRa.UI.Names;
-using SyreRa.UI.Pages.MainTabs.Historical;
-using SyreRa.UI.Services;
 using FFImageLoading.Maui;
-using FFImageLoading.Svg.Maui;
 using Microsoft.Maui.Controls.Xaml;
 using Microsoft.Maui.Layouts;
-using Syncfusion.Maui.Inputs;
 using SkiaSharp.Extended.UI.Controls;
 using Microsoft.Maui.Controls.Maps;
-using Components.Models;
-using SyreRa.Components.RowGroupDisplays;
 
 namespace SyreRa.UI.Pages.MainTabs.Projects.ChangeOrders;
 
@@ -26,19 +13,6 @@ namespace SyreRa.UI.Pages.MainTabs.Projects.ChangeOrders;
 public partial class ChangeOrderListPage : BaseAppPage<IChangeOrderListPageViewModel>
 {
 	
-
-	private void Init()
-	{
-        rowLoader.LoadAction = LoadDataTemplate;
-    }
-
-    void OnChangeOrderSelectedItemChanged(object sender, EventArgs e)
-    {
-        // Navigation runs through the row command, so the selection is cleared here. Clearing it
-        // lets the same row be tapped again; setting null can re-raise this handler, which only
-        // sets null again.
-        mobileChangeOrderCollectionView.SelectedItem = null;
-    }
 
     public object LoadDataTemplate()
     {

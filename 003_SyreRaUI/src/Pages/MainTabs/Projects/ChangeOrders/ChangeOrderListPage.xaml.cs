@@ -1,4 +1,3 @@
-using SyreRa.Components.Keyboard;
 using SyreRa.Components.Search;
 using SyreRa.Components.Toolbar;
 using SyreRa.UI.ContentViews;
@@ -6,7 +5,6 @@ using SyreRa.UI.Entities;
 using SyreRa.UI.Entities.Interfaces.MainTabs.Projects.ChangeOrders;
 using SyreRa.UI.Pages;
 using SyreRa.UI.Selectors;
-using SyreRa.UI.Utilities.Config;
 using Components.Shimmer;
 
 namespace SyreRa.UI.Pages.MainTabs.Projects.ChangeOrders;
@@ -18,49 +16,6 @@ public partial class ChangeOrderListPage : BaseAppPage<IChangeOrderListPageViewM
     private SyreRaSearchView SearchView;
 
     public ChangeOrderListPage() => InitializeComponent();
-
-    public ChangeOrderListPage(IChangeOrderListPageViewModel changeOrderListPageViewModel) : this()
-    {
-        ViewModel = changeOrderListPageViewModel;
-        // These view-model events are handled on the page because they change the search view
-        // directly rather than through bindings.
-        ViewModel.CancelSearch += OnCancelSearch;
-        ViewModel.ShowNoChangeOrdersFound += ShowNoChangeOrdersFound;
-
-        if (ViewModel.CanChangeOrderBeDeleted)
-        {
-            // Swipe bindings are built only when deletion is allowed, so without that permission
-            // the swipe delete action has no bound name or icon.
-            _swipeDeleteActionNameBinding = new Binding
-            {
-                Source = ViewModel.DeleteChangeOrderPopup,
-                Path = nameof(ViewModel.DeleteChangeOrderPopup.SwipeDeleteActionName)
-            };
-
-            _swipeDeleteActionImageBinding = new Binding
-            {
-                Source = ViewModel.DeleteChangeOrderPopup,
-                Path = nameof(ViewModel.DeleteChangeOrderPopup.SwipeDeleteActionIconSource)
-            };
-        }
-
-        if (ViewModel.IsInvoicesEnabled)
-        {
-            // The sync swipe action is bound only when invoices are enabled and otherwise stays
-            // unbound.
-            _syncFinancialsActionNameBinding = new Binding
-            {
-                Source = ViewModel.SyncFinancialsButton,
-                Path = nameof(ViewModel.SyncFinancialsButton.SwipeSyncActionName)
-            };
-
-            _syncFinancialsActionImageBinding = new Binding
-            {
-                Source = ViewModel.SyncFinancialsButton,
-                Path = nameof(ViewModel.SyncFinancialsButton.SwipeActionIconSource)
-            };
-        }
-    }
 
     private void InitializeComponent()
     {
@@ -139,7 +94,7 @@ public partial class ChangeOrderListPage : BaseAppPage<IChangeOrderListPageViewM
             HasUnevenRows = true,
             IsGroupingEnabled = true,
             GroupHeaderTemplate = groupHeaderTemplateSelector,
-            ItemTemplate = new DataTemplate(LoadChangeOrderItemTemplate)
+            ItemTemplate = new DataTemplate(LoadDataTemplate)
         };
         Grid.SetRow(changeOrderListView, 1);
         changeOrderListView.SetBinding(ListView.IsRefreshingProperty, "IsRefreshing");
@@ -187,6 +142,28 @@ public partial class ChangeOrderListPage : BaseAppPage<IChangeOrderListPageViewM
     }
 
     /// <summary>
+    /// A group of approved or declined change orders is headed by its status; the others have an
+    /// empty header.
+    /// </summary>
+    private object LoadChangeOrderGroupHeaderTemplate()
+    {
+        var headerLabel = new Label
+        {
+            Margin = new Thickness(12, 8),
+            FontAttributes = FontAttributes.Bold
+        };
+        headerLabel.SetBinding(Label.TextProperty, "Key");
+        return new ViewCell { View = headerLabel };
+    }
+
+    private object LoadEmptyItemTemplate() => new ViewCell { View = new ContentView { HeightRequest = 0 } };
+
+    /// <summary>
+    /// A tap outside the search bar closes its keyboard.
+    /// </summary>
+    private void OnPageTapped(object sender, TappedEventArgs e) => SearchView.Unfocus();
+
+    /// <summary>
     /// Disabling the search view stops searching and filtering when the project has no change
     /// orders to search.
     /// </summary>
@@ -196,7 +173,7 @@ public partial class ChangeOrderListPage : BaseAppPage<IChangeOrderListPageViewM
     {
         // The text is cleared before the cancel command runs so the command never sees the old
         // search text.
-        SearchView.SearchBarText = string.Empty;
-        SearchView.CancelSearchCommand.Execute(null);
+        SearchView.SearchText = string.Empty;
+        SearchView.CancelSearch.Execute(null);
     }
 }
