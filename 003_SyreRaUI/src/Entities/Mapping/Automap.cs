@@ -96,7 +96,8 @@ namespace SyreRa.UI.Entities.Mapping
                 .ForPath(dest => dest.Owner.TypeId, opts => opts.MapFrom(src => src.OwnedByUserId))
                 .ForPath(dest => dest.ProjectType.TypeId, opts => opts.MapFrom(src => src.ProjectTypeId))
                 .ForPath(dest => dest.OpportunityProject, opts => opts.MapFrom(src => src.AssociatedProject))
-                .ForPath(dest => dest.LeadRating.TypeId, opts => opts.MapFrom(src => src.LeadRatingId));
+                .ForPath(dest => dest.LeadRating.TypeId, opts => opts.MapFrom(src => src.LeadRatingId))
+                .ForMember(dest => dest.SaleProbablity, opts => opts.MapFrom(src => src.SaleProbability));
 
             // Map between BudgetActual and BudgetActualDisplayModel with explicit matching
             cfg.CreateMap<Core.Entities.Responses.Projects.Financials.BudgetActual, BudgetActualDisplayModel>()

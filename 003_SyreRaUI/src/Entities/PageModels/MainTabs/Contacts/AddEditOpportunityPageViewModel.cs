@@ -76,9 +76,19 @@ public sealed class AddEditOpportunityPageViewModel : NavigatingViewModel, IAddE
         {
             if (value is not ContactOpportunityDisplayModel dataToTransfer) return;
 
+            // The pickers select their own items, so the opportunity's picks become the items
+            // with the same ids (a pick that is in no list stays as it is).
+            dataToTransfer.LeadStage = GetPickerItem(AvailableLeadStages, dataToTransfer.LeadStage);
+            dataToTransfer.LeadRating = GetPickerItem(AvailableLeadRatings, dataToTransfer.LeadRating);
+            dataToTransfer.LeadSource = GetPickerItem(AvailableLeadSources, dataToTransfer.LeadSource);
+            dataToTransfer.ProjectType = GetPickerItem(AvailableProjectTypes, dataToTransfer.ProjectType);
+            dataToTransfer.Owner = GetPickerItem(AvailableActiveUsers, dataToTransfer.Owner);
             SelectedOpportunity = dataToTransfer;
         }
     }
+
+    private static SelectableItemDisplayModel GetPickerItem(IEnumerable<SelectableItemDisplayModel> items, SelectableItemDisplayModel pick) =>
+        pick is null ? null : items.FirstOrDefault(i => i.TypeId == pick.TypeId) ?? pick;
 
     /// <summary>
     /// Gets the Format of the date to use.
