@@ -30,7 +30,7 @@ public class EstimateSelectionOption
 
     public int OptionId { get; set; }
 
-    public List<FileAttachment>? FileAttachmentList { get; set; }
+    public List<FileAttachment>? FileAttachmentList { get; set; } = new();
 
     public int EstimateId { get; set; }
 }

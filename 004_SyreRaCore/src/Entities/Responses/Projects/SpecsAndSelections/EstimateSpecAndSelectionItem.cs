@@ -17,7 +17,7 @@ public class EstimateSpecAndSelectionItem
 
     public List<EstimateSelectionOption> SelectionOptionList { get; set; } = new();
 
-    public List<FileAttachment>? FileAttachmentList { get; set; }
+    public List<FileAttachment>? FileAttachmentList { get; set; } = new();
 
     public string Name { get; set; }
 
