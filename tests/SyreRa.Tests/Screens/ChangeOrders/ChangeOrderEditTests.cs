@@ -1,5 +1,4 @@
 using Microsoft.Extensions.DependencyInjection;
-using SyreRa.Components.DisplayModels;
 using SyreRa.Core.Entities.Enums;
 using SyreRa.Core.Entities.Interfaces.Common;
 using SyreRa.Core.Entities.Interfaces.Repositories.ChangeOrderServices;
@@ -13,7 +12,6 @@ using SyreRa.Core.Services;
 using SyreRa.Tests.Core;
 using SyreRa.Tests.Screens.Start;
 using SyreRa.UI.Entities.DataTransfer.MainTabs.Projects.ChangeOrders;
-using SyreRa.UI.Entities.DataTransfer.Settings;
 using SyreRa.UI.Entities.Implementations.Common;
 using SyreRa.UI.Entities.Interfaces;
 using SyreRa.UI.Entities.Interfaces.Common;
@@ -22,6 +20,7 @@ using SyreRa.UI.Entities.Interfaces.MainTabs.Projects.Selections;
 using SyreRa.UI.Entities.Interfaces.Navigation;
 using SyreRa.UI.Entities.Interfaces.Platform;
 using SyreRa.UI.Entities.PageModels.MainTabs.Projects.ChangeOrders;
+using SyreRa.UI.Entities.PageModels.Settings;
 
 namespace SyreRa.Tests.Screens.ChangeOrders;
 
@@ -108,8 +107,10 @@ public class ChangeOrderEditTests : IAsyncLifetime
         charge.ClientPrice = 150;
         charge.SelectedChargeType = charge.AvailableChargeTypes.Single(t => t.Description == "Overhead");
         charge.NavigateToAccountingCodeSettingsPage.Execute(null);
-        ((AccountSettingsDataTransfer)Sent(nameof(INavigationHelper.NavigateAsync))).GetSelectedItemMethod(new AccountSettingsDataTransfer
-            { Type = AccountingSettingsType.CostCodes, ItemDisplay = new SelectableItemDisplayModel { TypeId = 10, Description = "01 Site work" } });
+        var codes = new AccountSettingsPageViewModel(new SettingsService(_session.Analytics, _session.Device, _session.Http), _session.Analytics,
+            Fake<IMessageDialogService>.Create().Object, _session.UserData, _navigation.Object) { TransferredData = Sent(nameof(INavigationHelper.NavigateAsync)) };
+        await Loaded(codes);
+        codes.UpdateSelectedAccountingSetting.Execute(codes.SelectableItems.Single(c => c.Description == "01 Site work"));
         var calls = _navigation.Calls.Count;
         charge.PopOutToAddEditChangeOrder.Execute(null);
         for (var waited = 0; _navigation.Calls.Skip(calls).All(c => c.Name != nameof(INavigationHelper.SendDataToModel)) && waited < 10000; waited += 20)

@@ -544,7 +544,7 @@ public class COAddEditExtraChargePageViewModel : NavigatingViewModel, ICOAddEdit
     private void UpdateSelectedAccountingCode(AccountSettingsDataTransfer data)
     {
         // Only cost code selections apply here. Other accounting settings types are ignored.
-        if (data.Type is not AccountingSettingsType.CostCodes) return;
+        if (data.Type is not AccountingSettingsType.AccountingCode) return;
         
         AccountingCode.Description = data.ItemDisplay.Description;
         AccountingCode.TypeId = data.ItemDisplay.TypeId;
@@ -649,7 +649,7 @@ public class COAddEditExtraChargePageViewModel : NavigatingViewModel, ICOAddEdit
         BlockExecutingAppearingCommand = true;
         var data = new AccountSettingsDataTransfer
         {
-            Type = AccountingSettingsType.CostCodes,
+            Type = AccountingSettingsType.AccountingCode,
             GetSelectedItemMethod = UpdateSelectedAccountingCode,
             ItemDisplay = AccountingCode.Description.IsEmpty() ? new SelectableItemDisplayModel() { TypeId = -1 } : AccountingCode
         };
