@@ -21,5 +21,9 @@ public enum PurchaseOrderStatusType
     Any,
     Submitted,
     Received,
-    Closed
+    Closed,
+    Billed,
+    ReadyToPay,
+    Paid,
+    CreditUsed
 }

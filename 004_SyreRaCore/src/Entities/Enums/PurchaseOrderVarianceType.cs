@@ -3,5 +3,6 @@ namespace SyreRa.Core.Entities.Enums;
 public enum PurchaseOrderVarianceType
 {
     Any,
-    None
+    None,
+    Variance
 }

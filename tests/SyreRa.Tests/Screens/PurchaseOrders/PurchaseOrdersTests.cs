@@ -119,6 +119,30 @@ public class PurchaseOrdersTests : IAsyncLifetime
     }
 
     [Fact]
+    public async Task TheStatusFilterNarrowsTheList()
+    {
+        await _service.UpdatePurchaseOrderAsync(new PurchaseOrderDetails { ProjectOId = 101, Title = "Cabinets", PurchaseOrderStatusType = PurchaseOrderStatusType.Draft }, false);
+        var list = new PurchaseOrdersPageViewModel(_service, _project, _session.Analytics, _dialog.Object, _session.UserData, _navigation.Object);
+        await Loaded(list);
+        var filter = new PurchaseOrdersFilterPageViewModel(_session.Analytics, _dialog.Object, _session.UserData, _navigation.Object);
+
+        async Task<string[]> Filtered(string status)
+        {
+            list.NavigateToFilterPage.Execute(null);
+            filter.TransferredData = Sent(nameof(INavigationHelper.NavigateAsync));
+            await Loaded(filter);
+            filter.SelectedPurchaseOrderStatusType = filter.PurchaseOrderStatusTypeList.Single(s => s.Description == status);
+            filter.PopoutToPurchaseOrdersPage.Execute(null);
+            list.ReceiveData<IPurchaseOrdersFilterPageViewModel>(Sent(nameof(INavigationHelper.SendDataToModel)));
+            await Loaded(list);
+            return [.. list.PurchaseOrdersDisplayList.SelectMany(g => g).Select(o => o.FirstLabelText)];
+        }
+
+        Assert.Equal(["PO-1 Plumbing rough-in"], await Filtered("Released"));
+        Assert.Equal(["-2 Cabinets"], await Filtered("Draft"));
+    }
+
+    [Fact]
     public async Task AnOrderIsAddedWithALineItemAndTheLineItemEdited()
     {
         var order = AddEdit();

@@ -20,7 +20,7 @@ public static class PurchaseOrdersConversionExtensions
         ThirdLabelText = TranslateExtension.GetValue(purchaseOrderBasicInfo.PurchaseOrderStatusType.ToString(), false, false),
         ShowChevron = true,
         PurchaseOrderTotal = purchaseOrderBasicInfo.Total,
-		ItemType = purchaseOrderBasicInfo.PurchaseOrderStatusType is Core.Entities.Enums.PurchaseOrderStatusType.Declined or Core.Entities.Enums.PurchaseOrderStatusType.Voided ? $"{TranslateExtension.GetValue("Declined", true, false)} & {TranslateExtension.GetValue("Voided", true, false)}" : string.Empty,
+		ItemType = purchaseOrderBasicInfo.PurchaseOrderStatusType is Core.Entities.Enums.PurchaseOrderStatusType.Declined or Core.Entities.Enums.PurchaseOrderStatusType.Void ? $"{TranslateExtension.GetValue("Declined", true, false)} & {TranslateExtension.GetValue("Voided", true, false)}" : string.Empty,
 		PurchaseOrderStatusType = purchaseOrderBasicInfo.PurchaseOrderStatusType,
         ItemId = purchaseOrderBasicInfo.PurchaseOrderId,
         IssuedTo = purchaseOrderBasicInfo.ContractorPartnerID,
