@@ -19,6 +19,7 @@ using SyreRa.UI.Entities.Interfaces.MainTabs.Projects.ChangeOrders;
 using SyreRa.UI.Entities.Interfaces.MainTabs.Projects.Selections;
 using SyreRa.UI.Entities.Interfaces.Navigation;
 using SyreRa.UI.Entities.Interfaces.Platform;
+using SyreRa.UI.Entities.PageModels.Base;
 using SyreRa.UI.Entities.PageModels.MainTabs.Projects.ChangeOrders;
 using SyreRa.UI.Entities.PageModels.Settings;
 
@@ -35,6 +36,7 @@ public class ChangeOrderEditTests : IAsyncLifetime
     private ChangeOrdersService _service;
     private readonly Fake<INavigationHelper> _navigation = Fake<INavigationHelper>.Create();
     private readonly Fake<ICustomAlertHelper> _alert = Fake<ICustomAlertHelper>.Create();
+    private readonly Fake<IMessageDialogService> _dialog = Fake<IMessageDialogService>.Create();
     private readonly CurrentProjectHelper _project = new() { ProjectId = 101, ProjectCurrencySymbol = "$", ProjectChangeOrdersPluralName = "Change orders" };
 
     public async Task InitializeAsync()
@@ -63,7 +65,7 @@ public class ChangeOrderEditTests : IAsyncLifetime
         var order = new AddEditChangeOrderPageViewModel(Fake<ISpecsAndSelectionsService>.Create().Object, _alert.Object,
             new ValidationHelper(Fake<IResourcesHelper>.Create().Object), Fake<IContractorListServiceRepository>.Create().Object, approvers.Object, _service,
             Fake<IShareFileService>.Create().Object, Fake<IFileDownloadService>.Create().Object, _project, _session.Analytics,
-            Fake<IMessageDialogService>.Create().Object, _session.UserData, _navigation.Object)
+            _dialog.Object, _session.UserData, _navigation.Object)
             { TransferredData = new AddEditChangeOrderPageDataTransfer { ChangeOrderId = changeOrderId, IsDraftChangeOrder = changeOrderId > 0 } };
         await Loaded(order);
         return order;
@@ -75,6 +77,19 @@ public class ChangeOrderEditTests : IAsyncLifetime
         order.SaveDraft.Execute(null);
         for (var waited = 0; _navigation.Calls.Count == calls && _alert.Calls.Count == 0 && waited < 10000; waited += 20)
             await Task.Delay(20);
+    }
+
+    /// <summary>
+    /// Taps the add/edit page's add-extra-charge button and opens the extra charge page it asks for.
+    /// </summary>
+    private async Task<COAddEditExtraChargePageViewModel> AddExtraCharge(AddEditChangeOrderPageViewModel order)
+    {
+        order.NavigateToAddExtraChargePage.Execute(true);
+        var charge = new COAddEditExtraChargePageViewModel(_alert.Object, new ValidationHelper(Fake<IResourcesHelper>.Create().Object),
+            new FinancialServiceRepository(new ProjectFinancialsService(_session.Http), _session.UserData), _project, _session.Analytics,
+            _dialog.Object, _session.UserData, _navigation.Object) { TransferredData = Sent(nameof(INavigationHelper.NavigateAsync)) };
+        await Loaded(charge);
+        return charge;
     }
 
     private async Task<int> IdOf(string name) => (await new ProjectClientService(_session.Http).GetEntitiesInfoForProject(101, [ItemType.ChangeOrder]))
@@ -97,11 +112,7 @@ public class ChangeOrderEditTests : IAsyncLifetime
 
         order = await Open(id);
         Assert.Equal(("Edit change order", "Outlets"), (order.PageTitle, Assert.Single(order.DisplayModel.ChangeOrderLineItemList).FirstLabelText));
-        order.NavigateToAddExtraChargePage.Execute(true);
-        var charge = new COAddEditExtraChargePageViewModel(_alert.Object, new ValidationHelper(Fake<IResourcesHelper>.Create().Object),
-            new FinancialServiceRepository(new ProjectFinancialsService(_session.Http), _session.UserData), _project, _session.Analytics,
-            Fake<IMessageDialogService>.Create().Object, _session.UserData, _navigation.Object) { TransferredData = Sent(nameof(INavigationHelper.NavigateAsync)) };
-        await Loaded(charge);
+        var charge = await AddExtraCharge(order);
         Assert.Equal("Create extra charge", charge.PageTitle);
         charge.Description = "Permit";
         charge.ClientPrice = 150;
@@ -126,15 +137,29 @@ public class ChangeOrderEditTests : IAsyncLifetime
     }
 
     [Fact]
-    public async Task SavingWithoutANameShowsTheCodesMessageAndSavesNothing()
+    public async Task EmptyRequiredFieldsShowTheCodesMessagesAndNothingIsSaved()
     {
         var order = await Open(0);
         await SaveDraft(order);
 
-        var expected = new ValidationHelper(Fake<IResourcesHelper>.Create().Object).GetChangeOrderValidationErrorModel([-4003], "Change orders", false);
-        // The phone is Android, where the message shows in the app's own alert.
+        var validation = new ValidationHelper(Fake<IResourcesHelper>.Create().Object);
+        var expected = validation.GetChangeOrderValidationErrorModel([-4003], "Change orders", false);
+        // The phone is Android, where the change order's message shows in the app's own alert.
         var shown = Assert.Single(_alert.Calls, c => c.Name == nameof(ICustomAlertHelper.DisplayCustomAlertAsync));
         Assert.Equal((expected.Title, expected.Content), ((string)shown.Args[1], (string)shown.Args[2]));
         Assert.Single(await new ProjectClientService(_session.Http).GetEntitiesInfoForProject(101, [ItemType.ChangeOrder]));
+
+        // With budget tracking on, an extra charge needs its description, price, charge type and
+        // accounting code; the extra charge's message shows in the standard dialog.
+        var charge = await AddExtraCharge(order);
+        var calls = _navigation.Calls.Count;
+        charge.PopOutToAddEditChangeOrder.Execute(null);
+        for (var waited = 0; _dialog.Calls.Count == 0 && waited < 10000; waited += 20)
+            await Task.Delay(20);
+        expected = validation.GetExtraChargeValidationErrorMessage(new[] { "Description", "Client_Price", "ChargeTypeLabelText", "Accounting_Code" }
+            .Select(k => NavigatingViewModel.GetTranslation(k)).ToList(), NavigatingViewModel.GetTranslation("Error_ExtraCharge_Body"));
+        shown = Assert.Single(_dialog.Calls, c => c.Name == nameof(IMessageDialogService.ShowMessage));
+        Assert.Equal((expected.Title, expected.Content), ((string)shown.Args[0], (string)shown.Args[1]));
+        Assert.Empty(_navigation.Calls.Skip(calls));
     }
 }
