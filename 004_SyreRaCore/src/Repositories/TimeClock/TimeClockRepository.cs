@@ -652,8 +652,9 @@ namespace SyreRa.Core.Repositories.TimeClock
 			}
 			else
 			{
-				// Newest day first, which the Insert(0, ...) in AddNewTimeClockDayEntry relies on.
-				allDayEntries.EntryDayList = allDayEntries.EntryDayList?.OrderByDescending(x => x.EntryDate).ToList();
+				// Newest day first, which the Insert(0, ...) in AddNewTimeClockDayEntry relies on. The
+				// document as first initialized holds no day list yet.
+				allDayEntries.EntryDayList = allDayEntries.EntryDayList?.OrderByDescending(x => x.EntryDate).ToList() ?? [];
 			}
 
 			// A clone, so the conversion of times to local for display does not touch the entry

@@ -53,17 +53,17 @@ public class ClockTabTests : IAsyncLifetime
     }
 
     private bool _offline;
+    private readonly Dictionary<string, object> _stored = new() { ["IsOfflineStorageEnabled"] = true, ["IsOfflineTimeClockEnabled"] = true };
     private TimeClockService _service;
     private TimeClockRepository _repository;
 
     /// <summary>
-    /// The Clock tab as the app builds it, over the stored time clock data and a local store; the
-    /// Entries tab has loaded the days a clock-in is added to.
+    /// The Clock tab as the app builds it, over the stored time clock data and a new local store.
     /// </summary>
     private async Task<NewTimeClockViewModel> OpenAsync()
     {
         // The tab re-reads the stored time clock data before clocking in.
-        var stored = new Dictionary<string, object> { ["IsOfflineStorageEnabled"] = true, ["IsOfflineTimeClockEnabled"] = true };
+        var stored = _stored;
         var persisted = Fake<IPersistedDataWrapper>.Create()
             .On(nameof(IPersistedDataWrapper.GetObject), args => stored.GetValueOrDefault((string)args[0], args[1]))
             .On(nameof(IPersistedDataWrapper.PersistObject), args => { stored[(string)args[0]] = args[1]; return true; })
@@ -83,7 +83,6 @@ public class ClockTabTests : IAsyncLifetime
         automap.Initialize(new MapperConfigurationExpression());
         _repository = new TimeClockRepository(_service, storage, _session.Analytics);
         CoreInitializer.Container = new ServiceCollection().AddSingleton<ITimeClockRepository>(_repository).AddSingleton(persisted).BuildServiceProvider();
-        await _repository.GetTimeClockDayEntries(DateTime.Today.AddDays(-30), DateTime.Today, []);
         var model = new NewTimeClockViewModel(Fake<INewLocationHelper>.Create().Object, persisted, new TimeClockHelper(),
             new DateTimeHelper(), Fake<IToastHelper>.Create().Object, _session.Device, _session.Analytics,
             Fake<IMessageDialogService>.Create().Object, _session.UserData, Fake<INavigationHelper>.Create().Object, automap.Mapper,
@@ -107,11 +106,27 @@ public class ClockTabTests : IAsyncLifetime
         model.ClockIn.Execute(null);
         await WaitAsync(() => model.ShowClockOutView);
 
-        Assert.Equal(11, (await OpenEntryOnServerAsync()).CostCodeId);
+        var entryId = (await OpenEntryOnServerAsync()).TimeEntryId.Value;
+        _stored["LastSavedNotes"] = "Framed the east wall";
         model.ClockOut.Execute(null);
         await WaitAsync(() => model.ShowClockInView);
-
         Assert.Null(await OpenEntryOnServerAsync());
+
+        // The Entries tab lists it, and its details show the activity and the clock-out notes.
+        var entries = new TimeClockEntriesViewModel(Fake<IPermissionsHelper>.Create().Object, _repository, _session.Analytics,
+            _session.UserData, Fake<INavigationHelper>.Create().Object);
+        entries.Load.Execute(null);
+        await WaitAsync(() => entries.LoadCompleted || entries.ShowErrorScreen);
+        Assert.Contains("02 Framing", entries.EntriesDisplayList.SelectMany(day => day).Select(e => e.SecondLabelText));
+        var details = new TimeEntryDetailsPageViewModel(Fake<INewLocationHelper>.Create().Object, new DateTimeHelper(),
+            CoreInitializer.Container.GetService<IPersistedDataWrapper>(), Fake<IToastHelper>.Create().Object, _session.Analytics,
+            Fake<IMessageDialogService>.Create().Object, _session.UserData, Fake<INavigationHelper>.Create().Object, _repository)
+        {
+            TransferredData = new Tuple<TimeClockEntry, bool, bool>(await _repository.GetTimeClockEntryDetails(entryId), false, true)
+        };
+        details.Load.Execute(null);
+        await WaitAsync(() => details.LoadCompleted || details.ShowErrorScreen);
+        Assert.Equal(("02 Framing", "Framed the east wall"), (details.ActivityName, details.Note));
     }
 
     /// <summary>

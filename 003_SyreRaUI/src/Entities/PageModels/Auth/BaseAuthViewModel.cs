@@ -1,10 +1,14 @@
+using Microsoft.Extensions.DependencyInjection;
+using SyreRa.Core.Entities.Constants;
 using SyreRa.Core.Entities.Interfaces.Data;
 using SyreRa.Core.Entities.Interfaces.Platform;
 using SyreRa.Core.Entities.Interfaces.Repositories;
 using SyreRa.Core.Entities.Interfaces.Repositories.Projects;
 using SyreRa.Core.Entities.Interfaces.Services;
+using SyreRa.Core.Entities.Requests.Features;
 using SyreRa.Core.Entities.Responses;
 using SyreRa.Core.Entities.Responses.Authentication;
+using SyreRa.Core.Initializers;
 using SyreRa.UI.Entities.Interfaces.Auth;
 using SyreRa.UI.Entities.Interfaces.Common;
 using SyreRa.UI.Entities.Interfaces.MainTabs;
@@ -36,8 +40,19 @@ public abstract class BaseAuthViewModel : NavigatingViewModel
 		await authService.UpdateContractorUserInfo();
 		await permissionsHelper.UpdatePermissions();
 
-		if (userData != null)
-			await featureHelper.LoadFeatureData(userData.ContractorId);
+		if (userData == null)
+			return;
+
+		await featureHelper.LoadFeatureData(userData.ContractorId);
+
+		// The offline release toggles, kept where the local store and the time clock's job read
+		// them: the server's documents are kept on the device, and clock-ins made offline queue.
+		var persistedDataWrapper = CoreInitializer.Container?.GetService<IPersistedDataWrapper>();
+		foreach (var (key, toggle) in new[] { ("IsOfflineStorageEnabled", ReleaseToggleNames.MobileOfflineStorage), ("IsOfflineTimeClockEnabled", ReleaseToggleNames.MobileOfflineTimeClock) })
+		{
+			var request = new GetReleaseToggleEnabledRequest { ContractorId = userData.ContractorId, ReleaseToggleName = toggle };
+			persistedDataWrapper?.PersistObject(key, await featureHelper.IsReleaseToggleEnabled(request, true));
+		}
 	}
 
 	/// <summary>

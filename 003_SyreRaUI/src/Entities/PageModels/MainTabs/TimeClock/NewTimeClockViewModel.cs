@@ -162,6 +162,18 @@ public sealed class NewTimeClockViewModel : NavigatingViewModel, INewTimeClockVi
     }
     #endregion Constructors
 
+    /// <summary>
+    /// The commands that wait while the tab is busy are asked again when it stops or starts, so
+    /// the buttons bound to them follow.
+    /// </summary>
+    protected override void OnPropertyChanged([System.Runtime.CompilerServices.CallerMemberName] string propertyName = "")
+    {
+        base.OnPropertyChanged(propertyName);
+        if (propertyName == nameof(IsBusy))
+            foreach (var command in new[] { ClockIn, ClockOut, NotesClicked, Retry }.OfType<BaseCommand>())
+                command.RaiseCanExecuteChanged();
+    }
+
     #region Properties
 
     public override object TransferredData
