@@ -39,6 +39,7 @@ public partial class ChangeOrderListPage : BaseAppPage<IChangeOrderListPageViewM
 
         NavigationPage.SetHasNavigationBar(this, true);
         SetBinding(BindingContextProperty, new Binding("Model", source: ChangeOrderListContentPage));
+        SetBinding(TitleProperty, new Binding("Model.PageTitle", source: ChangeOrderListContentPage));
 
         var createChangeOrderToolbarItem = new HideableToolbarItem
         {
