@@ -50,7 +50,7 @@ public class BudgetMoreDetailsTests : IAsyncLifetime
         for (var waited = 0; !more.LoadCompleted && waited < 10000; waited += 20)
             await Task.Delay(20);
 
-        Assert.Equal(["Add pantry shelving", "Permit fees"], more.BudgetLineItemsList.Select(i => i.DisplayName));
+        Assert.Equal([("Add pantry shelving", 2400m), ("Permit fees", 500m)], more.BudgetLineItemsList.Select(i => (i.DisplayName, i.RevisedBudgetAmount)));
         Assert.Equal(("Details - 01 Site work", "$"), (more.Title, more.UserCurrencySymbol));
 
         // Only a change order's line opens a page: that change order's details.

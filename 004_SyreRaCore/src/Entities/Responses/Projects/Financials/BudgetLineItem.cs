@@ -9,4 +9,11 @@ public class BudgetLineItem
     public int AssociationId { get; set; }
 
     public string DisplayName { get; set; }
+
+    public decimal RevisedBudgetAmount { get; set; }
+
+    /// <summary>
+    /// For an Other or Recurring line: a specification (true) or a selection (false).
+    /// </summary>
+    public bool IsSpecificationSelectionItem { get; set; }
 }
