@@ -2,11 +2,13 @@ using Microsoft.Extensions.DependencyInjection;
 using SyreRa.Core.Entities.Enums;
 using SyreRa.Core.Entities.Interfaces.Common;
 using SyreRa.Core.Entities.Interfaces.Repositories.ChangeOrderServices;
+using SyreRa.Core.Entities.Responses.Comments;
 using SyreRa.Core.Initializers;
 using SyreRa.Core.Repositories;
 using SyreRa.Core.Services;
 using SyreRa.Tests.Core;
 using SyreRa.Tests.Screens.Start;
+using SyreRa.UI.Entities.DataTransfer.MainTabs.Projects.ChangeOrders;
 using SyreRa.UI.Entities.DisplayModels.Projects.ChangeOrders;
 using SyreRa.UI.Entities.Implementations.Common;
 using SyreRa.UI.Entities.Interfaces;
@@ -147,5 +149,31 @@ public class ChangeOrderListTests : IAsyncLifetime
         await Loaded(details);
         Assert.Equal("Too expensive", Assert.Single(details.Approvals).Reason);
         Assert.False(details.CanUserApproveOrDeclineChangeOrder);
+    }
+
+    [Fact]
+    public async Task AChangeOrdersFilesAreAllTickedBeforeItIsSigned()
+    {
+        var files = new ChangeOrderApprovalFilesPageViewModel(Fake<IFileDownloadService>.Create().Object, Fake<IShareFileService>.Create().Object,
+            _session.Analytics, Fake<IMessageDialogService>.Create().Object, _session.UserData, _navigation.Object)
+        {
+            TransferredData = new ChangeOrderApprovalFilesPageDataTransfer
+            {
+                ChangeOrderId = 801, ChangeOrderTitle = "Add pantry shelving",
+                FilesToApprove = [new() { FileAttachmentName = "plan.pdf", IsViewableByClients = true }, new() { FileAttachmentName = "shelf.jpg", IsPhoto = true, IsViewableByClients = true }]
+            }
+        };
+        await Loaded(files);
+        Assert.Equal(2, files.ApprovalsMediaDisplayList.Count);
+        Assert.False(files.IsNextToolBarItemDisplayTextVisible);
+
+        files.ToggleFileSelectionForApproval.Execute(files.ApprovalsMediaDisplayList[0]);
+        Assert.False(files.IsNextToolBarItemDisplayTextVisible);
+        files.ToggleFileSelectionForApproval.Execute(files.ApprovalsMediaDisplayList[1]);
+        Assert.True(files.IsNextToolBarItemDisplayTextVisible);
+
+        files.NavigateToApprovalSignaturePage.Execute(null);
+        var signature = Assert.IsType<ChangeOrderApprovalSignaturePageDataTransfer>(Sent(nameof(INavigationHelper.NavigateModalAsync)));
+        Assert.Equal((801, true), (signature.ChangeOrderId, signature.ContainsApprovedFiles));
     }
 }
