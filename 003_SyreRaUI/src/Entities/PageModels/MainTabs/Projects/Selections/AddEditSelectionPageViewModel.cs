@@ -52,8 +52,8 @@ namespace SyreRa.UI.Entities.PageModels.MainTabs.Projects.Selections
         /// The item and its single option are rebuilt by ResetUIAndSelectionToSave; several
         /// property setters write straight into them, so they must exist before those setters run.
         /// </summary>
-        private EstimateSpecAndSelectionItem _selectionItemToSave;
-        private EstimateSelectionOption _selectionOptionToSave;
+        private EstimateSpecAndSelectionItem _selectionItemToSave = new();
+        private EstimateSelectionOption _selectionOptionToSave = new();
         private ObservableRangeCollection<DefaultTwoRowAmountDisplayModel> _costLineDisplayList;
         private readonly IValidationHelper _validationHelper;
         private readonly ICustomAlertHelper _customAlertHelper;
