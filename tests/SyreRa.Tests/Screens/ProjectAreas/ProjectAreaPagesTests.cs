@@ -8,6 +8,7 @@ using SyreRa.UI.Entities.DataTransfer.MainTabs.Tasks;
 using SyreRa.UI.Entities.Interfaces.MainTabs.Projects.Schedule.NewScheduleTasks;
 using SyreRa.UI.Entities.Interfaces.MainTabs.Projects.Selections;
 using SyreRa.UI.Entities.Interfaces.Navigation;
+using SyreRa.UI.Pages.MainTabs.Projects;
 using SyreRa.UI.Pages.MainTabs.Projects.Schedule.NewScheduleTasks;
 using SyreRa.UI.Pages.MainTabs.Projects.Selections;
 
@@ -60,6 +61,17 @@ public class ProjectAreaPagesTests : IAsyncLifetime
         Assert.IsType<AddEditSelectionPage>(_phone.CurrentPage);
         Assert.Contains("Kitchen", screen.Render());
         Assert.Contains("Subway tile", screen.Render());
+    }
+
+    [Fact]
+    public void TheProjectInfoPageShowsTheProjectsAddressAndMilestone()
+    {
+        var screen = SignIn();
+        Act(screen, "tap Lakeside Remodel / 12 Lake Road", "tap Project Info");
+
+        Assert.IsType<NewProjectInfoPage>(_phone.CurrentPage);
+        Assert.Contains("Seattle, WA 98101", screen.Render());
+        Assert.Contains("Framing inspection / 0% / Dec 14", screen.Render());
     }
 
     private Screen SignIn()
