@@ -97,9 +97,10 @@ public class PurchaseOrdersAssigneeFilterPageViewModel : SyreRaSearchViewModel, 
 		try
 		{
 			_allAssignableUsers = await _contractorListServiceRepository.GetAssignableUsersList(secondsToRefresh, _selectedAssigneeDataTransfer.IsFromAddEditPurchaseOrderPage);
-			// Only users of type Sub are kept, ordered by display name, so both the full list and
-			// the search results follow that order.
-			_allAssignableUsers = _allAssignableUsers.Where(user => user.CoConUserType == UserType.Sub).OrderBy(x => x.DisplayName).ToList();
+			// Only trade partners (Partner, the type the server and the other screens give them)
+			// are kept, ordered by display name, so both the full list and the search results
+			// follow that order.
+			_allAssignableUsers = _allAssignableUsers.Where(user => user.CoConUserType == UserType.Partner).OrderBy(x => x.DisplayName).ToList();
 			// Reapplies the current search text so a reload keeps the user's filter.
 			await PerformSearchAsync(SearchBarText);
 
