@@ -135,14 +135,10 @@ namespace SyreRa.UI.Initializers
             navigationHelper.Register<ISelectPartnersPageViewModel, SelectPartnersPage, SelectPartnersPageViewModel>();
             navigationHelper.Register<IVisibilityPageViewModel, VisibilityPage, VisibilityPageViewModel>();
             navigationHelper.Register<IConversationThreadPageViewModel, ConversationThreadPage, ConversationThreadPageViewModel>();
-#if NOT_YET_COMPILED
             navigationHelper.Register<IAddEditContactPageViewModel, AddEditContactPage, AddEditContactPageViewModel>();
-#endif
             navigationHelper.Register<IAddEditOpportunityPageViewModel, AddEditOpportunityPage, AddEditOpportunityPageViewModel>();
             navigationHelper.Register<IContactActivityDetailsPageViewModel, ContactActivityDetailPage, ContactActivityDetailPageViewModel>();
-#if NOT_YET_COMPILED
             navigationHelper.Register<IContactDetailsPageViewModel, ContactDetailsPage, ContactDetailsPageViewModel>();
-#endif
             navigationHelper.Register<IContactFilterPageViewModel, ContactFilterPage, ContactFilterPageViewModel>();
 
             navigationHelper.Register<IAddEditChangeOrderPageViewModel, AddEditChangeOrderPage, AddEditChangeOrderPageViewModel>();
@@ -227,9 +223,7 @@ namespace SyreRa.UI.Initializers
             navigationHelper.Register<IDefaultOneRowDisplayListPageViewModel, DefaultOneRowDisplayListPage, DefaultOneRowDisplayListPageViewModel>();
             navigationHelper.Register<IDefaultOneRowMultiSelectableItemsListPageViewModel, DefaultOneRowMultiSelectableItemsListPage, DefaultOneRowMultiSelectableItemsListPageViewModel>();
 
-#if NOT_YET_COMPILED
             navigationHelper.Register<IContactsPageViewModel, ContactsPage, ContactsPageViewModel>();
-#endif
 
             // Pages bound to a plain display model rather than a screen view model.
             navigationHelper.RegisterReadOnlyPage<ImageCarouselDisplayModel, ImagesCarouselPage>();

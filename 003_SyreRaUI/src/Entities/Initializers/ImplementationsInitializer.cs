@@ -171,13 +171,10 @@ namespace SyreRa.UI.Entities.Initializers
 
         private static void RegisterContactsModels(IServiceCollection builder)
         {
-#if NOT_YET_COMPILED
             builder.AddSingleton<IAddEditContactPageViewModel, AddEditContactPageViewModel>();
-#endif
             builder.AddSingleton<IAddEditOpportunityPageViewModel, AddEditOpportunityPageViewModel>();
             builder.AddSingleton<IContactActivityDetailsPageViewModel, ContactActivityDetailPageViewModel>();
             builder.AddSingleton<IContactFilterPageViewModel, ContactFilterPageViewModel>();
-#if NOT_YET_COMPILED
             builder.AddSingleton<IContactsPageViewModel, ContactsPageViewModel>();
             // Transient on purpose. Each GetRequiredService call in the factory below needs a
             // fresh instance. As a singleton, both keys would share one view model and one
@@ -207,7 +204,6 @@ namespace SyreRa.UI.Entities.Initializers
                     ? viewModel
                     : throw new ArgumentException("Unknown key", nameof(key));
             });
-#endif
         }
 
         private static void RegisterProjectsModels(IServiceCollection builder)
