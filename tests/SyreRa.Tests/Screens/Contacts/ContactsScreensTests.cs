@@ -1,0 +1,122 @@
+using Microsoft.Extensions.DependencyInjection;
+using SyreRa.Core.Entities.Interfaces.Services;
+using SyreRa.Tests.Start;
+using SyreRa.UI.Pages.DeadEnds;
+using SyreRa.UI.Pages.MainTabs;
+using SyreRa.UI.Pages.MainTabs.Contacts;
+using static SyreRa.Tests.Screens.PhoneSession;
+
+namespace SyreRa.Tests.Screens.Contacts;
+
+/// <summary>
+/// The contacts screens and the Support page on the phone stand-in, signed in as the manager and
+/// on the More tab, against the server stand-in.
+/// </summary>
+[Collection(nameof(StartTests))]
+public class ContactsScreensTests : IAsyncLifetime
+{
+    private PhoneSession _session;
+
+    public async Task InitializeAsync() => _session = await StartAsync("contacts");
+
+    public async Task DisposeAsync() => await _session.DisposeAsync();
+
+    [Fact]
+    public void TheListShowsTheServersContactsAndOneOpensItsDetails()
+    {
+        OpenMore("tap Contacts");
+        var list = _session.Until("Leo Lead");
+        Assert.Contains("Clara Client / Client", list);
+        Assert.Contains("Leo Lead / Lead Holdings - Lead", list);
+
+        _session.Act("tap Clara Client");
+        var details = _session.Until("Kick-off meeting");
+        Assert.IsType<ContactDetailsPage>(_session.Phone.CurrentPage);
+        Assert.Contains("Mobile / 555-0101", details);
+        Assert.Contains("12 Lake Road", details);
+        Assert.Contains("Lakeside kitchen / Qualified", details);
+        Assert.Contains("Kick-off meeting", details);
+    }
+
+    [Fact]
+    public void AContactIsAddedAndEditedAndTheServerReturnsIt()
+    {
+        OpenMore("tap Contacts");
+        _session.Until("ic_plus.png");
+        _session.Act("tap ic_plus.png", "type firstNameEntry = Nora", "type lastNameEntry = New", "tap Done");
+        _session.Until("ACTIVITIES");
+        Assert.IsType<ContactDetailsPage>(_session.Phone.CurrentPage);
+
+        _session.Act("tap Edit", "type companyEntry = Acme", "tap Done");
+        Assert.Contains("Nora New / Acme", _session.Until("Nora New / Acme"));
+
+        var contacts = _session.Read(_session.Phone.Services.GetRequiredService<IContactsService>().GetContacts());
+        Assert.Equal("Acme", Assert.Single(contacts, c => c.FirstName == "Nora" && c.LastName == "New").CompanyName);
+    }
+
+    [Fact]
+    public void AnOpportunityIsAddedToAContact()
+    {
+        AddOpportunity();
+
+        _session.Act("type titleEntry = Deck extension", "tap Done");
+        Assert.Contains("Deck extension", _session.Until("No activities", "Deck extension"));
+        var opportunities = _session.Read(_session.Phone.Services.GetRequiredService<IContactsService>().GetContactOpportunities(1202));
+        Assert.Equal("Deck extension", Assert.Single(opportunities).Title);
+    }
+
+    /// <summary>
+    /// A contact needs a first or last name, and an opportunity its title: saving without one
+    /// shows the app's own message and stays on the page.
+    /// </summary>
+    [Fact]
+    public void AnEmptyRequiredFieldGivesTheAppsOwnMessage()
+    {
+        OpenMore("tap Contacts");
+        _session.Until("ic_plus.png");
+        _session.Act("tap ic_plus.png", "tap Done");
+        _session.Until("---- alert");
+        var refusal = Assert.Single(_session.Phone.Dialogs);
+        Assert.Equal((Translation("Oops_Error_Title"), Translation("Error_Content_Require_First_Or_Last_Name")), (refusal.Title, refusal.Message));
+
+        _session.Act("answer Ok", "back");
+        AddOpportunity();
+        _session.Act("tap Done");
+        _session.Until("---- alert");
+        Assert.Equal(Translation("Opportunity_Title_Required_Error"), Assert.Single(_session.Phone.Dialogs).Message);
+        Assert.IsType<AddEditOpportunityPage>(_session.Phone.CurrentPage);
+    }
+
+    [Fact]
+    public void TheSupportPageOpensAndCallsTheNumberTapped()
+    {
+        OpenMore("tap Contact us");
+        _session.Until("1-800-555-0100");
+        Assert.IsType<SupportPage>(_session.Phone.CurrentPage);
+
+        Assert.Contains("[browser] tel:1-800-555-0100", _session.Act("tap Us canada label / 1-800-555-0100"));
+    }
+
+    private void OpenMore(string action)
+    {
+        _session.SignIn("manager@northwind.test", "manager1");
+        _session.Until("tabs:");
+        _session.Act("tap More");
+        _session.Until("Sign out");
+        _session.Act(action);
+    }
+
+    /// <summary>
+    /// Opens Leo Lead's details and there the opportunities header's add icon, which the phone
+    /// stand-in does not offer as a tap.
+    /// </summary>
+    private void AddOpportunity()
+    {
+        if (_session.Phone.CurrentPage is not ContactsPage) OpenMore("tap Contacts");
+        _session.Until("Leo Lead");
+        _session.Act("tap Leo Lead");
+        _session.Until("ACTIVITIES");
+        ((ContactDetailsPage)_session.Phone.CurrentPage).Model.NavigateToAddOpportunity.Execute(null);
+        _session.Until("titleEntry");
+    }
+}
