@@ -21,6 +21,8 @@ using SyreRa.UI.Entities.Interfaces.Platform;
 using SyreRa.UI.Entities.Mapping;
 using SyreRa.UI.Entities.PageModels.Base;
 using SyreRa.UI.Entities.PageModels.MainTabs.Projects.PurchaseOrders;
+using SyreRa.UI.Entities.PageModels.Settings;
+using SyreRa.UI.Entities.Interfaces.Settings;
 
 namespace SyreRa.Tests.Screens.PurchaseOrders;
 
@@ -73,9 +75,9 @@ public class PurchaseOrdersTests : IAsyncLifetime
 
     /// <summary>
     /// Opens the line item page the add/edit page asked for, lets change fill it, and hands the
-    /// result back as Done does.
+    /// result back as Done does; a cost code is picked on the accounting settings page it opens.
     /// </summary>
-    private async Task LineItem(AddEditPurchaseOrderPageViewModel order, Action<ViewAddEditPurchaseOrderLineItemPageViewModel> change)
+    private async Task LineItem(AddEditPurchaseOrderPageViewModel order, Action<ViewAddEditPurchaseOrderLineItemPageViewModel> change, string costCode = null)
     {
         var line = new ViewAddEditPurchaseOrderLineItemPageViewModel(_mapper, new SettingsService(_session.Analytics, _session.Device, _session.Http),
             _project, _session.Analytics, _dialog.Object, _session.UserData, _navigation.Object);
@@ -83,6 +85,15 @@ public class PurchaseOrdersTests : IAsyncLifetime
         await Loaded(line);
         Assert.True(line.IsLineItemInEditState);
         change(line);
+        if (costCode != null)
+        {
+            line.NavigateToAccountingCodeSettingsPage.Execute(null);
+            var codes = new AccountSettingsPageViewModel(new SettingsService(_session.Analytics, _session.Device, _session.Http), _session.Analytics,
+                _dialog.Object, _session.UserData, _navigation.Object) { TransferredData = Sent(nameof(INavigationHelper.NavigateAsync)) };
+            await Loaded(codes);
+            codes.UpdateSelectedAccountingSetting.Execute(codes.SelectableItems.Single(c => c.Description == costCode));
+            line.ReceiveData<IAccountSettingsPageViewModel>(Sent(nameof(INavigationHelper.SendDataToModel)));
+        }
         line.PopoutToAddEditPurchaseOrder.Execute(null);
         order.ReceiveData<IViewAddEditPurchaseOrderLineItemPageViewModel>(Sent(nameof(INavigationHelper.SendDataToModel)));
     }
@@ -163,13 +174,13 @@ public class PurchaseOrdersTests : IAsyncLifetime
         order.TransferredData = new AddEditPurchaseOrderDataTransfer { PurchaseOrderId = saved.PurchaseOrderId, PurchaseOrderNumber = saved.Number };
         await Loaded(order);
         order.NavigateToViewAddEditPurchaseOrderLineItem.Execute(order.LineItemsDisplayList.Single(i => i.PurchaseOrderDetailListItemType == PurchaseOrderDetailListItemType.LineItem).TempUniqueId);
-        await LineItem(order, line => line.Quantity = 3);
+        await LineItem(order, line => line.Quantity = 3, "01 Site work");
         await Loaded(order);
         order.SaveDraft.Execute(null);
         await Done(order);
 
         var line = Assert.Single((await _service.GetPurchaseOrderDetailsAsync(saved.PurchaseOrderId)).PurchaseOrderDetails.PurchaseOrderLineItemsList);
-        Assert.Equal(("Base cabinets", 3m, 3600m), (line.Description, line.Quantity, line.Total));
+        Assert.Equal(("Base cabinets", 3m, 3600m, 10), (line.Description, line.Quantity, line.Total, line.CostCodeOId));
         Assert.Empty(_alert.Calls);
     }
 
