@@ -68,7 +68,13 @@ public static class Program
     /// <summary>
     /// One action; false on quit.
     /// </summary>
-    public static bool Do(Phone phone, Screen screen, string line)
+    public static bool Do(Phone phone, Screen screen, string line) => Act(phone, screen, line) != null;
+
+    /// <summary>
+    /// One action: true when something on the screen took it, false when nothing did (it says
+    /// so), null on quit.
+    /// </summary>
+    public static bool? Act(Phone phone, Screen screen, string line)
     {
         var verb = line.Split(' ', 2)[0].ToLowerInvariant();
         var rest = line.Length > verb.Length ? line[(verb.Length + 1)..] : "";
@@ -87,9 +93,8 @@ public static class Program
             "" => true,
             _ => false
         };
-        if (done == null) return false;
         if (done == false) Console.WriteLine($"(nothing on the screen answers \"{line}\"; type help for the actions)");
-        return true;
+        return done;
     }
 
     static bool? Answer(Phone phone, string answer) => phone.Answer(answer);

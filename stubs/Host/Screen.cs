@@ -87,7 +87,7 @@ public class Screen(Phone phone)
                 Line("button " + Target(imageName, imageName, _ => { ((IButtonController)imageButton).SendClicked(); return true; }));
                 return;
             case InputView input:
-                var name = new[] { (input as Entry)?.Placeholder, (input as Editor)?.Placeholder, Hint(input), input.AutomationId }
+                var name = new[] { (input as Entry)?.Placeholder, (input as Editor)?.Placeholder, Hint(input), input.AutomationId, OwnerId(input) }
                     .FirstOrDefault(n => !string.IsNullOrEmpty(n));
                 var shown = input is Entry { IsPassword: true } && !string.IsNullOrEmpty(input.Text) ? new string('*', input.Text.Length) : input.Text;
                 Line("field " + Target($"{name}: {shown}", name, value =>
@@ -181,7 +181,7 @@ public class Screen(Phone phone)
             ViewCell viewCell => RowText(viewCell.View),
             _ => cell.ToString()
         };
-        // A finger on a row whose view takes taps itself hits that view, as in ItemRow.
+        // A finger on a row whose view takes taps hits that view, as in ItemRow.
         Line("row " + (tapped == null ? label : Target(label, label, _ =>
         {
             if (cell is ViewCell { View: { } rowView } && Tappable(rowView) is { } tappable) return Tap(tappable);
@@ -209,11 +209,29 @@ public class Screen(Phone phone)
         {
             if (grouped && item is IEnumerable group)
             {
-                Line(item.ToString());
+                Line(GroupHeader((GroupableItemsView)itemsView, made, item));
                 foreach (var groupItem in group) ItemRow(itemsView, made, groupItem);
             }
             else ItemRow(itemsView, made, item);
         }
+    }
+
+    /// <summary>
+    /// A group's header as its template shows it, else the group's own text.
+    /// </summary>
+    static string GroupHeader(GroupableItemsView itemsView, Dictionary<object, View> made, object group)
+    {
+        if (itemsView.GroupHeaderTemplate == null) return group.ToString();
+        var key = (group, "header");
+        if (!made.TryGetValue(key, out var header))
+        {
+            var template = itemsView.GroupHeaderTemplate is DataTemplateSelector selector ? selector.SelectTemplate(group, itemsView) : itemsView.GroupHeaderTemplate;
+            header = template.CreateContent() as View ?? new Label { Text = group.ToString() };
+            header.BindingContext = group;
+            itemsView.AddLogicalChild(header);
+            made[key] = header;
+        }
+        return RowText(header);
     }
 
     void ItemRow(ItemsView itemsView, Dictionary<object, View> made, object item)
@@ -229,7 +247,7 @@ public class Screen(Phone phone)
         var label = RowText(view);
         Line("row " + Target(label, label, _ =>
         {
-            if (view.GestureRecognizers.OfType<TapGestureRecognizer>().Any()) return Tap(view);
+            if (Tappable(view) is { } tappable) return Tap(tappable);
             if (itemsView is SelectableItemsView selectable) selectable.SelectedItem = item;
             return true;
         }));
@@ -254,6 +272,12 @@ public class Screen(Phone phone)
     /// </summary>
     static string Hint(Element element) =>
         Ancestors(element).Skip(1).Take(3).Select(e => e.GetType().GetProperty("Hint")?.GetValue(e) as string).FirstOrDefault(h => !string.IsNullOrEmpty(h));
+
+    /// <summary>
+    /// The automation id of the control a bare field sits in (a notes cell's editor).
+    /// </summary>
+    static string OwnerId(Element element) =>
+        Ancestors(element).Skip(1).Take(3).Select(e => e.AutomationId).FirstOrDefault(id => !string.IsNullOrEmpty(id));
 
     /// <summary>
     /// A row's name: the texts of its labels, as the eye reads the row.

@@ -93,6 +93,21 @@ public class StartTests : IAsyncLifetime
         Assert.IsType<SignInPage>(_phone.CurrentPage);
     }
 
+    [Fact]
+    public void AClockInAndOutWithNotesShowsInTheEntriesTabAndTheEntrysDetails()
+    {
+        SignIn("employee@northwind.test", "employee1");
+        // The phone shares no location; the app says so and clocks in and out without one.
+        Act("tap Time clock", "tap Activity", "tap 02 Framing", "tap Clock in", "answer Ok",
+            "tap Team member notes", "type notesEditor = Framed the east wall", "tap Done", "tap Clock out", "answer Ok", "tap Entries");
+
+        var row = System.Text.RegularExpressions.Regex.Match(_screen.Render(), @"row \[(\d+)\] No project / 02 Framing");
+        Assert.True(row.Success, _screen.Render());
+        Act("tap " + row.Groups[1].Value);
+        Assert.Contains("Framed the east wall", _screen.Render());
+        Assert.IsType<SyreRa.UI.Pages.MainTabs.TimeClock.TimeEntryDetailsPage>(_phone.CurrentPage);
+    }
+
     /// <summary>
     /// Starts the app, waits for the sign-in screen, and types and taps on it as the user does.
     /// </summary>
@@ -106,13 +121,21 @@ public class StartTests : IAsyncLifetime
     }
 
     /// <summary>
-    /// Acts on the screen as the user does, letting the app settle after each action.
+    /// Acts on the screen as the user does: waits until what the action names is there, then
+    /// lets the app settle.
     /// </summary>
     private void Act(params string[] actions)
     {
         foreach (var action in actions)
         {
-            Assert.True(Program.Do(_phone, _screen, action), action);
+            var done = Program.Act(_phone, _screen, action);
+            for (var waited = 0; done == false && waited < 20; waited++)
+            {
+                _phone.Pump();
+                _screen.Render();
+                done = Program.Act(_phone, _screen, action);
+            }
+            Assert.True(done, $"{action} on\n{_screen.Render()}");
             _phone.Pump();
             _screen.Render();
         }

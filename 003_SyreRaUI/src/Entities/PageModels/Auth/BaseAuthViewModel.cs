@@ -1,4 +1,3 @@
-using Microsoft.Extensions.DependencyInjection;
 using SyreRa.Core.Entities.Constants;
 using SyreRa.Core.Entities.Interfaces.Data;
 using SyreRa.Core.Entities.Interfaces.Platform;
@@ -8,7 +7,6 @@ using SyreRa.Core.Entities.Interfaces.Services;
 using SyreRa.Core.Entities.Requests.Features;
 using SyreRa.Core.Entities.Responses;
 using SyreRa.Core.Entities.Responses.Authentication;
-using SyreRa.Core.Initializers;
 using SyreRa.UI.Entities.Interfaces.Auth;
 using SyreRa.UI.Entities.Interfaces.Common;
 using SyreRa.UI.Entities.Interfaces.MainTabs;
@@ -34,7 +32,7 @@ public abstract class BaseAuthViewModel : NavigatingViewModel
 	/// settings, the permissions and the features of the user's contractor.
 	/// </summary>
 	protected async Task UpdateUserData(IAuthService authService, IFeatureHelper featureHelper,
-		IPermissionsHelper permissionsHelper, UserData userData)
+		IPermissionsHelper permissionsHelper, UserData userData, IPersistedDataWrapper persistedDataWrapper)
 	{
 		await authService.UpdateUserInfo();
 		await authService.UpdateContractorUserInfo();
@@ -47,11 +45,10 @@ public abstract class BaseAuthViewModel : NavigatingViewModel
 
 		// The offline release toggles, kept where the local store and the time clock's job read
 		// them: the server's documents are kept on the device, and clock-ins made offline queue.
-		var persistedDataWrapper = CoreInitializer.Container?.GetService<IPersistedDataWrapper>();
 		foreach (var (key, toggle) in new[] { ("IsOfflineStorageEnabled", ReleaseToggleNames.MobileOfflineStorage), ("IsOfflineTimeClockEnabled", ReleaseToggleNames.MobileOfflineTimeClock) })
 		{
 			var request = new GetReleaseToggleEnabledRequest { ContractorId = userData.ContractorId, ReleaseToggleName = toggle };
-			persistedDataWrapper?.PersistObject(key, await featureHelper.IsReleaseToggleEnabled(request, true));
+			persistedDataWrapper.PersistObject(key, await featureHelper.IsReleaseToggleEnabled(request, true));
 		}
 	}
 

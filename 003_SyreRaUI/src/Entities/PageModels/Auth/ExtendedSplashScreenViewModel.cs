@@ -148,7 +148,7 @@ public class ExtendedSplashScreenViewModel : BaseAuthViewModel, IExtendedSplashS
 
             // User data, features and permissions are refreshed before the main page is chosen,
             // because that choice reads the refreshed state.
-            await UpdateUserData(_authService, _featureHelper, _permissionsHelper, authData);
+            await UpdateUserData(_authService, _featureHelper, _permissionsHelper, authData, _persistedDataWrapper);
             await SetApplicationMainPage(_authService, _persistedDataWrapper, _projectService);
         }
         catch (Exception ex)

@@ -107,7 +107,7 @@ public class RetrySignInPageViewModel : BaseAuthViewModel, IRetrySignInPageViewM
 
             var authData = _userDataHelper.GetUserData();
 
-            await UpdateUserData(_authService, _featureHelper, _permissionsHelper, authData);
+            await UpdateUserData(_authService, _featureHelper, _permissionsHelper, authData, _persistedDataWrapper);
             await SetApplicationMainPage(_authService, _persistedDataWrapper, _projectService);
         }
         catch (Exception ex)

@@ -373,7 +373,7 @@ public class SignInPageViewModel : BaseAuthViewModel, ISignInPageViewModel
 			else if(await PerformInitialCheckForOfflineUsageAsync())
 			{
 				_persistedDataWrapper.PersistValue("LoginEmail", EmailAddress);
-				await UpdateUserData(_authService, _featureHelper, _permissionsHelper, user);
+				await UpdateUserData(_authService, _featureHelper, _permissionsHelper, user, _persistedDataWrapper);
 
 				// The default is a device with no token and Unknown type, so registration is
 				// skipped when nothing was persisted.
