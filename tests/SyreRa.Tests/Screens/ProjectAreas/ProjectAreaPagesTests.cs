@@ -1,3 +1,4 @@
+using System.Text.RegularExpressions;
 using Microsoft.AspNetCore.Builder;
 using Microsoft.Extensions.DependencyInjection;
 using SyreRa.Core.Entities.Constants;
@@ -73,6 +74,27 @@ public class ProjectAreaPagesTests : IAsyncLifetime
         Assert.Contains("Seattle, WA 98101", screen.Render());
         Assert.Contains("Framing inspection / 0% / Dec 14", screen.Render());
     }
+
+    [Fact]
+    public void AnOptionChosenOnItsDetailsIsMarkedOnTheSelection()
+    {
+        var screen = SignIn();
+        Act(screen, "tap Lakeside Remodel / 12 Lake Road", "tap Selections");
+        // The branch's header opens it, the option row's own display opens the option.
+        Act(screen, Innermost(screen, "Kitchen"), "tap Countertop");
+        Act(screen, Innermost(screen, "Custom option / Laminate / 2,500.00"));
+        Assert.IsType<SelectionOptionDetailsPage>(_phone.CurrentPage);
+        Assert.Contains("4,000.00", screen.Render());
+
+        Act(screen, "tap Make Selection", "back");
+        Assert.Matches(@"Laminate / 2,500.00\s+\(ic_success_rounded.png\)", screen.Render());
+    }
+
+    /// <summary>
+    /// Taps the innermost of the tappable things showing this text (a row's own display, not the row).
+    /// </summary>
+    private static string Innermost(Screen screen, string text) =>
+        "tap " + Regex.Matches(screen.Render(), $@"tap \[(\d+)\] {Regex.Escape(text)}$", RegexOptions.Multiline)[^1].Groups[1].Value;
 
     private Screen SignIn()
     {
