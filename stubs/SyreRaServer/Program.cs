@@ -268,7 +268,11 @@ public static partial class Program
         Post<ContactDetailsRequest>(contacts, "GetContactOpportunities", state, (r, _) => Find(r.ContactId)?.Opportunities ?? (object)Results.NotFound());
         Post<ContactRequest>(contacts, "GetContactWithDetails", state, (r, _) =>
             state.Data.Contacts.FirstOrDefault(c => c.CoConUserOId == r.UserOId) is { } c
-                ? new ContactWithDetails { ContractorContactTypeId = c.ContractorContactTypeId, ContractorContactTypeName = c.ContractorContactTypeName }
+                ? new ContactWithDetails
+                {
+                    ContactId = c.ContactId, FirstName = c.FirstName, LastName = c.LastName, Company = c.CompanyName, ImageUrl = c.ImageUrl,
+                    ContractorContactTypeId = c.ContractorContactTypeId, ContractorContactTypeName = c.ContractorContactTypeName
+                }
                 : Results.NotFound());
         // The opportunity replaces the one with its id, or joins the contact with a new id.
         Post<UpdateOpportuinityRequest>(contacts, "UpdateOpportunity", state, (r, _) =>

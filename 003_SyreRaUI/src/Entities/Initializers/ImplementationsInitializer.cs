@@ -187,17 +187,18 @@ namespace SyreRa.UI.Entities.Initializers
             builder.AddSingleton<Func<ParentPageKey, IContactDetailsPageViewModel>>(provider =>
             {
                 // Built once, when the container first resolves this Func, because the Func is a
-                // singleton. Each entry resolves the transient again, so Contacts and
-                // SelectContacts get two separate ContactDetailsPageViewModel instances. Each
+                // singleton. Each entry resolves the transient again, so each key (Contacts,
+                // SelectContacts, NewProjectInfoPage) gets its own ContactDetailsPageViewModel. Each
                 // instance then lives for the life of the app. State left by one origin never
                 // shows up on the other, but it stays on that origin's own instance between
                 // visits.
                 var viewModelInstances = new Dictionary<ParentPageKey, IContactDetailsPageViewModel>
                 {
                     { ParentPageKey.Contacts, provider.GetRequiredService<ContactDetailsPageViewModel>() },
-                    { ParentPageKey.SelectContacts, provider.GetRequiredService<ContactDetailsPageViewModel>() }
+                    { ParentPageKey.SelectContacts, provider.GetRequiredService<ContactDetailsPageViewModel>() },
+                    { ParentPageKey.NewProjectInfoPage, provider.GetRequiredService<ContactDetailsPageViewModel>() }
                 };
-                // Only Contacts and SelectContacts are known. Any other ParentPageKey throws
+                // Only Contacts, SelectContacts and NewProjectInfoPage are known. Any other ParentPageKey throws
                 // ArgumentException the moment the Func is called, not at startup. A new origin
                 // needs its own entry here before any caller passes it.
                 return key => viewModelInstances.TryGetValue(key, out var viewModel)

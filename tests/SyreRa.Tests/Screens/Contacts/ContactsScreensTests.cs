@@ -1,9 +1,11 @@
 using Microsoft.Extensions.DependencyInjection;
 using SyreRa.Core.Entities.Interfaces.Services;
+using SyreRa.Core.Entities.Responses.Authentication;
 using SyreRa.Tests.Start;
 using SyreRa.UI.Pages.DeadEnds;
 using SyreRa.UI.Pages.MainTabs;
 using SyreRa.UI.Pages.MainTabs.Contacts;
+using SyreRa.UI.Pages.MainTabs.Projects;
 using static SyreRa.Tests.Screens.PhoneSession;
 
 namespace SyreRa.Tests.Screens.Contacts;
@@ -85,6 +87,25 @@ public class ContactsScreensTests : IAsyncLifetime
         _session.Until("---- alert");
         Assert.Equal(Translation("Opportunity_Title_Required_Error"), Assert.Single(_session.Phone.Dialogs).Message);
         Assert.IsType<AddEditOpportunityPage>(_session.Phone.CurrentPage);
+    }
+
+    /// <summary>
+    /// The project info page names a client by user id; the details show that user's contact.
+    /// </summary>
+    [Fact]
+    public void AProjectsClientOpensTheClientsContactDetails()
+    {
+        _session.SignIn("manager@northwind.test", "manager1");
+        _session.Until("Lakeside Remodel / 12 Lake Road");
+        _session.Act("tap Lakeside Remodel / 12 Lake Road");
+        _session.Until("Project Info");
+        _session.Act("tap Project Info");
+        _session.Until("Framing inspection");
+
+        ((NewProjectInfoPage)_session.Phone.CurrentPage).Model.ItemSelected.Execute(new ProjectUserInfo { UserOId = 3 });
+        var details = _session.Until("Kick-off meeting");
+        Assert.Contains("==== Clara Client ====", details);
+        Assert.Contains("Mobile / 555-0101", details);
     }
 
     [Fact]

@@ -41,6 +41,7 @@ public sealed class ContactDetailsPageViewModel : NavigatingViewModel, IContactD
     private readonly IMapper _mapper;
 
     private ContactSettings _contactSettings;
+    private int? _userOId;
     private FullContactDisplayModel _currentContact;
     private bool _showAddress;
     private bool _showDirectionsButton;
@@ -129,8 +130,9 @@ public sealed class ContactDetailsPageViewModel : NavigatingViewModel, IContactD
     private string DateFormat => ContractorUserInfo?.DateFormat.GetEnumDescription("ddd, MMM dd, yyyy") ?? "ddd, MMM dd, yyyy";
 
     /// <summary>
-    /// The list and the add/edit page send the contact to show; the list also sends the contact
-    /// settings, which the opportunity page's pickers need. Anything else is ignored.
+    /// The list and the add/edit page send the contact to show, the project info page the id of
+    /// the app user whose contact it is; the list also sends the contact settings, which the
+    /// opportunity page's pickers need. Anything else is ignored.
     /// </summary>
     public override void ReceiveData<T>(object dataToReceive)
     {
@@ -138,6 +140,10 @@ public sealed class ContactDetailsPageViewModel : NavigatingViewModel, IContactD
         {
             case FullContactDisplayModel contact:
                 CurrentContact = contact;
+                _userOId = null;
+                break;
+            case int userOId:
+                _userOId = userOId;
                 break;
             case ContactSettings settings:
                 _contactSettings = settings;
@@ -161,6 +167,13 @@ public sealed class ContactDetailsPageViewModel : NavigatingViewModel, IContactD
 
         try
         {
+            // A user's contact is looked up once; its details then load as any contact's do.
+            if (_userOId is { } userOId)
+            {
+                CurrentContact = _mapper.Map<FullContactDisplayModel>(await _contactsService.GetContactWithDetails(userOId));
+                _userOId = null;
+            }
+
             var contactId = CurrentContact.ContactId ?? -1;
             var details = await _contactsService.GetContactDetails(contactId);
             if (details.IsNull())
