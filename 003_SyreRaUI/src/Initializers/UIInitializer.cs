@@ -71,6 +71,7 @@ using SyreRa.UI.Pages.MainTabs.Projects;
 using SyreRa.UI.Pages.MainTabs.Projects.ChangeOrders;
 using SyreRa.UI.Pages.MainTabs.Projects.Files;
 using SyreRa.UI.Pages.MainTabs.Projects.Financials.Pages;
+using SyreRa.UI.Pages.MainTabs.Projects.Financials.Views;
 using SyreRa.UI.Pages.MainTabs.Projects.Hours;
 using SyreRa.UI.Pages.MainTabs.Projects.JobLogs;
 using SyreRa.UI.Pages.MainTabs.Projects.PurchaseOrders;
@@ -182,6 +183,9 @@ namespace SyreRa.UI.Initializers
             navigationHelper.Register<IPartnerMyTasksPageViewModel, PartnerMyTasksPage, PartnerMyTasksPageViewModel>();
             navigationHelper.Register<IPhotoUploaderWebViewPageViewModel, PhotoUploaderPage, PhotoUploaderWebViewPageViewModel>();
             navigationHelper.Register<IProjectFinancialsLandingPageViewModel, ProjectFinancialsLandingPage, ProjectFinancialsLandingPageViewModel>();
+            // The financials landing page's two tabs, which it builds through SetupModelAndGetView.
+            navigationHelper.Register<IProjectFinancialsSummaryViewModel, ProjectFinancialsSummary, ProjectFinancialsSummaryViewModel>();
+            navigationHelper.Register<IProjectFinancialsBudgetViewModel, ProjectFinancialsBudget, ProjectFinancialsBudgetViewModel>();
             navigationHelper.Register<IProjectOverviewPageViewModel, ProjectOverviewPage, ProjectOverviewPageViewModel>();
             navigationHelper.Register<IProjectsFilterPageViewModel, ProjectsFilterPage, ProjectsFilterPageViewModel>();
             navigationHelper.Register<IProjectsPageViewModel, ProjectsPage, ProjectsPageViewModel>();

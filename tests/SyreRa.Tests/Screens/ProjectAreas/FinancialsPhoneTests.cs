@@ -1,0 +1,38 @@
+using SyreRa.Tests.Start;
+using SyreRa.UI.Pages.MainTabs.Projects.Financials.Pages;
+
+namespace SyreRa.Tests.Screens.ProjectAreas;
+
+/// <summary>
+/// The financials landing page on the phone stand-in builds its summary and budget tabs, and a
+/// budget line leads to its details and more details, against the server stand-in.
+/// </summary>
+[Collection(nameof(StartTests))]
+public class FinancialsPhoneTests : IAsyncLifetime
+{
+    private PhoneSession _session;
+
+    public async Task InitializeAsync() => _session = await PhoneSession.StartAsync("financials");
+
+    public async Task DisposeAsync() => await _session.DisposeAsync();
+
+    [Fact]
+    public void TheTabsShowAndABudgetLineLeadsToItsMoreDetails()
+    {
+        _session.SignIn("manager@northwind.test", "manager1");
+        _session.Until("Lakeside Remodel / 12 Lake Road");
+        _session.Act("tap Lakeside Remodel / 12 Lake Road");
+        _session.Until("Budgeted Hours");
+        _session.Act("tap Budget");
+        Assert.Contains("] Budget", _session.Until("Contract price", "01 Site work"));
+
+        _session.Act("tap Budget");
+        _session.Until("01 Site work");
+        _session.Act("tap 01 Site work");
+        _session.Until("More details");
+        Assert.IsType<BudgetDetailsPage>(_session.Phone.CurrentPage);
+        _session.Act("tap More details");
+        Assert.Contains("Permit fees", _session.Until("Add pantry shelving", "Permit fees"));
+        Assert.IsType<BudgetMoreDetailsPage>(_session.Phone.CurrentPage);
+    }
+}
