@@ -77,11 +77,22 @@ class HostDevice : IDevice
 
 class HostNativeHandler : INativeHandler
 {
-    public HttpMessageHandler MessageHandler => new HttpClientHandler
+    public HttpMessageHandler MessageHandler => new PhoneNetwork(new HttpClientHandler
     {
         AllowAutoRedirect = true,
         AutomaticDecompression = System.Net.DecompressionMethods.GZip | System.Net.DecompressionMethods.Deflate
-    };
+    });
+
+    /// <summary>
+    /// With the phone's network off, a request fails as Android's does.
+    /// </summary>
+    class PhoneNetwork(HttpMessageHandler inner) : DelegatingHandler(inner)
+    {
+        protected override Task<HttpResponseMessage> SendAsync(HttpRequestMessage request, CancellationToken cancellationToken) =>
+            Essentials.Network is { IsOn: false }
+                ? throw new HttpRequestException("Unable to resolve host: no network")
+                : base.SendAsync(request, cancellationToken);
+    }
 }
 
 class HostLauncherShortcut : ILauncherShortcut

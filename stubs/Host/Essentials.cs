@@ -21,7 +21,7 @@ static class Essentials
         Set(typeof(SecureStorage), "SetDefault", new FileSecureStorage(new FilePreferences(Path.Combine(dataDirectory, "secure.json"))));
         Set(typeof(FileSystem), "SetCurrent", new PhoneFileSystem(dataDirectory));
         Set(typeof(DeviceInfo), "SetCurrent", new PhoneDeviceInfo());
-        Set(typeof(Connectivity), "SetCurrent", new PhoneConnectivity());
+        Set(typeof(Connectivity), "SetCurrent", Network = new PhoneConnectivity());
         Set(typeof(AppInfo), "SetCurrent", new PhoneAppInfo());
         Set(typeof(Share), "SetDefault", new PhoneShare());
         Set(typeof(Map), "SetDefault", new PhoneMap());
@@ -32,6 +32,11 @@ static class Essentials
                 (Action<Action>)(action => DispatcherProvider.Current.GetForCurrentThread().Dispatch(action))
             });
     }
+
+    /// <summary>
+    /// The phone's network, which the user turns off and on (airplane mode).
+    /// </summary>
+    public static PhoneConnectivity Network { get; private set; }
 
     static void Set(Type type, string method, object implementation) =>
         type.GetMethod(method, BindingFlags.Static | BindingFlags.NonPublic).Invoke(null, new[] { implementation });
@@ -145,11 +150,24 @@ static class Essentials
         public DeviceType DeviceType => DeviceType.Virtual;
     }
 
-    class PhoneConnectivity : IConnectivity
+    public class PhoneConnectivity : IConnectivity
     {
-        public IEnumerable<ConnectionProfile> ConnectionProfiles => new[] { ConnectionProfile.Ethernet };
-        public NetworkAccess NetworkAccess => NetworkAccess.Internet;
-        public event EventHandler<ConnectivityChangedEventArgs> ConnectivityChanged { add { } remove { } }
+        public IEnumerable<ConnectionProfile> ConnectionProfiles => IsOn ? new[] { ConnectionProfile.Ethernet } : Array.Empty<ConnectionProfile>();
+        public NetworkAccess NetworkAccess => IsOn ? NetworkAccess.Internet : NetworkAccess.None;
+        public event EventHandler<ConnectivityChangedEventArgs> ConnectivityChanged;
+
+        public bool IsOn { get; private set; } = true;
+
+        /// <summary>
+        /// Turns the network off or on; the app hears of it on its UI thread, as from Android's
+        /// connectivity broadcast.
+        /// </summary>
+        public void Turn(bool on)
+        {
+            if (IsOn == on) return;
+            IsOn = on;
+            MainThread.BeginInvokeOnMainThread(() => ConnectivityChanged?.Invoke(this, new ConnectivityChangedEventArgs(NetworkAccess, ConnectionProfiles)));
+        }
     }
 
     /// <summary>

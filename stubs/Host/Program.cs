@@ -15,6 +15,7 @@ public static class Program
                   answer <button or text>       answers the open alert, action sheet or prompt
                   back                          the phone's back button
                   alarm                         the background job's alarm goes off now (sends queued clock-ins)
+                  network off | network on      turns the phone's network off or on
                   wait                          lets the app work a few seconds more
                   quit
         """;
@@ -86,6 +87,7 @@ public static class Program
             "done" => screen.Act(rest, null),
             "answer" => Answer(phone, rest.Trim()),
             "back" => Run(phone.Back),
+            "network" when rest.Trim() is "off" or "on" => Run(() => Essentials.Network.Turn(rest.Trim() == "on")),
             "alarm" => phone.Services.GetService<IBackgroundJobService>() is HostBackgroundJobService { IsScheduled: true } job ? Run(() => job.Ring()) : false,
             "wait" => Run(() => phone.Pump(3000)),
             "quit" or "exit" => null,

@@ -2,9 +2,11 @@ using System.Globalization;
 using Core.Entities.Shared;
 using Microsoft.AspNetCore.Builder;
 using Microsoft.Extensions.DependencyInjection;
+using Newtonsoft.Json;
 using SyreRa.Core.Entities.Constants;
 using SyreRa.Core.Entities.Enums;
 using SyreRa.Core.Entities.Interfaces.Services;
+using SyreRa.Core.Entities.Responses.TimeClock;
 using SyreRa.Core.Initializers;
 using SyreRa.Host;
 using SyreRa.UI.Entities.Interfaces.Navigation;
@@ -84,10 +86,9 @@ public class StartTests : IAsyncLifetime
         Act("tap More", "tap Notifications", "tap Types", "tap Where responded", "tap Done", "tap Projects / All", "tap Commercial");
 
         Assert.Contains("Where responded", _screen.Render());
-        var read = _phone.Services.GetRequiredService<ISettingsService>().GetPushNotificationSettings();
-        while (!read.IsCompleted) _phone.Pump();
-        Assert.Equal([NotificationTriggerType.TypesWhereIResponded], read.Result.NotificationTriggerTypeList);
-        Assert.Equal((NotificationSourceType.ProjectGroup, 2), (read.Result.NotificationSourceType, read.Result.NotificationProjectGroupId));
+        var saved = Await(_phone.Services.GetRequiredService<ISettingsService>().GetPushNotificationSettings());
+        Assert.Equal([NotificationTriggerType.TypesWhereIResponded], saved.NotificationTriggerTypeList);
+        Assert.Equal((NotificationSourceType.ProjectGroup, 2), (saved.NotificationSourceType, saved.NotificationProjectGroupId));
 
         Act("back", "tap Sign out");
         Assert.IsType<SignInPage>(_phone.CurrentPage);
@@ -106,6 +107,34 @@ public class StartTests : IAsyncLifetime
         Act("tap " + row.Groups[1].Value);
         Assert.Contains("Framed the east wall", _screen.Render());
         Assert.IsType<SyreRa.UI.Pages.MainTabs.TimeClock.TimeEntryDetailsPage>(_phone.CurrentPage);
+    }
+
+    [Fact]
+    public void AClockInMadeOfflineIsSentWhenTheJobsAlarmGoesOff()
+    {
+        SignIn("employee@northwind.test", "employee1");
+        Act("tap Time clock", "tap Activity", "tap 02 Framing", "network off", "tap Clock in", "answer Ok", "network on");
+        Assert.Contains("Clock out", _screen.Render());
+        Assert.Null(OpenEntryOnServer());
+
+        // The job waits a moment before it sends the queue.
+        Act("alarm");
+        var sent = OpenEntryOnServer();
+        for (var waited = 0; sent == null && waited < 10; waited++, _phone.Pump())
+            sent = OpenEntryOnServer();
+        Assert.Equal(11, sent?.CostCodeId);
+    }
+
+    private TimeClockEntry OpenEntryOnServer() =>
+        JsonConvert.DeserializeObject<TimeClockData>(Await(_phone.Services.GetRequiredService<ITimeClockService>().GetTimeClockData())).CurrentEntry;
+
+    /// <summary>
+    /// The app's own call, answered while the phone's UI thread runs.
+    /// </summary>
+    private T Await<T>(Task<T> call)
+    {
+        while (!call.IsCompleted) _phone.Pump();
+        return call.Result;
     }
 
     /// <summary>
