@@ -51,9 +51,9 @@ namespace SyreRa.Components.Converters
             if (value == null)
                 return string.Empty;
 
-            // Keeps only digits and commas, so the minus sign and '.' are dropped. A negative
-            // becomes positive, and "1,234.50" becomes "1,23450".
-            var convertedString = Regex.Replace($"{value}", @"[^\d,]", "");
+            // Keeps digits, separators and the minus sign, so only the currency symbol is dropped:
+            // "-$1,234.50" becomes "-1,234.50".
+            var convertedString = Regex.Replace($"{value}", @"[^\d,.-]", "");
 
             if (string.IsNullOrEmpty(convertedString))
                 return decimal.Zero;

@@ -26,6 +26,15 @@ public class ConverterRulesTests
     }
 
     [Fact]
+    public void CurrencyTextConvertsBackToTheSameAmount()
+    {
+        var converter = new CurrencyConverter();
+
+        Assert.Equal(1234.5m, converter.ConvertBack("$1,234.50", typeof(string), null, Invariant));
+        Assert.Equal(-7m, converter.ConvertBack("-$7.00", typeof(string), null, Invariant));
+    }
+
+    [Fact]
     public void CommentDatesFollowTheUserDateFormat()
     {
         var converter = new CommentDateTimeToUserDateFormatConverter();
