@@ -116,6 +116,7 @@ public class ServerProject
     public Dictionary<int, List<BudgetActual>> BudgetActuals { get; set; } = [];
     public ProjectEstimateInfoResponse EstimateInfo { get; set; } = new();
     public List<ChangeOrderDetails> ChangeOrders { get; set; } = [];
+    public Dictionary<int, List<FileAttachment>> ChangeOrderFiles { get; set; } = [];
     public List<PurchaseOrderDetails> PurchaseOrders { get; set; } = [];
 }
 

@@ -84,12 +84,12 @@ public class ChangeOrderListTests : IAsyncLifetime
     }
 
     /// <summary>
-    /// The approval or decline page tells the details page and the list (two sends), and the list
-    /// reads the change orders again.
+    /// The approval or decline page tells the details page and the list (two sends, a third to the
+    /// approval files page when it was passed), and the list reads the change orders again.
     /// </summary>
-    private async Task<ChangeOrderItemDisplayModel> ListedAgain<TSender>() where TSender : class, INavigatingViewModel
+    private async Task<ChangeOrderItemDisplayModel> ListedAgain<TSender>(int sends = 2) where TSender : class, INavigatingViewModel
     {
-        Assert.Equal(2, _navigation.Calls.Count(c => c.Name == nameof(INavigationHelper.SendDataToModel)));
+        Assert.Equal(sends, _navigation.Calls.Count(c => c.Name == nameof(INavigationHelper.SendDataToModel)));
         _list.ReceiveData<TSender>(Sent(nameof(INavigationHelper.SendDataToModel)));
         return await ListedOrder();
     }
@@ -112,6 +112,14 @@ public class ChangeOrderListTests : IAsyncLifetime
     {
         var details = await OpenDetails();
         details.NavigateToChangeOrderApprovalsPage.Execute(null);
+        // The change order's file on the server is ticked on the approval files page first.
+        var files = new ChangeOrderApprovalFilesPageViewModel(Fake<IFileDownloadService>.Create().Object, Fake<IShareFileService>.Create().Object,
+            _session.Analytics, Fake<IMessageDialogService>.Create().Object, _session.UserData, _navigation.Object)
+            { TransferredData = Sent(nameof(INavigationHelper.NavigateAsync)) };
+        await Loaded(files);
+        Assert.Equal("Pantry plan.pdf", Assert.Single(files.ApprovalsMediaDisplayList).PrimaryText);
+        files.ToggleFileSelectionForApproval.Execute(files.ApprovalsMediaDisplayList[0]);
+        files.NavigateToApprovalSignaturePage.Execute(null);
         var signature = new ChangeOrderApprovalSignaturePageViewModel(new ValidationHelper(Fake<IResourcesHelper>.Create().Object), _project, _service,
             _session.Analytics, Fake<IMessageDialogService>.Create().Object, _session.UserData, _navigation.Object)
             { TransferredData = Sent(nameof(INavigationHelper.NavigateModalAsync)) };
@@ -123,7 +131,7 @@ public class ChangeOrderListTests : IAsyncLifetime
         signature.ApproveChangeOrder.Execute(null);
         await Until(() => _navigation.Calls.Any(c => c.Name == nameof(INavigationHelper.PopAsync)));
 
-        Assert.Equal(ChangeOrderStatusType.Approved, (await ListedAgain<IChangeOrderApprovalSignaturePageViewModel>()).ChangeOrderStatus);
+        Assert.Equal(ChangeOrderStatusType.Approved, (await ListedAgain<IChangeOrderApprovalSignaturePageViewModel>(3)).ChangeOrderStatus);
     }
 
     [Fact]

@@ -45,7 +45,7 @@ public class ScheduleAssigneesTests : IAsyncLifetime
             await Task.Delay(20);
 
         var users = model.AssignableUserList.SelectMany(group => group).ToList();
-        Assert.Equal([1, 2], users.Select(u => u.AssigneeId).Order());
+        Assert.Equal([1, 2, 4], users.Select(u => u.AssigneeId).Order());
         model.AssigneeSelected.Execute(users.Single(u => u.AssigneeId == 2));
         model.PopoutToEditSchedule.Execute(null);
 

@@ -7,6 +7,7 @@ using SyreRa.Core.Entities.Interfaces.Repositories.ContractorListServices;
 using SyreRa.Core.Entities.Responses.Projects.PurchaseOrders;
 using SyreRa.Core.Initializers;
 using SyreRa.Core.Repositories;
+using SyreRa.Core.Repositories.ContractorListServices;
 using SyreRa.Core.Services;
 using SyreRa.Tests.Core;
 using SyreRa.Tests.Screens.Start;
@@ -69,8 +70,8 @@ public class PurchaseOrdersTests : IAsyncLifetime
 
     private object Sent(string call) => _navigation.Calls.Last(c => c.Name == call).Args[call == nameof(INavigationHelper.SendDataToModel) ? 0 : 1];
 
-    private AddEditPurchaseOrderPageViewModel AddEdit() => new(new ValidationHelper(Fake<IResourcesHelper>.Create().Object),
-        Fake<IContractorListServiceRepository>.Create().Object, _service, _project, _session.Analytics, _dialog.Object, _session.UserData,
+    private AddEditPurchaseOrderPageViewModel AddEdit(IContractorListServiceRepository users = null) => new(new ValidationHelper(Fake<IResourcesHelper>.Create().Object),
+        users ?? Fake<IContractorListServiceRepository>.Create().Object, _service, _project, _session.Analytics, _dialog.Object, _session.UserData,
         Fake<IFileDownloadService>.Create().Object, Fake<IShareFileService>.Create().Object, _alert.Object, _navigation.Object);
 
     /// <summary>
@@ -130,19 +131,21 @@ public class PurchaseOrdersTests : IAsyncLifetime
     }
 
     [Fact]
-    public async Task TheStatusFilterNarrowsTheList()
+    public async Task TheStatusAndVarianceFiltersNarrowTheList()
     {
         await _service.UpdatePurchaseOrderAsync(new PurchaseOrderDetails { ProjectOId = 101, Title = "Cabinets", PurchaseOrderStatusType = PurchaseOrderStatusType.Draft }, false);
+        await _service.UpdatePurchaseOrderAsync(new PurchaseOrderDetails { ProjectOId = 101, Title = "Extra framing", IsVariance = true, PurchaseOrderStatusType = PurchaseOrderStatusType.Draft }, false);
         var list = new PurchaseOrdersPageViewModel(_service, _project, _session.Analytics, _dialog.Object, _session.UserData, _navigation.Object);
         await Loaded(list);
         var filter = new PurchaseOrdersFilterPageViewModel(_session.Analytics, _dialog.Object, _session.UserData, _navigation.Object);
 
-        async Task<string[]> Filtered(string status)
+        async Task<string[]> Filtered(string status, VarianceType variance = VarianceType.Any)
         {
             list.NavigateToFilterPage.Execute(null);
             filter.TransferredData = Sent(nameof(INavigationHelper.NavigateAsync));
             await Loaded(filter);
-            filter.SelectedPurchaseOrderStatusType = filter.PurchaseOrderStatusTypeList.Single(s => s.Description == status);
+            filter.SelectedPurchaseOrderStatusType = filter.PurchaseOrderStatusTypeList.Single(s => status == null ? s.TypeId == -1 : s.Description == status);
+            filter.SelectedVarianceType = filter.VarianceTypeList.Single(v => v.TypeId == (int)variance);
             filter.PopoutToPurchaseOrdersPage.Execute(null);
             list.ReceiveData<IPurchaseOrdersFilterPageViewModel>(Sent(nameof(INavigationHelper.SendDataToModel)));
             await Loaded(list);
@@ -150,7 +153,8 @@ public class PurchaseOrdersTests : IAsyncLifetime
         }
 
         Assert.Equal(["PO-1 Plumbing rough-in"], await Filtered("Released"));
-        Assert.Equal(["-2 Cabinets"], await Filtered("Draft"));
+        Assert.Equal(["2 Cabinets", "3 Extra framing"], await Filtered("Draft"));
+        Assert.Equal(["3 Extra framing"], await Filtered(null, VarianceType.Variance));
     }
 
     [Fact]
@@ -182,6 +186,25 @@ public class PurchaseOrdersTests : IAsyncLifetime
         var line = Assert.Single((await _service.GetPurchaseOrderDetailsAsync(saved.PurchaseOrderId)).PurchaseOrderDetails.PurchaseOrderLineItemsList);
         Assert.Equal(("Base cabinets", 3m, 3600m, 10), (line.Description, line.Quantity, line.Total, line.CostCodeOId));
         Assert.Empty(_alert.Calls);
+    }
+
+    [Fact]
+    public async Task TheIssuedToPickerListsTheTradePartnersAndThePickedOneIsIssuedTo()
+    {
+        var users = new ContractorListServiceRepository(new ContractorListService(_session.Http), _session.UserData);
+        var order = AddEdit(users);
+        order.TransferredData = new AddEditPurchaseOrderDataTransfer { IsFromAddNewPurchaseOrder = true, PurchaseOrderId = -1, PurchaseOrderNumber = 2 };
+        await Loaded(order);
+        order.NavigateToAssigneeFilterPage.Execute(0);
+        var picker = new PurchaseOrdersAssigneeFilterPageViewModel(users, _session.Analytics, _dialog.Object, _session.UserData, _navigation.Object)
+            { TransferredData = Sent(nameof(INavigationHelper.NavigateAsync)) };
+        await Loaded(picker);
+        Assert.Equal(["Paul Partner"], picker.AssignableUsersDisplayList.Select(u => u.Description));
+
+        picker.PopoutToPurchaseOrdersFilterPage.Execute(picker.AssignableUsersDisplayList[0]);
+        order.ReceiveData<IPurchaseOrdersAssigneeFilterPageViewModel>(Sent(nameof(INavigationHelper.SendDataToModel)));
+        await Loaded(order);
+        Assert.Equal(("Paul Partner", true), (order.TradePartner?.DisplayName, order.IsTradePartnerAssigned));
     }
 
     [Fact]

@@ -1054,7 +1054,7 @@ public class AddEditPurchaseOrderPageViewModel : NavigatingViewModel, IAddEditPu
 
         var listOfAssignableUsers = await _contractorListServiceRepository.GetAssignableUsersList(ClientConstants.NeedsToRefreshTimeInSeconds, true);
         TradePartner = listOfAssignableUsers
-            .FirstOrDefault(user => user.CoConUserType == UserType.PartnerUser && user.AssigneeOId == _purchaseOrderDetails.ContractorPartnerId);
+            .FirstOrDefault(user => user.CoConUserType == UserType.Partner && user.AssigneeOId == _purchaseOrderDetails.ContractorPartnerId);
 
         // If the stored partner is not among the assignable partner users, the assigned flags and
         // toggles are left unchanged.
