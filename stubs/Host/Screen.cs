@@ -178,6 +178,7 @@ public class Screen(Phone phone)
         var label = cell switch
         {
             TextCell textCell => string.Join(" / ", new[] { textCell.Text, textCell.Detail }.Where(t => !string.IsNullOrEmpty(t))),
+            ViewCell { View: null } => "",
             ViewCell viewCell => RowText(viewCell.View),
             _ => cell.ToString()
         };
