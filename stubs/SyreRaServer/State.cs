@@ -98,7 +98,8 @@ public class State
         FullName = user.DisplayName,
         AvatarText = $"{user.FirstName?.FirstOrDefault()}{user.LastName?.FirstOrDefault()}",
         DateFormat = Data.Contractor.DateFormat,
-        GMTOffset = user.GMTOffset
+        GMTOffset = user.GMTOffset,
+        BelroVikUserType = user.UserType
     };
 
     public AssignableUser Assignable(ServerUser user) => new()

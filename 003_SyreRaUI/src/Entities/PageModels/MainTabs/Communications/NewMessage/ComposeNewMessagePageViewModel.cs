@@ -119,7 +119,7 @@ public class ComposeNewMessagePageViewModel : MessageBaseViewModel, IComposeNewM
         // UserData.CurrentUserType. A null or unlisted type gives an empty menu.
         switch (UserInfo?.BelroVikUserType)
         {
-            case UserType.FromBelroVik:
+            case UserType.Client:
                 return new List<ItemType>()
                 {
                     ItemType.GeneralProjectAssistance,
@@ -127,7 +127,7 @@ public class ComposeNewMessagePageViewModel : MessageBaseViewModel, IComposeNewM
                     ItemType.ChangeOrders,
                     ItemType.SyreRaConversation     
                 };
-            case UserType.PartnerAccount:
+            case UserType.Partner:
                 return new List<ItemType>
                 {
                     ItemType.GeneralProjectAssistance,
@@ -137,7 +137,7 @@ public class ComposeNewMessagePageViewModel : MessageBaseViewModel, IComposeNewM
                     ItemType.Designer,
                     ItemType.RfiConversation     
                 };
-            case UserType.Internal:
+            case UserType.Contractor:
             {
                 var list = new List<ItemType>
                 {

@@ -1,0 +1,31 @@
+using SyreRa.Core.Entities.Enums;
+using SyreRa.Tests.Start;
+using SyreRa.UI.Pages.MainTabs.Communications.NewMessage;
+
+namespace SyreRa.Tests.Screens.Comms;
+
+/// <summary>
+/// Composing a new message and moving a comment into the project's messages, on the phone
+/// stand-in against the server stand-in, signed in as the contractor's manager.
+/// </summary>
+[Collection(nameof(StartTests))]
+public class ComposeAndMoveTests : IAsyncLifetime
+{
+    private PhoneSession _session;
+
+    public async Task InitializeAsync() => _session = await PhoneSession.StartAsync("compose");
+
+    public async Task DisposeAsync() => await _session.DisposeAsync();
+
+    [Fact]
+    public void TheComposePageOffersTheContractorsTopicsAndASendButton()
+    {
+        _session.SignIn("manager@northwind.test", "manager1");
+        var screen = _session.Act("tap Inbox", "tap ic_plus.png", "tap Lakeside Remodel / 12 Lake Road");
+
+        var page = Assert.IsType<ComposeNewMessagePage>(_session.Phone.CurrentPage);
+        Assert.Equal([ItemType.GeneralProjectAssistance, ItemType.PartnerAccount, ItemType.ProjectMessages, ItemType.ChangeOrders],
+            page.Model.MenuItems.Take(4));
+        Assert.Matches(@"button \[\d+\] Send \(disabled\)", screen);
+    }
+}
