@@ -147,6 +147,39 @@ public class Phone
         }
     }
 
+    readonly System.Runtime.CompilerServices.ConditionalWeakTable<WebView, string> webPages = new();
+
+    /// <summary>
+    /// The phone's web view: it loads each new address a shown web view is given, then tells it
+    /// the page loaded (or failed), showing the page's title.
+    /// </summary>
+    public void Load(WebView webView)
+    {
+        var url = (webView.Source as UrlWebViewSource)?.Url;
+        if (url == null || (webPages.TryGetValue(webView, out var loaded) && loaded == url)) return;
+        webPages.AddOrUpdate(webView, url);
+        Task.Run(async () =>
+        {
+            string title = null;
+            var result = WebNavigationResult.Success;
+            try
+            {
+                using var client = new HttpClient(Services.GetRequiredService<SyreRa.Core.Entities.Interfaces.Platform.INativeHandler>().MessageHandler);
+                var page = await client.GetStringAsync(url);
+                title = System.Text.RegularExpressions.Regex.Match(page, "<title>(.*?)</title>").Groups[1].Value;
+            }
+            catch (Exception)
+            {
+                result = WebNavigationResult.Failure;
+            }
+            Dispatcher.Dispatch(() =>
+            {
+                ((IWebViewController)webView).SendNavigated(new WebNavigatedEventArgs(WebNavigationEvent.NewPage, webView.Source, url, result));
+                Show(result == WebNavigationResult.Success ? $"[web page loaded] {title}" : $"[web page failed] {url}");
+            });
+        });
+    }
+
     public void Show(string message)
     {
         lock (Messages) Messages.Add(message);

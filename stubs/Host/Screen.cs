@@ -129,6 +129,7 @@ public class Screen(Phone phone)
                 return;
             case WebView webView:
                 Line($"web page {(webView.Source as UrlWebViewSource)?.Url}");
+                phone.Load(webView);
                 return;
             case Image image:
                 // In a row a shown image tells its state (a check mark on the chosen row).
