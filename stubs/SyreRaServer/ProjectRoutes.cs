@@ -700,7 +700,7 @@ public static partial class Program
             if (FindComment(u, r.CommentOId) is not ({ } p, { } c) || target is null) return Refused();
             p.Comments.Remove(c);
             c.CommentFK = target.Info.ProjectId;
-            c.CommentTypeId = CommentType.ProjectMessage;
+            c.CommentTypeId = r.EntityType == MessageEntityType.Message ? CommentType.Message : CommentType.ProjectMessage;
             c.IsVisibleToClient = r.IsVisibleToClient;
             c.IsVisibleToPartner = r.IsVisibleToPartner;
             c.CommentMovedTextExists = true;

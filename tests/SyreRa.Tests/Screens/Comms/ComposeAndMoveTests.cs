@@ -1,4 +1,7 @@
+using System.Text.RegularExpressions;
+using Microsoft.Extensions.DependencyInjection;
 using SyreRa.Core.Entities.Enums;
+using SyreRa.Core.Entities.Interfaces.Services;
 using SyreRa.Tests.Start;
 using SyreRa.UI.Pages.MainTabs.Communications.NewMessage;
 
@@ -27,5 +30,19 @@ public class ComposeAndMoveTests : IAsyncLifetime
         Assert.Equal([ItemType.GeneralProjectAssistance, ItemType.PartnerAccount, ItemType.ProjectMessages, ItemType.ChangeOrders],
             page.Model.MenuItems.Take(4));
         Assert.Matches(@"button \[\d+\] Send \(disabled\)", screen);
+    }
+
+    [Fact]
+    public void ACommentMovedToTheMessagesIsInTheThreadTheMoveOpens()
+    {
+        _session.SignIn("manager@northwind.test", "manager1");
+        var screen = _session.Act("tap Inbox", "tap Lakeside Remodel / You", "tap Countertop / Can we see the quartz sample?");
+        screen = _session.Act($"tap {Regex.Match(screen, @"tap \[(\d+)\] CC / Clara Client").Groups[1].Value}", "tap Move comment");
+        // The first row, offered for a comment that is not yet a message, moves it to the messages.
+        _session.Act($"tap {Regex.Match(screen = _session.Screen.Render(), @"row \[\d+\].*\n\s*tap \[(\d+)\]").Groups[1].Value}");
+
+        Assert.Contains("==== Messages ====", _session.Until("==== Messages ===="));
+        var thread = _session.Read(_session.Phone.Services.GetRequiredService<ICommunicationService>().GetConversationThread(101, CommentType.Message));
+        Assert.Contains(thread, c => c.CommentText == "Can we see the quartz sample?");
     }
 }
