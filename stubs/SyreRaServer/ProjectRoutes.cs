@@ -455,7 +455,7 @@ public static partial class Program
             order.ChangeOrderLineItemList ??= [];
             foreach (var line in order.ChangeOrderLineItemList.Where(l => l.ChangeOrderLineItemId <= 0)) line.ChangeOrderLineItemId = state.NextId();
             order.SubTotal = order.ChangeOrderLineItemList.Sum(l => l.Price) + order.ExtraChargeAmount + order.TaxAmount;
-            order.Status = r.ShouldReleaseChangeOrder ? ChangeOrderStatusType.Pending : ChangeOrderStatusType.Draft;
+            order.Status = r.ShouldReleaseChangeOrder ? ChangeOrderStatusType.Submitted : ChangeOrderStatusType.Draft;
             order.ApprovalList ??= state.Data.Users.Where(x => x.UserType == UserType.Client && x.ProjectIds.Contains(p.Info.ProjectId))
                 .Select(x => new ChangeOrderApproval { UserOId = x.UserId, UserDisplayName = x.DisplayName, ApprovalUserType = x.UserType, Status = ChangeOrderStatusType.Pending }).ToList();
             if (stored is null)

@@ -136,8 +136,6 @@ namespace SyreRa.UI.Initializers
             navigationHelper.Register<ISelectPartnersPageViewModel, SelectPartnersPage, SelectPartnersPageViewModel>();
             navigationHelper.Register<IVisibilityPageViewModel, VisibilityPage, VisibilityPageViewModel>();
             navigationHelper.Register<IConversationThreadPageViewModel, ConversationThreadPage, ConversationThreadPageViewModel>();
-#if NOT_YET_COMPILED
-#endif
             navigationHelper.Register<IAddEditContactPageViewModel, AddEditContactPage, AddEditContactPageViewModel>();
             navigationHelper.Register<IAddEditOpportunityPageViewModel, AddEditOpportunityPage, AddEditOpportunityPageViewModel>();
             navigationHelper.Register<IContactActivityDetailsPageViewModel, ContactActivityDetailPage, ContactActivityDetailPageViewModel>();

@@ -98,10 +98,10 @@ public class ChangeOrderListTests : IAsyncLifetime
     public async Task AProjectsChangeOrderIsListedAndOpens()
     {
         var row = await ListedOrder();
-        Assert.Equal(("Add pantry shelving", ChangeOrderStatusType.Pending, 2400m), (row.FirstLabelText, row.ChangeOrderStatus, row.TotalAmount));
+        Assert.Equal(("Add pantry shelving", ChangeOrderStatusType.Submitted, 2400m), (row.FirstLabelText, row.ChangeOrderStatus, row.TotalAmount));
 
         var details = await OpenDetails();
-        Assert.Equal("Add pantry shelving", details.DisplayModel.Name);
+        Assert.Equal(("Add pantry shelving", "Awaiting approval"), (details.DisplayModel.Name, details.DisplayModel.StatusDisplayText));
         Assert.Equal("Shelving", Assert.Single(details.DisplayModel.ChangeOrderLineItemList).FirstLabelText);
         Assert.Equal("Clara Client", Assert.Single(details.Approvals).FirstLabelText);
         Assert.True(details.CanUserApproveOrDeclineChangeOrder);
@@ -146,7 +146,7 @@ public class ChangeOrderListTests : IAsyncLifetime
         decline.DeclineChangeOrder.Execute(null);
         await Until(() => !decline.IsBusy);
         Assert.DoesNotContain(_navigation.Calls, c => c.Name == nameof(INavigationHelper.PopAsync));
-        Assert.Equal(ChangeOrderStatusType.Pending, (await _service.GetChangeOrderDetails(801)).ChangeOrderDetails.Status);
+        Assert.Equal(ChangeOrderStatusType.Submitted, (await _service.GetChangeOrderDetails(801)).ChangeOrderDetails.Status);
 
         decline.DeclineReason = "Too expensive";
         decline.DeclineChangeOrder.Execute(null);
