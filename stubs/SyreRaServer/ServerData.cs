@@ -121,21 +121,12 @@ public class ServerProject
 }
 
 /// <summary>
-/// A contact as the contacts list shows it, with what its detail screens list.
+/// A contact as the contacts list shows it (Core's Contact; the app user it is, or -1), with what
+/// its detail screens list.
 /// </summary>
-public class ServerContact
+public class ServerContact : SyreRa.Core.Entities.Responses.Contacts.Contact
 {
-    public int ContactId { get; set; }
-    public int ContractorContactTypeId { get; set; }
-    public string ContractorContactTypeName { get; set; }
-    public string CompanyName { get; set; }
-    public string FirstName { get; set; }
-    public string LastName { get; set; }
-    public string ImageUrl { get; set; }
-    /// <summary>
-    /// The app user this contact is, or -1.
-    /// </summary>
-    public int CoConUserOId { get; set; } = -1;
+    public ServerContact() => CoConUserOId = -1;
     public string PrimaryEmail { get; set; }
     public string SecondaryEmail { get; set; }
     public Address Address { get; set; }
