@@ -1,0 +1,38 @@
+using SyreRa.Tests.Start;
+using SyreRa.UI.Pages.MainTabs.Projects.ChangeOrders;
+
+namespace SyreRa.Tests.Screens.ChangeOrders;
+
+/// <summary>
+/// A project's change orders on the phone stand-in against the server stand-in.
+/// </summary>
+[Collection(nameof(StartTests))]
+public class ChangeOrderPhoneTests : IAsyncLifetime
+{
+    private PhoneSession _session;
+
+    public async Task InitializeAsync() => _session = await PhoneSession.StartAsync("change-orders");
+
+    public async Task DisposeAsync() => await _session.DisposeAsync();
+
+    private void OpenPantryShelving(string email, string password)
+    {
+        _session.SignIn(email, password);
+        _session.Until("Lakeside Remodel / 12 Lake Road");
+        _session.Act("tap Lakeside Remodel / 12 Lake Road");
+        _session.Until("Change Orders");
+        _session.Act("tap Change Orders");
+        _session.Until("Add pantry shelving / Awaiting approval / 2,400.00");
+        _session.Act("tap Add pantry shelving / Awaiting approval / 2,400.00");
+        _session.Until("Shelving / Kitchen / 2,400.00");
+    }
+
+    [Fact]
+    public void ALineItemsDetailsOpen()
+    {
+        OpenPantryShelving("manager@northwind.test", "manager1");
+        _session.Act("tap Shelving / Kitchen / 2,400.00");
+        Assert.Contains("Revised budget / 2,400.00", _session.Until("Difference / 2,400.00"));
+        Assert.IsType<ChangeOrderLineItemDetailsPage>(_session.Phone.CurrentPage);
+    }
+}
