@@ -76,18 +76,20 @@ public class ProjectAreaPagesTests : IAsyncLifetime
     }
 
     [Fact]
-    public void AnOptionChosenOnItsDetailsIsMarkedOnTheSelection()
+    public void AnOptionChosenOnItsDetailsIsMarkedOnTheSelectionWhichClosesWithDone()
     {
         var screen = SignIn();
         Act(screen, "tap Lakeside Remodel / 12 Lake Road", "tap Selections");
         // The branch's header opens it, the option row's own display opens the option.
         Act(screen, Innermost(screen, "Kitchen"), "tap Countertop");
-        Act(screen, Innermost(screen, "Custom option / Laminate / 2,500.00"));
+        Act(screen, Innermost(screen, "Option 1 / Laminate / 2,500.00"));
         Assert.IsType<SelectionOptionDetailsPage>(_phone.CurrentPage);
         Assert.Contains("4,000.00", screen.Render());
 
         Act(screen, "tap Make Selection", "back");
         Assert.Matches(@"Laminate / 2,500.00\s+\(ic_success_rounded.png\)", screen.Render());
+        Act(screen, "tap Done");
+        Assert.IsType<SpecAndSelectionsPage>(_phone.CurrentPage);
     }
 
     /// <summary>

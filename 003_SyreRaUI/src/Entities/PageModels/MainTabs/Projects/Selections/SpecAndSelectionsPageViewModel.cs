@@ -189,6 +189,6 @@ public class SpecAndSelectionsPageViewModel : SyreRaSearchViewModel, ISpecAndSel
         LogEvent(PresentationConstants.EventName.LoadingSpec, "Selection ID", leaf.Id.ToString());
         // The details page closes itself with PopModalAsync.
         await NavigationHelper.NavigateModalAsync<ISpecAndSelectionDetailsPageViewModel>(Navigation,
-            new SpecAndSelectionDetailsPageDataTransfer { SelectionId = leaf.Id, SelectionName = leaf.Name });
+            new SpecAndSelectionDetailsPageDataTransfer { SelectionId = leaf.Id, SelectionName = leaf.Name }, true);
     }
 }
