@@ -129,9 +129,9 @@ public class SpecsAndSelectionsRepository : BaseServiceRepository, ISpecsAndSele
         string description = "")
     {
         var selectionDetail = await GetSelectionItemDetails(selectionId, projectId, false);
-        // A FreeForm choice must name an existing option that is not the declined option.
+        // A FreeFormChoice item must name an existing option that is not the declined option.
         // Otherwise a validation error with code -1600 comes back and the server is never called.
-        if (selectionDetail.SelectionItemType == SelectionItemType.FreeForm)
+        if (selectionDetail.SelectionItemType == SelectionItemType.FreeFormChoice)
         {
             var selectedOption = selectionDetail.SelectionOptionList.FirstOrDefault(x => x.OptionId == choosenOptionId && x.IsDeclinedOption == false);
             if (selectedOption == null)
@@ -148,7 +148,7 @@ public class SpecsAndSelectionsRepository : BaseServiceRepository, ISpecsAndSele
 
         selectionDetail.IsDeclined = false;
         // Exactly the chosen option ends up selected, and all others, including the declined
-        // option, are cleared. For non-FreeForm items, an id that matches no option, or only the
+        // option, are cleared. For non-FreeFormChoice items, an id that matches no option, or only the
         // declined one, leaves nothing selected while IsDeclined is false.
         selectionDetail.SelectionOptionList.ForEach(x => x.IsSelected = x.OptionId == choosenOptionId && x.IsDeclinedOption == false);
 
@@ -220,7 +220,7 @@ public class SpecsAndSelectionsRepository : BaseServiceRepository, ISpecsAndSele
         if (optionToUpdate == null) return null;
 
         //Clear custom descriptions typed in...
-        if (selectionDetail.SelectionItemType == SelectionItemType.FreeForm)
+        if (selectionDetail.SelectionItemType == SelectionItemType.FreeFormChoice)
         {
             // Descriptions on every option are cleared, not only on the option being unselected.
             selectionDetail.SelectionOptionList.ForEach(x => x.Description = string.Empty);

@@ -99,6 +99,17 @@ public class SelectionsTests : IAsyncLifetime
     }
 
     [Fact]
+    public async Task TheDescriptionTypedForAFreeFormChoiceIsKeptWithTheChoiceAndClearedWithIt()
+    {
+        await _repository.GetSelectionItemDetailList(101);
+        await _repository.MakeSelection(312, 101, 323, "Walnut 40 in");
+        Assert.Equal("Walnut 40 in", (await _service.GetSelectionDetails(312, 101)).SelectionItemDetail.SelectionOptionList.Single().Description);
+
+        await _repository.ClearSelection(312, 101, 323, false);
+        Assert.Equal("", (await _service.GetSelectionDetails(312, 101)).SelectionItemDetail.SelectionOptionList.Single().Description);
+    }
+
+    [Fact]
     public async Task SavingWithoutANameShowsTheSelectionsOwnMessageAndAddsNothing()
     {
         var add = AddSelection();
