@@ -147,6 +147,32 @@ public class Phone
         }
     }
 
+    /// <summary>
+    /// The part of the phone's screen a page gets, in device-independent units (a 411 x 891
+    /// screen less its status, title and tab bars).
+    /// </summary>
+    public static readonly Size PageSize = new(411, 731);
+
+    /// <summary>
+    /// Lays the page out at the phone's screen size, as its platform views do before they draw:
+    /// each layout gets a platform view that measures and arranges it through its cross-platform
+    /// layout, so views that build their children on their first measure build them.
+    /// </summary>
+    public void LayOut(Page page)
+    {
+        if (page is not ICrossPlatformLayout pageLayout) return;
+        GiveLayoutsViews(page);
+        pageLayout.CrossPlatformMeasure(PageSize.Width, PageSize.Height);
+        ((IView)page).Arrange(new Rect(Point.Zero, PageSize));
+        pageLayout.CrossPlatformArrange(new Rect(Point.Zero, PageSize));
+    }
+
+    void GiveLayoutsViews(Element element)
+    {
+        if (element is View { Handler: null } and ICrossPlatformLayout) ((View)element).Handler = new HostLayoutHandler(Window.Handler.MauiContext);
+        foreach (var child in ((IVisualTreeElement)element).GetVisualChildren().OfType<Element>()) GiveLayoutsViews(child);
+    }
+
     readonly System.Runtime.CompilerServices.ConditionalWeakTable<WebView, string> webPages = new();
 
     /// <summary>
@@ -287,6 +313,26 @@ class HostElementHandler<TElement> : ElementHandler<TElement, object> where TEle
     }
 
     protected override object CreatePlatformElement() => new object();
+}
+
+/// <summary>
+/// The platform view of a layout (Android's LayoutViewGroup): it measures and arranges the layout's
+/// children through the layout's cross-platform measure and arrange.
+/// </summary>
+class HostLayoutHandler : ViewHandler<IView, object>
+{
+    public HostLayoutHandler(IMauiContext context) : base(new PropertyMapper<IView>())
+    {
+        SetMauiContext(context);
+    }
+
+    protected override object CreatePlatformView() => new object();
+
+    public override Size GetDesiredSize(double widthConstraint, double heightConstraint) =>
+        ((ICrossPlatformLayout)VirtualView).CrossPlatformMeasure(widthConstraint, heightConstraint);
+
+    public override void PlatformArrange(Rect frame) =>
+        ((ICrossPlatformLayout)VirtualView).CrossPlatformArrange(new Rect(Point.Zero, frame.Size));
 }
 
 /// <summary>

@@ -23,6 +23,7 @@ public class Screen(Phone phone)
         targets.Clear();
         var page = phone.CurrentPage;
         if (page == null) return "(no page yet)\n";
+        phone.LayOut(page);
         foreach (var tabbedPage in Ancestors(page).OfType<TabbedPage>())
         {
             Line("tabs: " + string.Join(" | ", tabbedPage.Children.Select(child =>
