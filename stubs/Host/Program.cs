@@ -12,6 +12,7 @@ public static class Program
                   type <number or field> = <text>   types into a field ("type Email = a@b.c")
                   done <number or field>        presses the keyboard's done key in a field
                   pick <number or picker> = <item>  chooses in a picker, date or time
+                  sign <number or text>         draws a stroke on a signature pad
                   answer <button or text>       answers the open alert, action sheet or prompt
                   back                          the phone's back button
                   alarm                         the background job's alarm goes off now (sends queued clock-ins)
@@ -85,6 +86,7 @@ public static class Program
             "tap" => screen.Act(rest, ""),
             "type" or "pick" when parts.Length == 2 => screen.Act(parts[0], parts[1].Trim()),
             "done" => screen.Act(rest, null),
+            "sign" => screen.Sign(rest),
             "answer" => Answer(phone, rest.Trim()),
             "back" => Run(phone.Back),
             "network" when rest.Trim() is "off" or "on" => Run(() => Essentials.Network.Turn(rest.Trim() == "on")),

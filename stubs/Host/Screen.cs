@@ -10,7 +10,7 @@ namespace SyreRa.Host;
 public class Screen(Phone phone)
 {
     // What the last Render numbered: the element (or row) a number or a text names.
-    readonly List<(string Text, Func<string, bool> Act)> targets = new();
+    readonly List<(string Text, Func<string, bool> Act, Element Element)> targets = new();
     // Rows made from a list's templates, kept so their state lives between prints.
     readonly System.Runtime.CompilerServices.ConditionalWeakTable<ItemsView, Dictionary<object, View>> rows = new();
     StringBuilder text;
@@ -62,9 +62,9 @@ public class Screen(Phone phone)
 
     void Line(string line) => text.Append(new string(' ', depth * 2)).AppendLine(line);
 
-    string Target(string shown, string name, Func<string, bool> act)
+    string Target(string shown, string name, Func<string, bool> act, Element element = null)
     {
-        targets.Add((name ?? "", act));
+        targets.Add((name ?? "", act, element));
         return $"[{targets.Count}] {shown}";
     }
 
@@ -142,6 +142,11 @@ public class Screen(Phone phone)
         {
             var label = RowText(tappable);
             Line("tap " + Target(label, label, _ => Tap(tappable)));
+        }
+        if (element is View { GestureRecognizers.Count: > 0 } pad && pad.GestureRecognizers.OfType<PointerGestureRecognizer>().Any())
+        {
+            var padName = new[] { pad.AutomationId, OwnerId(pad), "pad" }.First(n => !string.IsNullOrEmpty(n));
+            Line("pad " + Target(padName, padName, _ => Stroke(pad), pad));
         }
         foreach (var child in ((IVisualTreeElement)element).GetVisualChildren().OfType<Element>()) View(child);
         depth--;
@@ -321,18 +326,56 @@ public class Screen(Phone phone)
     }
 
     /// <summary>
+    /// A finger's stroke across a view that follows the pointer (a signature pad): pressed on its
+    /// left, moved in a wave across it, released on its right.
+    /// </summary>
+    static bool Stroke(View pad)
+    {
+        var width = pad.Width > 0 ? pad.Width : 300;
+        var height = pad.Height > 0 ? pad.Height : 200;
+        var points = Enumerable.Range(0, 9).Select(i => new Point(width * (0.2 + 0.075 * i), height * (i % 2 == 0 ? 0.6 : 0.4))).ToList();
+        foreach (var recognizer in pad.GestureRecognizers.OfType<PointerGestureRecognizer>())
+        {
+            SendPointer(recognizer, "SendPointerPressed", pad, points[0]);
+            foreach (var point in points.Skip(1).SkipLast(1)) SendPointer(recognizer, "SendPointerMoved", pad, point);
+            SendPointer(recognizer, "SendPointerReleased", pad, points[^1]);
+        }
+        return true;
+    }
+
+    static void SendPointer(PointerGestureRecognizer recognizer, string send, View view, Point point) =>
+        typeof(PointerGestureRecognizer).GetMethod(send, BindingFlags.Instance | BindingFlags.NonPublic)
+            .Invoke(recognizer, new object[] { view, (Func<IElement, Point?>)(_ => point), null, ButtonsMask.Primary });
+
+    /// <summary>
     /// Finds what the user named, by its number on the last print or by its text (exact first,
     /// then contained), and acts on it with value. False when nothing matches.
     /// </summary>
     public bool Act(string target, string value)
     {
+        var match = Find(target, _ => true);
+        return match.Act != null && match.Act(value);
+    }
+
+    /// <summary>
+    /// Draws a stroke on the signature pad the user named. False when no pad matches.
+    /// </summary>
+    public bool Sign(string target)
+    {
+        var match = Find(target, element => element is View view && view.GestureRecognizers.OfType<PointerGestureRecognizer>().Any());
+        return match.Act != null && match.Act("");
+    }
+
+    (string Text, Func<string, bool> Act, Element Element) Find(string target, Func<Element, bool> kind)
+    {
         target = target.Trim();
+        var candidates = targets.Where(t => kind(t.Element)).ToList();
         if (int.TryParse(target, out var number) && number >= 1 && number <= targets.Count)
         {
-            return targets[number - 1].Act(value);
+            return kind(targets[number - 1].Element) ? targets[number - 1] : default;
         }
-        var match = targets.FirstOrDefault(t => string.Equals(t.Text, target, StringComparison.OrdinalIgnoreCase));
-        if (match.Act == null) match = targets.FirstOrDefault(t => t.Text.Contains(target, StringComparison.OrdinalIgnoreCase));
-        return match.Act != null && match.Act(value);
+        var match = candidates.FirstOrDefault(t => string.Equals(t.Text, target, StringComparison.OrdinalIgnoreCase));
+        if (match.Act == null) match = candidates.FirstOrDefault(t => t.Text.Contains(target, StringComparison.OrdinalIgnoreCase));
+        return match;
     }
 }
