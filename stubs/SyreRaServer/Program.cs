@@ -175,7 +175,13 @@ public static partial class Program
     {
         var contractor = state.Data.Contractor;
         Post<BaseRequest>(settings, "GetAccountingSettings", state, (_, _) => contractor.AccountingSettings);
-        Post<DevicePushNotificationProjectGroupRequest>(settings, "GetContractorBrandingInfoForUser", state, (_, _) => contractor.Branding);
+        // The home-screen shortcut's icon and link, named by a relative path, are on this server.
+        Post<DevicePushNotificationProjectGroupRequest>(settings, "GetContractorBrandingInfoForUser", state, (_, _, http) => new BrandingSettingsResult
+        {
+            HasBranding = contractor.Branding.HasBranding, ContractorDisplayName = contractor.Branding.ContractorDisplayName,
+            ContractorAppIconUrl = OnThisServer(http, contractor.Branding.ContractorAppIconUrl),
+            ContractorDeepLinkingPageUrl = OnThisServer(http, contractor.Branding.ContractorDeepLinkingPageUrl)
+        });
         Post<BaseRequest>(settings, "GetContactSettings", state, (_, _) => contractor.ContactSettings);
         // Pages the data file names by a relative path are this server's web-view pages; the
         // community's is the path the app opens under its own mobile/ pages.
@@ -248,6 +254,8 @@ public static partial class Program
             foreach (var key in state.ProjectTriggers.Keys.Where(k => k.SettingId == id).ToList()) state.ProjectTriggers.Remove(key);
             foreach (var key in state.ConversationTriggers.Keys.Where(k => k.SettingId == id).ToList()) state.ConversationTriggers.Remove(key);
             state.DeviceTriggers[id] = [NotificationTriggerType.TypeAll];
+            state.DeviceSourceType.Remove(id);
+            state.DeviceDefaultProjectGroup.Remove(id);
             return Done(id);
         });
     }

@@ -1,5 +1,6 @@
 // Stand-in for the company's server: its in-memory state, seeded from the data file, with the
-// sign-in tokens it issued, the devices registered for pushes and the time clock's rules.
+// sign-in tokens it issued (kept in a file beside the data), the devices registered for pushes and
+// the time clock's rules.
 using Newtonsoft.Json;
 using SyreRa.Core.Entities.Enums;
 using SyreRa.Core.Entities.Responses;
@@ -37,9 +38,22 @@ public class State
     public Dictionary<int, byte[]> Files { get; } = [];
     public List<(EventAssociationType Type, int Id, EventHistoryItem Item)> Events { get; } = [];
 
+    /// <summary>
+    /// The sign-in tokens issued, one "token user-id" a line, in a file beside the data, so a
+    /// phone signed in before stays signed in when the server starts again.
+    /// </summary>
+    private readonly string _tokenFile;
+    private static readonly object TokenFileLock = new();
+
     public State(string dataFile)
     {
         Data = JsonConvert.DeserializeObject<ServerData>(File.ReadAllText(dataFile));
+        _tokenFile = Path.Combine(Path.GetDirectoryName(Path.GetFullPath(dataFile)), "server-tokens.txt");
+        lock (TokenFileLock)
+            if (File.Exists(_tokenFile))
+                foreach (var line in File.ReadAllLines(_tokenFile).Select(l => l.Split(' ')))
+                    if (line.Length == 2 && int.TryParse(line[1], out var userId) && User(userId) is { } user)
+                        _tokens[line[0]] = user;
     }
 
     public int NextId() => ++_nextId;
@@ -88,6 +102,8 @@ public class State
     {
         var token = Convert.ToHexString(Guid.NewGuid().ToByteArray());
         _tokens[token] = user;
+        lock (TokenFileLock)
+            File.AppendAllText(_tokenFile, $"{token} {user.UserId}\n");
         return token;
     }
 
@@ -99,7 +115,11 @@ public class State
         AvatarText = $"{user.FirstName?.FirstOrDefault()}{user.LastName?.FirstOrDefault()}",
         DateFormat = Data.Contractor.DateFormat,
         GMTOffset = user.GMTOffset,
-        BelroVikUserType = user.UserType
+        BelroVikUserType = user.UserType,
+        CoConUserType = user.UserType,
+        FirstName = user.FirstName,
+        LastName = user.LastName,
+        Email = user.Email
     };
 
     public AssignableUser Assignable(ServerUser user) => new()

@@ -19,13 +19,46 @@ public sealed class PhoneSession : IAsyncDisposable
     public Phone Phone { get; private set; }
     public Screen Screen { get; private set; }
 
-    public static async Task<PhoneSession> StartAsync(string name)
+    /// <summary>
+    /// The server's data file, a copy of its seed (edited, if the test asks) in the session's own
+    /// folder, where the server keeps its sign-in tokens beside it.
+    /// </summary>
+    private string _serverData;
+
+    public static async Task<PhoneSession> StartAsync(string name, Func<string, string> editData = null)
     {
-        var server = SyreRa.Server.Program.Build(["http://127.0.0.1:0"]);
+        var folder = Path.Combine(Path.GetTempPath(), $"syrera-{name}-" + Guid.NewGuid().ToString("N"));
+        var session = new PhoneSession { _serverData = Path.Combine(folder + "-server", "server-data.json") };
+        session.Server = await session.StartServerAsync("http://127.0.0.1:0", editData);
+        Environment.SetEnvironmentVariable(ClientConstants.ServerAddressVariable, session.Server.Urls.First());
+        session.Phone = new Phone(folder);
+        session.Screen = new Screen(session.Phone);
+        return session;
+    }
+
+    private async Task<WebApplication> StartServerAsync(string url, Func<string, string> editData)
+    {
+        var seed = File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "server-data.json"));
+        Directory.CreateDirectory(Path.GetDirectoryName(_serverData));
+        File.WriteAllText(_serverData, editData?.Invoke(seed) ?? seed);
+        var server = SyreRa.Server.Program.Build([url, "--data", _serverData]);
         await server.StartAsync();
-        Environment.SetEnvironmentVariable(ClientConstants.ServerAddressVariable, server.Urls.First());
-        var phone = new Phone(Path.Combine(Path.GetTempPath(), $"syrera-{name}-" + Guid.NewGuid().ToString("N")));
-        return new PhoneSession { Server = server, Phone = phone, Screen = new Screen(phone) };
+        return server;
+    }
+
+    /// <summary>
+    /// A second start, as the README's command makes one: the server stand-in again on its
+    /// address (its seed edited, if the test asks) and the app again on the same phone.
+    /// </summary>
+    public async Task RestartAsync(Func<string, string> editData = null)
+    {
+        var url = Server.Urls.First();
+        await Server.DisposeAsync();
+        Server = await StartServerAsync(url, editData);
+        Phone = new Phone(Phone.DataDirectory);
+        Screen = new Screen(Phone);
+        Phone.Start(Program.CreateMauiApp);
+        Screen.Render();
     }
 
     /// <summary>

@@ -6,7 +6,7 @@ namespace Components.Buttons
     /// <summary>
     /// A round (StrokeShape) button showing SvgImageSource tinted SvgImageTintColor, sized
     /// ImageSizeRequest within ImageMargin. A tap flashes RippleBackground (unless
-    /// TouchDownEffects is "None") and runs Command with CommandParameter.
+    /// TouchDownEffects is "None"), raises Clicked and runs Command with CommandParameter.
     /// </summary>
     public class RoundedSvgImageButton : Border
     {
@@ -45,8 +45,11 @@ namespace Components.Buttons
         public ICommand Command { get => (ICommand)GetValue(CommandProperty); set => SetValue(CommandProperty, value); }
         public object CommandParameter { get => GetValue(CommandParameterProperty); set => SetValue(CommandParameterProperty, value); }
 
+        public event EventHandler Clicked;
+
         private async void OnTapped(object sender, TappedEventArgs e)
         {
+            Clicked?.Invoke(this, EventArgs.Empty);
             if (Command?.CanExecute(CommandParameter) == true) Command.Execute(CommandParameter);
 
             if (TouchDownEffects == "None" || RippleBackground is null) return;

@@ -40,6 +40,9 @@ public sealed class MaintenancePageViewModel : NavigatingViewModel, IMaintenance
 		});
 
 		_appStatusHelper = appStatusHelper;
+		// A single empty document id: this page is itself the offline screen, so it never gets
+		// the offline-not-supported screen and its Load runs.
+		LocalStorageDocuments = [string.Empty];
 		Retry = BaseCommand.FromTask(async o => await RetryAsync());
 		NavigateToSignInPage = BaseCommand.FromTask(async o => await SignOutAsync());
 

@@ -59,6 +59,10 @@ public class ExtendedSplashScreenViewModel : BaseAuthViewModel, IExtendedSplashS
         // Wraps LoadAsync so the page's load trigger runs the whole startup sequence; every step
         // below is awaited in order inside one try block.
         Load = BaseCommand.FromTask(_ => LoadAsync());
+        // A single empty document id: the start-up checks run offline and under maintenance too
+        // (the maintenance page's Retry comes back here), never behind the offline-not-supported
+        // screen.
+        LocalStorageDocuments = [string.Empty];
     }
     #endregion
     #region Properties

@@ -20,13 +20,16 @@ public class ForceAppUpdatePageViewModel : BaseAuthViewModel, IForceAppUpdatePag
 {
 	private readonly IAuthService _authService;
 	private readonly IVersionHelper _versionHelper;
+	private readonly IDevice _device;
 
 	public ForceAppUpdatePageViewModel(IAnalyticsService analyticsService, IMessageDialogService dialogService,
-		IUserDataHelper userDataHelper, INavigationHelper navigationHelper, IAuthService authService, IVersionHelper versionHelper)
+		IUserDataHelper userDataHelper, INavigationHelper navigationHelper, IAuthService authService, IVersionHelper versionHelper,
+		IDevice device)
 		: base(analyticsService, dialogService, userDataHelper, navigationHelper)
 	{
 		_authService = authService;
 		_versionHelper = versionHelper;
+		_device = device;
 
 		Load = BaseCommand.FromTask(LoadAsync);
 		OpenStore = BaseCommand.FromTask(OpenStoreAsync);
@@ -65,7 +68,8 @@ public class ForceAppUpdatePageViewModel : BaseAuthViewModel, IForceAppUpdatePag
 	{
 		try
 		{
-			await Launcher.Default.OpenAsync(new Uri($"https://play.google.com/store/apps/details?id={AppInfo.Current.PackageName}"));
+			_device.OpenUri(new Uri($"https://play.google.com/store/apps/details?id={AppInfo.Current.PackageName}"));
+			await Task.CompletedTask;
 		}
 		catch (Exception e)
 		{

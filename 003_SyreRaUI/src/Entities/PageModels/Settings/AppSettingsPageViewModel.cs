@@ -181,7 +181,7 @@ public class AppSettingsPageViewModel : BaseAuthViewModel, IAppSettingsPageViewM
 
     /// <summary>
     /// Falls back to -1 when there is no user info, a value that matches none of the named user
-    /// types, so the Client and TradePartner checks below both pass.
+    /// types, so the Client and Partner checks below both pass.
     /// </summary>
     public UserType UserType => UserInfo?.CoConUserType ?? (UserType)(-1);
 
@@ -319,12 +319,12 @@ public class AppSettingsPageViewModel : BaseAuthViewModel, IAppSettingsPageViewM
                                    && _moreItems.Contains("CeoDashboardPage");
 
             // The shortcut is offered only to single-account users with branding; Client and
-            // TradePartner are excluded by the user-info type, not by UserData.CurrentUserType
-            // used above.
+            // Partner are excluded by the user-info type, not by UserData.CurrentUserType used
+            // above.
             IsAddToHomeScreenVisible = !UserData.DoesUserHaveMultipleAccounts
                                        && _brandingSettings.HasBranding
                                        && UserType != UserType.Client
-                                       && UserType != UserType.TradePartner;
+                                       && UserType != UserType.Partner;
 
             UserDisplayName = GetUserDisplayName(firstName, lastName);
             UserImageUrl = UserInfo.PhotoName;
@@ -412,7 +412,7 @@ public class AppSettingsPageViewModel : BaseAuthViewModel, IAppSettingsPageViewM
     private string GetBrandingImageSource(string brandingUrl) =>
         UserData.CurrentUserType switch
         {
-            UserType.Client or UserType.TradePartner => string.Empty,
+            UserType.Client or UserType.Partner => string.Empty,
             _ => brandingUrl
         };
 
@@ -420,7 +420,7 @@ public class AppSettingsPageViewModel : BaseAuthViewModel, IAppSettingsPageViewM
         UserData.CurrentUserType switch
         {
             UserType.Client => "ic_user.png",
-            UserType.TradePartner => "ic_tools.png",
+            UserType.Partner => "ic_tools.png",
             _ => "ic_home.png"
         };
 

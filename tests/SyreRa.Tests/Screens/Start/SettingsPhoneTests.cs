@@ -1,0 +1,124 @@
+using System.Text.RegularExpressions;
+using SyreRa.Tests.Start;
+using SyreRa.UI.Pages.Auth;
+using SyreRa.UI.Pages.DeadEnds;
+using SyreRa.UI.Pages.MainTabs.CeoDashboard;
+using SyreRa.UI.Pages.MainTabs.Projects.JobLogs;
+using SyreRa.UI.Pages.MainTabs.Projects.Questions;
+using SyreRa.UI.Pages.MainTabs.Projects.ToDosAndWarranty;
+using SyreRa.UI.Pages.Settings;
+
+namespace SyreRa.Tests.Screens.Start;
+
+/// <summary>
+/// The start's dead ends, a second start, and the settings (More) tab's rows on the phone
+/// stand-in against the server stand-in.
+/// </summary>
+[Collection(nameof(StartTests))]
+public class SettingsPhoneTests : IAsyncLifetime
+{
+    private PhoneSession _session;
+
+    public Task InitializeAsync() => Task.CompletedTask;
+
+    public async Task DisposeAsync() => await _session.DisposeAsync();
+
+    private async Task SignInAsync(string email, string password, Func<string, string> editData = null)
+    {
+        _session = await PhoneSession.StartAsync("settings", editData);
+        _session.SignIn(email, password);
+    }
+
+    [Fact]
+    public async Task UnderMaintenanceAPhoneSignedInBeforeOffersRetryAndSignOut()
+    {
+        await SignInAsync("manager@northwind.test", "manager1");
+        await _session.RestartAsync(data => data.Replace("\"SiteUnderMaintenance\": false", "\"SiteUnderMaintenance\": true"));
+
+        Assert.IsType<MaintenancePage>(_session.Phone.CurrentPage);
+        Assert.Matches(@"button \[\d+\] Retry\s+button \[\d+\] Sign out", _session.Screen.Render());
+        _session.Act("tap Sign out");
+        Assert.IsType<SignInPage>(_session.Phone.CurrentPage);
+    }
+
+    [Fact]
+    public async Task ASecondStartKeepsThePhoneSignedIn()
+    {
+        await SignInAsync("manager@northwind.test", "manager1");
+        await _session.RestartAsync();
+
+        _session.Act("tap Inbox");
+        var screen = _session.Until("Lakeside Remodel / You");
+        Assert.Contains("Lakeside Remodel / You", screen);
+        Assert.DoesNotContain("Default error body", screen);
+    }
+
+    [Fact]
+    public async Task TheForceUpdatePagesButtonOpensTheStore()
+    {
+        await SignInAsync("manager@northwind.test", "manager1", data => data.Replace("{ \"Version\": \"1.0.0\", \"IsBreaking\": false }",
+            "{ \"Version\": \"1.0.0\", \"IsBreaking\": false }, { \"Version\": \"9.0.0\", \"IsBreaking\": true }"));
+
+        Assert.IsType<ForceAppUpdatePage>(_session.Phone.CurrentPage);
+        var store = Regex.Match(_session.Screen.Render(), @"button \[(\d+)\]").Groups[1].Value;
+        Assert.Contains("[browser] https://play.google.com/store/apps/details?id=", _session.Act($"tap {store}"));
+    }
+
+    [Fact]
+    public async Task TheMoreTabShowsTheUsersCardAndAddsTheContractorsShortcut()
+    {
+        await SignInAsync("manager@northwind.test", "manager1");
+
+        Assert.Matches(@"MM\s+Maria Manager\s+manager@northwind.test", _session.Act("tap More"));
+        Assert.Matches(@"\[home screen shortcut\] Northwind Builders -> http://127.0.0.1:\d+/mobile/applink.aspx\?contractorid=1",
+            _session.Act("tap Add to homescreen"));
+    }
+
+    [Fact]
+    public async Task APartnersSettingsShowItsCardWithoutTheShortcut()
+    {
+        await SignInAsync("partner@example.test", "partner1");
+
+        var screen = _session.Act("tap Settings");
+        Assert.Matches(@"PP\s+Paul Partner\s+partner@example.test", screen);
+        Assert.DoesNotContain("Add to homescreen", screen);
+    }
+
+    [Fact]
+    public async Task AProjectGroupPickedForNotificationsShowsAndRestoringTheDefaultsResetsIt()
+    {
+        await SignInAsync("manager@northwind.test", "manager1");
+
+        Assert.Contains("Projects / Residential", _session.Act("tap More", "tap Notifications", "tap Projects / All", "tap Residential"));
+        Assert.IsType<NotificationSettingsPage>(_session.Phone.CurrentPage);
+        Assert.Contains("Projects / All", _session.Act("tap Restore notification defaults", "answer Ok"));
+    }
+
+    [Fact]
+    public async Task TheCommunitysBackArrowGoesBackToMore()
+    {
+        await SignInAsync("manager@northwind.test", "manager1");
+
+        var screen = _session.Act("tap More", "tap Community");
+        _session.Act($"tap {Regex.Match(screen, @"tap \[(\d+)\] *\n\s*Community").Groups[1].Value}");
+        Assert.IsType<AppSettingsPage>(_session.Phone.CurrentPage);
+    }
+
+    [Fact]
+    public async Task PerformanceAndTheProjectsWebViewMenuItemsOpenTheirPages()
+    {
+        await SignInAsync("manager@northwind.test", "manager1");
+
+        _session.Act("tap More", "tap Performance");
+        Assert.IsType<CeoDashboardPage>(_session.Phone.CurrentPage);
+        _session.Act("back", "tap Projects", "tap Lakeside Remodel / 12 Lake Road");
+        _session.Until("My Tasks");
+        foreach (var (row, page) in new[] { ("To-Do's", typeof(ToDoListPage)), ("Warranty", typeof(WarrantyListPage)),
+                     ("Daily Logs", typeof(JobLogListPage)), ("Questions", typeof(QuestionListPage)), ("My Tasks", typeof(PartnerMyTasksPage)) })
+        {
+            _session.Act($"tap {row}");
+            Assert.IsType(page, _session.Phone.CurrentPage);
+            _session.Act("back");
+        }
+    }
+}
