@@ -537,9 +537,9 @@ public class AddEditScheduleTaskPageViewModel : NavigatingViewModel, IAddEditSch
         // The sequence page is signalled twice, once for each parent page key it can be opened
         // under.
         NavigationHelper.SendDataToModel<IAddEditScheduleTaskPageViewModel, IMoveScheduleTaskSequencePageViewModel>(true,
-                                                                                                                    ParentPageKey.ScheduleTasks);
+                                                                                                                    ParentPageKey.Tasks);
         NavigationHelper.SendDataToModel<IAddEditScheduleTaskPageViewModel, IMoveScheduleTaskSequencePageViewModel>(true,
-                                                                                                                    ParentPageKey.ScheduleMenu);
+                                                                                                                    ParentPageKey.Schedule);
     }
 
     private async Task NavigateToScheduleTaskDetailsAsync(int itemId)
