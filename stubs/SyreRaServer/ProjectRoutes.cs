@@ -194,9 +194,14 @@ public static partial class Program
         var schedule = api.MapGroup("Schedule");
         Post<ScheduleTaskDetailRequest>(schedule, "GetScheduleTaskDetail", state, (r, u) =>
         {
-            var task = Of(u, r.ProjectId)?.ScheduleTasks.FirstOrDefault(t => t.TaskId == r.TaskId);
+            var p = Of(u, r.ProjectId);
+            var task = p?.ScheduleTasks.FirstOrDefault(t => t.TaskId == r.TaskId);
             if (task is null) return Missing();
-            var comments = Of(u, r.ProjectId).Comments.Where(c => c.CommentFK == task.TaskId && c.CommentTypeId == CommentType.ScheduleTask && Sees(u, c)).ToList();
+            // Each predecessor with its from-task's dates, work days and progress, as they are now.
+            foreach (var (link, from) in (task.PredecessorList ?? []).Join(p.ScheduleTasks, x => x.FromTaskOId, t => t.TaskId, (x, t) => (x, t)))
+                (link.FromTaskName, link.FromSequenceNumber, link.FromTaskStartDate, link.FromTaskFinishDate, link.WorkDays, link.PercentComplete) =
+                    (from.TaskName, from.SequenceNumber, from.StartDate, from.FinishDate, from.WorkDays, from.PercentComplete);
+            var comments = p.Comments.Where(c => c.CommentFK == task.TaskId && c.CommentTypeId == CommentType.ScheduleTask && Sees(u, c)).ToList();
             task.CommentCount = comments.Count;
             task.LatestComment = comments.MaxBy(c => c.CommentDateTime);
             return task;

@@ -1,10 +1,12 @@
 using SyreRa.Tests.Start;
 using SyreRa.UI.Pages.MainTabs.Projects.Schedule.NewScheduleTasks;
+using SyreRa.UI.Pages.MainTabs.Tasks;
 
 namespace SyreRa.Tests.Screens.ProjectAreas;
 
 /// <summary>
-/// A project's schedule on the phone stand-in against the server stand-in.
+/// A project's schedule on the phone stand-in against the server stand-in: adding a task, and what
+/// a tapped task opens for each kind of user.
 /// </summary>
 [Collection(nameof(StartTests))]
 public class SchedulePhoneTests : IAsyncLifetime
@@ -37,5 +39,29 @@ public class SchedulePhoneTests : IAsyncLifetime
         var screen = _session.Until("==== 5 Tile ====", "MM / Maria Manager");
         Assert.IsType<NewScheduleTaskDetailsPage>(_session.Phone.CurrentPage);
         Assert.Contains("MM / Maria Manager", screen);
+    }
+
+    [Fact]
+    public void APartnerGetsTheTasksDetailsWithItsPredecessorsDates()
+    {
+        OpenSchedule("partner@example.test", "partner1", "Schedule");
+        // A partner's schedule opens on the calendar; its toolbar's list icon shows the list.
+        _session.Act("tap ic_list_unordered.png");
+        _session.Until("2 Rough plumbing");
+        _session.Act("tap 2 Rough plumbing");
+
+        var screen = _session.Until("1 - Demolition");
+        Assert.IsType<NewScheduleTaskDetailsPage>(_session.Phone.CurrentPage);
+        Assert.Contains("1 - Demolition / Mon, Nov 30, 2026 - Fri, Dec 04, 2026 / 5 Days / 100%", screen);
+    }
+
+    [Fact]
+    public void TheContractorGetsTheTasksWebDetails()
+    {
+        OpenSchedule("manager@northwind.test", "manager1", "Schedule / 1");
+        _session.Act("tap 2 Rough plumbing");
+
+        Assert.IsType<TaskDetailsPage>(_session.Phone.CurrentPage);
+        Assert.Contains("SchDetail.aspx%3Fid%3D202", _session.Screen.Render());
     }
 }

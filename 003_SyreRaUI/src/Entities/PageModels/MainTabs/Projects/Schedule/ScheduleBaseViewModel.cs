@@ -192,20 +192,20 @@ namespace SyreRa.UI.Entities.PageModels.MainTabs.Projects.Schedule
 
         private async Task NavigateToScheduleTaskDetailsAsync(int taskId)
         {
-            // if is a homeowner then dont allow users to see the task item details for now
-            if (UserData.CurrentUserType == UserType.Homeowner)
+            // if is a client (homeowner) then dont allow users to see the task item details for now
+            if (UserData.CurrentUserType == UserType.Client)
                 return;
 
             var taskDetailsDataTransfer = new TaskItemDetailDataTransfer
             {
                 TaskId = taskId,
-                TaskItemType = ItemType.Task,
+                TaskItemType = ItemType.ScheduleItem,
                 ProjectId = _currentProjectHelper.ProjectId
             };
 
-            // Trade users get the schedule task details as a modal page. All other non-homeowner
+            // Partner (trade) users get the schedule task details as a modal page. All other non-client
             // users get the general task details page pushed onto the stack.
-            if (UserData.CurrentUserType == UserType.Trade)
+            if (UserData.CurrentUserType == UserType.Partner)
             {
                 await NavigationHelper.NavigateModalAsync<INewScheduleTaskDetailsPageViewModel>(Navigation,
                     taskDetailsDataTransfer, true, ParentPageKey.Schedule);
@@ -254,9 +254,9 @@ namespace SyreRa.UI.Entities.PageModels.MainTabs.Projects.Schedule
                 await _projectClientPermissionsRepository.GetClientPermissionForProjectAsync(
                     _currentProjectHelper.ProjectId, ClientConstants.NeedsToRefreshTimeInSeconds);
 
-            // Trade and Employee users always see the calendar. Any other user type sees it only
-            // when the project lets clients see the schedule calendar.
-            if (UserData.CurrentUserType is UserType.Trade or UserType.Employee ||
+            // Partner (trade) and Contractor (employee) users always see the calendar. Any other user
+            // type sees it only when the project lets clients see the schedule calendar.
+            if (UserData.CurrentUserType is UserType.Partner or UserType.Contractor ||
                 clientPermissions.IsScheduleCalendarVisibleToClients)
             {
                 IsCalendarIconVisible = true;
