@@ -37,7 +37,7 @@ public class ChangeOrderEditTests : IAsyncLifetime
     private readonly Fake<INavigationHelper> _navigation = Fake<INavigationHelper>.Create();
     private readonly Fake<ICustomAlertHelper> _alert = Fake<ICustomAlertHelper>.Create();
     private readonly Fake<IMessageDialogService> _dialog = Fake<IMessageDialogService>.Create();
-    private readonly CurrentProjectHelper _project = new() { ProjectId = 101, ProjectCurrencySymbol = "$", ProjectChangeOrdersPluralName = "Change orders" };
+    private readonly CurrentProjectHelper _project = new() { ProjectId = 101, ProjectCurrencySymbol = "$", ProjectChangeOrdersPluralName = "Change orders", ProjectChangeOrderSingularName = "Change order" };
 
     public async Task InitializeAsync()
     {
@@ -99,7 +99,7 @@ public class ChangeOrderEditTests : IAsyncLifetime
     public async Task AChangeOrderIsAddedWithALineItemAndEditedWithAnExtraCharge()
     {
         var order = await Open(0);
-        Assert.Equal("Create change order", order.PageTitle);
+        Assert.Equal("Create Change order", order.PageTitle);
         order.DisplayModel.Name = "Extra outlets";
         // What the add/edit selection page hands back once its selection is saved.
         order.ReceiveData<IAddEditSelectionPageViewModel>(new ChangeOrderLineItem
@@ -111,7 +111,7 @@ public class ChangeOrderEditTests : IAsyncLifetime
         Assert.Equal((ChangeOrderStatusType.Draft, "Outlets", 600m), (saved.Status, Assert.Single(saved.ChangeOrderLineItemList).Name, saved.SubTotal));
 
         order = await Open(id);
-        Assert.Equal(("Edit change order", "Outlets"), (order.PageTitle, Assert.Single(order.DisplayModel.ChangeOrderLineItemList).FirstLabelText));
+        Assert.Equal(("Edit Change order", "Outlets"), (order.PageTitle, Assert.Single(order.DisplayModel.ChangeOrderLineItemList).FirstLabelText));
         var charge = await AddExtraCharge(order);
         Assert.Equal("Create extra charge", charge.PageTitle);
         charge.Description = "Permit";

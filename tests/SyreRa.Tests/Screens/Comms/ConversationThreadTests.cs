@@ -69,7 +69,7 @@ public class ConversationThreadTests : IAsyncLifetime
         SignInToTheInbox();
         Do("tap ic_plus.png");
         Tap("Lakeside Remodel / 12 Lake Road");
-        Do("type Start a conversation text = Skip arrives Friday.");
+        Do("type Start a conversation = Skip arrives Friday.");
         Do($"tap {Number(@"button \[(\d+)\]")}");
         Assert.Contains("==== Messages ====", _screen.Render());
         Tap($"You / {Number(@"You / (\d+:\d\d [AP]M) / Skip arrives Friday\.")} / Skip arrives Friday.");

@@ -115,7 +115,7 @@ public class ContactsScreensTests : IAsyncLifetime
         _session.Until("1-800-555-0100");
         Assert.IsType<SupportPage>(_session.Phone.CurrentPage);
 
-        Assert.Contains("[browser] tel:1-800-555-0100", _session.Act("tap Us canada label / 1-800-555-0100"));
+        Assert.Contains("[browser] tel:1-800-555-0100", _session.Act("tap US & Canada / 1-800-555-0100"));
     }
 
     private void OpenMore(string action)
