@@ -24,7 +24,7 @@ public class PurchaseOrdersPhoneTests : IAsyncLifetime
         _session.Act("tap Lakeside Remodel / 12 Lake Road");
         _session.Until("Purchase Orders");
         _session.Act("tap Purchase Orders");
-        Assert.Contains("PO-1 Plumbing rough-in / Paul Partner / 6,500.00", _session.Until("PO-1 Plumbing rough-in"));
+        Assert.Contains("PO-1 Plumbing rough-in / Paul Partner / Active / 6,500.00", _session.Until("PO-1 Plumbing rough-in"));
         Assert.IsType<PurchaseOrdersPage>(_session.Phone.CurrentPage);
     }
 }
