@@ -15,7 +15,7 @@ public class ChangeOrderPhoneTests : IAsyncLifetime
 
     public async Task DisposeAsync() => await _session.DisposeAsync();
 
-    private void OpenPantryShelving(string email, string password)
+    private void OpenChangeOrders(string email, string password)
     {
         _session.SignIn(email, password);
         _session.Until("Lakeside Remodel / 12 Lake Road");
@@ -23,6 +23,11 @@ public class ChangeOrderPhoneTests : IAsyncLifetime
         _session.Until("Change Orders");
         _session.Act("tap Change Orders");
         _session.Until("Add pantry shelving / Awaiting approval / 2,400.00");
+    }
+
+    private void OpenPantryShelving(string email, string password)
+    {
+        OpenChangeOrders(email, password);
         _session.Act("tap Add pantry shelving / Awaiting approval / 2,400.00");
         _session.Until("Shelving / Kitchen / 2,400.00");
     }
@@ -34,5 +39,17 @@ public class ChangeOrderPhoneTests : IAsyncLifetime
         _session.Act("tap Shelving / Kitchen / 2,400.00");
         Assert.Contains("Revised budget / 2,400.00", _session.Until("Difference / 2,400.00"));
         Assert.IsType<ChangeOrderLineItemDetailsPage>(_session.Phone.CurrentPage);
+    }
+
+    [Fact]
+    public void AnExtraChargeWithNoChargeTypeShowsTheRequiredFields()
+    {
+        OpenChangeOrders("manager@northwind.test", "manager1");
+        _session.Act("tap 6");
+        _session.Until("Add extra charge");
+        _session.Act("tap Add extra charge");
+        _session.Until("Accounting code");
+        Assert.Contains("● " + PhoneSession.Translation("ChargeTypeLabelText"), _session.Act("tap Done"));
+        Assert.IsType<COAddEditExtraChargePage>(_session.Phone.CurrentPage);
     }
 }

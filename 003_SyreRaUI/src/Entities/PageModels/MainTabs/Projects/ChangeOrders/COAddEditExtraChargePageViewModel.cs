@@ -565,7 +565,7 @@ public class COAddEditExtraChargePageViewModel : NavigatingViewModel, ICOAddEdit
         {
             _changeOrderDetails.ExtraChargeDescription = Description;
             _changeOrderDetails.ExtraChargeAmount = ClientPrice;
-            _changeOrderDetails.ExtraChargeTypeAssociationId = SelectedChargeType.TypeId;
+            _changeOrderDetails.ExtraChargeTypeAssociationId = SelectedChargeType?.TypeId ?? 0;
             _changeOrderDetails.ExtraChargeCostCodeId = AccountingCode.TypeId;
             _changeOrderDetails.ExtraChargeCostCodeName = AccountingCode.Description;
             _changeOrderDetails.ExtraChargeRevisedBudgetAmount = RevisedBudget;
@@ -577,7 +577,7 @@ public class COAddEditExtraChargePageViewModel : NavigatingViewModel, ICOAddEdit
             _changeOrderDetails.TaxRate = SelectedTaxCalculation.TypeId == 0 ? decimal.Zero : TaxRate;
             _changeOrderDetails.TaxName = Description;
             _changeOrderDetails.TaxAmount = TaxAmount;
-            _changeOrderDetails.TaxTypeAssociationId = SelectedChargeType.TypeId;
+            _changeOrderDetails.TaxTypeAssociationId = SelectedChargeType?.TypeId ?? 0;
             _changeOrderDetails.TaxCostCodeId = AccountingCode.TypeId;
             _changeOrderDetails.TaxCostCodeName = AccountingCode.Description;
             _changeOrderDetails.TaxRevisedBudgetAmount = RevisedBudget;
@@ -624,7 +624,7 @@ public class COAddEditExtraChargePageViewModel : NavigatingViewModel, ICOAddEdit
         {
             if (Description.IsEmpty()) requiredFields.Add(GetTranslation("Description"));
             if (_extraChargeDataTransfer.IsFromExtraChargeFee && ClientPrice == 0) requiredFields.Add(GetTranslation("Client_Price"));
-            if (SelectedChargeType.TypeId == 0) requiredFields.Add(GetTranslation("ChargeTypeLabelText"));
+            if (SelectedChargeType?.TypeId is null or 0) requiredFields.Add(GetTranslation("ChargeTypeLabelText"));
             if (AccountingCode.TypeId is -1) requiredFields.Add(GetTranslation("Accounting_Code"));
         }
 
