@@ -403,7 +403,7 @@ public static partial class Program
         {
             if (Of(u, r.ProjectId) is not { } p) return Missing();
             var f = p.Financials;
-            f.ChangeOrdersTotal = p.ChangeOrders.Where(c => c.Status == ChangeOrderStatusType.Approved).Sum(c => c.SubTotal);
+            f.ChangeOrdersTotal = p.ChangeOrders.Where(c => c.Status == ChangeOrderStatusType.Approved).Sum(c => c.SubTotal + c.ExtraChargeAmount + c.TaxAmount);
             f.TotalPrice = f.BasePrice + f.SelectionsTotal + f.ChangeOrdersTotal;
             f.AmountDue = f.TotalPrice - f.TotalPayments;
             f.CostToComplete = f.AccountingCodeBudgetLineList.Sum(l => Math.Max(0, l.RevisedBudgetAmount - l.ActualAmount));
@@ -430,7 +430,7 @@ public static partial class Program
             ChangeOrderDetails = order,
             CanUserViewFinancials = Can(u, "CanViewFinancials"),
             FileAttachmentList = p.ChangeOrderFiles.GetValueOrDefault(order.ChangeOrderOId, []),
-            OtherApprovedChangeOrders = p.ChangeOrders.Where(c => c != order && c.Status == ChangeOrderStatusType.Approved).Select(c => new ChangeOrder { Name = c.Name, TotalAmount = c.SubTotal }).ToList()
+            OtherApprovedChangeOrders = p.ChangeOrders.Where(c => c != order && c.Status == ChangeOrderStatusType.Approved).Select(c => new ChangeOrder { Name = c.Name, TotalAmount = c.SubTotal + c.ExtraChargeAmount + c.TaxAmount }).ToList()
         };
         Post<ChangeOrderRequest>(changeOrders, "GetChangeOrderDetails", state, (r, u) => FindOrder(u, r.ChangeOrderId) is ({ } p, { } c) ? Details(u, p, c) : Missing());
         Post<ChangeOrderRequest>(changeOrders, "GetChangeOrderDetailsForNoViewFinancialUsers", state, (r, u) =>
@@ -459,7 +459,7 @@ public static partial class Program
             if (stored?.Status == ChangeOrderStatusType.Approved) return Refused();
             order.ChangeOrderLineItemList ??= [];
             foreach (var line in order.ChangeOrderLineItemList.Where(l => l.ChangeOrderLineItemId <= 0)) line.ChangeOrderLineItemId = state.NextId();
-            order.SubTotal = order.ChangeOrderLineItemList.Sum(l => l.Price) + order.ExtraChargeAmount + order.TaxAmount;
+            order.SubTotal = order.ChangeOrderLineItemList.Sum(l => l.Price);
             order.Status = r.ShouldReleaseChangeOrder ? ChangeOrderStatusType.Submitted : ChangeOrderStatusType.Draft;
             order.ApprovalList ??= state.Data.Users.Where(x => x.UserType == UserType.Client && x.ProjectIds.Contains(p.Info.ProjectId))
                 .Select(x => new ChangeOrderApproval { UserOId = x.UserId, UserDisplayName = x.DisplayName, ApprovalUserType = x.UserType, Status = ChangeOrderStatusType.Pending }).ToList();
@@ -481,7 +481,7 @@ public static partial class Program
             if (r.ShouldClearChoices)
                 foreach (var option in p.Selections.Where(s => ids.Contains(s.SelectionId)).SelectMany(s => s.SelectionOptionList ?? []))
                     option.IsSelected = false;
-            c.SubTotal = (c.ChangeOrderLineItemList ?? []).Sum(l => l.Price) + c.ExtraChargeAmount + c.TaxAmount;
+            c.SubTotal = (c.ChangeOrderLineItemList ?? []).Sum(l => l.Price);
             return Done(c.ChangeOrderOId);
         });
         // The caller's approval is recorded (a signature is required); the order is approved once

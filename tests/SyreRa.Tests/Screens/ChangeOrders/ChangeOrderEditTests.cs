@@ -80,11 +80,12 @@ public class ChangeOrderEditTests : IAsyncLifetime
     }
 
     /// <summary>
-    /// Taps the add/edit page's add-extra-charge button and opens the extra charge page it asks for.
+    /// Taps the add/edit page's add-extra-charge (or add-tax) button and opens the extra charge
+    /// page it asks for.
     /// </summary>
-    private async Task<COAddEditExtraChargePageViewModel> AddExtraCharge(AddEditChangeOrderPageViewModel order)
+    private async Task<COAddEditExtraChargePageViewModel> AddExtraCharge(AddEditChangeOrderPageViewModel order, bool fee = true)
     {
-        order.NavigateToAddExtraChargePage.Execute(true);
+        order.NavigateToAddExtraChargePage.Execute(fee);
         var charge = new COAddEditExtraChargePageViewModel(_alert.Object, new ValidationHelper(Fake<IResourcesHelper>.Create().Object),
             new FinancialServiceRepository(new ProjectFinancialsService(_session.Http), _session.UserData), _project, _session.Analytics,
             _dialog.Object, _session.UserData, _navigation.Object) { TransferredData = Sent(nameof(INavigationHelper.NavigateAsync)) };
@@ -104,6 +105,10 @@ public class ChangeOrderEditTests : IAsyncLifetime
         // What the add/edit selection page hands back once its selection is saved.
         order.ReceiveData<IAddEditSelectionPageViewModel>(new ChangeOrderLineItem
             { ChangeOrderLineItemId = -1, Name = "Outlets", Category = "Electrical", Price = 600, Difference = 600, TemporaryGuid = Guid.NewGuid() });
+        // A tax rate applies to the line items' subtotal.
+        var tax = await AddExtraCharge(order, false);
+        (tax.SelectedTaxCalculation, tax.TaxRate) = (tax.TaxCalculations[1], 10);
+        Assert.Equal(60m, tax.ExtraChargeTotal);
         await SaveDraft(order);
 
         var id = await IdOf("Extra outlets");
@@ -131,7 +136,8 @@ public class ChangeOrderEditTests : IAsyncLifetime
         await SaveDraft(order);
 
         saved = (await _service.GetChangeOrderDetails(id)).ChangeOrderDetails;
-        Assert.Equal(("Permit", 150m, 10, 750m), (saved.ExtraChargeDescription, saved.ExtraChargeAmount, saved.ExtraChargeCostCodeId, saved.SubTotal));
+        Assert.Equal(("Permit", 150m, 10, 600m), (saved.ExtraChargeDescription, saved.ExtraChargeAmount, saved.ExtraChargeCostCodeId, saved.SubTotal));
+        Assert.Equal(750m, (await _service.GetChangeOrderList(101)).ChangeOrderList.Single(c => c.ChangeOrderId == id).TotalAmount);
         Assert.Equal("Outlets", Assert.Single(saved.ChangeOrderLineItemList).Name);
         Assert.Empty(_alert.Calls);
     }

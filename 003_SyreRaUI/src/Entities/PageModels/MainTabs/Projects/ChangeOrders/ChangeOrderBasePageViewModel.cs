@@ -101,11 +101,12 @@ public abstract class ChangeOrderBasePageViewModel : MediaAttachmentsHandlerView
     }
 
     /// <summary>
-    /// The subtotal is the line items' differences; the total adds the extra charge and the tax.
+    /// The subtotal is the line items' differences (kept on the details, where the tax rate applies
+    /// to it); the total adds the extra charge and the tax.
     /// </summary>
     protected void CalculateAndUpdateTotals(ChangeOrderDetails changeOrderDetails)
     {
-        var subtotal = (changeOrderDetails.ChangeOrderLineItemList ?? new List<ChangeOrderLineItem>()).Sum(x => x.Difference);
+        var subtotal = changeOrderDetails.SubTotal = (changeOrderDetails.ChangeOrderLineItemList ?? new List<ChangeOrderLineItem>()).Sum(x => x.Difference);
 
         DisplayModel.ExtraChargeDescription = changeOrderDetails.ExtraChargeDescription;
         DisplayModel.ExtraChargeAmount = changeOrderDetails.ExtraChargeAmount;
