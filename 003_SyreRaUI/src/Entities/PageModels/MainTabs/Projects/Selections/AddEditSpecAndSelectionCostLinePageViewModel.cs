@@ -163,7 +163,7 @@ public class AddEditSpecAndSelectionCostLinePageViewModel : NavigatingViewModel,
 
     private void SetUIElements()
     {
-        IsDeleteCostLineButtonVisible = _dataTransfer!.LineItemState == SpecAndSelectionLineItemState.Edit;
+        IsDeleteCostLineButtonVisible = _dataTransfer!.LineItemState == SpecAndSelectionLineItemState.InEdit;
 
         // The settings list is replaced in place, sorted by DisplayOrder. The pickers show that
         // order, and the default below is the first IsDefault entry in it.
@@ -178,9 +178,8 @@ public class AddEditSpecAndSelectionCostLinePageViewModel : NavigatingViewModel,
             CostLineDisplayModel = new SpecAndSelectionCostLineItemDisplayModel(doesntShowMarkUpByRow);
             SetAvailableCostAndUnitTypes();
 
-            CostLineDisplayModel.SelectedCostType = defaultCostType?.ConvertToDisplayModel(_mapper);
-            CostLineDisplayModel.SelectedUnitType =
-                _accountingSettings.ContractorUnitOfMeasureList.FirstOrDefault()?.ConvertToDisplayModel(_mapper);
+            CostLineDisplayModel.SelectedCostType = CostLineDisplayModel.AvailableCostTypes.FirstOrDefault(x => x.TypeId == defaultCostType?.ItemId);
+            CostLineDisplayModel.SelectedUnitType = CostLineDisplayModel.AvailableUnitTypes.FirstOrDefault();
             CostLineDisplayModel.TotalCostLineAmount = 0;
             _estimateResponse.EstimateUserColumnList = _estimateResponse.EstimateUserColumnList
                 .OrderBy(x => x.DisplayOrder).ToList();
@@ -199,12 +198,12 @@ public class AddEditSpecAndSelectionCostLinePageViewModel : NavigatingViewModel,
                 Description = _dataTransfer.CostLineToSave.CostCodeName
             };
 
-            // If the saved cost type or unit id is no longer in the settings lists, the selection
+            // If the saved cost type or unit id is no longer in the pickers' lists, the selection
             // stays null.
-            CostLineDisplayModel.SelectedCostType = _accountingSettings.CostTypesList
-                .FirstOrDefault(x => x.ItemId == _dataTransfer.CostLineToSave.ContractorEstimateCostTypeId)?.ConvertToDisplayModel(_mapper);
-            CostLineDisplayModel.SelectedUnitType = _accountingSettings.ContractorUnitOfMeasureList
-                .FirstOrDefault(x => x.ItemId == _dataTransfer.CostLineToSave.ContractorUnitOfMeasureId)?.ConvertToDisplayModel(_mapper);
+            CostLineDisplayModel.SelectedCostType = CostLineDisplayModel.AvailableCostTypes
+                .FirstOrDefault(x => x.TypeId == _dataTransfer.CostLineToSave.ContractorEstimateCostTypeId);
+            CostLineDisplayModel.SelectedUnitType = CostLineDisplayModel.AvailableUnitTypes
+                .FirstOrDefault(x => x.TypeId == _dataTransfer.CostLineToSave.ContractorUnitOfMeasureId);
 
             BuildEstimateUserColumnDisplayList(defaultCostType,_dataTransfer.CostLineToSave.EstimateUserColumnList);
 
