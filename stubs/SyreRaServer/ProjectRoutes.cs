@@ -421,8 +421,9 @@ public static partial class Program
         });
         Post<ProjectBaseRequest>(financials, "GetProjectEstimateInfo", state, (r, u) => Of(u, r.ProjectId)?.EstimateInfo ?? Missing());
 
-        // Change orders of the caller's projects.
+        // Change orders of the caller's projects; the contractor's users approve them as team members.
         var changeOrders = api.MapGroup("ChangeOrder");
+        UserType ApproverType(ServerUser x) => x.UserType == UserType.Contractor ? UserType.TeamMember : x.UserType;
         (ServerProject Project, ChangeOrderDetails Order) FindOrder(ServerUser u, int id) =>
             state.ProjectsOf(u).SelectMany(p => p.ChangeOrders.Select(c => (p, c))).FirstOrDefault(x => x.c.ChangeOrderOId == id);
         ChangeOrderDetailsResponse Details(ServerUser u, ServerProject p, ChangeOrderDetails order) => new()
@@ -463,6 +464,12 @@ public static partial class Program
             order.Status = r.ShouldReleaseChangeOrder ? ChangeOrderStatusType.Submitted : ChangeOrderStatusType.Draft;
             order.ApprovalList ??= state.Data.Users.Where(x => x.UserType == UserType.Client && x.ProjectIds.Contains(p.Info.ProjectId))
                 .Select(x => new ChangeOrderApproval { UserOId = x.UserId, UserDisplayName = x.DisplayName, ApprovalUserType = x.UserType, Status = ChangeOrderStatusType.Pending }).ToList();
+            // Approvers picked in the app come as user ids only: their names and types are the
+            // users', their approvals stay as stored or wait.
+            foreach (var a in order.ApprovalList)
+                if (state.Data.Users.FirstOrDefault(x => x.UserId == a.UserOId) is { } approver)
+                    (a.UserDisplayName, a.ApprovalUserType, a.Status) = (approver.DisplayName, ApproverType(approver),
+                        stored?.ApprovalList?.FirstOrDefault(s => s.UserOId == a.UserOId)?.Status ?? ChangeOrderStatusType.Pending);
             if (stored is null)
             {
                 order.ChangeOrderOId = state.NextId();
@@ -501,7 +508,8 @@ public static partial class Program
             return Done(c.ChangeOrderOId);
         });
         Post<ProjectBaseRequest>(changeOrders, "GetAssignableUsersForChangeOrderApprovals", state, (r, _) =>
-            state.Data.Users.Where(x => x.IsActive && x.UserType == UserType.Client && x.ProjectIds.Contains(r.ProjectId)).Select(state.Assignable).ToList());
+            state.Data.Users.Where(x => x.IsActive && (x.UserType == UserType.Contractor || x.UserType == UserType.Client && x.ProjectIds.Contains(r.ProjectId)))
+                .Select(x => { var user = state.Assignable(x); user.BelroVikUserType = ApproverType(x); return user; }).ToList());
 
         MapPurchaseOrders(api.MapGroup("PurchaseOrder"), state, Of, Missing);
     }

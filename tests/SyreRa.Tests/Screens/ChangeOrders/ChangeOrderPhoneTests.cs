@@ -52,4 +52,19 @@ public class ChangeOrderPhoneTests : IAsyncLifetime
         Assert.Contains("● " + PhoneSession.Translation("ChargeTypeLabelText"), _session.Act("tap Done"));
         Assert.IsType<COAddEditExtraChargePage>(_session.Phone.CurrentPage);
     }
+
+    [Fact]
+    public void AChangeOrderWithATeamMemberApproverIsReleased()
+    {
+        OpenChangeOrders("manager@northwind.test", "manager1");
+        _session.Act("tap 6");
+        _session.Until("Select people for approval");
+        _session.Act("type Title = Deck", "tap Select people for approval");
+        _session.Until("Maria Manager");
+        _session.Act("tap Clara Client", "tap Maria Manager", "tap Done");
+        _session.Until("Released");
+        _session.Act("tap Released");
+        Assert.Contains("Deck / Awaiting approval / 0.00 / Approve", _session.Until("Deck / Awaiting approval"));
+        Assert.IsType<ChangeOrderDetailsPage>(_session.Phone.CurrentPage);
+    }
 }
