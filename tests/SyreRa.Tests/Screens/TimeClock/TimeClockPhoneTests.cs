@@ -1,3 +1,8 @@
+using System.Text.RegularExpressions;
+using Microsoft.Extensions.DependencyInjection;
+using Newtonsoft.Json;
+using SyreRa.Core.Entities.Interfaces.Services;
+using SyreRa.Core.Entities.Responses.TimeClock;
 using SyreRa.Tests.Start;
 using SyreRa.UI.Pages.MainTabs.TimeClock;
 
@@ -23,6 +28,9 @@ public class TimeClockPhoneTests : IAsyncLifetime
         return _session.Until("Clock");
     }
 
+    private TimeClockData ServerTimeClockData() => JsonConvert.DeserializeObject<TimeClockData>(
+        _session.Read(_session.Phone.Services.GetRequiredService<ITimeClockService>().GetTimeClockData()));
+
     [Fact]
     public void AnEntryAddedAndEditedOnItsPageKeepsItsHours()
     {
@@ -40,4 +48,25 @@ public class TimeClockPhoneTests : IAsyncLifetime
         _session.Act("tap Edit", "tap Clock out", "answer 19:00", "type reasonForChangeEditor = Stayed late", "tap Done");
         Assert.Contains("Total hours / 2:00", _session.Until("Total hours / 2:00"));
     }
+
+    /// <summary>
+    /// Switch, offered while clocked in, closes the entry and opens one with the activity chosen.
+    /// </summary>
+    [Fact]
+    public void ASwitchToAnotherActivityChangesTheOpenEntryOnTheServer()
+    {
+        OpenTimeClock("employee");
+        _session.Act("tap Clock in", "answer Ok");
+        _session.Act("tap " + SwitchButton(_session.Until("Clock out")), "tap Activity / 01 Site work", "tap 02 Framing");
+        _session.Act("tap " + SwitchButton(_session.Until("02 Framing")), "answer Ok", "answer Ok");
+        _session.Until("Clock out");
+
+        Assert.Equal(11, ServerTimeClockData().CurrentEntry.CostCodeId);
+    }
+
+    /// <summary>
+    /// The number of the (start or complete) Switch button on the screen.
+    /// </summary>
+    private static string SwitchButton(string screen) =>
+        Regex.Match(screen, $@"button \[(\d+)\] {Regex.Escape(PhoneSession.Translation("Switch"))}$", RegexOptions.Multiline).Groups[1].Value;
 }
