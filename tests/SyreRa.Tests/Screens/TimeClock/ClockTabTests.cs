@@ -21,6 +21,7 @@ using SyreRa.UI.Entities.Enums;
 using SyreRa.UI.Entities.Implementations.DisplayConversion;
 using SyreRa.UI.Entities.Interfaces;
 using SyreRa.UI.Entities.Interfaces.Common;
+using SyreRa.UI.Entities.Interfaces.DisplayConversion;
 using SyreRa.UI.Entities.Interfaces.Location;
 using SyreRa.UI.Entities.Interfaces.MainTabs.TimeClock;
 using SyreRa.UI.Entities.Interfaces.Navigation;
@@ -60,7 +61,7 @@ public class ClockTabTests : IAsyncLifetime
     /// <summary>
     /// The Clock tab as the app builds it, over the stored time clock data and a new local store.
     /// </summary>
-    private async Task<NewTimeClockViewModel> OpenAsync()
+    private async Task<NewTimeClockViewModel> OpenAsync(IDateTimeHelper dateTimeHelper = null)
     {
         // The tab re-reads the stored time clock data before clocking in.
         var stored = _stored;
@@ -84,7 +85,7 @@ public class ClockTabTests : IAsyncLifetime
         _repository = new TimeClockRepository(_service, storage, _session.Analytics);
         CoreInitializer.Container = new ServiceCollection().AddSingleton<ITimeClockRepository>(_repository).AddSingleton(persisted).BuildServiceProvider();
         var model = new NewTimeClockViewModel(Fake<INewLocationHelper>.Create().Object, persisted, new TimeClockHelper(),
-            new DateTimeHelper(), Fake<IToastHelper>.Create().Object, _session.Device, _session.Analytics,
+            dateTimeHelper ?? new DateTimeHelper(), Fake<IToastHelper>.Create().Object, _session.Device, _session.Analytics,
             Fake<IMessageDialogService>.Create().Object, _session.UserData, Fake<INavigationHelper>.Create().Object, automap.Mapper,
             _repository);
 
@@ -154,5 +155,26 @@ public class ClockTabTests : IAsyncLifetime
 
         Assert.Equal(11, (await OpenEntryOnServerAsync()).CostCodeId);
         Assert.Equal(QueueMessageStatus.Sent, (await _repository.GetSavedTimeClockQueuedMessages()).Single().Status);
+    }
+
+    /// <summary>
+    /// While clocked in, the entry's timer runs (every second); clocking out stops it.
+    /// </summary>
+    [Fact]
+    public async Task TheEntrysTimerRunsWhileClockedIn()
+    {
+        var ticks = 0;
+        var clock = Fake<IDateTimeHelper>.Create().On(nameof(IDateTimeHelper.GetLoggedTimeClockFormattedHoursHoursAndMinutes),
+            _ => { Interlocked.Increment(ref ticks); return "00:00"; });
+        var model = await OpenAsync(clock.Object);
+        model.ClockIn.Execute(null);
+        await WaitAsync(() => Volatile.Read(ref ticks) >= 3);
+        Assert.True(ticks >= 3);
+
+        model.ClockOut.Execute(null);
+        await WaitAsync(() => model.ShowClockInView);
+        var stopped = Volatile.Read(ref ticks);
+        await Task.Delay(1500);
+        Assert.Equal(stopped, Volatile.Read(ref ticks));
     }
 }

@@ -50,14 +50,18 @@ public class TimeClockPhoneTests : IAsyncLifetime
     }
 
     /// <summary>
-    /// Switch, offered while clocked in, closes the entry and opens one with the activity chosen.
+    /// The entry's timer starts at 00:00; Switch, offered while clocked in, closes the entry and
+    /// opens one with the activity chosen.
     /// </summary>
     [Fact]
     public void ASwitchToAnotherActivityChangesTheOpenEntryOnTheServer()
     {
         OpenTimeClock("employee");
         _session.Act("tap Clock in", "answer Ok");
-        _session.Act("tap " + SwitchButton(_session.Until("Clock out")), "tap Activity / 01 Site work", "tap 02 Framing");
+        var shown = _session.Until("Clock out");
+        Assert.Matches(@"Clocked in\s+00:00", shown);
+
+        _session.Act("tap " + SwitchButton(shown), "tap Activity / 01 Site work", "tap 02 Framing");
         _session.Act("tap " + SwitchButton(_session.Until("02 Framing")), "answer Ok", "answer Ok");
         _session.Until("Clock out");
 

@@ -70,6 +70,8 @@ public sealed class NewTimeClockViewModel : NavigatingViewModel, INewTimeClockVi
 
     private bool _didStartTimer;
 
+    private int _timerRun;
+
     private bool _isMapVisible;
 
     private bool _isMissingRequiredData;
@@ -506,12 +508,12 @@ public sealed class NewTimeClockViewModel : NavigatingViewModel, INewTimeClockVi
         _currentTimeClockData = existingEntry;
         _didStartTimer = true;
         LoggedTimeForCurrentEntry = "00:00";
+        ShowClockInView = false;
         StartTimerForCurrentEntry();
         await UpdateClockInPinAsync(existingEntry.CurrentEntry.ClockInPosition);
         // Sending true tells the entries list to reload after the state change.
         NavigationHelper.SendDataToModel<INewTimeClockViewModel, ITimeClockEntriesViewModel>(true);
         SetAndGetClockOutNotes();
-        ShowClockInView = false;
         return result;
     }
 
@@ -627,10 +629,10 @@ public sealed class NewTimeClockViewModel : NavigatingViewModel, INewTimeClockVi
                 _currentTimeClockData = existingEntry;
                 _didStartTimer = true;
                 LoggedTimeForCurrentEntry = "00:00";
+                ShowClockInView = false;
                 StartTimerForCurrentEntry();
                 await UpdateClockInPinAsync(existingEntry.CurrentEntry.ClockInPosition);
                 SetAndGetClockOutNotes();
-                ShowClockInView = false;
                 await DisplayClockOutViewAsync();
                 LogEvent("SwitchTimeEntrySuccessful", string.Empty);
                 if (switchResult.WillCreateMultipleTimeEntries)
@@ -1137,12 +1139,17 @@ public sealed class NewTimeClockViewModel : NavigatingViewModel, INewTimeClockVi
     }
 
     /// <summary>
-    /// The value is refreshed only while the timer flag is on. The call is not awaited.
+    /// The values are refreshed now and then every second while the timer flag is on; a later
+    /// start takes over from this one. Callers do not await it.
     /// </summary>
-    private void StartTimerForCurrentEntry()
+    private async Task StartTimerForCurrentEntry()
     {
-        if (ShouldContinueTimeClockTimer)
-            UpdateTimerValuesAsync().ConfigureAwait(false);
+        var run = ++_timerRun;
+        while (ShouldContinueTimeClockTimer && run == _timerRun)
+        {
+            await UpdateTimerValuesAsync();
+            await Task.Delay(1000);
+        }
     }
 
     private async Task UpdateClockInPinAsync(Position clockInPosition)
