@@ -1,9 +1,11 @@
 // Stand-in for the Android side of MAUI Essentials: preferences and secure storage kept in files
 // under the phone's data folder, its file system, device and app info, connectivity, the main
-// thread, the share sheet and the maps app, installed through the internal
+// thread, the share sheet, the maps app and the file and photo pickers, installed through the internal
 // SetDefault/SetCurrent/SetCustomImplementation that the Android build's own implementations
 // stand behind.
 using System.Reflection;
+using System.Reflection.Emit;
+using System.Text;
 using System.Text.Json;
 using Microsoft.Maui.Dispatching;
 
@@ -25,6 +27,9 @@ static class Essentials
         Set(typeof(AppInfo), "SetCurrent", new PhoneAppInfo());
         Set(typeof(Share), "SetDefault", new PhoneShare());
         Set(typeof(Map), "SetDefault", new PhoneMap());
+        MakePickFolder(dataDirectory);
+        Set(typeof(FilePicker), "SetDefault", new PhoneFilePicker());
+        Set(typeof(MediaPicker), "SetDefault", new PhoneMediaPicker());
         typeof(MainThread).GetMethod("SetCustomImplementation", BindingFlags.Static | BindingFlags.NonPublic)
             .Invoke(null, new object[]
             {
@@ -206,6 +211,146 @@ static class Essentials
             return Task.FromResult(true);
         }
     }
+
+    /// <summary>
+    /// The phone's files that the pickers offer ($SYRERA_PHONE_DATA/pick), made on the first start
+    /// with a small PNG and a small PDF.
+    /// </summary>
+    static string pickFolder;
+
+    static void MakePickFolder(string dataDirectory)
+    {
+        pickFolder = Path.Combine(dataDirectory, "pick");
+        if (Directory.Exists(pickFolder)) return;
+        Directory.CreateDirectory(pickFolder);
+        File.WriteAllBytes(Path.Combine(pickFolder, "photo.png"), Convert.FromBase64String("iVBORw0KGgoAAAANSUhEUgAAAAEAAAABCAYAAAAfFcSJAAAADUlEQVR42mNk+M9QDwADhgGAWjR9awAAAABJRU5ErkJggg=="));
+        File.WriteAllText(Path.Combine(pickFolder, "document.pdf"), OnePagePdf("SyreRa document"));
+    }
+
+    /// <summary>
+    /// A one-page PDF showing the text, with its cross-reference table.
+    /// </summary>
+    static string OnePagePdf(string text)
+    {
+        var content = $"BT /F1 12 Tf 20 50 Td ({text}) Tj ET";
+        var objects = new[]
+        {
+            "<< /Type /Catalog /Pages 2 0 R >>",
+            "<< /Type /Pages /Kids [3 0 R] /Count 1 >>",
+            "<< /Type /Page /Parent 2 0 R /MediaBox [0 0 200 100] /Contents 4 0 R /Resources << /Font << /F1 5 0 R >> >> >>",
+            $"<< /Length {content.Length} >>\nstream\n{content}\nendstream",
+            "<< /Type /Font /Subtype /Type1 /BaseFont /Helvetica >>",
+        };
+        var pdf = new StringBuilder("%PDF-1.4\n");
+        var offsets = new List<int>();
+        for (var i = 0; i < objects.Length; i++)
+        {
+            offsets.Add(pdf.Length);
+            pdf.Append($"{i + 1} 0 obj\n{objects[i]}\nendobj\n");
+        }
+        var xref = pdf.Length;
+        pdf.Append($"xref\n0 {objects.Length + 1}\n0000000000 65535 f \n");
+        foreach (var offset in offsets) pdf.Append($"{offset:D10} 00000 n \n");
+        return pdf.Append($"trailer\n<< /Size {objects.Length + 1} /Root 1 0 R >>\nstartxref\n{xref}\n%%EOF\n").ToString();
+    }
+
+    /// <summary>
+    /// The system's picker over the pick folder's files that pass the filter: the file the user
+    /// chooses on the screen, null when cancelled.
+    /// </summary>
+    static async Task<FileResult> Choose(string title, Func<string, bool> filter)
+    {
+        var files = Directory.GetFiles(pickFolder).Where(filter).Select(Path.GetFileName).Order().ToList();
+        var name = await Phone.Current.ChooseFile(title, files);
+        return name == null ? null : PickedFile(Path.Combine(pickFolder, name));
+    }
+
+    static bool IsImage(string path) => Path.GetExtension(path).ToLowerInvariant() is ".png" or ".jpg" or ".jpeg" or ".gif" or ".webp";
+
+    static bool IsVideo(string path) => Path.GetExtension(path).ToLowerInvariant() is ".mp4" or ".mov" or ".3gp";
+
+    class PhoneFilePicker : IFilePicker
+    {
+        public Task<FileResult> PickAsync(PickOptions options) => Choose(options?.PickerTitle ?? "Choose a file", _ => true);
+
+        public async Task<IEnumerable<FileResult>> PickMultipleAsync(PickOptions options) =>
+            await PickAsync(options) is { } file ? new[] { file } : null;
+    }
+
+    /// <summary>
+    /// The gallery and the camera: a picked photo or video comes from the pick folder, and a photo
+    /// taken is its PNG.
+    /// </summary>
+    class PhoneMediaPicker : IMediaPicker
+    {
+        public bool IsCaptureSupported => true;
+
+        public Task<FileResult> PickPhotoAsync(MediaPickerOptions options) => Choose(options?.Title ?? "Choose a photo", IsImage);
+
+        public async Task<List<FileResult>> PickPhotosAsync(MediaPickerOptions options) =>
+            await PickPhotoAsync(options) is { } photo ? new List<FileResult> { photo } : new List<FileResult>();
+
+        public Task<FileResult> CapturePhotoAsync(MediaPickerOptions options) =>
+            Task.FromResult(PickedFile(Directory.GetFiles(pickFolder, "*.png").Order().FirstOrDefault()));
+
+        public Task<FileResult> PickVideoAsync(MediaPickerOptions options) => Choose(options?.Title ?? "Choose a video", IsVideo);
+
+        public async Task<List<FileResult>> PickVideosAsync(MediaPickerOptions options) =>
+            await PickVideoAsync(options) is { } video ? new List<FileResult> { video } : new List<FileResult>();
+
+        public Task<FileResult> CaptureVideoAsync(MediaPickerOptions options) =>
+            Task.FromResult(PickedFile(Directory.GetFiles(pickFolder).Where(IsVideo).Order().FirstOrDefault()));
+    }
+
+    /// <summary>
+    /// A picked file that the app can read. MAUI's FileResult reads its file through the internal
+    /// PlatformOpenReadAsync, which the Android build implements and the portable build leaves
+    /// throwing; C# cannot override an internal member, so the phone's subclass that reads the
+    /// file is made at run time, in an assembly that Essentials lets see its internals.
+    /// </summary>
+    static FileResult PickedFile(string path) => path == null ? null :
+        (FileResult)Activator.CreateInstance(phoneFileResult.Value, path, Path.GetExtension(path).ToLowerInvariant() switch
+        {
+            ".png" => "image/png",
+            ".jpg" or ".jpeg" => "image/jpeg",
+            ".pdf" => "application/pdf",
+            _ => "application/octet-stream"
+        });
+
+    static readonly Lazy<Type> phoneFileResult = new(() =>
+    {
+        var assembly = AssemblyBuilder.DefineDynamicAssembly(new AssemblyName("PhoneFiles"), AssemblyBuilderAccess.Run);
+        var module = assembly.DefineDynamicModule("PhoneFiles");
+        // The runtime knows the attribute by its name, which no public type of .NET has.
+        var ignoresAccessChecks = module.DefineType("System.Runtime.CompilerServices.IgnoresAccessChecksToAttribute", TypeAttributes.Public, typeof(Attribute));
+        var attributeConstructor = ignoresAccessChecks.DefineConstructor(MethodAttributes.Public, CallingConventions.Standard, new[] { typeof(string) });
+        var il = attributeConstructor.GetILGenerator();
+        il.Emit(OpCodes.Ldarg_0);
+        il.Emit(OpCodes.Call, typeof(Attribute).GetConstructor(BindingFlags.Instance | BindingFlags.NonPublic, Type.EmptyTypes));
+        il.Emit(OpCodes.Ret);
+        ignoresAccessChecks.CreateType();
+        assembly.SetCustomAttribute(new CustomAttributeBuilder(attributeConstructor, new object[] { typeof(FileResult).Assembly.GetName().Name }));
+
+        var type = module.DefineType("PhoneFileResult", TypeAttributes.Public, typeof(FileResult));
+        var constructor = type.DefineConstructor(MethodAttributes.Public, CallingConventions.Standard, new[] { typeof(string), typeof(string) });
+        il = constructor.GetILGenerator();
+        il.Emit(OpCodes.Ldarg_0);
+        il.Emit(OpCodes.Ldarg_1);
+        il.Emit(OpCodes.Ldarg_2);
+        il.Emit(OpCodes.Call, typeof(FileResult).GetConstructor(new[] { typeof(string), typeof(string) }));
+        il.Emit(OpCodes.Ret);
+        // PlatformOpenReadAsync() => Task.FromResult<Stream>(File.OpenRead(FullPath))
+        var openRead = typeof(FileBase).GetMethod("PlatformOpenReadAsync", BindingFlags.Instance | BindingFlags.NonPublic);
+        var method = type.DefineMethod(openRead.Name, MethodAttributes.Assembly | MethodAttributes.Virtual | MethodAttributes.HideBySig, typeof(Task<Stream>), Type.EmptyTypes);
+        il = method.GetILGenerator();
+        il.Emit(OpCodes.Ldarg_0);
+        il.Emit(OpCodes.Call, typeof(FileBase).GetProperty(nameof(FileBase.FullPath)).GetMethod);
+        il.Emit(OpCodes.Call, typeof(File).GetMethod(nameof(File.OpenRead), new[] { typeof(string) }));
+        il.Emit(OpCodes.Call, typeof(Task).GetMethod(nameof(Task.FromResult)).MakeGenericMethod(typeof(Stream)));
+        il.Emit(OpCodes.Ret);
+        type.DefineMethodOverride(method, openRead);
+        return type.CreateType();
+    });
 
     class PhoneAppInfo : IAppInfo
     {

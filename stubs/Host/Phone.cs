@@ -236,6 +236,33 @@ public class Phone
     public Task<string> Prompt(string title, string message, string accept, string cancel) =>
         Open<string>(new Dialog(title, message, new List<string> { accept, cancel }, cancel, answer => answer, isPrompt: true));
 
+    /// <summary>
+    /// The system's file or photo picker over the files offered: the name of the one the user
+    /// chooses, null when cancelled.
+    /// </summary>
+    public Task<string> ChooseFile(string title, List<string> files) =>
+        Open<string>(new Dialog(title, null, files.Append("Cancel").ToList(), "Cancel", answer => answer == "Cancel" ? null : answer, kind: "files"));
+
+    /// <summary>
+    /// Chooses the named file (the first when none is named) in the open file picker.
+    /// </summary>
+    public bool Choose(string name)
+    {
+        Dialog dialog;
+        lock (Dialogs)
+        {
+            dialog = Dialogs.FirstOrDefault();
+            var file = dialog?.Kind == "files"
+                ? dialog.Buttons.FirstOrDefault(b => b != dialog.Cancel && (name.Length == 0 || string.Equals(b, name, StringComparison.OrdinalIgnoreCase)))
+                : null;
+            if (file == null) return false;
+            Dialogs.RemoveAt(0);
+            name = file;
+        }
+        dialog.Answer(name);
+        return true;
+    }
+
     Task<T> Open<T>(Dialog dialog)
     {
         var result = new TaskCompletionSource<T>(TaskCreationOptions.RunContinuationsAsynchronously);
@@ -290,8 +317,9 @@ public class Phone
 /// <summary>
 /// A dialog on the screen: its text, its buttons, and what answering with a button gives the app.
 /// </summary>
-public class Dialog(string title, string message, List<string> buttons, string cancel, Func<string, object> resultOf, bool isPrompt = false)
+public class Dialog(string title, string message, List<string> buttons, string cancel, Func<string, object> resultOf, bool isPrompt = false, string kind = null)
 {
+    public string Kind { get; } = kind ?? (isPrompt ? "prompt" : "alert");
     public string Title { get; } = title;
     public string Message { get; } = message;
     public List<string> Buttons { get; } = buttons;

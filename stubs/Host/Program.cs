@@ -14,6 +14,7 @@ public static class Program
                   pick <number or picker> = <item>  chooses in a picker, date or time
                   sign <number or text>         draws a stroke on a signature pad
                   answer <button or text>       answers the open alert, action sheet or prompt
+                  choose <file name>            chooses a file in the open file or photo picker (the first when none is named)
                   back                          the phone's back button
                   alarm                         the background job's alarm goes off now (sends queued clock-ins)
                   network off | network on      turns the phone's network off or on
@@ -88,6 +89,7 @@ public static class Program
             "done" => screen.Act(rest, null),
             "sign" => screen.Sign(rest),
             "answer" => Answer(phone, rest.Trim()),
+            "choose" => phone.Choose(rest.Trim()),
             "back" => Run(phone.Back),
             "network" when rest.Trim() is "off" or "on" => Run(() => Essentials.Network.Turn(rest.Trim() == "on")),
             "alarm" => phone.Services.GetService<IBackgroundJobService>() is HostBackgroundJobService { IsScheduled: true } job ? Run(() => job.Ring()) : false,

@@ -47,9 +47,11 @@ public class Screen(Phone phone)
         {
             foreach (var dialog in phone.Dialogs.Take(1))
             {
-                Line($"---- {(dialog.IsPrompt ? "prompt" : "alert")}: {dialog.Title}");
+                Line($"---- {dialog.Kind}: {dialog.Title}");
                 if (!string.IsNullOrEmpty(dialog.Message)) Line(dialog.Message);
-                Line("answer: " + string.Join(" | ", dialog.Buttons.Where(b => b != null)));
+                var files = dialog.Kind == "files" ? dialog.Buttons.Where(b => b != dialog.Cancel).ToList() : new List<string>();
+                if (files.Count > 0) Line("choose: " + string.Join(" | ", files));
+                Line("answer: " + string.Join(" | ", dialog.Buttons.Where(b => b != null && !files.Contains(b))));
             }
         }
         return text.ToString();
