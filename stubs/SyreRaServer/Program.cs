@@ -158,7 +158,7 @@ public static partial class Program
         Post<SwitchTimeEntryRequest>(entries, "SwitchTimeEntry", state, (r, user) => state.Switch(user, r.TimeEntryToClockOut, r.TimeEntryToSwitch, r.DidSwitchEntryOffline));
         Post<UdpateTimeClockEntryRequest>(entries, "UpdateTimeClockEntry", state, (r, user) => state.UpdateEntry(user, r.CurrentEntry, r.AdjustOverlappingEntry, r.ReasonForChange));
         Post<BaseRequest>(entries, "GetTimeClockData", state, (_, user) => state.TimeClockData(user));
-        Post<TimeClockDayEntriesRequest>(entries, "GetTimeEntries", state, (r, user) => state.DayEntries(user, r.StartDate, r.EndDate, r.EmployeeIdList));
+        Post<TimeClockDayEntriesRequest>(entries, "GetTimeEntries", state, (r, user) => state.DayEntries(user, r.StartDate, r.EndDate, r.EmployeeIdList, Can(user, "CanManageTimeClock")));
         Post<TimeClockEntryHistoryRequest>(entries, "GetTimeClockEntryDetails", state, (r, _) =>
             state.Data.TimeEntries.FirstOrDefault(e => e.TimeEntryId == r.TimeEntryId) ?? (object)Results.NotFound());
         Post<TimeClockEntryHistoryRequest>(entries, "GetTimeEntryChangeHistory", state, (r, _) => state.History(r.TimeEntryId));

@@ -342,14 +342,14 @@ public class State
     }
 
     /// <summary>
-    /// The entries of the listed employees (the caller's when none are listed) whose local date
-    /// lies in the range, by day.
+    /// The entries of the listed employees whose local date lies in the range, by day. With none
+    /// listed (as the app always asks), those the caller may see: everyone's for a time clock
+    /// manager, else the caller's own.
     /// </summary>
-    public TimeClockDayEntries DayEntries(ServerUser caller, DateTime from, DateTime to, List<int> employeeIds)
+    public TimeClockDayEntries DayEntries(ServerUser caller, DateTime from, DateTime to, List<int> employeeIds, bool canManageTimeClock)
     {
-        var ids = employeeIds is { Count: > 0 } ? employeeIds : [caller.UserId];
         var entries = Data.TimeEntries
-            .Where(e => ids.Contains(e.UserId ?? 0))
+            .Where(e => employeeIds is { Count: > 0 } ? employeeIds.Contains(e.UserId ?? 0) : canManageTimeClock || e.UserId == caller.UserId)
             .Select(e => (Entry: e, Date: LocalDate(e, User(e.UserId.Value))))
             .Where(x => x.Date >= from.Date && x.Date <= to.Date);
         return new TimeClockDayEntries

@@ -61,16 +61,39 @@ public class TimeClockPhoneTests : IAsyncLifetime
         var shown = _session.Until("Clock out");
         Assert.Matches(@"Clocked in\s+00:00", shown);
 
-        _session.Act("tap " + SwitchButton(shown), "tap Activity / 01 Site work", "tap 02 Framing");
-        _session.Act("tap " + SwitchButton(_session.Until("02 Framing")), "answer Ok", "answer Ok");
+        _session.Act("tap " + Button(shown, PhoneSession.Translation("Switch")), "tap Activity / 01 Site work", "tap 02 Framing");
+        _session.Act("tap " + Button(_session.Until("02 Framing"), PhoneSession.Translation("Switch")), "answer Ok", "answer Ok");
         _session.Until("Clock out");
 
         Assert.Equal(11, ServerTimeClockData().CurrentEntry.CostCodeId);
     }
 
     /// <summary>
-    /// The number of the (start or complete) Switch button on the screen.
+    /// A manager's Entries list the employee's open entry; its details show its clock-in and no
+    /// hours, and their Clock out closes it on the server.
     /// </summary>
-    private static string SwitchButton(string screen) =>
-        Regex.Match(screen, $@"button \[(\d+)\] {Regex.Escape(PhoneSession.Translation("Switch"))}$", RegexOptions.Multiline).Groups[1].Value;
+    [Fact]
+    public void AManagerSeesAndClocksOutAnEmployeesOpenEntry()
+    {
+        _session.SignIn("manager@northwind.test", "manager1");
+        var service = _session.Phone.Services.GetRequiredService<ITimeClockService>();
+        var entryId = _session.Read(service.ClockIn(new TimeClockEntry { UserId = 2, ProjectId = 101, CostCodeId = 11, ContractorTimeEntryTypeId = 1 })).ItemId;
+        _session.Until("Time clock");
+        _session.Act("tap Time clock", "tap Entries");
+        _session.Until("Erik Employee - Lakeside Remodel / 02 Framing");
+
+        _session.Act("tap Erik Employee - Lakeside Remodel / 02 Framing");
+        var details = _session.Until("Clock in / ");
+        Assert.Matches(@"Clock in / \d{1,2}:\d\d [AP]M", details);
+        Assert.DoesNotContain("Total hours / ", details);
+
+        _session.Act("tap " + Button(details, PhoneSession.Translation("ClockOut")));
+        Assert.NotNull(JsonConvert.DeserializeObject<TimeClockEntry>(_session.Read(service.GetTimeClockEntryDetails(entryId))).EndTime);
+    }
+
+    /// <summary>
+    /// The number of the button with this text on the screen.
+    /// </summary>
+    private static string Button(string screen, string text) =>
+        Regex.Match(screen, $@"button \[(\d+)\] {Regex.Escape(text)}$", RegexOptions.Multiline).Groups[1].Value;
 }

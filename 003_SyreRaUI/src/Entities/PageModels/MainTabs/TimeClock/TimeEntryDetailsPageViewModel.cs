@@ -523,14 +523,14 @@ namespace SyreRa.UI.Entities.PageModels.MainTabs.TimeClock
 
         /// <summary>
         /// The first call stores the entry's note under LastSavedNotes, so later calls return that
-        /// stored text rather than the current note, trimmed.
+        /// stored text rather than the current note, trimmed (no note counts as empty).
         /// </summary>
         private string GetClockOutNotes()
         {
             if (!_persistedData.Contains("LastSavedNotes"))
                 _persistedData.PersistValue("LastSavedNotes", _currentEntry.Note);
 
-            return _persistedData.GetValueOrDefault("LastSavedNotes", _currentEntry.Note).Trim();
+            return (_persistedData.GetValueOrDefault("LastSavedNotes", _currentEntry.Note) ?? string.Empty).Trim();
         }
 
         /// <summary>
@@ -683,9 +683,10 @@ namespace SyreRa.UI.Entities.PageModels.MainTabs.TimeClock
                 // or a user who can manage the time clock.
                 IsClockOutButtonVisible = (CanManageTimeClock || _currentEntry.UserId == UserData.UserId) && _currentEntry.EndTime is null;
                 CanEditTimeEntry = !_currentEntry.Approved && !IsAppOffline;
-                // LoggedTime of zero marks an entry still running, so hours are only shown for a
-                // finished one; the clock times are blanked when hours were not calculated.
-                if (_currentEntry.LoggedTime != 0)
+                // No logged time (zero or none) marks an entry still running, so hours are only
+                // shown for a finished one; the clock times are blanked when hours were not
+                // calculated.
+                if ((_currentEntry.LoggedTime ?? 0) != 0)
                 {
                     TotalHoursDisplay = _dateTimeHelper.GetTimeClockFormattedHoursAndMinutes(_currentEntry.StartTime.GetValueOrDefault(), _currentEntry.EndTime.GetValueOrDefault());
 
@@ -695,7 +696,7 @@ namespace SyreRa.UI.Entities.PageModels.MainTabs.TimeClock
 
                 // An open entry shows notes the user saved locally before clocking out, falling
                 // back to the server note.
-                if (_currentEntry.LoggedTime == 0)
+                if ((_currentEntry.LoggedTime ?? 0) == 0)
                     _currentEntry.Note = GetClockOutNotes();
 
                 // IsManualEntry is reset to false above and only set inside LoadHistoryAsync,
@@ -837,7 +838,7 @@ namespace SyreRa.UI.Entities.PageModels.MainTabs.TimeClock
 
             // A clock-out location is only expected once time has been logged, so an open entry
             // with no clock-out position gets no warning.
-            if (!IsPositionValid(_currentEntry.ClockOutPosition) && _currentEntry.LoggedTime != 0)
+            if (!IsPositionValid(_currentEntry.ClockOutPosition) && (_currentEntry.LoggedTime ?? 0) != 0)
             {
                 SetClockOutIndicatorImage("ic_no_location.png");
                 SetNoLocationBannerText("ClockOutLocationDataNotCollecetdTimeEntryBannerText");
@@ -846,7 +847,7 @@ namespace SyreRa.UI.Entities.PageModels.MainTabs.TimeClock
             // Runs last among the no-location checks so its combined text replaces the single
             // clock-in or clock-out text set just above.
             if (!IsPositionValid(_currentEntry.ClockInPosition) && !IsPositionValid(_currentEntry.ClockOutPosition)
-                && _currentEntry.LoggedTime != 0)
+                && (_currentEntry.LoggedTime ?? 0) != 0)
             {
                 SetNoLocationBannerText("ClockInClockoutLocationDataNotCollecetdTimeEntryBannerText");
             }
