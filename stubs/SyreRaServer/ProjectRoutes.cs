@@ -197,6 +197,9 @@ public static partial class Program
             var p = Of(u, r.ProjectId);
             var task = p?.ScheduleTasks.FirstOrDefault(t => t.TaskId == r.TaskId);
             if (task is null) return Missing();
+            // What the task is to this user and project (a saved task keeps only what the app sent).
+            task.CanUpdateSchedulePermission = u.UserType == UserType.Contractor;
+            task.ProjectStatus = p.Info.Status;
             // Each predecessor with its from-task's dates, work days and progress, as they are now.
             foreach (var (link, from) in (task.PredecessorList ?? []).Join(p.ScheduleTasks, x => x.FromTaskOId, t => t.TaskId, (x, t) => (x, t)))
                 (link.FromTaskName, link.FromSequenceNumber, link.FromTaskStartDate, link.FromTaskFinishDate, link.WorkDays, link.PercentComplete) =

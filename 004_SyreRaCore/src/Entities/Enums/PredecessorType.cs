@@ -2,5 +2,8 @@ namespace SyreRa.Core.Entities.Enums;
 
 public enum PredecessorType
 {
-    FinishToStart
+    StartToStart,
+    StartToFinish,
+    FinishToStart,
+    FinishToFinish
 }

@@ -5,8 +5,8 @@ using SyreRa.UI.Pages.MainTabs.Tasks;
 namespace SyreRa.Tests.Screens.ProjectAreas;
 
 /// <summary>
-/// A project's schedule on the phone stand-in against the server stand-in: adding a task, and what
-/// a tapped task opens for each kind of user.
+/// A project's schedule on the phone stand-in against the server stand-in: adding a task, what a
+/// tapped task opens for each kind of user, and its details after a change.
 /// </summary>
 [Collection(nameof(StartTests))]
 public class SchedulePhoneTests : IAsyncLifetime
@@ -28,29 +28,44 @@ public class SchedulePhoneTests : IAsyncLifetime
     }
 
     [Fact]
-    public void ATaskIsAddedWithAnAssignee()
+    public void ATaskIsAddedWithAnAssigneeAndAPredecessor()
     {
         OpenSchedule("manager@northwind.test", "manager1", "Schedule / 1");
         // The list's toolbar: the calendar icon, then the add icon (after the five tabs).
         _session.Act("tap 7", "type taskNameEntry = Tile", "tap " + PhoneSession.Translation("Edit"));
         _session.Until("Maria Manager");
         _session.Act("tap Maria Manager", "tap " + PhoneSession.Translation("Done"), "tap " + PhoneSession.Translation("Done"));
+        _session.Until("==== 5 Tile ====", "Add predecessor");
+        _session.Act("tap Add predecessor");
+        _session.Until("3 - Framing inspection");
+        _session.Act("tap 3 - Framing inspection");
 
-        var screen = _session.Until("==== 5 Tile ====", "MM / Maria Manager");
+        // A new link starts as finish-to-start with no lag, both picked on the page.
+        var link = Assert.IsType<NewEditScheduleTaskPredecessorPage>(_session.Phone.CurrentPage).Model;
+        Assert.Equal(("Finish-Start", "+"), (link.SelectedPredecessorType?.Description, link.SelectedLagLeadType?.Description));
+        _session.Act("tap " + PhoneSession.Translation("Done"));
+
+        var screen = _session.Until("3 - Framing inspection / Mon, Dec 14, 2026");
         Assert.IsType<NewScheduleTaskDetailsPage>(_session.Phone.CurrentPage);
         Assert.Contains("MM / Maria Manager", screen);
+        Assert.Contains("3 - Framing inspection / Mon, Dec 14, 2026", screen);
     }
 
-    [Fact]
-    public void APartnerGetsTheTasksDetailsWithItsPredecessorsDates()
+    private string OpenPartnersTask()
     {
         OpenSchedule("partner@example.test", "partner1", "Schedule");
         // A partner's schedule opens on the calendar; its toolbar's list icon shows the list.
         _session.Act("tap ic_list_unordered.png");
         _session.Until("2 Rough plumbing");
         _session.Act("tap 2 Rough plumbing");
+        return _session.Until("1 - Demolition");
+    }
 
-        var screen = _session.Until("1 - Demolition");
+    [Fact]
+    public void APartnerGetsTheTasksDetailsWithItsPredecessorsDates()
+    {
+        var screen = OpenPartnersTask();
+
         Assert.IsType<NewScheduleTaskDetailsPage>(_session.Phone.CurrentPage);
         Assert.Contains("1 - Demolition / Mon, Nov 30, 2026 - Fri, Dec 04, 2026 / 5 Days / 100%", screen);
     }

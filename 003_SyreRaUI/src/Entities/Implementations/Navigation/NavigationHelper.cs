@@ -7,6 +7,7 @@ using SyreRa.Core.Entities.Responses.Authentication;
 using SyreRa.Core.Initializers;
 using SyreRa.Core.Entities.Interfaces.Platform;
 using SyreRa.Core.Entities.Interfaces.Repositories;
+using SyreRa.Core.Entities.Repository;
 using SyreRa.Core.Entities.Extensions;
 using SyreRa.UI.Entities.DataTransfer.MainTabs.Communications;
 using SyreRa.UI.Entities.DataTransfer.MainTabs.Projects;
@@ -46,7 +47,7 @@ namespace SyreRa.UI.Entities.Implementations.Navigation
         public Dictionary<string, object> NotificationPayloadOptions { get; set; }
 
         public NavigationHelper(IPersistedDataWrapper persistedDataWrapper, IUserDataHelper userDataHelper,
-            IAnalyticsService analyticsService, IAppStatusHelper appStatusHelper)
+            IAnalyticsService analyticsService, IAppStatusHelper appStatusHelper, IDataStorageServices dataStorageServices)
             :this()
         {
             _userDataHelper = userDataHelper;
@@ -54,6 +55,7 @@ namespace SyreRa.UI.Entities.Implementations.Navigation
             _appStatusHelper = appStatusHelper;
             _persistedDataWrapper = persistedDataWrapper;
             _appStatusHelper.AppStatusChanged += OnAppStatusChanged;
+            dataStorageServices.DocumentsChangeStatus += OnDocumentsChangeStatus;
         }
 
         private NavigationHelper()
@@ -678,6 +680,18 @@ namespace SyreRa.UI.Entities.Implementations.Navigation
         {
             if (e == null || e.Message.IsBlank()) return;
             await BroadcastToAllModels(e.Message);
+        }
+
+        /// <summary>
+        /// New data that a background fetch stored for a document reaches the models showing that
+        /// document (their local-first loads showed the copy stored before).
+        /// </summary>
+        private async void OnDocumentsChangeStatus(object sender, DocumentBase document)
+        {
+            if (!document.IsNewDataAvailableFromFetchSync) return;
+            foreach (var model in _createdModels.Concat(_createdReusableModels.Select(m => m.Model))
+                         .Where(m => m.LocalStorageDocuments?.Contains(document.DocumentId) == true).ToList())
+                await model.ReceiveBroadcast(document.DocumentId);
         }
 
         /// <summary>
