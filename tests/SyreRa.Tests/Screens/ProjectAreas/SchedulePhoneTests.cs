@@ -71,6 +71,18 @@ public class SchedulePhoneTests : IAsyncLifetime
     }
 
     [Fact]
+    public void ACommentPostedOnTheTaskShowsOnItsDetails()
+    {
+        OpenPartnersTask();
+        var comments = PhoneSession.Translation("ViewAddCommentsLabelText");
+        _session.Act($"tap {comments} (0)", "type Message = Pipes are in.", "tap Send", "back");
+
+        var screen = _session.Until($"{comments} (1)");
+        Assert.Contains($"{comments} (1)", screen);
+        Assert.Contains("Pipes are in.", screen);
+    }
+
+    [Fact]
     public void TheContractorGetsTheTasksWebDetails()
     {
         OpenSchedule("manager@northwind.test", "manager1", "Schedule / 1");

@@ -440,9 +440,9 @@ public class MessageBaseViewModel : NavigatingViewModel, IMessageBaseViewModel
 	/// </summary>
 	protected void SendRefreshSignalToScheduleTaskDetailsAsync()
 	{
-		if (CType != CommentType.ScheduleTaskMessage) return;
-		NavigationHelper.SendDataToModel<IMessageBaseViewModel, INewScheduleTaskDetailsPageViewModel>(true, ParentPageKey.MessagesPage);
-		NavigationHelper.SendDataToModel<IMessageBaseViewModel, INewScheduleTaskDetailsPageViewModel>(true, ParentPageKey.ScheduleTaskOverviewsPage);
+		if (CType != CommentType.ScheduleTask) return;
+		NavigationHelper.SendDataToModel<IMessageBaseViewModel, INewScheduleTaskDetailsPageViewModel>(true, ParentPageKey.Tasks);
+		NavigationHelper.SendDataToModel<IMessageBaseViewModel, INewScheduleTaskDetailsPageViewModel>(true, ParentPageKey.Schedule);
 	}
 
     protected void SendRefreshSignalToPurchaseOrderDetails()
