@@ -176,8 +176,8 @@ public class Phone
     readonly System.Runtime.CompilerServices.ConditionalWeakTable<WebView, string> webPages = new();
 
     /// <summary>
-    /// The phone's web view: it loads each new address a shown web view is given, then tells it
-    /// the page loaded (or failed), showing the page's title.
+    /// The phone's web view: it loads each new address a web view of the shown page is given
+    /// (hidden or not), then tells it the page loaded (or failed), showing the page's title.
     /// </summary>
     public void Load(WebView webView)
     {

@@ -24,6 +24,8 @@ public class Screen(Phone phone)
         var page = phone.CurrentPage;
         if (page == null) return "(no page yet)\n";
         phone.LayOut(page);
+        // Each web view of the page loads, shown or hidden, as Android's WebView does.
+        foreach (var webView in page.GetVisualTreeDescendants().OfType<WebView>()) phone.Load(webView);
         foreach (var tabbedPage in Ancestors(page).OfType<TabbedPage>())
         {
             Line("tabs: " + string.Join(" | ", tabbedPage.Children.Select(child =>
@@ -132,7 +134,6 @@ public class Screen(Phone phone)
                 return;
             case WebView webView:
                 Line($"web page {(webView.Source as UrlWebViewSource)?.Url}");
-                phone.Load(webView);
                 return;
             case Image image:
                 // In a row a shown image tells its state (a check mark on the chosen row).
