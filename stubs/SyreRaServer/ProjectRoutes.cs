@@ -364,7 +364,7 @@ public static partial class Program
                     UserFileOId = id, FileAttachmentGuid = file.MediaAttachmentGuid, FileAttachmentName = file.FileName, Description = file.Description,
                     FileAttachmentUrl = OnThisServer(http, $"files/{id}"), FileExtension = extension,
                     IsPhoto = extension is ".jpg" or ".jpeg" or ".png" or ".gif" or ".heic", SizeKB = file.FileContentBytes.Length / 1024.0,
-                    UploadDate = DateTime.UtcNow, IsActiveItem = true
+                    UploadDate = DateTime.UtcNow, IsActiveItem = true, SpecialFileType = SpecialFileType.None
                 });
             }
             return new MediaAttachmentListResponse { FileUploadResultList = uploaded, OperationResult = Done(uploaded.Count) };
@@ -429,28 +429,29 @@ public static partial class Program
         UserType ApproverType(ServerUser x) => x.UserType == UserType.Contractor ? UserType.TeamMember : x.UserType;
         (ServerProject Project, ChangeOrderDetails Order) FindOrder(ServerUser u, int id) =>
             state.ProjectsOf(u).SelectMany(p => p.ChangeOrders.Select(c => (p, c))).FirstOrDefault(x => x.c.ChangeOrderOId == id);
-        ChangeOrderDetailsResponse Details(ServerUser u, ServerProject p, ChangeOrderDetails order) => new()
+        // A file's address is on this server.
+        ChangeOrderDetailsResponse Details(ServerUser u, ServerProject p, ChangeOrderDetails order, HttpContext http) => new()
         {
             ChangeOrderDetails = order,
             CanUserViewFinancials = Can(u, "CanViewFinancials"),
-            FileAttachmentList = p.ChangeOrderFiles.GetValueOrDefault(order.ChangeOrderOId, []),
+            FileAttachmentList = p.ChangeOrderFiles.GetValueOrDefault(order.ChangeOrderOId, []).Select(f => { f.FileAttachmentUrl = OnThisServer(http, f.FileAttachmentUrl); return f; }).ToList(),
             OtherApprovedChangeOrders = p.ChangeOrders.Where(c => c != order && c.Status == ChangeOrderStatusType.Approved).Select(c => new ChangeOrder { Name = c.Name, TotalAmount = c.SubTotal + c.ExtraChargeAmount + c.TaxAmount }).ToList()
         };
-        Post<ChangeOrderRequest>(changeOrders, "GetChangeOrderDetails", state, (r, u) => FindOrder(u, r.ChangeOrderId) is ({ } p, { } c) ? Details(u, p, c) : Missing());
-        Post<ChangeOrderRequest>(changeOrders, "GetChangeOrderDetailsForNoViewFinancialUsers", state, (r, u) =>
+        Post<ChangeOrderRequest>(changeOrders, "GetChangeOrderDetails", state, (r, u, http) => FindOrder(u, r.ChangeOrderId) is ({ } p, { } c) ? Details(u, p, c, http) : Missing());
+        Post<ChangeOrderRequest>(changeOrders, "GetChangeOrderDetailsForNoViewFinancialUsers", state, (r, u, http) =>
         {
             if (FindOrder(u, r.ChangeOrderId) is not ({ } p, { } c)) return Missing();
             var hidden = Copy(c);
             hidden.SubTotal = hidden.TaxAmount = hidden.ExtraChargeAmount = 0;
             foreach (var line in hidden.ChangeOrderLineItemList ?? []) line.Price = line.Difference = 0;
-            var answer = Details(u, p, hidden);
+            var answer = Details(u, p, hidden, http);
             answer.CanUserViewFinancials = false;
             answer.OtherApprovedChangeOrders.ForEach(o => o.TotalAmount = 0);
             return answer;
         });
-        Post<ChangeOrderRequest>(changeOrders, "GetChangeOrderDetailsForAddEdit", state, (r, u) =>
-            r.ChangeOrderId <= 0 && Of(u, r.ProjectId) is { } p ? Details(u, p, new ChangeOrderDetails { Status = ChangeOrderStatusType.Draft, ContractDate = Today, ChangeOrderLineItemList = [], ApprovalList = [], NotificationRecipients = [] })
-            : FindOrder(u, r.ChangeOrderId) is ({ } q, { } c) ? Details(u, q, c) : Missing());
+        Post<ChangeOrderRequest>(changeOrders, "GetChangeOrderDetailsForAddEdit", state, (r, u, http) =>
+            r.ChangeOrderId <= 0 && Of(u, r.ProjectId) is { } p ? Details(u, p, new ChangeOrderDetails { Status = ChangeOrderStatusType.Draft, ContractDate = Today, ChangeOrderLineItemList = [], ApprovalList = [], NotificationRecipients = [] }, http)
+            : FindOrder(u, r.ChangeOrderId) is ({ } q, { } c) ? Details(u, q, c, http) : Missing());
         Post<ChangeOrderRequest>(changeOrders, "DeleteChangeOrder", state, (r, u) =>
             FindOrder(u, r.ChangeOrderId) is ({ } p, { } c) && c.Status != ChangeOrderStatusType.Approved && p.ChangeOrders.Remove(c) ? Done(r.ChangeOrderId) : Refused());
         // Saving sums the lines; a released order waits for approval, else it stays a draft.

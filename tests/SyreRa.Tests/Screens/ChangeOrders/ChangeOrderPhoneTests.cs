@@ -1,4 +1,5 @@
 using SyreRa.Tests.Start;
+using SyreRa.UI.Pages.DeadEnds;
 using SyreRa.UI.Pages.MainTabs.Projects.ChangeOrders;
 
 namespace SyreRa.Tests.Screens.ChangeOrders;
@@ -66,5 +67,23 @@ public class ChangeOrderPhoneTests : IAsyncLifetime
         _session.Act("tap Released");
         Assert.Contains("Deck / Awaiting approval / 0.00 / Approve", _session.Until("Deck / Awaiting approval"));
         Assert.IsType<ChangeOrderDetailsPage>(_session.Phone.CurrentPage);
+    }
+
+    [Fact]
+    public void AChangeOrdersFileOpens()
+    {
+        OpenPantryShelving("manager@northwind.test", "manager1");
+        _session.Act("tap Pantry plan.pdf");
+        Assert.IsType<FileDisplayWebViewPage>(_session.Phone.CurrentPage);
+    }
+
+    [Fact]
+    public void TheClientsApprovalListsTheFilesWithTheirSizes()
+    {
+        OpenPantryShelving("client@example.test", "client1");
+        _session.Act("tap Approve");
+        var shown = _session.Until("Pantry plan.pdf / 2.5 MB");
+        Assert.Contains("Pantry plan.pdf / 2.5 MB", shown);
+        Assert.DoesNotContain("MB MB", shown);
     }
 }
