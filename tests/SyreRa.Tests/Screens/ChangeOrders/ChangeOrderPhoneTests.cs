@@ -1,3 +1,6 @@
+using Microsoft.Extensions.DependencyInjection;
+using SyreRa.Core.Entities.Enums;
+using SyreRa.Core.Entities.Interfaces.Services;
 using SyreRa.Tests.Start;
 using SyreRa.UI.Pages.DeadEnds;
 using SyreRa.UI.Pages.MainTabs.Projects.ChangeOrders;
@@ -77,13 +80,24 @@ public class ChangeOrderPhoneTests : IAsyncLifetime
         Assert.IsType<FileDisplayWebViewPage>(_session.Phone.CurrentPage);
     }
 
+    /// <summary>
+    /// The client ticks the files (listed with their sizes) and signs: the change order is
+    /// approved on the server.
+    /// </summary>
     [Fact]
-    public void TheClientsApprovalListsTheFilesWithTheirSizes()
+    public void TheClientApprovesWithASignature()
     {
         OpenPantryShelving("client@example.test", "client1");
         _session.Act("tap Approve");
         var shown = _session.Until("Pantry plan.pdf / 2.5 MB");
         Assert.Contains("Pantry plan.pdf / 2.5 MB", shown);
         Assert.DoesNotContain("MB MB", shown);
+
+        _session.Act("tap 7", "tap Next");
+        _session.Until("signaturePadDisplay");
+        _session.Act("sign signaturePadDisplay", "tap Approve");
+        Assert.Contains("Add pantry shelving / Approved / 2,400.00", _session.Until("Add pantry shelving / Approved"));
+        var service = _session.Phone.Services.GetRequiredService<IChangeOrdersService>();
+        Assert.Equal(ChangeOrderStatusType.Approved, _session.Read(service.GetChangeOrderDetails(801)).ChangeOrderDetails.Status);
     }
 }
