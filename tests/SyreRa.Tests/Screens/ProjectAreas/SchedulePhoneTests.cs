@@ -24,7 +24,7 @@ public class SchedulePhoneTests : IAsyncLifetime
         _session.Act("tap Lakeside Remodel / 12 Lake Road");
         _session.Until(row);
         _session.Act("tap " + row);
-        return _session.Until("4 Cabinets");
+        return _session.Until("Cabinets");
     }
 
     [Fact]
@@ -80,6 +80,20 @@ public class SchedulePhoneTests : IAsyncLifetime
         var screen = _session.Until($"{comments} (1)");
         Assert.Contains($"{comments} (1)", screen);
         Assert.Contains("Pipes are in.", screen);
+    }
+
+    [Fact]
+    public void TheCalendarListsADaysTasksAndOpensOne()
+    {
+        // A partner's schedule opens on the month view; a second tap on a day lists its tasks.
+        var screen = OpenSchedule("partner@example.test", "partner1", "Schedule");
+        Assert.Contains("December 2026", screen);
+        _session.Act("tap 9 / 2 - Rough plumbing", "tap 9 / 2 - Rough plumbing");
+        _session.Until("2 - Rough plumbing / 5 Days / 40%");
+        _session.Act("tap 2 - Rough plumbing / 5 Days / 40%");
+
+        Assert.Contains("==== 2 Rough plumbing ====", _session.Until("==== 2 Rough plumbing ===="));
+        Assert.IsType<NewScheduleTaskDetailsPage>(_session.Phone.CurrentPage);
     }
 
     [Fact]
