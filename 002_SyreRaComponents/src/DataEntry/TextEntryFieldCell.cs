@@ -1,9 +1,9 @@
 namespace SyreRa.Components.DataEntry;
 
 /// <summary>
-/// A row that shows MainText.
+/// A list row that shows MainText.
 /// </summary>
-public class TextEntryFieldCell : ContentView
+public class TextEntryFieldCell : ViewCell
 {
     public static readonly BindableProperty MainTextProperty = BindableProperty.Create(nameof(MainText),
         typeof(string), typeof(TextEntryFieldCell));
@@ -12,7 +12,7 @@ public class TextEntryFieldCell : ContentView
     {
         var label = new Label { VerticalOptions = LayoutOptions.Center, Margin = new Thickness(16, 0) };
         label.SetBinding(Label.TextProperty, new Binding(nameof(MainText), source: this));
-        Content = label;
+        View = label;
     }
 
     public string MainText

@@ -2,8 +2,8 @@ namespace SyreRa.Core.Entities.Enums;
 
 public enum MediaType
 {
-    File,
-    Photo,
-    Image,
+    File = Files,
+    Photo = Image,
+    Image = 0,
     Files
 }

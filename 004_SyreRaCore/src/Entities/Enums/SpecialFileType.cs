@@ -2,8 +2,8 @@ namespace SyreRa.Core.Entities.Enums;
 
 public enum SpecialFileType
 {
-    Audio,
     None,
+    Audio,
     PDF,
     WordDoc,
     Video,

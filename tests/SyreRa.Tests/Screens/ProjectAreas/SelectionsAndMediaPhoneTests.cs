@@ -1,5 +1,6 @@
 using System.Text.RegularExpressions;
 using SyreRa.Tests.Start;
+using SyreRa.UI.Pages.DeadEnds;
 using SyreRa.UI.Pages.MainTabs.Projects.Selections;
 
 namespace SyreRa.Tests.Screens.ProjectAreas;
@@ -20,9 +21,9 @@ public class SelectionsAndMediaPhoneTests : IAsyncLifetime
     public void ACostLineKeepsItsAmountUnitAndCostTypeWhenOpenedAgainAndCanBeDeleted()
     {
         OpenProjectItem("Change Orders");
-        // The list's add toolbar item and the line item's add-cost-line button show no text here.
-        _session.Act(Number(_session.Until("Add pantry shelving"), "toolbar"), "tap Create line item");
-        var costLine = _session.Act(Number(_session.Until("COST LINES"), "button"));
+        // The list's add toolbar item is an icon without a text.
+        _session.Act(FirstToolbarItem(_session.Until("Add pantry shelving")), "tap Create line item");
+        var costLine = _session.Act("tap Add a cost line");
         var pickers = Regex.Matches(costLine, @"picker \[(\d+)\]");
         _session.Act("type costLineDescriptionEntry = Pendant lights", "type quantityEntry = 2", "type unitEntry = 12.5",
             $"pick {pickers[0].Groups[1].Value} = Hour", $"pick {pickers[1].Groups[1].Value} = Material", "tap Accounting code");
@@ -39,6 +40,26 @@ public class SelectionsAndMediaPhoneTests : IAsyncLifetime
         Assert.IsType<AddEditSelectionPage>(_session.Phone.CurrentPage);
     }
 
+    [Fact]
+    public void APhotoOfTheProjectsPhotosIsShownInTheViewer()
+    {
+        OpenProjectItem("Photos");
+        _session.Until("Before");
+        _session.Act("tap Before");
+        Assert.IsType<ImagesCarouselPage>(_session.Phone.CurrentPage);
+        Assert.Contains("ShowNativeMobilePhoto.aspx?projectoid=101&amp;fileoid=411", ((IElementController)_session.Phone.CurrentPage).Descendants()
+            .OfType<WebView>().Select(w => (w.Source as HtmlWebViewSource)?.Html).Single());
+    }
+
+    [Fact]
+    public void APhotoToAttachTakesALabel()
+    {
+        OpenProjectItem("Change Orders");
+        _session.Act(FirstToolbarItem(_session.Until("Add pantry shelving")), "tap Files", "answer Photos");
+        _session.Act("tap Add labels", "tap Before", "tap Done");
+        Assert.Matches(@"==== Attach photos ====[\s\S]*row \[\d+\] Before", _session.Screen.Render());
+    }
+
     /// <summary>
     /// Signs in as the manager and opens an item of Lakeside Remodel's menu.
     /// </summary>
@@ -52,7 +73,7 @@ public class SelectionsAndMediaPhoneTests : IAsyncLifetime
     }
 
     /// <summary>
-    /// "tap N" for the first toolbar item or button on the screen.
+    /// "tap N" for the first toolbar item on the screen.
     /// </summary>
-    private static string Number(string screen, string kind) => "tap " + Regex.Match(screen, kind + @" \[(\d+)\]").Groups[1].Value;
+    private static string FirstToolbarItem(string screen) => "tap " + Regex.Match(screen, @"toolbar \[(\d+)\]").Groups[1].Value;
 }

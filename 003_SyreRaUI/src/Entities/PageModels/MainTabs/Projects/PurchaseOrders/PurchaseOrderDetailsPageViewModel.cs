@@ -737,7 +737,7 @@ public class PurchaseOrderDetailsPageViewModel : NavigatingViewModel, IPurchaseO
             _purchaseOrderDetails.FileAttachmentList.FirstOrDefault(c => c.UserFileOId == selectedMediaItem.ItemId);
 
         // Any id not found in the attachment list is ignored. Panorama photos open the 360 viewer.
-        // Everything else opens the viewer over the Standard-type attachments.
+        // Everything else opens the viewer over the attachments of no special type.
         switch (fileAttachment)
         {
             case null:
@@ -756,10 +756,10 @@ public class PurchaseOrderDetailsPageViewModel : NavigatingViewModel, IPurchaseO
 
             default:
 
-                // The index is taken within the Standard-only list, not the full list, so
+                // The index is taken within the list of no special type, not the full list, so
                 // panoramas and other special types do not shift it. If the selected file is not
-                // Standard, FindIndex returns -1.
-                var fileAttachmentList = _purchaseOrderDetails.FileAttachmentList.Where(i => i.SpecialFileType == SpecialFileType.Standard).ToList();
+                // of no special type, FindIndex returns -1.
+                var fileAttachmentList = _purchaseOrderDetails.FileAttachmentList.Where(i => i.SpecialFileType == SpecialFileType.None).ToList();
 
                 var fileAttachmentIndex = fileAttachmentList.FindIndex(c => c.UserFileOId == selectedMediaItem.ItemId);
 
