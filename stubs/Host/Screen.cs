@@ -109,7 +109,9 @@ public class Screen(Phone phone)
                 Line("check " + Target(checkBox.IsChecked ? "[x]" : "[ ]", checkBox.AutomationId, _ => { checkBox.IsChecked = !checkBox.IsChecked; return true; }));
                 return;
             case Picker picker:
-                Line("picker " + Target($"{picker.Title}: {picker.SelectedItem}", picker.Title, value =>
+                // The picker shows its selected item's display text (its ItemDisplayBinding's).
+                var pickedText = picker.SelectedIndex >= 0 && picker.SelectedIndex < picker.Items.Count ? picker.Items[picker.SelectedIndex] : null;
+                Line("picker " + Target($"{picker.Title}: {pickedText}", picker.Title, value =>
                 {
                     var index = picker.GetItemsAsArray().ToList().FindIndex(i => string.Equals(i, value, StringComparison.OrdinalIgnoreCase));
                     if (index < 0) return false;
