@@ -1,7 +1,8 @@
 using SyreRa.Core.Entities.Interfaces.Repositories.TimeClock;
 using MAUI.Core.Entities.Interfaces.BackgroundServices.TimeClock;
 using Microsoft.Extensions.DependencyInjection;
-using Microsoft.Maui.Controls;
+using CommunityToolkit.Mvvm.Messaging;
+using SyreRa.Core.Entities.Messages;
 using SyreRa.Core.Initializers;
 
 namespace SyreRa.Core.BackgroundServices.TimeClock;
@@ -18,6 +19,6 @@ public class CommonJobService : ICommonJobService
         var receivedRemoteData = await timeClockRepository?.ProcessQueueMessages();
 
         if (receivedRemoteData)
-            MessagingCenter.Instance.Send<object>(this, "TimeClockQueueMessageServiceFinishedProcessing");
+            WeakReferenceMessenger.Default.Send(new TimeClockQueueMessageServiceFinishedProcessingMessage());
     }
 }

@@ -30,6 +30,7 @@ public static class TimeClockExtensions
         EndTime = entry.EndTime,
         EnteredById = entry.EnteredById,
         EntryDate = entry.EntryDate,
+        EntryGUID = entry.EntryGUID,
         JobSiteRadius = entry.JobSiteRadius,
         LoggedTime = entry.LoggedTime,
         Note = entry.Note,

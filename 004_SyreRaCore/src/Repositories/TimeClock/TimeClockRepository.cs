@@ -130,8 +130,9 @@ namespace SyreRa.Core.Repositories.TimeClock
 			}
 
 			bool isMessageProcessed = false;
-			// An open entry is synced once its clock-in was sent. A closed one is synced once its
-			// clock-out or complete was sent, or once a switch away from it was sent.
+			// An open entry is synced once its clock-in was sent. A closed one is synced once none
+			// of its messages (its clock-in, clock-out or complete, or a switch away from it) waits:
+			// a clock-out made online queues none.
 			if (!entry.EndTime.HasValue)
 			{
 				// We need to clock in only (as no end-time)
@@ -141,10 +142,9 @@ namespace SyreRa.Core.Repositories.TimeClock
 			else
 			{
 				// We need to resolve a previously processed entry by clocking out, switching out or completing a time entry (as end-time set)
-				isMessageProcessed = timeClockQueueMessages.Any(x => 
-					((x.EntryGUID == entry.EntryGUID && (x.OperationType == TimeClockOperationType.ClockOut || x.OperationType == TimeClockOperationType.CompleteEntry)) ||
-					(x.TimeEntryGuidToSwitchFrom == entry.EntryGUID && x.OperationType == TimeClockOperationType.Switch)) && 
-					x.Status == QueueMessageStatus.Sent);
+				isMessageProcessed = !timeClockQueueMessages.Any(x =>
+					(x.EntryGUID == entry.EntryGUID || x.TimeEntryGuidToSwitchFrom == entry.EntryGUID) &&
+					x.Status != QueueMessageStatus.Sent);
 			}
 
 			return isMessageProcessed;

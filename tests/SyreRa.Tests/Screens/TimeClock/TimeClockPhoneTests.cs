@@ -4,6 +4,7 @@ using Newtonsoft.Json;
 using SyreRa.Core.Entities.Interfaces.Services;
 using SyreRa.Core.Entities.Responses.TimeClock;
 using SyreRa.Tests.Start;
+using SyreRa.UI.Entities.Interfaces.MainTabs.TimeClock;
 using SyreRa.UI.Pages.MainTabs.TimeClock;
 
 namespace SyreRa.Tests.Screens.TimeClock;
@@ -89,6 +90,28 @@ public class TimeClockPhoneTests : IAsyncLifetime
 
         _session.Act("tap " + Button(details, PhoneSession.Translation("ClockOut")));
         Assert.NotNull(JsonConvert.DeserializeObject<TimeClockEntry>(_session.Read(service.GetTimeClockEntryDetails(entryId))).EndTime);
+    }
+
+    /// <summary>
+    /// A clock-in made offline is not synced until the alarm sends it, which refreshes the Entries
+    /// tab; clocked out online, it stays synced.
+    /// </summary>
+    [Fact]
+    public void AnOfflineClockInIsSyncedOnceTheAlarmSendsIt()
+    {
+        OpenTimeClock("employee");
+        _session.Act("network off", "tap Clock in", "answer Ok", "tap Entries");
+        var entries = _session.Phone.Services.GetRequiredService<ITimeClockEntriesViewModel>();
+        Assert.False(entries.EntriesDisplayList[0].First().IsSynced);
+
+        _session.Act("network on", "alarm");
+        Assert.Contains("Main Street Office", _session.Until("Main Street Office"));
+        Assert.True(entries.EntriesDisplayList[0].First().IsSynced);
+
+        _session.Act("tap Clock", "tap Clock out", "answer Ok", "tap Entries");
+        _session.Until("Main Street Office");
+        Assert.NotNull(entries.EntriesDisplayList[0].First().EndTime);
+        Assert.True(entries.EntriesDisplayList[0].First().IsSynced);
     }
 
     /// <summary>

@@ -307,8 +307,6 @@ public class TimeClockEntriesViewModel : NavigatingViewModel, ITimeClockEntriesV
     
     private async Task LoadEntriesInternalAsync(int secondsBetweenLoads, bool fromPullToRefresh = false)
     {
-        IsBusy = true;
-
         var canManageTimeClock = _permissionsHelper.Permissions?.CanManageTimeClock ?? false;
 
         // The default filter is "All Entries" (-2) for managers and the user's own id otherwise.
