@@ -8,6 +8,7 @@ public enum DefaultMessageViewState
 {
 	Custom,
 
+	[StateMetadata("lt_hour.json", "NoResultsFound")]
 	Empty,
 
 	[StateMetadata("lt_error.json", "NoResultsFound", "TryChangingYourSearch")]

@@ -8,8 +8,8 @@ namespace SyreRa.UI.Pages.Shared;
 
 /// <summary>
 /// A page of tabs: a row of tab headers and, under it, the chosen tab's view (the first tab until
-/// another header is tapped). Showing a tab runs its view's appearing command, as a page's
-/// appearing runs its own.
+/// another header is tapped). Showing a tab, or the page again, runs the tab view's appearing
+/// command, as a page's appearing runs its own.
 /// </summary>
 public class TabbedContentPage : ContentPage
 {
@@ -56,6 +56,9 @@ public class TabbedContentPage : ContentPage
     {
         base.OnAppearing();
         AppearingCommand?.Execute(null);
+        // Back on the page (from a page it opened), the shown tab appears again.
+        if (_tabContent.Content is IBaseAppView { AppearingCommand: { } tabAppearing } && tabAppearing.CanExecute(null))
+            tabAppearing.Execute(null);
     }
 
     protected override void OnDisappearing()

@@ -93,6 +93,26 @@ public class TimeClockPhoneTests : IAsyncLifetime
     }
 
     /// <summary>
+    /// The team member a manager filters the Entries by is applied on coming back from the filter
+    /// page; with none of their entries the list says so.
+    /// </summary>
+    [Fact]
+    public void AManagersOwnEntriesFilterShowsTheEmptyListMessage()
+    {
+        _session.SignIn("manager@northwind.test", "manager1");
+        _session.Read(_session.Phone.Services.GetRequiredService<ITimeClockService>().ClockIn(new TimeClockEntry { UserId = 2, CostCodeId = 11, ContractorTimeEntryTypeId = 1 }));
+        _session.Until("Time clock");
+        _session.Act("tap Time clock", "tap Entries");
+        var shown = _session.Until("Erik Employee - ");
+        // On Android the search view lets its first filter tap go (SyreRaSearchView.FilterButton_OnClicked).
+        _session.Act("tap " + Button(shown, "Filter"), "tap " + Button(shown, "Filter"), "tap " + PhoneSession.Translation("MyEntries"));
+
+        shown = _session.Until(PhoneSession.Translation("NoResultsFound"));
+        Assert.DoesNotContain("row", shown);
+        Assert.Contains(PhoneSession.Translation("NoResultsFound"), shown);
+    }
+
+    /// <summary>
     /// A clock-in made offline is not synced until the alarm sends it, which refreshes the Entries
     /// tab; clocked out online, it stays synced.
     /// </summary>
