@@ -272,17 +272,25 @@ public static partial class Program
         });
 
         var work = api.MapGroup("WorkItems");
+        // A schedule work item is its project's schedule task as the task stands now.
+        TaskItem Current(TaskItem item)
+        {
+            if (item.TaskItemType == ItemType.Schedule && state.Project(item.ProjectId)?.ScheduleTasks.FirstOrDefault(t => t.TaskId == item.ItemId) is { } task)
+                (item.ItemName, item.StartDate, item.FinishDate, item.PercentComplete) = (task.TaskName, task.StartDate, task.FinishDate, task.PercentComplete);
+            return item;
+        }
         Post<TaskItemsRequest>(work, "GetWorkItems", state, (r, u) => new TaskItemsResponse
         {
             ContractorDateFormat = state.Data.Contractor.DateFormat,
             TaskItemsList = state.Data.WorkItems
                 .Where(w => r.AssigneeId > 0 ? w.AssigneeId == r.AssigneeId : u.UserType == UserType.Contractor || w.AssigneeId == u.UserId)
-                .Where(w => Due(w.Item.StartDate, w.Item.FinishDate, w.Item.PercentComplete, r.TaskItemDueDate))
-                .Select(w =>
+                .Select(w => Current(w.Item))
+                .Where(i => Due(i.StartDate, i.FinishDate, i.PercentComplete, r.TaskItemDueDate))
+                .Select(i =>
                 {
-                    w.Item.TaskItemStateType = StateOf(w.Item.FinishDate, w.Item.PercentComplete);
-                    w.Item.ElapsedDaysFromTaskCreatedDay = Math.Max(0, (Today - w.Item.StartDate.Date).Days);
-                    return w.Item;
+                    i.TaskItemStateType = StateOf(i.FinishDate, i.PercentComplete);
+                    i.ElapsedDaysFromTaskCreatedDay = Math.Max(0, (Today - i.StartDate.Date).Days);
+                    return i;
                 }).OrderBy(i => i.FinishDate).ToList()
         });
         Post<TaskAssigneeFilterItemsRequest>(work, "GetWorkItemAssignableUsers", state, (_, _) => state.Data.Users.Where(x => x.IsActive)

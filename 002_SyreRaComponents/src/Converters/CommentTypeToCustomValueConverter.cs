@@ -35,16 +35,23 @@ namespace SyreRa.Components.Converters
                 case CommentType.Message:
                     return MessageValue;
                 case CommentType.Selectionhanged:
+                case CommentType.SpecAndSelection:
                     return SelectionValue;
                 case CommentType.ScheduleChanged:
+                case CommentType.ScheduleTask:
+                case CommentType.ScheduleTaskMessage:
                     return ScheduleValue;
                 case CommentType.DraftToDoAssigned:
+                case CommentType.ToDo:
                     return ToDoValue;
                 case CommentType.Warranty:
                     return WarrantyValue;
                 case CommentType.BidInvitationSent:
+                case CommentType.Bid:
+                case CommentType.BidRequest:
                     return BidsValue;
                 case CommentType.QuestionSent:
+                case CommentType.Question:
                     return QuestionsValue;
                 case CommentType.PurchaseOrder:
                     return PurchaseOrderValue;

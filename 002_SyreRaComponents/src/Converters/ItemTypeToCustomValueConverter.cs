@@ -25,6 +25,19 @@ namespace SyreRa.Components.Converters
         public object TodoItemValue { get; set; }
         public object UserFileValue { get; set; }
         public object WarrantyItemValue { get; set; }
+        public object CEODasboardValue { get; set; }
+        public object ScheduleValue { get; set; }
+        public object GeneralProjectAssistanceValue { get; set; }
+        public object ProjectMessagesValue { get; set; }
+        public object ChangeOrdersValue { get; set; }
+        public object SyreRaConversationValue { get; set; }
+        public object PartnerAccountValue { get; set; }
+        public object DesignerValue { get; set; }
+        public object RfiConversationValue { get; set; }
+        public object ActionItemsValue { get; set; }
+        public object DailyLogValue { get; set; }
+        public object PunchListValue { get; set; }
+        public object TasksValue { get; set; }
 
 
 
@@ -67,6 +80,32 @@ namespace SyreRa.Components.Converters
                     return UserFileValue;
                 case ItemType.WarrantyItem:
                     return WarrantyItemValue;
+                case ItemType.CEODasboard:
+                    return CEODasboardValue;
+                case ItemType.Schedule:
+                    return ScheduleValue;
+                case ItemType.GeneralProjectAssistance:
+                    return GeneralProjectAssistanceValue;
+                case ItemType.ProjectMessages:
+                    return ProjectMessagesValue;
+                case ItemType.ChangeOrders:
+                    return ChangeOrdersValue;
+                case ItemType.SyreRaConversation:
+                    return SyreRaConversationValue;
+                case ItemType.PartnerAccount:
+                    return PartnerAccountValue;
+                case ItemType.Designer:
+                    return DesignerValue;
+                case ItemType.RfiConversation:
+                    return RfiConversationValue;
+                case ItemType.ActionItems:
+                    return ActionItemsValue;
+                case ItemType.DailyLog:
+                    return DailyLogValue;
+                case ItemType.PunchList:
+                    return PunchListValue;
+                case ItemType.Tasks:
+                    return TasksValue;
                 default:
                     // Unlisted item types fall back to MessageValue, the same value used for
                     // Message.

@@ -41,7 +41,7 @@ public class ConversationsTests : IAsyncLifetime
         model.Load.Execute(null);
         for (var waited = 0; !model.LoadCompleted && waited < 10000; waited += 20)
             await Task.Delay(20);
-        Assert.Equal(["Which tile colour for the backsplash?", "Can we see the quartz sample?", "Demolition starts Monday."],
+        Assert.Equal(["Which tile colour for the backsplash?", "Can we see the quartz sample?", "Demolition starts Monday.", "We can build the cabinets for 9,800."],
             model.ProjectConversations.Select(c => c.CommentText));
         Assert.Equal("Lakeside Remodel", model.PageTitle);
 

@@ -558,8 +558,11 @@ public class ConversationThreadPageViewModel : MessageBaseViewModel, IConversati
                 return;
 
             // A moved comment brings a new thread context. Clearing the block lets the next
-            // appearance reload from it; PageTitle and ThreadId are not updated here.
+            // appearance reload from it, with the new thread's rows only; a post goes to it.
             _transferred = dataTransfer;
+            CType = dataTransfer.CType;
+            ThreadId = dataTransfer.ThreadId;
+            ConversationItems.Clear();
 
             BlockExecutingAppearingCommand = false;
             return;

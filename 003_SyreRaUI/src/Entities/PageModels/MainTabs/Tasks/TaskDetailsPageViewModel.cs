@@ -53,7 +53,7 @@ public class TaskDetailsPageViewModel : WebPageViewModel, ITaskDetailsPageViewMo
             string rawPath = _taskItemType switch
             {
                 //todo item
-                ItemType.Todo => "contractor/addtodo.aspx?id={1}&projectOID={0}",
+                ItemType.ToDo => "contractor/addtodo.aspx?id={1}&projectOID={0}",
                 //schedulde item
                 ItemType.ScheduleItem => UserInfo?.CoConUserType == UserType.Partner
                     ? "partner/PartnerSchDetail.aspx?returnUrl=schlist&id={1}&projectOID={0}"
@@ -61,7 +61,7 @@ public class TaskDetailsPageViewModel : WebPageViewModel, ITaskDetailsPageViewMo
                 //contact activity
                 ItemType.ContactActivity => "contractor/contactactivity.aspx?contactid={0}&activityid={1}",
                 //warranty item
-                ItemType.Warantee => "shared/addwarranty.aspx?id={1}&projectOID={0}",
+                ItemType.WarrantyItem => "shared/addwarranty.aspx?id={1}&projectOID={0}",
                 _ => string.Empty
             };
 

@@ -369,6 +369,9 @@ public class NewScheduleTaskDetailsPageViewModel : MediaAttachmentsHandlerViewMo
                 {
                     _needRefresh = true;
                     _scheduleTaskDetailItem.PublishedDate = result.ScheduledTaskPublishedTime;
+                    // The stored copy, which the details show first when they open again, takes
+                    // the saved task from the service.
+                    await _scheduleRepository.GetScheduleTaskDetails(_selectedScheduleTaskItem.TaskId, _selectedScheduleTaskItem.ProjectId);
                     // Tells the task list, tasks tab and calendar pages to refresh on their next
                     // appearance.
                     NavigationHelper.SendDataToModel<INewScheduleTaskDetailsPageViewModel, INewScheduleTasksPageViewModel>(true);

@@ -1,0 +1,85 @@
+using System.Text.RegularExpressions;
+using Microsoft.Extensions.DependencyInjection;
+using SyreRa.Core.Entities.Enums;
+using SyreRa.Core.Entities.Interfaces.Services;
+using SyreRa.Tests.Start;
+using SyreRa.UI.Pages.MainTabs.Communications;
+using SyreRa.UI.Pages.MainTabs.Communications.NewMessage;
+using SyreRa.UI.Pages.MainTabs.Communications.Visibility;
+
+namespace SyreRa.Tests.Screens.Comms;
+
+/// <summary>
+/// The Inbox's topic menus, a comment's visibility and move, and a bid's conversation, on the
+/// phone stand-in against the server stand-in, signed in as the contractor's manager.
+/// </summary>
+[Collection(nameof(StartTests))]
+public class InboxPhoneTests : IAsyncLifetime
+{
+    private PhoneSession _session;
+
+    public async Task InitializeAsync() => _session = await PhoneSession.StartAsync("inbox");
+
+    public async Task DisposeAsync() => await _session.DisposeAsync();
+
+    private string SignInToTheInbox(params string[] then)
+    {
+        _session.SignIn("manager@northwind.test", "manager1");
+        return _session.Act(["tap Inbox", .. then]);
+    }
+
+    private string OpenCountertopComment() => SignInToTheInbox("tap Lakeside Remodel / You", "tap Countertop / Can we see the quartz sample?");
+
+    private string Number(string screen, string pattern) => Regex.Match(screen, pattern).Groups[1].Value;
+
+    [Fact]
+    public void ACommentsVisibilityReopensWithThePartnerAttachedToIt()
+    {
+        var screen = OpenCountertopComment();
+        _session.Act($"tap {Number(screen, @"tap \[(\d+)\] CC / Clara Client")}", "tap Update trade partners", "tap Paul Partner", "back", "back", "back");
+        screen = _session.Act("tap Countertop / Can we see the quartz sample?");
+        screen = _session.Act($"tap {Number(screen, @"tap \[(\d+)\] CC / Clara Client")}");
+
+        Assert.IsType<CommentVisibilityPage>(_session.Phone.CurrentPage);
+        Assert.Matches(@"Trade partner\s+switch \[\d+\] on\s+PP\s+Paul Partner", screen);
+    }
+
+    [Fact]
+    public void TheComposeTopicsReadTheirNamesUnderTheProjectsTitle()
+    {
+        Assert.Contains("==== Projects ====", SignInToTheInbox("tap ic_plus.png"));
+        Assert.IsType<SelectProjectPage>(_session.Phone.CurrentPage);
+
+        var screen = _session.Act("tap Lakeside Remodel / 12 Lake Road");
+        Assert.Matches(@"General project assistance\s+\(ic_life_ring.png\)[\s\S]*Partner account[\s\S]*Project messages[\s\S]*Change orders", screen);
+    }
+
+    [Fact]
+    public void ACommentMovedToATaskOpensThatTasksThreadWhichTakesTheNextPost()
+    {
+        var screen = OpenCountertopComment();
+        _session.Act("type Message = Quartz sample is in the van.", "tap Send");
+        screen = _session.Act($"tap {Number(_session.Screen.Render(), @"tap \[(\d+)\] CC / Clara Client")}", "tap Move comment");
+        Assert.Matches(@"Messages[\s\S]*Action items[\s\S]*Daily log[\s\S]*Punch list[\s\S]*Tasks\s+\(ic_tasks.png\)", screen);
+
+        Assert.Contains("==== Schedule ====", _session.Act("tap Tasks"));
+        Assert.IsType<CommunicationSelectableItemsPage>(_session.Phone.CurrentPage);
+        screen = _session.Act("tap Schedule: Demolition");
+        Assert.Contains("==== Schedule: Demolition ====", screen);
+        Assert.Contains("Can we see the quartz sample?", screen);
+        Assert.DoesNotContain("Quartz sample is in the van.", screen);
+
+        _session.Act("type Message = Demolition leaves room for it.", "tap Send");
+        var thread = _session.Read(_session.Phone.Services.GetRequiredService<ICommunicationService>().GetConversationThread(201, CommentType.ScheduleTask));
+        Assert.Contains(thread, c => c.CommentText == "Demolition leaves room for it.");
+    }
+
+    [Fact]
+    public void ABidsConversationOpensFromTheProjectsConversations()
+    {
+        var screen = SignInToTheInbox("tap Lakeside Remodel / You", "tap Lakeside Remodel / We can build the cabinets for 9,800.");
+
+        Assert.IsType<ConversationThreadPage>(_session.Phone.CurrentPage);
+        Assert.Matches(@"PP / Paul Partner / 11:00 AM / We can build the cabinets for 9,800\.[\s\S]*Send to all bidders", screen);
+    }
+}

@@ -1,0 +1,47 @@
+using Microsoft.Extensions.DependencyInjection;
+using SyreRa.Core.Entities.Interfaces.Repositories.Schedule;
+using SyreRa.Tests.Start;
+using SyreRa.UI.Pages.MainTabs.Tasks;
+
+namespace SyreRa.Tests.Screens.Tasks;
+
+/// <summary>
+/// The Tasks tab's items opened on the phone stand-in against the server stand-in, signed in as
+/// the contractor's manager with every assignee's items listed.
+/// </summary>
+[Collection(nameof(StartTests))]
+public class TasksPhoneTests : IAsyncLifetime
+{
+    private PhoneSession _session;
+
+    public async Task InitializeAsync() => _session = await PhoneSession.StartAsync("tasks");
+
+    public async Task DisposeAsync() => await _session.DisposeAsync();
+
+    private string SignInToEveryonesTasks(string tap)
+    {
+        _session.SignIn("manager@northwind.test", "manager1");
+        return _session.Act("tap Tasks", "tap Filter", "tap All or None", "back", tap);
+    }
+
+    [Fact]
+    public void AToDoOpensItsPage()
+    {
+        var screen = SignInToEveryonesTasks("tap Order cabinet hardware / Lakeside Remodel / Wed, Dec 16, 2026");
+
+        Assert.IsType<TaskDetailsPage>(_session.Phone.CurrentPage);
+        Assert.Contains("mobile%2Fcontractor%2Faddtodo.aspx%3Fid%3D1301%26projectOID%3D101", screen);
+    }
+
+    [Fact]
+    public void AScheduleTaskMarkedCompleteLeavesTheOpenListAndItsStoredDetailsAreComplete()
+    {
+        SignInToEveryonesTasks("tap Rough plumbing / Lakeside Remodel / Mon, Dec 07, 2026 To Fri, Dec 11, 2026 / 40%");
+        Assert.Contains("/ 100%", _session.Act("tap Mark complete"));
+
+        Assert.DoesNotContain("Rough plumbing", _session.Act("tap Done"));
+        // What the details show first when they open again.
+        var stored = _session.Read(_session.Phone.Services.GetRequiredService<IScheduleRepository>().GetScheduleTaskDetails(202, 101, shouldFetchFromService: false));
+        Assert.Equal(100, stored.PercentComplete);
+    }
+}
