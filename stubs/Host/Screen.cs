@@ -138,8 +138,14 @@ public class Screen(Phone phone)
                 Line($"web page {(webView.Source as UrlWebViewSource)?.Url}");
                 return;
             case Image image:
+                // An image that takes taps is offered as a tap under its file name.
+                if (image.GestureRecognizers.OfType<TapGestureRecognizer>().Any())
+                {
+                    var imageFile = (image.Source as FileImageSource)?.File ?? image.AutomationId;
+                    Line("tap " + Target(imageFile, imageFile, _ => Tap(image)));
+                }
                 // In a row a shown image tells its state (a check mark on the chosen row).
-                if (inRow && image.Source is FileImageSource file) Line($"({file.File})");
+                else if (inRow && image.Source is FileImageSource file) Line($"({file.File})");
                 return;
         }
         depth++;

@@ -78,7 +78,7 @@ public class ConversationThreadTests : IAsyncLifetime
         Do($"tap {Number(@"switch \[(\d+)\] on")}");
         Do("tap Move comment");
         // The move page lists the dashboard, action items, daily log, punch list and tasks.
-        Do($"tap {Regex.Matches(_screen.Render(), @"tap \[(\d+)\]").Last().Groups[1].Value}");
+        Do($"tap {Regex.Matches(_screen.Render(), @"row \[(\d+)\]").Last().Groups[1].Value}");
         Tap("Schedule: Demolition");
 
         Assert.Contains("==== Schedule: Demolition ====", _screen.Render());
