@@ -389,7 +389,9 @@ public static partial class Program
                 Photos = p.Photos.Where(f => r.LabelOid <= 0 || (f.Labels ?? []).Any(l => l.LabelOId == r.LabelOid)).Skip((page - 1) * size).Take(size).ToList()
             };
         });
-        Post<PhotoLabelsRequest>(files, "FetchActivePhotoLabels", state, (r, u) => Of(u, r.ProjectOid) is { } p ? new PhotoLabelsResponse { Labels = p.PhotoLabels } : Missing());
+        // The project's labels are for photos and files; this asks for the photos' ones.
+        Post<PhotoLabelsRequest>(files, "FetchActivePhotoLabels", state, (r, u) => Of(u, r.ProjectOid) is { } p
+            ? new PhotoLabelsResponse { Labels = p.PhotoLabels.Where(l => l.LabelTypeName == "Photo").ToList() } : Missing());
     }
 
     private static void MapMoney(RouteGroupBuilder api, State state, Func<ServerUser, int, ServerProject> Of, Func<object> Missing)

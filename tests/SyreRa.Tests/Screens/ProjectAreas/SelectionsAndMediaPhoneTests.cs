@@ -52,12 +52,22 @@ public class SelectionsAndMediaPhoneTests : IAsyncLifetime
     }
 
     [Fact]
-    public void APhotoToAttachTakesALabel()
+    public void APickedPhotoIsUploadedWithALabelFromAPurchaseOrder()
     {
-        OpenProjectItem("Change Orders");
-        _session.Act(FirstToolbarItem(_session.Until("Add pantry shelving")), "tap Files", "answer Photos");
-        _session.Act("tap Add labels", "tap Before", "tap Done");
-        Assert.Matches(@"==== Attach photos ====[\s\S]*row \[\d+\] Before", _session.Screen.Render());
+        OpenProjectItem("Purchase Orders");
+        _session.Act(FirstToolbarItem(_session.Until("PO-1 Plumbing rough-in")), "type Title = Tile delivery");
+        _session.Act(Button(_session.Until("Add photos"), "Add photos"), "tap Add labels", "tap Progress", "tap Done");
+        Assert.Matches(@"==== Attach photos ====[\s\S]*row \[\d+\] Progress", _session.Screen.Render());
+
+        _session.Act("tap Select photos", "answer Choose picture", "choose photo.png", "tap Upload");
+        Assert.Matches(@"\d+\.png / Delete", _session.Until(".png / Delete"));
+        _session.Act("tap Draft");
+        _session.Act("tap 2 Tile delivery / Draft / 0.00");
+        _session.Act("tap " + Regex.Match(_session.Until(".png / Delete"), @"tap \[(\d+)\] \d+\.png").Groups[1].Value);
+
+        var shown = ((IElementController)_session.Phone.CurrentPage).Descendants().OfType<WebView>().Select(w => (w.Source as HtmlWebViewSource)?.Html).Single();
+        var photo = _session.Read(new HttpClient().GetByteArrayAsync(Regex.Match(shown, "src=\"([^\"]+)\"").Groups[1].Value));
+        Assert.Equal("PNG"u8.ToArray(), photo[1..4]);
     }
 
     /// <summary>
@@ -71,6 +81,11 @@ public class SelectionsAndMediaPhoneTests : IAsyncLifetime
         _session.Until(item);
         _session.Act("tap " + item);
     }
+
+    /// <summary>
+    /// "tap N" for the button with this text (a list row shows the same text).
+    /// </summary>
+    private static string Button(string screen, string text) => "tap " + Regex.Match(screen, $@"button \[(\d+)\] {text}").Groups[1].Value;
 
     /// <summary>
     /// "tap N" for the first toolbar item on the screen.
