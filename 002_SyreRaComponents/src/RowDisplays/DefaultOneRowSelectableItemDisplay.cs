@@ -4,7 +4,8 @@ namespace SyreRa.Components.RowDisplays;
 
 /// <summary>
 /// A selectable row: MainText, and RightImageSource (a check mark) while ShowRightImage; tapping
-/// the row runs Command with CommandParameter.
+/// the row runs Command with CommandParameter. Without a Command the row takes no taps, so they
+/// reach the list around it, which selects the row.
 /// </summary>
 public class DefaultOneRowSelectableItemDisplay : ContentView
 {
@@ -12,11 +13,13 @@ public class DefaultOneRowSelectableItemDisplay : ContentView
     public static readonly BindableProperty RightImageSourceProperty = BindableProperty.Create(nameof(RightImageSource), typeof(ImageSource), typeof(DefaultOneRowSelectableItemDisplay));
     public static readonly BindableProperty ShowRightImageProperty = BindableProperty.Create(nameof(ShowRightImage), typeof(bool), typeof(DefaultOneRowSelectableItemDisplay), false);
     public static readonly BindableProperty MainTextLabelMarginProperty = BindableProperty.Create(nameof(MainTextLabelMargin), typeof(Thickness), typeof(DefaultOneRowSelectableItemDisplay), new Thickness(16, 0, 8, 0));
-    public static readonly BindableProperty CommandProperty = BindableProperty.Create(nameof(Command), typeof(ICommand), typeof(DefaultOneRowSelectableItemDisplay));
+    public static readonly BindableProperty CommandProperty = BindableProperty.Create(nameof(Command), typeof(ICommand), typeof(DefaultOneRowSelectableItemDisplay),
+        propertyChanged: (bindable, _, newValue) => ((DefaultOneRowSelectableItemDisplay)bindable).OnCommandChanged(newValue));
     public static readonly BindableProperty CommandParameterProperty = BindableProperty.Create(nameof(CommandParameter), typeof(object), typeof(DefaultOneRowSelectableItemDisplay));
 
     private readonly Label _mainTextLabel = new() { VerticalOptions = LayoutOptions.Center, LineBreakMode = LineBreakMode.TailTruncation };
     private readonly Microsoft.Maui.Controls.Image _rightImage = new() { WidthRequest = 24, HeightRequest = 24, Margin = new Thickness(0, 0, 16, 0), VerticalOptions = LayoutOptions.Center };
+    private readonly TapGestureRecognizer _tap = new();
 
     public DefaultOneRowSelectableItemDisplay()
     {
@@ -29,13 +32,17 @@ public class DefaultOneRowSelectableItemDisplay : ContentView
         grid.Add(_mainTextLabel, 0);
         grid.Add(_rightImage, 1);
 
-        var tap = new TapGestureRecognizer();
-        tap.Tapped += (_, _) =>
+        _tap.Tapped += (_, _) =>
         {
             if (Command?.CanExecute(CommandParameter) == true) Command.Execute(CommandParameter);
         };
-        grid.GestureRecognizers.Add(tap);
         Content = grid;
+    }
+
+    private void OnCommandChanged(object command)
+    {
+        Content.GestureRecognizers.Remove(_tap);
+        if (command != null) Content.GestureRecognizers.Add(_tap);
     }
 
     public string MainText { get => (string)GetValue(MainTextProperty); set => SetValue(MainTextProperty, value); }

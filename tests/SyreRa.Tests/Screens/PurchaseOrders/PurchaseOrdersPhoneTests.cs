@@ -16,15 +16,42 @@ public class PurchaseOrdersPhoneTests : IAsyncLifetime
 
     public async Task DisposeAsync() => await _session.DisposeAsync();
 
-    [Fact]
-    public void TheListShowsTheServersOrder()
+    private string OpenList()
     {
         _session.SignIn("manager@northwind.test", "manager1");
         _session.Until("Lakeside Remodel / 12 Lake Road");
         _session.Act("tap Lakeside Remodel / 12 Lake Road");
         _session.Until("Purchase Orders");
         _session.Act("tap Purchase Orders");
-        Assert.Contains("PO-1 Plumbing rough-in / Paul Partner / Active / 6,500.00", _session.Until("PO-1 Plumbing rough-in"));
+        return _session.Until("PO-1 Plumbing rough-in");
+    }
+
+    [Fact]
+    public void TheListShowsTheServersOrder()
+    {
+        Assert.Contains("PO-1 Plumbing rough-in / Paul Partner / Active / 6,500.00", OpenList());
         Assert.IsType<PurchaseOrdersPage>(_session.Phone.CurrentPage);
+        Assert.Contains("Lakeside Remodel\n    Purchase orders\n", _session.Screen.Render().Replace("\r", ""));
+    }
+
+    /// <summary>
+    /// A status row tapped in the filter is chosen: the list shows only that status's orders.
+    /// </summary>
+    [Fact]
+    public void AStatusChosenInTheFilterNarrowsTheList()
+    {
+        OpenList();
+        string Filtered(string status)
+        {
+            // The search view lets Android's first filter tap after its state changes go by.
+            for (var taps = 0; _session.Phone.CurrentPage is not PurchaseOrdersFilterPage && taps < 2; taps++)
+                _session.Act("tap Filter");
+            _session.Until("Any status");
+            return _session.Act("tap " + status, "tap Done");
+        }
+
+        Assert.DoesNotContain("PO-1 Plumbing rough-in / Paul Partner / Active / 6,500.00", Filtered("Voided"));
+        Assert.Contains("PO-1 Plumbing rough-in / Paul Partner / Active / 6,500.00", Filtered("Released"));
+        Assert.Contains("Showing: Released", _session.Screen.Render());
     }
 }

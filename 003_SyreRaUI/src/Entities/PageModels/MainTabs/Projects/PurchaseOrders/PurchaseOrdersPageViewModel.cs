@@ -319,10 +319,11 @@ namespace SyreRa.UI.Entities.PageModels.MainTabs.Projects.PurchaseOrders
 
 		private async Task SetupPurchaseOrdersForDisplay()
 		{
-			// When there are no results, the grouped list is not cleared. The empty-state flags
-			// are set from whether search text is present.
+			// When there are no results, the grouped list is emptied. The empty-state flags are
+			// set from whether search text is present.
 			if (!_searchResults.Any())
 			{
+				PurchaseOrdersDisplayList.Clear();
 				ShowNoMatchesFoundScreen = !string.IsNullOrEmpty(SearchBarText);
 				ShowNoPurchaseOrdersScreen = string.IsNullOrEmpty(SearchBarText);
 				OnPropertyChanged(nameof(PurchaseOrdersDisplayList));
