@@ -208,7 +208,7 @@ public class PurchaseOrdersTests : IAsyncLifetime
     }
 
     [Fact]
-    public async Task SavingWithoutATitleShowsTheCodesMessageAndSavesNothing()
+    public async Task SavingOrReleasingWithoutATitleShowsTheCodesMessageAndSavesNothing()
     {
         var order = AddEdit();
         order.TransferredData = new AddEditPurchaseOrderDataTransfer { IsFromAddNewPurchaseOrder = true, PurchaseOrderId = -1, PurchaseOrderNumber = 2 };
@@ -220,6 +220,14 @@ public class PurchaseOrdersTests : IAsyncLifetime
             .GetPurchaseOrderErrorMessage([-2201], NavigatingViewModel.GetTranslation("Save_PO_ValidationMessageBodyPrefix"));
         // The phone is Android, where the message shows in the app's own left-aligned alert.
         var shown = Assert.Single(_alert.Calls, c => c.Name == nameof(ICustomAlertHelper.DisplayCustomAlertAsync));
+        Assert.Equal((expected.Title, expected.Content), ((string)shown.Args[1], (string)shown.Args[2]));
+
+        // Released without a prefix (a new order has none), the release's checks all report.
+        order.ReleasePurchaseOrder.Execute(null);
+        await Done(order);
+        expected = new ValidationHelper(Fake<IResourcesHelper>.Create().Object)
+            .GetPurchaseOrderErrorMessage([-2201, -2205, -2206, -2207], NavigatingViewModel.GetTranslation("Release_PO_ValidationMessageBodyPrefix"));
+        shown = _alert.Calls.Last(c => c.Name == nameof(ICustomAlertHelper.DisplayCustomAlertAsync));
         Assert.Equal((expected.Title, expected.Content), ((string)shown.Args[1], (string)shown.Args[2]));
         Assert.Single((await _service.GetPurchaseOrderListAsync(101, PurchaseOrderStatusType.AnyOrNone, PurchaseOrderVarianceType.Any, -1)).PurchaseOrderList);
     }

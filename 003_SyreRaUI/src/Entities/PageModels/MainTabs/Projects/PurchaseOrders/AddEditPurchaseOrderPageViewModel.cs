@@ -854,7 +854,7 @@ public class AddEditPurchaseOrderPageViewModel : NavigatingViewModel, IAddEditPu
                 validationErrorList.Add(-2205);
             // The prefix and the number together may not exceed 15 characters. For example, a
             // 13-digit number with prefix "ABC" gives 13 + 3 = 16, which adds -2222.
-            if (PurchaseOrderNumber.ToString().Length + _purchaseOrderDetails.Prefix.Length > 15)
+            if (PurchaseOrderNumber.ToString().Length + (_purchaseOrderDetails.Prefix?.Length ?? 0) > 15)
                 validationErrorList.Add(-2222);
             var partialValidationErrorList = new List<int>();
             // With no line items, every line item error is reported at once. The variance-code
