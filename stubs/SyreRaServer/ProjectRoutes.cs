@@ -558,7 +558,8 @@ public static partial class Program
         Post<PurchaseOrderRequest>(orders, "GetPurchaseOrderDetails", state, (r, u) => Find(u, r.PurchaseOrderId) is (_, { } o)
             ? new PurchaseOrderDetailsResponse { PurchaseOrderDetails = o, CanUserEditFinancials = Can(u, "CanEditFinancials"), CanUserViewFinancials = Can(u, "CanViewFinancials") }
             : Missing());
-        // Saving totals the lines and numbers a new order after the project's last.
+        // Saving totals the lines (what is not billed of it is unbilled) and numbers a new order
+        // after the project's last.
         Post<UpdatePurchaseOrderRequest>(orders, "UpdatePurchaseOrder", state, (r, u) =>
         {
             var order = r.PurchaseOrderDetails;
@@ -572,6 +573,7 @@ public static partial class Program
                 if (line.PurchaseOrderLineId <= 0) line.PurchaseOrderLineId = state.NextId();
             }
             order.Total = order.PurchaseOrderLineItemsList.Sum(l => l.Total);
+            order.UnBilledAmount = order.Total - order.BilledAmount;
             order.UpdatedDate = DateTime.UtcNow;
             order.IssuedTo = state.User(order.ContractorPartnerId)?.DisplayName ?? order.IssuedTo;
             if (stored is null)

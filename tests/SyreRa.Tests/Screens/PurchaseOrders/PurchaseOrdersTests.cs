@@ -183,8 +183,10 @@ public class PurchaseOrdersTests : IAsyncLifetime
         order.SaveDraft.Execute(null);
         await Done(order);
 
-        var line = Assert.Single((await _service.GetPurchaseOrderDetailsAsync(saved.PurchaseOrderId)).PurchaseOrderDetails.PurchaseOrderLineItemsList);
+        var details = (await _service.GetPurchaseOrderDetailsAsync(saved.PurchaseOrderId)).PurchaseOrderDetails;
+        var line = Assert.Single(details.PurchaseOrderLineItemsList);
         Assert.Equal(("Base cabinets", 3m, 3600m, 10), (line.Description, line.Quantity, line.Total, line.CostCodeOId));
+        Assert.Equal(3600m, details.UnBilledAmount);
         Assert.Empty(_alert.Calls);
     }
 
