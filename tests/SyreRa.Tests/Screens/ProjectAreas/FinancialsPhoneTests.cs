@@ -16,8 +16,10 @@ public class FinancialsPhoneTests : IAsyncLifetime
 
     public async Task DisposeAsync() => await _session.DisposeAsync();
 
-    [Fact]
-    public void TheTabsShowAndABudgetLineLeadsToItsMoreDetails()
+    /// <summary>
+    /// Signs in, opens the budget tab and its first line's details.
+    /// </summary>
+    private void OpenSiteWork()
     {
         _session.SignIn("manager@northwind.test", "manager1");
         _session.Until("Lakeside Remodel / 12 Lake Road");
@@ -31,8 +33,23 @@ public class FinancialsPhoneTests : IAsyncLifetime
         _session.Act("tap 01 Site work");
         _session.Until("More details");
         Assert.IsType<BudgetDetailsPage>(_session.Phone.CurrentPage);
+    }
+
+    [Fact]
+    public void TheTabsShowAndABudgetLineLeadsToItsMoreDetails()
+    {
+        OpenSiteWork();
         _session.Act("tap More details");
         Assert.Contains("Permit fees", _session.Until("Add pantry shelving", "Permit fees"));
         Assert.IsType<BudgetMoreDetailsPage>(_session.Phone.CurrentPage);
+    }
+
+    [Fact]
+    public void ABudgetLinesActualsListTheirTransactionsNewestFirst()
+    {
+        OpenSiteWork();
+        _session.Act("tap Actual amount / 7,200.00");
+        Assert.Contains("row [9] Material / Wed, Dec 02, 2026 / 3,000.00", _session.Until("Labor / Fri, Nov 20, 2026 / 4,200.00"));
+        Assert.IsType<BudgetActualsPage>(_session.Phone.CurrentPage);
     }
 }

@@ -2,7 +2,7 @@ namespace SyreRa.Core.Entities.Responses.Projects.Financials;
 
 public class BudgetActual
 {
-    public bool TransactionDate { get; set; }
+    public DateTime TransactionDate { get; set; }
 
     public string CostTypeDisplayName { get; set; }
 
