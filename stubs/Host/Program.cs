@@ -13,6 +13,7 @@ public static class Program
                   done <number or field>        presses the keyboard's done key in a field
                   pick <number or picker> = <item>  chooses in a picker, date or time
                   sign <number or text>         draws a stroke on a signature pad
+                  hold <number or text>         a long press on a button, row or tappable text
                   answer <button or text>       answers the open alert, action sheet or prompt
                   choose <file name>            chooses a file in the open file or photo picker (the first when none is named)
                   back                          the phone's back button
@@ -88,6 +89,7 @@ public static class Program
             "type" or "pick" when parts.Length == 2 => screen.Act(parts[0], parts[1].Trim()),
             "done" => screen.Act(rest, null),
             "sign" => screen.Sign(rest),
+            "hold" => screen.Hold(rest),
             "answer" => Answer(phone, rest.Trim()),
             "choose" => phone.Choose(rest.Trim()),
             "back" => Run(phone.Back),

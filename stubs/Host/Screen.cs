@@ -81,11 +81,11 @@ public class Screen(Phone phone)
                 var content = label.FormattedText != null ? string.Concat(label.FormattedText.Spans.Select(s => s.Text)) : label.Text;
                 if (string.IsNullOrWhiteSpace(content)) return;
                 if (inRow && !label.GestureRecognizers.OfType<TapGestureRecognizer>().Any()) return;
-                Line(label.GestureRecognizers.OfType<TapGestureRecognizer>().Any() ? Target(content, content, _ => Tap(label)) : content);
+                Line(label.GestureRecognizers.OfType<TapGestureRecognizer>().Any() ? Target(content, content, _ => Tap(label), label) : content);
                 return;
             case Button button:
                 var buttonText = button.Text ?? (button.ImageSource as FileImageSource)?.File ?? button.AutomationId;
-                Line("button " + Target(button.IsEnabled ? buttonText : $"{buttonText} (disabled)", buttonText, _ => { if (!button.IsEnabled) return false; button.SendPressed(); button.SendReleased(); button.SendClicked(); return true; }));
+                Line("button " + Target(button.IsEnabled ? buttonText : $"{buttonText} (disabled)", buttonText, _ => { if (!button.IsEnabled) return false; button.SendPressed(); button.SendReleased(); button.SendClicked(); return true; }, button));
                 return;
             case ImageButton imageButton:
                 var imageName = (imageButton.Source as FileImageSource)?.File ?? imageButton.AutomationId;
@@ -152,7 +152,7 @@ public class Screen(Phone phone)
         if (element is View { GestureRecognizers.Count: > 0 } tappable && tappable.GestureRecognizers.OfType<TapGestureRecognizer>().Any())
         {
             var label = RowText(tappable);
-            Line("tap " + Target(label, label, _ => Tap(tappable)));
+            Line("tap " + Target(label, label, _ => Tap(tappable), tappable));
         }
         if (element is View { GestureRecognizers.Count: > 0 } pad && pad.GestureRecognizers.OfType<PointerGestureRecognizer>().Any())
         {
@@ -206,7 +206,7 @@ public class Screen(Phone phone)
             if (cell is ViewCell { View: { } rowView } && Tappable(rowView) is { } tappable) return Tap(tappable);
             tapped(cell);
             return true;
-        })));
+        }, (cell as ViewCell)?.View)));
         if (cell is ViewCell { View: not null } rowCell)
         {
             Row(rowCell.View);
@@ -269,7 +269,7 @@ public class Screen(Phone phone)
             if (Tappable(view) is { } tappable) return Tap(tappable);
             if (itemsView is SelectableItemsView selectable) selectable.SelectedItem = item;
             return true;
-        }));
+        }, view));
         Row(view);
     }
 
@@ -375,6 +375,42 @@ public class Screen(Phone phone)
     {
         var match = Find(target, element => element is View view && view.GestureRecognizers.OfType<PointerGestureRecognizer>().Any());
         return match.Act != null && match.Act("");
+    }
+
+    /// <summary>
+    /// A long press on what the user named (a view that takes one), and the finger lifts. False
+    /// when nothing named takes a long press.
+    /// </summary>
+    public bool Hold(string target)
+    {
+        if (Find(target, element => element is View { IsEnabled: true } view && LongPress(view) != null).Element is not View held) return false;
+        LongPress(held)();
+        // An effects view raises its TouchUp on every lift, the long press's too.
+        if (held is Syncfusion.Maui.Core.SfEffectsView effects) Tap(effects);
+        return true;
+    }
+
+    /// <summary>
+    /// The view's long press, as its platform view raises it: its long-press command with its
+    /// parameter (LongPressedCommand, LongPressCommand), else its LongPressed handlers; null when
+    /// it has none.
+    /// </summary>
+    static Action LongPress(View view)
+    {
+        foreach (var name in new[] { "LongPressedCommand", "LongPressCommand" })
+        {
+            if (view.GetType().GetProperty(name)?.GetValue(view) is System.Windows.Input.ICommand command)
+            {
+                var parameter = view.GetType().GetProperty(name + "Parameter")?.GetValue(view);
+                return () => { if (command.CanExecute(parameter)) command.Execute(parameter); };
+            }
+        }
+        for (var type = view.GetType(); type != null; type = type.BaseType)
+        {
+            if (type.GetField("LongPressed", BindingFlags.Instance | BindingFlags.NonPublic)?.GetValue(view) is Delegate handlers)
+                return () => handlers.DynamicInvoke(view, EventArgs.Empty);
+        }
+        return null;
     }
 
     (string Text, Func<string, bool> Act, Element Element) Find(string target, Func<Element, bool> kind)
