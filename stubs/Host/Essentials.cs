@@ -1,6 +1,6 @@
 // Stand-in for the Android side of MAUI Essentials: preferences and secure storage kept in files
 // under the phone's data folder, its file system, device and app info, connectivity, the main
-// thread, the share sheet, the maps app and the file and photo pickers, installed through the internal
+// thread, the share sheet, the maps app, the launcher and the file and photo pickers, installed through the internal
 // SetDefault/SetCurrent/SetCustomImplementation that the Android build's own implementations
 // stand behind.
 using System.Reflection;
@@ -27,6 +27,7 @@ static class Essentials
         Set(typeof(AppInfo), "SetCurrent", new PhoneAppInfo());
         Set(typeof(Share), "SetDefault", new PhoneShare());
         Set(typeof(Map), "SetDefault", new PhoneMap());
+        Set(typeof(Launcher), "SetDefault", new PhoneLauncher());
         MakePickFolder(dataDirectory);
         Set(typeof(FilePicker), "SetDefault", new PhoneFilePicker());
         Set(typeof(MediaPicker), "SetDefault", new PhoneMediaPicker());
@@ -210,6 +211,28 @@ static class Essentials
             Phone.Current.Show($"[map] {options?.Name} {placemark.Thoroughfare} {placemark.Locality}");
             return Task.FromResult(true);
         }
+    }
+
+    /// <summary>
+    /// The launcher: an address opens in the browser and a file in its app, shown on the screen.
+    /// </summary>
+    class PhoneLauncher : ILauncher
+    {
+        public Task<bool> CanOpenAsync(Uri uri) => Task.FromResult(true);
+
+        public Task<bool> OpenAsync(Uri uri)
+        {
+            Phone.Current.Show($"[browser] {uri}");
+            return Task.FromResult(true);
+        }
+
+        public Task<bool> OpenAsync(OpenFileRequest request)
+        {
+            Phone.Current.Show($"[opened] {request.File.FullPath}");
+            return Task.FromResult(true);
+        }
+
+        public Task<bool> TryOpenAsync(Uri uri) => OpenAsync(uri);
     }
 
     /// <summary>
