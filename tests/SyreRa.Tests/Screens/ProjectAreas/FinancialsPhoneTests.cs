@@ -1,4 +1,7 @@
+using Microsoft.Extensions.DependencyInjection;
+using SyreRa.Core.Entities.Interfaces.Services;
 using SyreRa.Tests.Start;
+using SyreRa.UI.Pages.MainTabs.Projects.Hours;
 using SyreRa.UI.Pages.MainTabs.Projects.Financials.Pages;
 
 namespace SyreRa.Tests.Screens.ProjectAreas;
@@ -51,5 +54,35 @@ public class FinancialsPhoneTests : IAsyncLifetime
         _session.Act("tap Actual amount / 7,200.00");
         Assert.Contains("row [9] Material / Wed, Dec 02, 2026 / 3,000.00", _session.Until("Labor / Fri, Nov 20, 2026 / 4,200.00"));
         Assert.IsType<BudgetActualsPage>(_session.Phone.CurrentPage);
+    }
+
+    /// <summary>
+    /// A budgeted hour's details open, lead to its estimate and back; the notes typed before keep
+    /// and save, and the next hour opened shows its own.
+    /// </summary>
+    [Fact]
+    public void ABudgetedHoursDetailsAndEstimateOpenAndItsNotesSave()
+    {
+        _session.SignIn("manager@northwind.test", "manager1");
+        _session.Until("Lakeside Remodel / 12 Lake Road");
+        _session.Act("tap Lakeside Remodel / 12 Lake Road");
+        _session.Until("Budgeted Hours");
+        _session.Act("tap Budgeted Hours");
+        _session.Until("02 Framing / 80.00");
+        _session.Act("tap 02 Framing / 80.00");
+        Assert.Contains("Remaining / 80.00", _session.Until("Estimated hours / 80.00"));
+
+        _session.Act("type Add notes = Crew of four", "tap Estimated hours / 80.00");
+        Assert.Contains("Total / 80.00 / 80.00", _session.Until("Total / 80.00"));
+        Assert.IsType<BudgetEstimatedHoursPage>(_session.Phone.CurrentPage);
+        Assert.Contains("Add notes: Crew of four", _session.Act("back"));
+        _session.Act("tap Done");
+        _session.Until("01 Site work / 12.00");
+        var hours = _session.Read(_session.Phone.Services.GetRequiredService<IBudgetedHoursService>().GetBudgetHoursToActualsAsync(101));
+        Assert.Equal("Crew of four", hours.BudgetHoursToActuals.BudgetHourList.Single(h => h.CostCodeId == 11).Notes);
+
+        _session.Act("tap 01 Site work / 12.00");
+        Assert.Contains("Worked hours / 32.00", _session.Until("Estimated hours / 44.00"));
+        Assert.IsType<BudgetedHourDetailsPage>(_session.Phone.CurrentPage);
     }
 }

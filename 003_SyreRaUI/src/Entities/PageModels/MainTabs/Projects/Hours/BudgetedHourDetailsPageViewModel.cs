@@ -177,6 +177,7 @@ public class BudgetedHourDetailsPageViewModel : NavigatingViewModel, IBudgetedHo
         // Navigation is blocked while saving or before any details have arrived.
         if (IsBusy || _budgetHourDetails is null) return;
         
+        BlockExecutingAppearingCommand = true;
         await NavigationHelper.NavigateAsync<IBudgetEstimatedHoursPageViewModel>(Navigation, _budgetHourDetails);
     }
 
@@ -199,7 +200,9 @@ public class BudgetedHourDetailsPageViewModel : NavigatingViewModel, IBudgetedHo
         {
             LogEvent("BudgetedHourSaved");
 
-            // On success the list page is told to reload, and then this page closes.
+            // On success the list page is told to reload, and then this page closes; it loads
+            // the next hour it is opened with.
+            BlockExecutingAppearingCommand = false;
             NavigationHelper.SendDataToModel<IBudgetedHourDetailsPageViewModel, IBudgetedHoursPageViewModel>(true);
             await NavigationHelper.PopAsync(Navigation, false);
         }
