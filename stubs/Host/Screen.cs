@@ -35,7 +35,8 @@ public class Screen(Phone phone)
         if (NavigationPage.GetTitleView(page) is View titleView) View(titleView);
         foreach (var item in page.ToolbarItems)
         {
-            var name = item.Text ?? (item.IconImageSource as FileImageSource)?.File ?? item.AutomationId;
+            // An item with an icon and no text shows its icon.
+            var name = string.IsNullOrEmpty(item.Text) && item.IconImageSource is FileImageSource { File.Length: > 0 } icon ? icon.File : item.Text ?? item.AutomationId;
             Line("toolbar " + Target(name, name, _ => { ((IMenuItemController)item).Activate(); return true; }));
         }
         depth = 0;
