@@ -139,10 +139,10 @@ public class Screen(Phone phone)
                 Line($"web page {(webView.Source as UrlWebViewSource)?.Url}");
                 return;
             case Image image:
-                // An image that takes taps is offered as a tap under its file name.
-                if (image.GestureRecognizers.OfType<TapGestureRecognizer>().Any())
+                // An image that shows something and takes taps is offered as a tap under its file name.
+                if (image.Source is { IsEmpty: false } && image.GestureRecognizers.OfType<TapGestureRecognizer>().Any())
                 {
-                    var imageFile = (image.Source as FileImageSource)?.File ?? image.AutomationId;
+                    var imageFile = (image.Source as FileImageSource)?.File ?? (image.Source as UriImageSource)?.Uri?.ToString() ?? image.AutomationId;
                     Line("tap " + Target(imageFile, imageFile, _ => Tap(image)));
                 }
                 // In a row a shown image tells its state (a check mark on the chosen row).
