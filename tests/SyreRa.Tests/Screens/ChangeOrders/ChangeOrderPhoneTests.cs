@@ -19,19 +19,23 @@ public class ChangeOrderPhoneTests : IAsyncLifetime
 
     public async Task DisposeAsync() => await _session.DisposeAsync();
 
-    private void OpenChangeOrders(string email, string password)
+    private void OpenChangeOrders(string email, string password, bool oneProject = false)
     {
         _session.SignIn(email, password);
-        _session.Until("Lakeside Remodel / 12 Lake Road");
-        _session.Act("tap Lakeside Remodel / 12 Lake Road");
+        // A client with one project is taken straight to its menu.
+        if (!oneProject)
+        {
+            _session.Until("Lakeside Remodel / 12 Lake Road");
+            _session.Act("tap Lakeside Remodel / 12 Lake Road");
+        }
         _session.Until("Change Orders");
         _session.Act("tap Change Orders");
         _session.Until("Add pantry shelving / Awaiting approval / 2,400.00");
     }
 
-    private void OpenPantryShelving(string email, string password)
+    private void OpenPantryShelving(string email, string password, bool oneProject = false)
     {
-        OpenChangeOrders(email, password);
+        OpenChangeOrders(email, password, oneProject);
         _session.Act("tap Add pantry shelving / Awaiting approval / 2,400.00");
         _session.Until("Shelving / Kitchen / 2,400.00");
     }
@@ -87,7 +91,7 @@ public class ChangeOrderPhoneTests : IAsyncLifetime
     [Fact]
     public void TheClientApprovesWithASignature()
     {
-        OpenPantryShelving("client@example.test", "client1");
+        OpenPantryShelving("client@example.test", "client1", oneProject: true);
         _session.Act("tap Approve");
         var shown = _session.Until("Pantry plan.pdf / 2.5 MB");
         Assert.Contains("Pantry plan.pdf / 2.5 MB", shown);

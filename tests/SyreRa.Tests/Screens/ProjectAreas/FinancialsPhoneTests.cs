@@ -29,7 +29,7 @@ public class FinancialsPhoneTests : IAsyncLifetime
         _session.Act("tap Lakeside Remodel / 12 Lake Road");
         _session.Until("Budgeted Hours");
         _session.Act("tap Budget");
-        Assert.Contains("] Budget", _session.Until("Contract price", "01 Site work"));
+        Assert.Contains("] Budget", _session.Until("Contract price"));
 
         _session.Act("tap Budget");
         _session.Until("01 Site work");

@@ -90,7 +90,7 @@ public class SelectionsTests : IAsyncLifetime
             option.SelectionOptionDetailsDisplayModel.CanUserMakeSelection));
 
         option.MakeSelection.Execute(null);
-        for (var waited = 0; !option.SelectionOptionDetailsDisplayModel.CanUserUpdateAndClearSelection && waited < 10000; waited += 20)
+        for (var waited = 0; !option.SelectionOptionDetailsDisplayModel.CanUserClearChoice && waited < 10000; waited += 20)
             await Task.Delay(20);
 
         var stored = (await _service.GetSelectionDetails(311, 101)).SelectionItemDetail;
