@@ -24,7 +24,7 @@ public static partial class Program
             return new ChangeOrderListResponse
             {
                 ChangeOrderList = project.ChangeOrders.Where(c => isContractor || c.Status != ChangeOrderStatusType.Draft)
-                    .Select(c => new ChangeOrder { ChangeOrderId = c.ChangeOrderOId, Name = c.Name, Status = c.Status, TotalAmount = c.SubTotal + c.ExtraChargeAmount + c.TaxAmount, CreatedDate = c.ContractDate })
+                    .Select(c => new ChangeOrder { ChangeOrderId = c.ChangeOrderOId, Name = c.Name, Status = c.Status, TotalAmount = Total(c), CreatedDate = c.ContractDate })
                     .ToList(),
                 CanUserAddEditChangeOrders = isContractor,
                 CanUserEditFinancials = Can(u, "CanEditFinancials")

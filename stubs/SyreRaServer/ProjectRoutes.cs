@@ -42,6 +42,9 @@ public static partial class Program
 
     private static bool Can(ServerUser user, string permission) => user.Permissions?.Value<bool?>(permission) ?? false;
 
+    // A change order's total: its lines, extra charges and tax.
+    private static decimal Total(ChangeOrderDetails order) => order.SubTotal + order.ExtraChargeAmount + order.TaxAmount;
+
     private static DateTime Today => DateTime.UtcNow.Date;
 
     private static TaskItemState StateOf(DateTime finish, int percentComplete) =>
@@ -416,7 +419,7 @@ public static partial class Program
         {
             if (Of(u, r.ProjectId) is not { } p) return Missing();
             var f = p.Financials;
-            f.ChangeOrdersTotal = p.ChangeOrders.Where(c => c.Status == ChangeOrderStatusType.Approved).Sum(c => c.SubTotal + c.ExtraChargeAmount + c.TaxAmount);
+            f.ChangeOrdersTotal = p.ChangeOrders.Where(c => c.Status == ChangeOrderStatusType.Approved).Sum(Total);
             f.TotalPrice = f.BasePrice + f.SelectionsTotal + f.ChangeOrdersTotal;
             f.AmountDue = f.TotalPrice - f.TotalPayments;
             f.CostToComplete = f.AccountingCodeBudgetLineList.Sum(l => Math.Max(0, l.RevisedBudgetAmount - l.ActualAmount));
@@ -445,7 +448,7 @@ public static partial class Program
             ChangeOrderDetails = order,
             CanUserViewFinancials = Can(u, "CanViewFinancials"),
             FileAttachmentList = p.ChangeOrderFiles.GetValueOrDefault(order.ChangeOrderOId, []).Select(f => { f.FileAttachmentUrl = OnThisServer(http, f.FileAttachmentUrl); return f; }).ToList(),
-            OtherApprovedChangeOrders = p.ChangeOrders.Where(c => c != order && c.Status == ChangeOrderStatusType.Approved).Select(c => new ChangeOrder { Name = c.Name, TotalAmount = c.SubTotal + c.ExtraChargeAmount + c.TaxAmount }).ToList()
+            OtherApprovedChangeOrders = p.ChangeOrders.Where(c => c != order && c.Status == ChangeOrderStatusType.Approved).Select(c => new ChangeOrder { Name = c.Name, TotalAmount = Total(c) }).ToList()
         };
         Post<ChangeOrderRequest>(changeOrders, "GetChangeOrderDetails", state, (r, u, http) => FindOrder(u, r.ChangeOrderId) is ({ } p, { } c) ? Details(u, p, c, http) : Missing());
         Post<ChangeOrderRequest>(changeOrders, "GetChangeOrderDetailsForNoViewFinancialUsers", state, (r, u, http) =>
