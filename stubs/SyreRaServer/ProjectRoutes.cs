@@ -106,6 +106,27 @@ public static partial class Program
         QuestionOverdueCount = p.Comments.Count(c => c.IsQuestion && !p.Comments.Any(a => a.CommentFK == c.CommentFK && a.CommentTypeId == c.CommentTypeId && !a.IsQuestion))
     };
 
+    /// <summary>
+    /// Whether an open work item falls under the Tasks tab's due-date filter, by the days from
+    /// today to its finish.
+    /// </summary>
+    private static bool DueBy(DateTime finish, int percentComplete, TaskItemDueDateFilterType filter)
+    {
+        var days = (finish.Date - Today).Days;
+        return percentComplete < 100 && filter switch
+        {
+            TaskItemDueDateFilterType.Overdue => days < 0,
+            TaskItemDueDateFilterType.OverdueAndToday => days <= 0,
+            TaskItemDueDateFilterType.Today => days == 0,
+            TaskItemDueDateFilterType.Tomorrow => days == 1,
+            TaskItemDueDateFilterType.Next7Days => days is >= 0 and <= 7,
+            TaskItemDueDateFilterType.OverdueAndNext7Days => days <= 7,
+            TaskItemDueDateFilterType.Next90Days => days is >= 0 and <= 90,
+            TaskItemDueDateFilterType.OverdueAndNext90Days => days <= 90,
+            _ => true
+        };
+    }
+
     private static void MapProjects(RouteGroupBuilder api, State state)
     {
         // The project the request names, if the caller may see it.
@@ -288,7 +309,7 @@ public static partial class Program
             TaskItemsList = state.Data.WorkItems
                 .Where(w => r.AssigneeId > 0 ? w.AssigneeId == r.AssigneeId : u.UserType == UserType.Contractor || w.AssigneeId == u.UserId)
                 .Select(w => Current(w.Item))
-                .Where(i => Due(i.StartDate, i.FinishDate, i.PercentComplete, r.TaskItemDueDate))
+                .Where(i => DueBy(i.FinishDate, i.PercentComplete, r.TaskItemDueDate))
                 .Select(i =>
                 {
                     i.TaskItemStateType = StateOf(i.FinishDate, i.PercentComplete);

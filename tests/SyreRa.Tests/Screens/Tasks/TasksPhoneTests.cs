@@ -25,6 +25,22 @@ public class TasksPhoneTests : IAsyncLifetime
     }
 
     [Fact]
+    public void TheDueDateFilterChecksTheDefaultAndListsByFinish()
+    {
+        _session.SignIn("manager@northwind.test", "manager1");
+        Assert.Matches(@"Overdue & Next 90 Days\s+\(ic_check.png\)", _session.Act("tap Tasks", "tap Filter"));
+
+        _session.Act("tap All or None", "tap Overdue", "back");
+        var overdue = _session.Until("Confirm permit", "Rough plumbing");
+        Assert.Contains("Rough plumbing", overdue);
+        Assert.DoesNotMatch(@"row \[\d+\] Order cabinet hardware", overdue);
+        _session.Act("tap Filter", "tap Next 7 Days", "back");
+        var week = _session.Until("Order cabinet hardware");
+        Assert.Contains("Order cabinet hardware", week);
+        Assert.DoesNotMatch(@"row \[\d+\] Confirm permit", week);
+    }
+
+    [Fact]
     public void AToDoOpensItsPage()
     {
         var screen = SignInToEveryonesTasks("tap Order cabinet hardware / Lakeside Remodel / Wed, Dec 16, 2026");
