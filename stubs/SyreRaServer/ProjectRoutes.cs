@@ -443,7 +443,18 @@ public static partial class Program
             f.ChangeOrdersTotal = p.ChangeOrders.Where(c => c.Status == ChangeOrderStatusType.Approved).Sum(Total);
             f.TotalPrice = f.BasePrice + f.SelectionsTotal + f.ChangeOrdersTotal;
             f.AmountDue = f.TotalPrice - f.TotalPayments;
-            f.CostToComplete = f.AccountingCodeBudgetLineList.Sum(l => Math.Max(0, l.RevisedBudgetAmount - l.ActualAmount));
+            // Each line is projected at what it spent plus what its revised budget has left.
+            foreach (var l in f.AccountingCodeBudgetLineList)
+            {
+                l.ProjectedCostToCompleteAmount = Math.Max(0, l.RevisedBudgetAmount - l.ActualAmount);
+                l.ProjectedTotalAmount = l.ActualAmount + l.ProjectedCostToCompleteAmount;
+                l.DifferenceFromRevisedBudgetTotalAmount = l.ProjectedTotalAmount - l.RevisedBudgetAmount;
+                l.PricePerSquareAmount = p.Area > 0 ? Math.Round(l.ProjectedTotalAmount / p.Area, 2) : 0;
+            }
+            var projected = f.AccountingCodeBudgetLineList.Sum(l => l.ProjectedTotalAmount);
+            foreach (var l in f.AccountingCodeBudgetLineList)
+                l.ProjectedPortionOfTotalAmount = projected > 0 ? Math.Round(100 * l.ProjectedTotalAmount / projected, 1) : 0;
+            f.CostToComplete = f.AccountingCodeBudgetLineList.Sum(l => l.ProjectedCostToCompleteAmount);
             return f;
         });
         Post<BudgetActualsRequest>(financials, "GetBudgetActuals", state, (r, u) => Of(u, r.ProjectId) is { } p

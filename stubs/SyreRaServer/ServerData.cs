@@ -113,6 +113,12 @@ public class ServerProject
     public List<BudgetHourDetails> BudgetHours { get; set; } = [];
     public List<Comment> Comments { get; set; } = [];
     public ProjectFinancialsSummaryBudgetData Financials { get; set; } = new();
+
+    /// <summary>
+    /// The project's area in the unit of Financials.ContractorPerSquareUnitText; each budget
+    /// line's price per unit is its projected total over it.
+    /// </summary>
+    public decimal Area { get; set; }
     public Dictionary<int, List<BudgetActual>> BudgetActuals { get; set; } = [];
     public ProjectEstimateInfoResponse EstimateInfo { get; set; } = new();
     public List<ChangeOrderDetails> ChangeOrders { get; set; } = [];

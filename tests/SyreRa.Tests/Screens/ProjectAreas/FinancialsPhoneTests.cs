@@ -20,7 +20,7 @@ public class FinancialsPhoneTests : IAsyncLifetime
     public async Task DisposeAsync() => await _session.DisposeAsync();
 
     /// <summary>
-    /// Signs in, opens the budget tab and its first line's details.
+    /// Signs in, opens the budget tab (its lines projected by the server) and its first line's details.
     /// </summary>
     private void OpenSiteWork()
     {
@@ -32,16 +32,24 @@ public class FinancialsPhoneTests : IAsyncLifetime
         Assert.Contains("] Budget", _session.Until("Contract price"));
 
         _session.Act("tap Budget");
-        _session.Until("01 Site work");
+        // Revised, original and projected.
+        Assert.Contains("02 Framing / 20,000.00 / 20,000.00 / 20,000.00", _session.Until("01 Site work / 12,500.00 / 12,000.00 / 12,500.00"));
         _session.Act("tap 01 Site work");
         _session.Until("More details");
         Assert.IsType<BudgetDetailsPage>(_session.Phone.CurrentPage);
     }
 
+    /// <summary>
+    /// The line's projected figures are the server's: 7,200 spent and 5,300 left of 12,500, over
+    /// 2,000 sq ft and 32,500 projected for both lines.
+    /// </summary>
     [Fact]
     public void TheTabsShowAndABudgetLineLeadsToItsMoreDetails()
     {
         OpenSiteWork();
+        var shown = _session.Until("Percent of total / 38.5%");
+        foreach (var figure in new[] { "Cost to complete / 5,300.00", "Projected total amount / 12,500.00", "Difference amount / 0.00", "Price per sq ft / 6.25", "Percent of total / 38.5%" })
+            Assert.Contains(figure, shown);
         _session.Act("tap More details");
         Assert.Contains("Permit fees", _session.Until("Add pantry shelving", "Permit fees"));
         Assert.IsType<BudgetMoreDetailsPage>(_session.Phone.CurrentPage);
