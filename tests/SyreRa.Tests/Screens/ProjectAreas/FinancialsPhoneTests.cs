@@ -65,8 +65,8 @@ public class FinancialsPhoneTests : IAsyncLifetime
     }
 
     /// <summary>
-    /// A budgeted hour's details open, lead to its estimate and back; the notes typed before keep
-    /// and save, and the next hour opened shows its own.
+    /// A budgeted hour's details open, lead to its estimate and back with their title; the notes
+    /// typed before keep and save, and the next hour opened shows its own.
     /// </summary>
     [Fact]
     public void ABudgetedHoursDetailsAndEstimateOpenAndItsNotesSave()
@@ -83,7 +83,9 @@ public class FinancialsPhoneTests : IAsyncLifetime
         _session.Act("type Add notes = Crew of four", "tap Estimated hours / 80.00");
         Assert.Contains("Total / 80.00 / 80.00", _session.Until("Total / 80.00"));
         Assert.IsType<BudgetEstimatedHoursPage>(_session.Phone.CurrentPage);
-        Assert.Contains("Add notes: Crew of four", _session.Act("back"));
+        var back = _session.Act("back");
+        Assert.Contains("Add notes: Crew of four", back);
+        Assert.Contains("==== 02 Framing ====", back);
         _session.Act("tap Done");
         _session.Until("01 Site work / 12.00");
         var hours = _session.Read(_session.Phone.Services.GetRequiredService<IBudgetedHoursService>().GetBudgetHoursToActualsAsync(101));

@@ -112,6 +112,11 @@ public class BudgetedHourDetailsPageViewModel : NavigatingViewModel, IBudgetedHo
     {
         try
         {
+            // The page clears its title when it disappears, so each load sets it, the skipped
+            // reload too. Throws when no details were transferred; the catch hands that to
+            // ErrorHappened instead of letting it escape the command.
+            PageTitle = _budgetHourDetails.AccountingCodeDisplayName;
+
             // Set just before saving, so the appearing that follows a save or a return from the
             // estimate page skips one reload and keeps the edited notes.
             if (BlockExecutingAppearingCommand)
@@ -120,13 +125,10 @@ public class BudgetedHourDetailsPageViewModel : NavigatingViewModel, IBudgetedHo
                 return;
             }
 
-            // Throws when no details were transferred; the catch hands that to ErrorHappened
-            // instead of letting it escape the command.
             EstimatedHours = _budgetHourDetails.RevisedHours;
             WorkedHours = _budgetHourDetails.ActualHours;
             RemainingHours = _budgetHourDetails.RemainingHours;
             Notes = _budgetHourDetails.Notes;
-            PageTitle = _budgetHourDetails.AccountingCodeDisplayName;
 
             await Task.CompletedTask;
         }
