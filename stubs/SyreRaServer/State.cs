@@ -274,7 +274,7 @@ public class State
         if (stored is null)
             return Refused(ValidationErrors.CanOnlyEditExistingEntries);
 
-        var start = entry.StartTimeUtc ?? entry.StartTime ?? stored.StartTimeUtc.Value;
+        var start = entry.StartTime ?? entry.StartTimeUtc ?? stored.StartTimeUtc.Value;
         var end = entry.EndTime;
         if (end is not null && end <= start)
             return Refused(ValidationErrors.EndTimeMustBeAfterStartTime);

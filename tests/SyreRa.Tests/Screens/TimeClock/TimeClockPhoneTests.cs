@@ -48,6 +48,11 @@ public class TimeClockPhoneTests : IAsyncLifetime
 
         _session.Act("tap Edit", "tap Clock out", "answer 19:00", "type reasonForChangeEditor = Stayed late", "tap Done");
         Assert.Contains("Total hours / 2:00", _session.Until("Total hours / 2:00"));
+
+        // A clock-in after the clock-out says so; an edited clock-in is kept.
+        Assert.Contains("Clock out must be after clock in.", _session.Act("tap Edit", "tap Clock in", "answer 20:00"));
+        _session.Act("tap Clock in", "answer 18:00", "type reasonForChangeEditor = Came late", "tap Done");
+        Assert.Contains("Clock in / 6:00 PM", _session.Until("Total hours / 1:00", "Clock in / 6:00 PM"));
     }
 
     /// <summary>
