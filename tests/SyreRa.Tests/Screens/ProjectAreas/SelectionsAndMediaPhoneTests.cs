@@ -59,7 +59,9 @@ public class SelectionsAndMediaPhoneTests : IAsyncLifetime
         _session.Act(Button(_session.Until("Add photos"), "Add photos"), "tap Add labels", "tap Progress", "tap Done");
         Assert.Matches(@"==== Attach photos ====[\s\S]*row \[\d+\] Progress", _session.Screen.Render());
 
-        _session.Act("tap Select photos", "answer Choose picture", "choose photo.png", "tap Upload");
+        _session.Act("tap Select photos", "answer Choose picture", "choose photo.png");
+        Assert.NotNull(((IElementController)_session.Phone.CurrentPage).Descendants().OfType<Image>().Single(i => i.AutomationId == "mediaItemPhotoDisplay").Source);
+        _session.Act("tap Upload");
         Assert.Matches(@"\d+\.png / Delete", _session.Until(".png / Delete"));
         _session.Act("tap Draft");
         _session.Act("tap 2 Tile delivery / Draft / 0.00");
@@ -68,6 +70,19 @@ public class SelectionsAndMediaPhoneTests : IAsyncLifetime
         var shown = ((IElementController)_session.Phone.CurrentPage).Descendants().OfType<WebView>().Select(w => (w.Source as HtmlWebViewSource)?.Html).Single();
         var photo = _session.Read(new HttpClient().GetByteArrayAsync(Regex.Match(shown, "src=\"([^\"]+)\"").Groups[1].Value));
         Assert.Equal("PNG"u8.ToArray(), photo[1..4]);
+    }
+
+    [Fact]
+    public void AFileAddedToASelectionIsNamedOnTheUploaderAndOpensFromTheSelection()
+    {
+        OpenProjectItem("Selections");
+        _session.Act("tap " + Regex.Matches(_session.Until("Kitchen"), @"tap \[(\d+)\] Kitchen$", RegexOptions.Multiline)[^1].Groups[1].Value, "tap Countertop");
+        _session.Until("Add files");
+        Assert.Matches(@"row \[\d+\] document\.pdf", _session.Act("tap Add files", "tap Select files", "choose document.pdf"));
+
+        _session.Act("tap Upload");
+        _session.Act("tap " + Regex.Match(_session.Until("document.pdf"), @"tap \[(\d+)\] document\.pdf").Groups[1].Value);
+        Assert.IsType<FileDisplayWebViewPage>(_session.Phone.CurrentPage);
     }
 
     /// <summary>
