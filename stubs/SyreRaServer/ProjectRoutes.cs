@@ -526,6 +526,9 @@ public static partial class Program
             }
             else
                 p.ChangeOrders[p.ChangeOrders.IndexOf(stored)] = order;
+            // The files sent are those uploaded for the order; they join the ones it has.
+            var files = p.ChangeOrderFiles[order.ChangeOrderOId] = p.ChangeOrderFiles.GetValueOrDefault(order.ChangeOrderOId, []);
+            files.AddRange((r.FileAttachments ?? []).Where(f => files.All(x => x.UserFileOId != f.UserFileOId)));
             return Done(order.ChangeOrderOId);
         });
         Post<ClearChangeOrderLineItemsRequest>(changeOrders, "ClearChoiceAndDeleteChangeOrderLineItems", state, (r, u) =>

@@ -1,3 +1,4 @@
+using System.Text.RegularExpressions;
 using Microsoft.Extensions.DependencyInjection;
 using SyreRa.Core.Entities.Enums;
 using SyreRa.Core.Entities.Interfaces.Services;
@@ -73,6 +74,28 @@ public class ChangeOrderPhoneTests : IAsyncLifetime
         _session.Until("Released");
         _session.Act("tap Released");
         Assert.Contains("Deck / Awaiting approval / 0.00 / Approve", _session.Until("Deck / Awaiting approval"));
+        Assert.IsType<ChangeOrderDetailsPage>(_session.Phone.CurrentPage);
+    }
+
+    [Fact]
+    public void APhotoUploadedOnANewChangeOrderIsListedSavedAndShownOnItsDetails()
+    {
+        OpenChangeOrders("manager@northwind.test", "manager1");
+        _session.Act("tap 6");
+        _session.Until("Select people for approval");
+        _session.Act("type Title = Deck", "tap Files", "answer Photos");
+        _session.Until("Select photos");
+        _session.Act("tap Select photos", "answer Choose picture", "choose photo.png", "tap Upload");
+        var photo = Regex.Match(_session.Until(".png"), @"row \[\d+\] (\d+\.png)").Groups[1].Value;
+        Assert.NotEmpty(photo);
+        Assert.IsType<AddEditChangeOrderPage>(_session.Phone.CurrentPage);
+
+        _session.Act("tap Select people for approval");
+        _session.Until("Maria Manager");
+        _session.Act("tap Clara Client", "tap Maria Manager", "tap Done");
+        _session.Until("Released");
+        _session.Act("tap Released");
+        Assert.Contains(photo, _session.Until("Deck / Awaiting approval", photo));
         Assert.IsType<ChangeOrderDetailsPage>(_session.Phone.CurrentPage);
     }
 

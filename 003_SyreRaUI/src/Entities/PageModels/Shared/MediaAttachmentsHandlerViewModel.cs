@@ -208,9 +208,9 @@ public class MediaAttachmentsHandlerViewModel : NavigatingViewModel, IMediaAttac
         // the newest-first order only for the older part; new items end up at the tail.
         _mediaAttachments.AddRange(newlyUploadedFiles);
         await UpdateMediaAttachments(_mediaAttachments);
-        // Only the collection for the uploaded media type is rebuilt;
-        // FileAndPhotoAttachmentDisplayList keeps its previous contents until
-        // SetupFileAndPhotoDisplayList runs again.
+        // The collection for the uploaded media type is rebuilt, and the combined one with it.
+        FileAndPhotoAttachmentDisplayList = new ObservableRangeCollection<DefaultMediaAttachmentDisplayModel>(_mediaAttachments
+            .Select(file => file.GetMediaAttachmentDisplayModel(file.FileAttachmentGuid != Guid.Empty)));
         if (mediaType == MediaType.File)
             FileAttachmentDisplayList = new ObservableRangeCollection<DefaultMediaAttachmentDisplayModel>(_mediaAttachments.Where(file => !file.IsPhoto)
                 .Select(file => file.GetMediaAttachmentDisplayModel(file.FileAttachmentGuid != Guid.Empty)));

@@ -628,9 +628,10 @@ public class AddEditChangeOrderPageViewModel : ChangeOrderBasePageViewModel, IAd
             if (!isValidChangeOrder)
                 return;
 
-            // Only attachments whose UserFileOId is -1 are sent. The field itself is replaced with
-            // the filtered list, so a later save in this session starts from that subset.
-            _mediaAttachmentsToSave = _mediaAttachmentsToSave.Where(x=> x.UserFileOId == -1).ToList();
+            // Only the files uploaded on this page (they carry the uploader's guid) are sent. The
+            // field itself is replaced with the filtered list, so a later save in this session
+            // starts from that subset.
+            _mediaAttachmentsToSave = _mediaAttachmentsToSave.Where(x=> x.FileAttachmentGuid != Guid.Empty).ToList();
             var operationalResult = await _changeOrdersService.UpdateChangeOrder(_currentProjectHelper.ProjectId,
                 _changeOrderDetailsToSave, _mediaAttachmentsToSave, shouldReleaseChangeOrder);
 
