@@ -12,8 +12,8 @@ namespace SyreRa.Components.Converters
     public class BoolToAssigneeConfirmImageSourceConverter : IValueConverter
     {
         /// <summary>
-        /// Maps an assignee confirmation state to an image file name. Decline and any unlisted
-        /// value give an empty string, so no image is shown.
+        /// Maps an assignee confirmation state to an image file name. None (a builder), Decline and
+        /// any unlisted value give an empty string, so no image is shown.
         /// </summary>
         public object Convert(object value, Type targetType, object parameter, CultureInfo culture)
         {
@@ -22,9 +22,9 @@ namespace SyreRa.Components.Converters
             var type = (ScheduleTaskAssigneeConfirmationType)value;
             switch (type)
             {
-                case ScheduleTaskAssigneeConfirmationType.Confirm:
+                case ScheduleTaskAssigneeConfirmationType.Confirmed:
                     return "ic_confirmed.png";
-                case ScheduleTaskAssigneeConfirmationType.None:
+                case ScheduleTaskAssigneeConfirmationType.Unconfirmed:
                     return "ic_unconfirmed.png";
                 case ScheduleTaskAssigneeConfirmationType.Decline:
                     return string.Empty;

@@ -107,7 +107,7 @@ public class ConverterRulesTests
         Assert.Equal(TextDecorations.Strikethrough, Convert(decorations, TaskItemDisplayStatus.Completed));
         Assert.Equal(TextDecorations.None, Convert(decorations, TaskItemDisplayStatus.Pending));
 
-        Assert.Equal("ic_confirmed.png", Convert(new BoolToAssigneeConfirmImageSourceConverter(), ScheduleTaskAssigneeConfirmationType.Confirm));
+        Assert.Equal("ic_confirmed.png", Convert(new BoolToAssigneeConfirmImageSourceConverter(), ScheduleTaskAssigneeConfirmationType.Confirmed));
         Assert.Equal("ic_unconfirmed.png", Convert(new BoolToConfirmationImageSourceConvertor(), null));
     }
 

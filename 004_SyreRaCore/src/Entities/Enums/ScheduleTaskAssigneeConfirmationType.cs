@@ -5,7 +5,5 @@ public enum ScheduleTaskAssigneeConfirmationType
     None,
     Confirmed,
     Unconfirmed,
-    Confirm,
-    Decline,
-    Pending
+    Decline
 }

@@ -1,3 +1,8 @@
+using System.Text.RegularExpressions;
+using Microsoft.Extensions.DependencyInjection;
+using Newtonsoft.Json;
+using SyreRa.Core.Entities.Interfaces.Services;
+using SyreRa.Core.Entities.Responses.Projects.Schedule;
 using SyreRa.Tests.Start;
 using SyreRa.UI.Pages.MainTabs.Projects.Schedule.NewScheduleTasks;
 using SyreRa.UI.Pages.MainTabs.Tasks;
@@ -32,9 +37,15 @@ public class SchedulePhoneTests : IAsyncLifetime
     {
         OpenSchedule("manager@northwind.test", "manager1", "Schedule / 1");
         // The list's toolbar: the calendar icon, then the add icon (after the five tabs).
-        _session.Act("tap 7", "type taskNameEntry = Tile", "tap " + PhoneSession.Translation("Edit"));
+        _session.Act("tap 7");
+        Assert.Contains(PhoneSession.Translation("NoAssignees"), _session.Until(PhoneSession.Translation("NoAssignees")));
+        _session.Act("type taskNameEntry = Tile", "tap " + PhoneSession.Translation("Edit"));
         _session.Until("Maria Manager");
-        _session.Act("tap Maria Manager", "tap " + PhoneSession.Translation("Done"), "tap " + PhoneSession.Translation("Done"));
+        _session.Act("tap Maria Manager", "tap " + PhoneSession.Translation("Done"));
+        // The assignee's confirmation image takes a tap: confirmed becomes unconfirmed.
+        _session.Until("ic_confirmed.png");
+        Assert.Contains("ic_unconfirmed.png", _session.Act("tap ic_confirmed.png"));
+        _session.Act("tap " + PhoneSession.Translation("Done"));
         _session.Until("==== 5 Tile ====", "Add predecessor");
         _session.Act("tap Add predecessor");
         _session.Until("3 - Framing inspection");
@@ -49,7 +60,26 @@ public class SchedulePhoneTests : IAsyncLifetime
         Assert.IsType<NewScheduleTaskDetailsPage>(_session.Phone.CurrentPage);
         Assert.Contains("MM / Maria Manager", screen);
         Assert.Contains("3 - Framing inspection / Mon, Dec 14, 2026", screen);
+
+        var service = _session.Phone.Services.GetRequiredService<IScheduleService>();
+        var tile = _session.Read(service.GetAllScheduleTaskItemsIncludingMileStones(101)).ScheduleTaskItemsList.Single(t => t.Name == "Tile");
+        var saved = JsonConvert.DeserializeObject<ScheduleTaskDetailItem>(_session.Read(service.GetScheduleTaskDetails(tile.Id, 101)));
+        Assert.False(Assert.Single(saved.TaskAssignmentList).IsConfirmed);
     }
+
+    [Fact]
+    public void PickedStartAndFinishDatesSetTheWorkDays()
+    {
+        OpenSchedule("manager@northwind.test", "manager1", "Schedule / 1");
+        // The add page's start date is its third target, the finish date its fifth.
+        _session.Act("tap 7", "type taskNameEntry = Paint", "tap 9");
+        _session.Act("tap " + Day(_session.Until("Selected:", "(disabled)"), 8), "tap Done", "tap 11");
+        _session.Act("tap " + Day(_session.Until("Selected:", "(disabled)"), 9), "tap Done", "tap Done");
+
+        Assert.Contains("5 Paint / Tue, Dec 08, 2026 - Wed, Dec 09, 2026 / 2 work days", _session.Until("==== 5 Paint ===="));
+    }
+
+    private static string Day(string screen, int day) => Regex.Match(screen, $@"button \[(\d+)\] {day}$", RegexOptions.Multiline).Groups[1].Value;
 
     private string OpenPartnersTask()
     {

@@ -5,6 +5,7 @@ using SyreRa.Components.Enums;
 using SyreRa.Core.Entities.Constants;
 using SyreRa.Components.RowDisplays;
 using SyreRa.UI.Entities.Interfaces.MainTabs.Projects.Schedule;
+using SyreRa.UI.Selectors;
 using Microsoft.Maui;
 using Microsoft.Maui.Controls;
 
@@ -33,7 +34,11 @@ public partial class AddEditScheduleTaskPage : BaseAppPage<IAddEditScheduleTaskP
     {
         SetPageKey(key);
         InitializeComponent();
-        AssigneesList.ItemTemplate = CreateAssigneeItemTemplate();
+        AssigneesList.ItemTemplate = new AddEditScheduleTaskTemplateSelector
+        {
+            AssigneeTemplate = CreateAssigneeItemTemplate(),
+            EmptyTemplate = CreateEmptyItemTemplate()
+        };
     }
 
     /// <summary>
@@ -110,6 +115,25 @@ public partial class AddEditScheduleTaskPage : BaseAppPage<IAddEditScheduleTaskP
             return new ViewCell
             {
                 View = display
+            };
+        });
+    }
+
+    /// <summary>
+    ///     Builds the placeholder row shown when the task has no assignees.
+    /// </summary>
+    /// <returns>The placeholder row template</returns>
+    private DataTemplate CreateEmptyItemTemplate()
+    {
+        return new DataTemplate(() =>
+        {
+            var label = new Label { Padding = new Thickness(12, 0), VerticalOptions = LayoutOptions.Center };
+            label.SetValue(VisualElement.StyleProperty, FindStaticResource("DefaultRowTitleStyle"));
+            label.SetBinding(Label.TextProperty, new Binding("EmptyPlaceHolderText"));
+
+            return new ViewCell
+            {
+                View = label
             };
         });
     }

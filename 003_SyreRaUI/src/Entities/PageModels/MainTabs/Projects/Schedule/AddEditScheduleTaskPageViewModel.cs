@@ -796,11 +796,11 @@ public class AddEditScheduleTaskPageViewModel : NavigatingViewModel, IAddEditSch
         // never catches a missing user.
         var currentUser = AssignedUsers.First(user => user.TypeId == assignedUser.TypeId);
 
-        // Only Pending and Confirmed swap with each other. Any other confirmation type is left as
+        // Only Unconfirmed and Confirmed swap with each other. Any other confirmation type is left as
         // it is.
         if (currentUser is not null) currentUser.ConfirmationType = currentUser.ConfirmationType switch
                                 {
-                                    ScheduleTaskAssigneeConfirmationType.Pending => ScheduleTaskAssigneeConfirmationType.Confirmed, ScheduleTaskAssigneeConfirmationType.Confirmed => ScheduleTaskAssigneeConfirmationType.Pending, _ => currentUser.ConfirmationType
+                                    ScheduleTaskAssigneeConfirmationType.Unconfirmed => ScheduleTaskAssigneeConfirmationType.Confirmed, ScheduleTaskAssigneeConfirmationType.Confirmed => ScheduleTaskAssigneeConfirmationType.Unconfirmed, _ => currentUser.ConfirmationType
                                 };
 
         await Task.CompletedTask;
