@@ -59,7 +59,7 @@ public static partial class Program
         return filter switch
         {
             TaskItemDueDateFilterType.EverythingStartingIn30days => open && start.Date <= Today.AddDays(30),
-            TaskItemDueDateFilterType.EverythingStartingToday => open && start.Date <= Today,
+            TaskItemDueDateFilterType.EverythingStartingToday => open && start.Date <= Today.AddDays(7),
             TaskItemDueDateFilterType.AllOpen => open,
             TaskItemDueDateFilterType.AllCompleted => !open,
             TaskItemDueDateFilterType.OverDueAndUpComing => open && (finish.Date < Today || start.Date <= Today.AddDays(7)),

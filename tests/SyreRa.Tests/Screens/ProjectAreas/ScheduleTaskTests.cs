@@ -1,5 +1,6 @@
 using Microsoft.Extensions.DependencyInjection;
 using Newtonsoft.Json;
+using SyreRa.Core.Entities.Enums;
 using SyreRa.Core.Entities.Responses.Projects;
 using SyreRa.Core.Entities.Responses.Projects.Schedule;
 using SyreRa.Core.Entities.Shared.TaskAssignments;
@@ -81,6 +82,14 @@ public class ScheduleTaskTests : IAsyncLifetime
             await Task.Delay(50);
 
         Assert.Equal([203], (await DetailAsync(edited.TaskId)).PredecessorList.Select(p => p.FromTaskOId));
+    }
+
+    [Fact]
+    public async Task TheSevenDayFilterListsOpenTasksStartingWithinAWeek()
+    {
+        var tasks = await new TasksService(_session.Http).GetScheduleTaskItemsList(101, TaskItemDueDateFilterType.EverythingStartingToday);
+
+        Assert.Equal(["Rough plumbing", "Framing inspection", "Cabinets"], tasks.ScheduleTaskItemsList.Select(t => t.Name));
     }
 
     private async Task<ScheduleTaskDetailItem> SaveAsync(AddEditScheduleTaskDataTransfer transfer, string name, Action<AddEditScheduleTaskPageViewModel> edit)
