@@ -38,6 +38,14 @@ public class ContactsScreensTests : IAsyncLifetime
         Assert.Contains("12 Lake Road", details);
         Assert.Contains("Lakeside kitchen / Qualified", details);
         Assert.Contains("Kick-off meeting", details);
+
+        // A long press on the phone or email row offers calling or emailing and copying.
+        _session.Act("hold Mobile / 555-0101");
+        Assert.Equal(["Call", "Copy"], Assert.Single(_session.Phone.Dialogs).Buttons.Take(2));
+        Assert.Contains("[clipboard] 555-0101", _session.Act("answer Copy"));
+        _session.Act("hold client@example.test");
+        Assert.Equal(["Email", "Copy"], Assert.Single(_session.Phone.Dialogs).Buttons.Take(2));
+        Assert.Contains("[browser] mailto:client@example.test", _session.Act("answer Email"));
     }
 
     [Fact]
