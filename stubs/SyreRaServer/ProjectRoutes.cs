@@ -330,10 +330,18 @@ public static partial class Program
         // The contractor list service's controller.
         var lists = api.MapGroup("CoConMobileApp");
         IEnumerable<ServerUser> Active(UserType type) => state.Data.Users.Where(x => x.IsActive && x.UserType == type);
-        Post<BaseRequest>(lists, "GetAssignableUsers", state, (_, _) => Active(UserType.Contractor).Concat(Active(UserType.Partner)).Select(state.Assignable).ToList());
+        // The app groups these users by type: the contractor's staff are team members, a partner
+        // is a trade partner (the app's Contractor).
+        AssignableUser Typed(ServerUser x)
+        {
+            var user = state.Assignable(x);
+            user.BelroVikUserType = x.UserType switch { UserType.Contractor => UserType.TeamMember, UserType.Partner => UserType.Contractor, _ => x.UserType };
+            return user;
+        }
+        Post<BaseRequest>(lists, "GetAssignableUsers", state, (_, _) => Active(UserType.Contractor).Concat(Active(UserType.Partner)).Select(Typed).ToList());
         Post<BaseRequest>(lists, "GetAssignableTradePartnerUsers", state, (_, _) => Active(UserType.Partner).Select(state.Assignable).ToList());
         Post<ProjectBaseRequest>(lists, "GetProjectContractorAndClientAssignableUsers", state, (r, _) =>
-            Active(UserType.Contractor).Concat(Active(UserType.Client).Where(x => x.ProjectIds.Contains(r.ProjectId))).Select(state.Assignable).ToList());
+            Active(UserType.Contractor).Concat(Active(UserType.Client).Where(x => x.ProjectIds.Contains(r.ProjectId))).Select(Typed).ToList());
         Post<ProjectContractorAndClientAssignableUsersRequest>(lists, "GetAssignableContractorUsersWithRolesForProject", state, (r, _) =>
             Active(UserType.Contractor).Where(x => r.UserRolesToFilter is not { Count: > 0 } || x.Roles.Any(r.UserRolesToFilter.Contains)).Select(state.Assignable).ToList());
     }

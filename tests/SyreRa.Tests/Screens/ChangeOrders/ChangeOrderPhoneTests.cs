@@ -100,6 +100,37 @@ public class ChangeOrderPhoneTests : IAsyncLifetime
     }
 
     [Fact]
+    public void TheListOffersNoFilter()
+    {
+        OpenChangeOrders("manager@northwind.test", "manager1");
+        Assert.DoesNotContain("Filter", _session.Screen.Render());
+    }
+
+    /// <summary>
+    /// The people to be notified are listed once each under their type, the partner among the
+    /// trade partners; one picked is saved once.
+    /// </summary>
+    [Fact]
+    public void EachPersonToBeNotifiedIsOfferedAndSavedOnce()
+    {
+        OpenChangeOrders("manager@northwind.test", "manager1");
+        _session.Act("tap 6");
+        _session.Until("Select people to be notified");
+        _session.Act("type Title = Deck", "tap Select people to be notified");
+        var shown = _session.Until("Paul Partner");
+        Assert.Single(Regex.Matches(shown, @"row \[\d+\] Erik Employee"));
+        Assert.Matches(@"row Team members\s+row \[\d+\] Erik Employee[\s\S]*row Trade partners\s+row \[\d+\] Paul Partner", shown);
+
+        _session.Act("tap Erik Employee", "tap Done");
+        _session.Until("Draft");
+        _session.Act("tap Draft");
+        _session.Until("Deck / Draft");
+        var service = _session.Phone.Services.GetRequiredService<IChangeOrdersService>();
+        var deck = _session.Read(service.GetChangeOrderList(101)).ChangeOrderList.Single(c => c.Name == "Deck");
+        Assert.Equal(["Erik Employee"], _session.Read(service.GetChangeOrderDetails(deck.ChangeOrderId)).ChangeOrderDetails.NotificationRecipients.Select(r => r.DisplayName));
+    }
+
+    [Fact]
     public void AChangeOrdersFileOpens()
     {
         OpenPantryShelving("manager@northwind.test", "manager1");

@@ -60,6 +60,8 @@ public class ChangeOrderListPageViewModel : SyreRaSearchViewModel, IChangeOrderL
         RefreshChangeOrders = BaseCommand.FromTask(RefreshChangeOrdersAsync);
         NavigateToChangeOrderDetails = BaseCommand.FromTask<ChangeOrderItemDisplayModel>(NavigateToChangeOrderDetailsAsync);
         AddChangeOrder = BaseCommand.FromTask(AddChangeOrderAsync);
+        // Change orders have no filter page: without a command the search bar shows no filter button.
+        NavigateToFilterPage = null;
     }
 
     /// <summary>
@@ -202,9 +204,6 @@ public class ChangeOrderListPageViewModel : SyreRaSearchViewModel, IChangeOrderL
 
     protected override async Task CancelSearchAsync() => await PerformSearchAsync(string.Empty);
 
-    /// <summary>
-    /// Change orders have no filter page; the search bar's filter button does nothing.
-    /// </summary>
     protected override Task NavigateToFilterPageAsync() => Task.CompletedTask;
 
     private ChangeOrderItemDisplayModel GetChangeOrderItemDisplayModel(ChangeOrder changeOrder) => new()
