@@ -613,6 +613,7 @@ public static partial class Program
             if (p is null || string.IsNullOrWhiteSpace(order.Title)) return Answer(Refused());
             var stored = p.PurchaseOrders.FirstOrDefault(o => o.PurchaseOrderId == order.PurchaseOrderId);
             order.PurchaseOrderLineItemsList ??= [];
+            order.PurchaseOrderBillList ??= [];
             foreach (var line in order.PurchaseOrderLineItemsList)
             {
                 line.Total = line.Quantity * line.UnitCost;

@@ -1,3 +1,7 @@
+using Microsoft.Extensions.DependencyInjection;
+using SyreRa.Core.Entities.Enums;
+using SyreRa.Core.Entities.Interfaces.Services;
+using SyreRa.Core.Entities.Responses.Projects.PurchaseOrders;
 using SyreRa.Tests.Start;
 using SyreRa.UI.Pages.MainTabs.Projects.PurchaseOrders;
 
@@ -16,10 +20,11 @@ public class PurchaseOrdersPhoneTests : IAsyncLifetime
 
     public async Task DisposeAsync() => await _session.DisposeAsync();
 
-    private string OpenList()
+    private string OpenList(Action signedIn = null)
     {
         _session.SignIn("manager@northwind.test", "manager1");
         _session.Until("Lakeside Remodel / 12 Lake Road");
+        signedIn?.Invoke();
         _session.Act("tap Lakeside Remodel / 12 Lake Road");
         _session.Until("Purchase Orders");
         _session.Act("tap Purchase Orders");
@@ -32,6 +37,39 @@ public class PurchaseOrdersPhoneTests : IAsyncLifetime
         Assert.Contains("PO-1 Plumbing rough-in / Paul Partner / Active / 6,500.00", OpenList());
         Assert.IsType<PurchaseOrdersPage>(_session.Phone.CurrentPage);
         Assert.Contains("Lakeside Remodel\n    Purchase orders\n", _session.Screen.Render().Replace("\r", ""));
+    }
+
+    [Fact]
+    public void TheSeededLineIsInEach()
+    {
+        OpenList();
+        _session.Act("tap PO-1 Plumbing rough-in / Paul Partner / Active / 6,500.00");
+        _session.Until("Labour and pipe / 1 Each x 6,500.00 / 6,500.00");
+        _session.Act("tap Labour and pipe / 1 Each x 6,500.00 / 6,500.00");
+        Assert.Contains("Unit: Each", _session.Until("Unit: Each"));
+    }
+
+    /// <summary>
+    /// An order saved without bills keeps an empty bill list, and its details offer no bills to
+    /// view, also after another order's bills were viewed.
+    /// </summary>
+    [Fact]
+    public void AnOrderWithoutBillsOffersNoBills()
+    {
+        OpenList(() =>
+        {
+            var service = _session.Phone.Services.GetRequiredService<IPurchaseOrderService>();
+            var id = _session.Read(service.UpdatePurchaseOrderAsync(new PurchaseOrderDetails { ProjectOId = 101, Title = "Cabinets", ContractorPartnerId = 4, PurchaseOrderStatusType = PurchaseOrderStatusType.Active }, false)).OperationResult.ItemId;
+            Assert.Empty(_session.Read(service.GetPurchaseOrderDetailsAsync(id)).PurchaseOrderDetails.PurchaseOrderBillList);
+        });
+        _session.Act("tap PO-1 Plumbing rough-in / Paul Partner / Active / 6,500.00");
+        _session.Until("View bills");
+        _session.Act("tap View bills");
+        _session.Until("Bill number B-1001");
+        _session.Act("back", "back");
+        _session.Until("2 Cabinets / Paul Partner / Active / 0.00");
+        _session.Act("tap 2 Cabinets / Paul Partner / Active / 0.00");
+        Assert.DoesNotContain("View bills", _session.Until("Unbilled"));
     }
 
     /// <summary>
