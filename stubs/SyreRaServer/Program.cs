@@ -131,11 +131,11 @@ public static partial class Program
         {
             if (string.IsNullOrEmpty(r.MobileDeviceIdentifier) || string.IsNullOrEmpty(r.MobileDevicePNSToken))
                 return Refused();
-            state.Devices[r.MobileDeviceIdentifier] = r.MobileDevicePNSToken;
+            state.RegisterDevice(r.MobileDeviceIdentifier, r.MobileDevicePNSToken);
             return Done();
         });
         Post<RegisterDeviceRequest>(app, "UnregisterDevice", state, (r, _) =>
-            r.MobileDeviceIdentifier is not null && state.Devices.Remove(r.MobileDeviceIdentifier) ? Done() : Refused());
+            r.MobileDeviceIdentifier is not null && state.UnregisterDevice(r.MobileDeviceIdentifier) ? Done() : Refused());
 
         // Versions above the one the app runs; an unreadable version gets them all.
         Post<VersionRequest>(api.MapGroup("Version"), "GetNewerVersions", state, (r, _) =>

@@ -1,6 +1,6 @@
 // Stand-in for the company's server: its in-memory state, seeded from the data file, with the
-// sign-in tokens it issued (kept in a file beside the data), the devices registered for pushes and
-// the time clock's rules.
+// sign-in tokens it issued and the devices registered for pushes (kept in a file beside the data)
+// and the time clock's rules.
 using Newtonsoft.Json;
 using SyreRa.Core.Entities.Enums;
 using SyreRa.Core.Entities.Responses;
@@ -20,7 +20,8 @@ public class State
     private int _nextId = 100000;
 
     /// <summary>
-    /// Devices registered for pushes, by device identifier, with their PNS token.
+    /// Devices registered for pushes, by device identifier, with their PNS token; kept in the
+    /// token file too, so a device registered before is known when the server starts again.
     /// </summary>
     public Dictionary<string, string> Devices { get; } = [];
 
@@ -40,7 +41,8 @@ public class State
 
     /// <summary>
     /// The sign-in tokens issued, one "token user-id" a line, in a file beside the data, so a
-    /// phone signed in before stays signed in when the server starts again.
+    /// phone signed in before stays signed in when the server starts again; the devices
+    /// registered and unregistered are lines "device id pns-token" and "undevice id" there.
     /// </summary>
     private readonly string _tokenFile;
     private static readonly object TokenFileLock = new();
@@ -52,7 +54,11 @@ public class State
         lock (TokenFileLock)
             if (File.Exists(_tokenFile))
                 foreach (var line in File.ReadAllLines(_tokenFile).Select(l => l.Split(' ')))
-                    if (line.Length == 2 && int.TryParse(line[1], out var userId) && User(userId) is { } user)
+                    if (line is ["device", var device, var pnsToken])
+                        Devices[device] = pnsToken;
+                    else if (line is ["undevice", var gone])
+                        Devices.Remove(gone);
+                    else if (line.Length == 2 && int.TryParse(line[1], out var userId) && User(userId) is { } user)
                         _tokens[line[0]] = user;
     }
 
@@ -105,6 +111,21 @@ public class State
         lock (TokenFileLock)
             File.AppendAllText(_tokenFile, $"{token} {user.UserId}\n");
         return token;
+    }
+
+    public void RegisterDevice(string device, string pnsToken)
+    {
+        Devices[device] = pnsToken;
+        lock (TokenFileLock)
+            File.AppendAllText(_tokenFile, $"device {device} {pnsToken}\n");
+    }
+
+    public bool UnregisterDevice(string device)
+    {
+        if (!Devices.Remove(device)) return false;
+        lock (TokenFileLock)
+            File.AppendAllText(_tokenFile, $"undevice {device}\n");
+        return true;
     }
 
     public UserInfo UserInfo(ServerUser user) => new()

@@ -93,8 +93,9 @@ namespace SyreRa.Core.Http
         private async Task<string> PostAsync(object objectToPost, string url, [CallerMemberName] string memberName = "", int httpTimeOutSeconds = DefaultTimeOutInSeconds)
         {
             // Checked before any network work, so maintenance or offline mode never produces an
-            // HTTP call or an analytics event.
-            if (_appStatusHelper.IsSiteUnderMaintenance || _appStatusHelper.IsOffline)
+            // HTTP call or an analytics event; the maintenance check itself still asks the server,
+            // so a retry learns when maintenance is over.
+            if ((_appStatusHelper.IsSiteUnderMaintenance && !url.EndsWith("/IsSiteUnderMaintenanceMode", StringComparison.Ordinal)) || _appStatusHelper.IsOffline)
                 throw new OfflineException(ConnectionFailureMessage);
 
             var exception = new CustomHttpException(string.Format(ApiErrorMessage, url));

@@ -339,6 +339,8 @@ public class AuthService : ServiceBase, IAuthService
 			if (registration.IsNull()) return true;
 
 			var request = _httpHelper.GetBaseRequest<RegisterDeviceRequest>();
+			// Nor does a phone with no user signed in, which registered nothing with the server.
+			if (request.IsNull()) return true;
 			{
 				request.MobileDevicePNSToken = registration.DeviceToken;
 				request.MobileDeviceIdentifier = _deviceInfo.DeviceId;

@@ -52,13 +52,22 @@ public sealed class PhoneSession : IAsyncDisposable
     /// </summary>
     public async Task RestartAsync(Func<string, string> editData = null)
     {
-        var url = Server.Urls.First();
-        await Server.DisposeAsync();
-        Server = await StartServerAsync(url, editData);
+        await RestartServerAsync(editData);
         Phone = new Phone(Phone.DataDirectory);
         Screen = new Screen(Phone);
         Phone.Start(Program.CreateMauiApp);
         Screen.Render();
+    }
+
+    /// <summary>
+    /// The server stand-in alone started again on its address (its seed edited, if the test asks),
+    /// the app running on.
+    /// </summary>
+    public async Task RestartServerAsync(Func<string, string> editData = null)
+    {
+        var url = Server.Urls.First();
+        await Server.DisposeAsync();
+        Server = await StartServerAsync(url, editData);
     }
 
     /// <summary>

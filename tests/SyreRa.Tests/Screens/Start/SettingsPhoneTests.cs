@@ -30,15 +30,34 @@ public class SettingsPhoneTests : IAsyncLifetime
     }
 
     [Fact]
-    public async Task UnderMaintenanceAPhoneSignedInBeforeOffersRetryAndSignOut()
+    public async Task UnderMaintenanceAPhoneSignedInBeforeOffersRetryAndSignOutAndRetryEntersOnceMaintenanceEnds()
     {
         await SignInAsync("manager@northwind.test", "manager1");
         await _session.RestartAsync(data => data.Replace("\"SiteUnderMaintenance\": false", "\"SiteUnderMaintenance\": true"));
 
         Assert.IsType<MaintenancePage>(_session.Phone.CurrentPage);
         Assert.Matches(@"button \[\d+\] Retry\s+button \[\d+\] Sign out", _session.Screen.Render());
-        _session.Act("tap Sign out");
-        Assert.IsType<SignInPage>(_session.Phone.CurrentPage);
+        _session.Act("tap Retry");
+        _session.Until("The site is under maintenance");
+        Assert.IsType<MaintenancePage>(_session.Phone.CurrentPage);
+        await _session.RestartServerAsync();
+        _session.Act("tap Retry");
+        Assert.Contains("[5] More", _session.Until("[5] More", "Lakeside Remodel"));
+    }
+
+    [Fact]
+    public async Task SigningOutAfterAServerRestartLetsTheNextSignInLastAndAFailedSignOutSaysSo()
+    {
+        await SignInAsync("manager@northwind.test", "manager1");
+        await _session.RestartAsync();
+        _session.Act("tap More", "tap Sign out", "type Password = manager1", "tap Sign In");
+        await _session.RestartAsync();
+        Assert.Contains("[5] More", _session.Until("[5] More", "Lakeside Remodel"));
+
+        _session.Act("tap More");
+        await _session.Server.StopAsync();
+        Assert.Contains($"alert: {PhoneSession.Translation("Default_Error_Title")}", _session.Act("tap Sign out"));
+        Assert.IsType<AppSettingsPage>(_session.Phone.CurrentPage);
     }
 
     [Fact]
@@ -62,6 +81,17 @@ public class SettingsPhoneTests : IAsyncLifetime
         Assert.IsType<ForceAppUpdatePage>(_session.Phone.CurrentPage);
         var store = Regex.Match(_session.Screen.Render(), @"button \[(\d+)\]").Groups[1].Value;
         Assert.Contains("[browser] https://play.google.com/store/apps/details?id=", _session.Act($"tap {store}"));
+    }
+
+    [Fact]
+    public async Task SigningOutOfTheForceUpdatePageOfAPhoneNeverSignedInOpensSignIn()
+    {
+        _session = await PhoneSession.StartAsync("settings", data => data.Replace("\"Version\": \"1.0.0\", \"IsBreaking\": false", "\"Version\": \"9.0.0\", \"IsBreaking\": true"));
+        _session.Phone.Start(SyreRa.Host.Program.CreateMauiApp);
+        _session.Until("Update required");
+
+        Assert.DoesNotContain("alert", _session.Act("tap Sign out"));
+        Assert.IsType<SignInPage>(_session.Phone.CurrentPage);
     }
 
     [Fact]

@@ -70,17 +70,25 @@ public abstract class BaseAuthViewModel : NavigatingViewModel
 	}
 
 	/// <summary>
-	/// Signs out, drops every screen's data and goes back to sign-in.
+	/// Signs out, drops every screen's data and goes back to sign-in; a failed sign-out leaves the
+	/// user signed in and says so.
 	/// </summary>
 	protected async Task SignOutAsync(IAuthService authService)
 	{
+		var signedOut = false;
 		try
 		{
-			await authService.SignOut(true);
+			signedOut = await authService.SignOut(true);
 		}
 		catch (Exception e)
 		{
 			LogException(e);
+		}
+
+		if (!signedOut)
+		{
+			await DisplayMessage(GetTranslation("Default_Error_Title"), GetTranslation("Default_Error_Body"));
+			return;
 		}
 
 		await NavigationHelper.ClearData();
