@@ -573,6 +573,7 @@ public class AddEditPurchaseOrderPageViewModel : NavigatingViewModel, IAddEditPu
         if (fileAttachment is null)
             return;
 
+        BlockExecutingAppearingCommand = true;
         // Panorama photos open in the 360 viewer. Everything else goes to the shared file handler.
         if (fileAttachment is { IsPhoto: true, SpecialFileType: SpecialFileType.Panorama })
         {
