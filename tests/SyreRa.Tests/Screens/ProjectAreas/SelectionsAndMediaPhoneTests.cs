@@ -2,6 +2,7 @@ using System.Text.RegularExpressions;
 using SyreRa.Tests.Start;
 using SyreRa.UI.Pages.DeadEnds;
 using SyreRa.UI.Pages.MainTabs.Projects.Selections;
+using SyreRa.UI.Pages.MainTabs.Projects.Shared;
 
 namespace SyreRa.Tests.Screens.ProjectAreas;
 
@@ -40,15 +41,23 @@ public class SelectionsAndMediaPhoneTests : IAsyncLifetime
         Assert.IsType<AddEditSelectionPage>(_session.Phone.CurrentPage);
     }
 
+    /// <summary>
+    /// Before has two photos: the right arrow (the last tap) shows the second, close (the first) goes back.
+    /// </summary>
     [Fact]
-    public void APhotoOfTheProjectsPhotosIsShownInTheViewer()
+    public void APhotoOfTheProjectsPhotosIsShownInTheViewerWhoseArrowsAndCloseWork()
     {
         OpenProjectItem("Photos");
         _session.Until("Before");
-        _session.Act("tap Before");
+        var viewer = _session.Act("tap Before");
         Assert.IsType<ImagesCarouselPage>(_session.Phone.CurrentPage);
         Assert.Contains("ShowNativeMobilePhoto.aspx?projectoid=101&amp;fileoid=411", ((IElementController)_session.Phone.CurrentPage).Descendants()
-            .OfType<WebView>().Select(w => (w.Source as HtmlWebViewSource)?.Html).Single());
+            .OfType<WebView>().Select(w => (w.Source as HtmlWebViewSource)?.Html).First());
+        var taps = Regex.Matches(viewer, @"tap \[(\d+)\]").Select(m => "tap " + m.Groups[1].Value).ToList();
+
+        Assert.Matches(@"2/2[\s\S]*Kitchen wall", _session.Act(taps[^1]));
+        _session.Act(taps[0]);
+        Assert.IsType<NewMediaLabelsPage>(_session.Phone.CurrentPage);
     }
 
     [Fact]
@@ -62,7 +71,8 @@ public class SelectionsAndMediaPhoneTests : IAsyncLifetime
         _session.Act("tap Select photos", "answer Choose picture", "choose photo.png");
         Assert.NotNull(((IElementController)_session.Phone.CurrentPage).Descendants().OfType<Image>().Single(i => i.AutomationId == "mediaItemPhotoDisplay").Source);
         _session.Act("tap Upload");
-        Assert.Matches(@"\d+\.png / Delete", _session.Until(".png / Delete"));
+        _session.Act("tap " + Regex.Match(_session.Until(".png / Delete"), @"tap \[(\d+)\] \d+\.png").Groups[1].Value, "back");
+        Assert.Matches(@"Title: Tile delivery[\s\S]*\d+\.png / Delete", _session.Until(".png / Delete"));
         _session.Act("tap Draft");
         _session.Act("tap 2 Tile delivery / Draft / 0.00");
         _session.Act("tap " + Regex.Match(_session.Until(".png / Delete"), @"tap \[(\d+)\] \d+\.png").Groups[1].Value);

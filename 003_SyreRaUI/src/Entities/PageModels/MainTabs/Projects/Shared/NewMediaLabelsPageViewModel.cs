@@ -190,7 +190,7 @@ namespace SyreRa.UI.Entities.PageModels.MainTabs.Projects.Shared
                 ValidationToken = UserData?.ValidationToken
             }).ToObservableCollection();
 
-            var model = new ImageCarouselDisplayModel { Images = photos };
+            var model = new ImageCarouselDisplayModel(true) { Images = photos };
 
             await NavigationHelper.NavigateToReadOnlyPageAsync<ImageCarouselDisplayModel>(
                 Navigation,
@@ -232,7 +232,7 @@ namespace SyreRa.UI.Entities.PageModels.MainTabs.Projects.Shared
                 ValidationToken = UserData?.ValidationToken
             };
 
-            var model = new ImageCarouselDisplayModel { Images = new ObservableCollection<FileAttachment> { arrPhotos } };
+            var model = new ImageCarouselDisplayModel(true) { Images = new ObservableCollection<FileAttachment> { arrPhotos } };
 
             await NavigationHelper.NavigateToReadOnlyPageAsync<ImageCarouselDisplayModel>(
                 Navigation,
