@@ -90,8 +90,10 @@ public static partial class Program
         p.ScheduleTasks.FirstOrDefault(t => t.TaskId == id)?.TaskName ?? p.Selections.FirstOrDefault(s => s.SelectionId == id)?.Name
         ?? p.ChangeOrders.FirstOrDefault(c => c.ChangeOrderOId == id)?.Name ?? p.PurchaseOrders.FirstOrDefault(o => o.PurchaseOrderId == id)?.DisplayName ?? p.Info.Name;
 
-    private static List<ProjectEntity> Entities(ServerProject p) =>
+    private static List<ProjectEntity> Entities(ServerProject p, List<ServerWorkItem> workItems) =>
     [
+        .. workItems.Select(w => w.Item).Where(i => i.ProjectId == p.Info.ProjectId && i.TaskItemType == ItemType.ToDo)
+            .Select(i => new ProjectEntity { ItemId = i.ItemId, ItemType = ItemType.ToDo, ItemName = i.ItemName, DisplayedItemName = $"To-do: {i.ItemName}" }),
         .. p.ScheduleTasks.Select(t => new ProjectEntity { ItemId = t.TaskId, ItemType = ItemType.ScheduleTask, ItemName = t.TaskName, DisplayedItemName = $"Schedule: {t.TaskName}" }),
         .. p.Selections.Select(s => new ProjectEntity { ItemId = s.SelectionId, ItemType = ItemType.SelectionItem, ItemName = s.Name, DisplayedItemName = $"Selection: {s.Name}" }),
         .. p.ChangeOrders.Select(c => new ProjectEntity { ItemId = c.ChangeOrderOId, ItemType = ItemType.ChangeOrder, ItemName = c.Name, DisplayedItemName = $"Change order: {c.Name}" }),
@@ -161,7 +163,7 @@ public static partial class Program
             }).OrderByDescending(x => x.CommentDateTime).ToList());
         // A type asked under another of its names (Tasks for the schedule's tasks) lists the same items.
         Post<ProjectEntitiesRequest>(project, "GetEntitiesInfoForProject", state, (r, u) => Of(u, r.ProjectId) is { } p
-            ? Entities(p).Where(e => r.ItemTypes is not { Count: > 0 } || r.ItemTypes.Any(t => t == e.ItemType
+            ? Entities(p, state.Data.WorkItems).Where(e => r.ItemTypes is not { Count: > 0 } || r.ItemTypes.Any(t => t == e.ItemType
                 || t.ToCommentType() == e.ItemType.ToCommentType() && t.ToCommentType() != CommentType.Message)).ToList() : Missing());
         Post<EventHistoryRequest>(project, "GetProjectFeatureEventHistoryList", state, (r, _) =>
             state.Events.Where(e => e.Type == r.AssociationType && e.Id == r.AssociationId).Select(e => e.Item).Reverse().ToList());
@@ -761,6 +763,7 @@ public static partial class Program
             c.CommentTypeId = r.TargetItemType switch
             {
                 ItemType.ScheduleTask => CommentType.ScheduleTask,
+                ItemType.ToDo => CommentType.ToDo,
                 ItemType.SelectionItem => CommentType.SpecAndSelection,
                 ItemType.PurchaseOrder => CommentType.PurchaseOrder,
                 _ => c.CommentTypeId

@@ -24,7 +24,8 @@ public static class EnumExtensions
     /// </summary>
     public static CommentType ToCommentType(this ItemType itemType) => itemType switch
     {
-        ItemType.TodoItem or ItemType.Todo or ItemType.ToDo or ItemType.DraftTask => CommentType.ToDo,
+        ItemType.TodoItem or ItemType.Todo or ItemType.ToDo or ItemType.DraftTask
+            or ItemType.ActionItems or ItemType.DailyLog or ItemType.PunchList => CommentType.ToDo,
         ItemType.WarrantyItem or ItemType.Warantee => CommentType.Warranty,
         ItemType.Question or ItemType.RequestForInformation or ItemType.RfiConversation => CommentType.Question,
         ItemType.PurchaseOrder => CommentType.PurchaseOrder,

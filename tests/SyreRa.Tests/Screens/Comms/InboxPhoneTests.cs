@@ -75,6 +75,19 @@ public class InboxPhoneTests : IAsyncLifetime
     }
 
     [Fact]
+    public void ACommentMovedToAPunchListOpensThatToDosThread()
+    {
+        var screen = OpenCountertopComment();
+        _session.Act($"tap {Number(screen, @"tap \[(\d+)\] CC / Clara Client")}", "tap Move comment");
+        Assert.Contains("==== To-Do's ====", _session.Act("tap Punch list"));
+
+        screen = _session.Until("To-do: Order cabinet hardware");
+        Assert.Contains("==== To-do: Order cabinet hardware ====", _session.Act($"tap {Number(screen, @"row \[\d+\] To-do: Order cabinet hardware\n\s*tap \[(\d+)\]")}"));
+        var thread = _session.Read(_session.Phone.Services.GetRequiredService<ICommunicationService>().GetConversationThread(1301, CommentType.ToDo));
+        Assert.Contains(thread, c => c.CommentText == "Can we see the quartz sample?");
+    }
+
+    [Fact]
     public void ABidsConversationOpensFromTheProjectsConversations()
     {
         var screen = SignInToTheInbox("tap Lakeside Remodel / You", "tap Lakeside Remodel / We can build the cabinets for 9,800.");
