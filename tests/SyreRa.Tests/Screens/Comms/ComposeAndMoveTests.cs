@@ -33,6 +33,21 @@ public class ComposeAndMoveTests : IAsyncLifetime
     }
 
     [Fact]
+    public void TheComposeVisibilityAttachesTheProjectsTradePartner()
+    {
+        _session.SignIn("manager@northwind.test", "manager1");
+        var screen = _session.Act("tap Inbox", "tap ic_plus.png", "tap Lakeside Remodel / 12 Lake Road", "tap Visibility", "tap Update trade partners");
+        screen = _session.Until("Paul Partner");
+        screen = _session.Act($"tap {Regex.Match(screen, @"row \[\d+\] Paul Partner\n\s*tap \[(\d+)\]").Groups[1].Value}", "back");
+        Assert.Matches(@"Who can see this[\s\S]*Trade partner\s+switch \[\d+\] off\s+Paul Partner", screen);
+
+        screen = _session.Act($"tap {Regex.Match(screen, @"Trade partner\s+switch \[(\d+)\]").Groups[1].Value}", "back");
+        _session.Act($"type {Regex.Match(screen, @"field \[(\d+)\] Start a conversation").Groups[1].Value} = For the partner.", "tap Send");
+        var thread = _session.Read(_session.Phone.Services.GetRequiredService<ICommunicationService>().GetConversationThread(101, CommentType.AllConversations));
+        Assert.Contains(thread, c => c.CommentText == "For the partner." && c.IsVisibleToPartner);
+    }
+
+    [Fact]
     public void ACommentMovedToTheMessagesIsInTheThreadTheMoveOpens()
     {
         _session.SignIn("manager@northwind.test", "manager1");

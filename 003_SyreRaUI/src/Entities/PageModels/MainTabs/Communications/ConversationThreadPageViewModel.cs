@@ -544,7 +544,8 @@ public class ConversationThreadPageViewModel : MessageBaseViewModel, IConversati
 
         if (typeof(T) == typeof(ISelectPartnersPageViewModel))
         {
-            if (dataToReceive is not SelectPartnerPageDataTransfer partnerData)
+            // The compose page's visibility sends here too, while no thread has loaded settings.
+            if (dataToReceive is not SelectPartnerPageDataTransfer partnerData || VisibilitySettings is null)
                 return;
 
             VisibilitySettings.ConversationPartners = partnerData.SelectedPartners;

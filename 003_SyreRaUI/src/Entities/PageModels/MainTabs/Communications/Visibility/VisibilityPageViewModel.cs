@@ -123,14 +123,14 @@ public class VisibilityPageViewModel : NavigatingViewModel, IVisibilityPageViewM
         VisibilitySettings = _trasferredData!.VisibilitySettings;
         ClientMessageVisibility = _trasferredData.IsMessageVisibleToClient;
         PartnerMessageVisibility = _trasferredData.IsMessageVisibleToPartner;
-        IsPageHeaderVisible = UserData?.CurrentUserType == UserType.Internal;
-        // The update-partners action is shown only to internal users, and only when partner
-        // visibility is None or Selected. Any other type, or null settings, hides it.
-        var isUpdatePartnerVisible = UserData?.CurrentUserType == UserType.Internal;
+        IsPageHeaderVisible = UserData?.CurrentUserType == UserType.Contractor;
+        // The update-partners action is shown only to the contractor's users, and only when partner
+        // visibility is Hidden or SpecificUsers. Any other type, or null settings, hides it.
+        var isUpdatePartnerVisible = UserData?.CurrentUserType == UserType.Contractor;
         if (isUpdatePartnerVisible)
         {
-            isUpdatePartnerVisible = VisibilitySettings?.PartnerConversationVisibilityType is ConversationVisibilityType.None
-                or ConversationVisibilityType.Selected;
+            isUpdatePartnerVisible = VisibilitySettings?.PartnerConversationVisibilityType is ConversationVisibilityType.Hidden
+                or ConversationVisibilityType.SpecificUsers;
         }
         IsUpdatePartnerVisible = isUpdatePartnerVisible;
         // This and the next line dereference VisibilitySettings without a null check, so the
