@@ -93,7 +93,7 @@ public class Screen(Phone phone)
                 Line("button " + Target(imageName, imageName, _ => { ((IButtonController)imageButton).SendClicked(); return true; }));
                 return;
             case InputView input:
-                var name = new[] { (input as Entry)?.Placeholder, (input as Editor)?.Placeholder, Hint(input), input.AutomationId, OwnerId(input) }
+                var name = new[] { input.Placeholder, Hint(input), input.AutomationId, OwnerId(input) }
                     .FirstOrDefault(n => !string.IsNullOrEmpty(n));
                 var shown = input is Entry { IsPassword: true } && !string.IsNullOrEmpty(input.Text) ? new string('*', input.Text.Length) : input.Text;
                 Line("field " + Target($"{name}: {shown}", name, value =>
@@ -152,7 +152,8 @@ public class Screen(Phone phone)
         depth++;
         if (element is View { GestureRecognizers.Count: > 0 } tappable && tappable.GestureRecognizers.OfType<TapGestureRecognizer>().Any())
         {
-            var label = RowText(tappable);
+            // A view showing only an icon is named by its icon's file, as icon-only toolbar items are.
+            var label = RowText(tappable) is { Length: > 0 } rowText ? rowText : Icon(tappable) ?? "";
             Line("tap " + Target(label, label, _ => Tap(tappable), tappable));
         }
         if (element is View { GestureRecognizers.Count: > 0 } pad && pad.GestureRecognizers.OfType<PointerGestureRecognizer>().Any())
@@ -315,6 +316,16 @@ public class Screen(Phone phone)
         Walk(element);
         return string.Join(" / ", texts.Take(4));
     }
+
+    /// <summary>
+    /// The file name of the first icon a view shows, if any.
+    /// </summary>
+    static string Icon(Element element) => element switch
+    {
+        VisualElement { IsVisible: false } => null,
+        Image { Source: FileImageSource { File.Length: > 0 } file } => file.File,
+        _ => ((IVisualTreeElement)element).GetVisualChildren().OfType<Element>().Select(Icon).FirstOrDefault(f => f != null)
+    };
 
     /// <summary>
     /// The outermost view in a row that takes taps, if any.

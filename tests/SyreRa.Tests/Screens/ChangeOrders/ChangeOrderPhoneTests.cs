@@ -134,7 +134,7 @@ public class ChangeOrderPhoneTests : IAsyncLifetime
     public void AChangeOrdersFileOpens()
     {
         OpenPantryShelving("manager@northwind.test", "manager1");
-        _session.Act("tap Pantry plan.pdf");
+        Assert.Matches(@"tap \[\d+\] ic_share.png\s+tap \[\d+\] ic_download.png\s+tap \[\d+\] ic_close.png", _session.Act("tap Pantry plan.pdf"));
         Assert.IsType<FileDisplayWebViewPage>(_session.Phone.CurrentPage);
     }
 

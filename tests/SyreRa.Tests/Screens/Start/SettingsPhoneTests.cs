@@ -125,12 +125,13 @@ public class SettingsPhoneTests : IAsyncLifetime
     }
 
     [Fact]
-    public async Task TheCommunitysBackArrowGoesBackToMore()
+    public async Task TheProjectsSearchBarShowsItsPlaceholderAndTheCommunitysBackArrowItsIconAndGoesBackToMore()
     {
         await SignInAsync("manager@northwind.test", "manager1");
 
-        var screen = _session.Act("tap More", "tap Community");
-        _session.Act($"tap {Regex.Match(screen, @"tap \[(\d+)\] *\n\s*Community").Groups[1].Value}");
+        Assert.Matches(@"field \[\d+\] Search: ", _session.Screen.Render());
+        Assert.Matches(@"tap \[\d+\] ic_back_android.png\s+Community", _session.Act("tap More", "tap Community"));
+        _session.Act("tap ic_back_android.png");
         Assert.IsType<AppSettingsPage>(_session.Phone.CurrentPage);
     }
 
