@@ -35,8 +35,8 @@ public class SettingsPhoneTests : IAsyncLifetime
         await SignInAsync("manager@northwind.test", "manager1");
         await _session.RestartAsync(data => data.Replace("\"SiteUnderMaintenance\": false", "\"SiteUnderMaintenance\": true"));
 
+        Assert.Matches(@"button \[\d+\] Retry\s+button \[\d+\] Sign out", _session.Until("The site is under maintenance"));
         Assert.IsType<MaintenancePage>(_session.Phone.CurrentPage);
-        Assert.Matches(@"button \[\d+\] Retry\s+button \[\d+\] Sign out", _session.Screen.Render());
         _session.Act("tap Retry");
         _session.Until("The site is under maintenance");
         Assert.IsType<MaintenancePage>(_session.Phone.CurrentPage);
