@@ -23,14 +23,15 @@ public enum UserType
     CeSyreRa,
     Vendor,
     OwnerOrConsumer,
-    Homeowner,
     Trade,
     Employee,
     Sub,
     TeamMember,
     ProjectTeamMember,
-    Professional,
     Subprofessional,
     Company,
-    Unknown
+    Unknown,
+    // The conversation menus' names for a client and a trade partner.
+    Homeowner = Client,
+    Professional = Partner
 }

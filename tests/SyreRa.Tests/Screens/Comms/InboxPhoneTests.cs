@@ -33,6 +33,15 @@ public class InboxPhoneTests : IAsyncLifetime
     private string Number(string screen, string pattern) => Regex.Match(screen, pattern).Groups[1].Value;
 
     [Fact]
+    public void AClientsProjectMessagesListTheConversations()
+    {
+        _session.SignIn("client@example.test", "client1");
+        _session.Act("tap Messages");
+
+        Assert.Contains("Can we see the quartz sample?", _session.Until("Can we see the quartz sample?"));
+    }
+
+    [Fact]
     public void ACommentsVisibilityReopensWithThePartnerAttachedToIt()
     {
         var screen = OpenCountertopComment();
