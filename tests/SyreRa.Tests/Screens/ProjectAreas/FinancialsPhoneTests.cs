@@ -39,6 +39,17 @@ public class FinancialsPhoneTests : IAsyncLifetime
         Assert.IsType<BudgetDetailsPage>(_session.Phone.CurrentPage);
     }
 
+    [Fact]
+    public void AClientGetsTheBudgetTabOfABudgetVisibleToClients()
+    {
+        _session.SignIn("client@example.test", "client1");
+        _session.Until("Budgeted Hours");
+        _session.Act("tap Budget");
+        _session.Until("Contract price");
+        _session.Act("tap Budget");
+        Assert.Contains("02 Framing / 20,000.00 / 20,000.00 / 20,000.00", _session.Until("02 Framing / 20,000.00"));
+    }
+
     /// <summary>
     /// The line's projected figures are the server's: 7,200 spent and 5,300 left of 12,500, over
     /// 2,000 sq ft and 32,500 projected for both lines.

@@ -168,7 +168,7 @@ public sealed class ProjectFinancialsLandingPageViewModel : NavigatingViewModel,
                 case UserType.Contractor:
                     shouldAddBudgetTab = true;
                     break;
-                case UserType.Customer when response.FinancialData.IsBudgetVisibleToClients:
+                case UserType.Client when response.FinancialData.IsBudgetVisibleToClients:
                     goto case UserType.Contractor;
                 default:
                     break;
