@@ -104,4 +104,14 @@ public class InboxPhoneTests : IAsyncLifetime
         Assert.IsType<ConversationThreadPage>(_session.Phone.CurrentPage);
         Assert.Matches(@"PP / Paul Partner / 11:00 AM / We can build the cabinets for 9,800\.[\s\S]*Send to all bidders", screen);
     }
+
+    [Fact]
+    public void APartnersReplyToTheBidIsListedInTheBidsThread()
+    {
+        _session.SignIn("partner@example.test", "partner1");
+        _session.Act("tap Inbox", "tap Lakeside Remodel / You", "tap Lakeside Remodel / We can build the cabinets for 9,800.");
+        _session.Act("type Message = Ready to start", "tap Send");
+
+        Assert.Matches(@"tap \[\d+\] You / \d+:\d\d [AP]M / Ready to start", _session.Until("M / Ready to start"));
+    }
 }
