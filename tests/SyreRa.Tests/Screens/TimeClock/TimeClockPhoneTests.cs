@@ -118,6 +118,21 @@ public class TimeClockPhoneTests : IAsyncLifetime
     }
 
     /// <summary>
+    /// An open entry clocked in with No Project (id -1, as the Clock tab sends it), on a phone that
+    /// did not make it, shows No Project on the Clock tab.
+    /// </summary>
+    [Fact]
+    public async Task AnOpenEntryWithoutAProjectShowsNoProject()
+    {
+        var start = DateTime.UtcNow.AddHours(-1).ToString("o");
+        await _session.DisposeAsync();
+        _session = await PhoneSession.StartAsync("time-clock", data => data.Replace("\"TimeEntries\": [", "\"TimeEntries\": [{\"TimeEntryId\": 1003, \"UserId\": 2, " +
+            $"\"ContractorId\": 1, \"ProjectId\": -1, \"CostCodeId\": 10, \"ContractorTimeEntryTypeId\": 1, \"StartTime\": \"{start}\", \"StartTimeUtc\": \"{start}\"}},"));
+        OpenTimeClock("employee");
+        Assert.Matches(@"Project / No Project[\s\S]*button \[\d+\] Clock out", _session.Until("Clock out", "Project / No Project"));
+    }
+
+    /// <summary>
     /// A clock-in made offline is not synced until the alarm sends it, which refreshes the Entries
     /// tab; clocked out online, it stays synced.
     /// </summary>

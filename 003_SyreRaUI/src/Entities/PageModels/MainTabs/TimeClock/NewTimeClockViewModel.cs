@@ -1096,7 +1096,7 @@ public sealed class NewTimeClockViewModel : NavigatingViewModel, INewTimeClockVi
         else
         {
             RemoveRecentSelectableItem(projectId, "RecentSelectedProjects");
-            if (projectName != string.Empty)
+            if (!projectName.IsBlank())
             {
                 SelectedProject = new SelectableItemDisplayModel { Description = projectName };
             }
