@@ -9,6 +9,7 @@ using SyreRa.Core.Repositories.Projects;
 using SyreRa.Core.Services;
 using SyreRa.Tests.Core;
 using SyreRa.Tests.Screens.Start;
+using SyreRa.Tests.Start;
 using SyreRa.UI.Entities.Interfaces.Common;
 using SyreRa.UI.Entities.Interfaces.Navigation;
 using SyreRa.UI.Entities.PageModels.MainTabs.Projects;
@@ -51,5 +52,29 @@ public class NewProjectInfoTests : IAsyncLifetime
         // The milestone is the project's zero-day task; a contractor sees its percent.
         var milestone = Assert.Single(model.ProjectMilestones);
         Assert.Equal(("Framing inspection", "0%", "Dec 14"), (milestone.Name, milestone.PercentLiteral, milestone.FinishDate));
+    }
+}
+
+/// <summary>
+/// The project info screen on the phone stand-in against the server stand-in.
+/// </summary>
+[Collection(nameof(StartTests))]
+public class NewProjectInfoPhoneTests : IAsyncLifetime
+{
+    private PhoneSession _session;
+
+    public async Task InitializeAsync() => _session = await PhoneSession.StartAsync("project-info");
+
+    public async Task DisposeAsync() => await _session.DisposeAsync();
+
+    [Fact]
+    public void TheAddressOpensTheMapAtTheProjectsLocation()
+    {
+        _session.SignIn("client@example.test", "client1");
+        _session.Until("Project Info");
+        _session.Act("tap Project Info");
+        _session.Until("12 Lake Road,");
+
+        Assert.Contains("[map]  47.6,-122.3", _session.Act("tap 12 Lake Road, / Seattle, WA 98101"));
     }
 }

@@ -10,9 +10,9 @@ public class ProjectInfo
 
     public ProjectUserInfo ClearUpdatesUserInfo { get; set; }
 
-    public bool Latitude { get; set; }
+    public double Latitude { get; set; }
 
-    public bool Longitude { get; set; }
+    public double Longitude { get; set; }
 
     public string StreetAddress2 { get; set; }
 
