@@ -25,7 +25,6 @@ public enum ItemType
     Schedule,
     GeneralProjectAssistance,
     ProjectMessages,
-    ChangeOrders,
     SyreRaConversation,
     PartnerAccount,
     Designer,
@@ -44,5 +43,7 @@ public enum ItemType
     ChangeOrder,
     Submittal,
     ClientInquiry,
-    ScheduleTask
+    ScheduleTask,
+    // The compose page's name for change orders.
+    ChangeOrders = ChangeOrder
 }

@@ -21,7 +21,7 @@ public class ComposeAndMoveTests : IAsyncLifetime
     public async Task DisposeAsync() => await _session.DisposeAsync();
 
     [Fact]
-    public void TheComposePageOffersTheContractorsTopicsAndASendButton()
+    public void TheComposePageOffersTheContractorsTopicsAndASendButtonAndItsChangeOrdersTopicListsTheChangeOrders()
     {
         _session.SignIn("manager@northwind.test", "manager1");
         var screen = _session.Act("tap Inbox", "tap ic_plus.png", "tap Lakeside Remodel / 12 Lake Road");
@@ -30,6 +30,9 @@ public class ComposeAndMoveTests : IAsyncLifetime
         Assert.Equal([ItemType.GeneralProjectAssistance, ItemType.PartnerAccount, ItemType.ProjectMessages, ItemType.ChangeOrders],
             page.Model.MenuItems.Take(4));
         Assert.Matches(@"button \[\d+\] Send \(disabled\)", screen);
+
+        _session.Act("tap Change orders");
+        Assert.Contains("Change order: Add pantry shelving", _session.Until("Change order: Add pantry shelving"));
     }
 
     [Fact]
