@@ -64,6 +64,15 @@ public class InboxPhoneTests : IAsyncLifetime
     }
 
     [Fact]
+    public void AMessageSentAfterReturningFromACommentsVisibilityIsListedWithItsText()
+    {
+        var screen = OpenCountertopComment();
+        _session.Act($"tap {Number(screen, @"tap \[(\d+)\] CC / Clara Client")}", "back", "type Message = After visibility", "tap Send");
+
+        Assert.Matches(@"tap \[\d+\] You / \d+:\d\d [AP]M / After visibility", _session.Until("M / After visibility"));
+    }
+
+    [Fact]
     public void ACommentMovedToATaskOpensThatTasksThreadWhichTakesTheNextPost()
     {
         var screen = OpenCountertopComment();

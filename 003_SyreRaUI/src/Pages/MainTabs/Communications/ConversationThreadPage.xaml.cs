@@ -60,6 +60,13 @@ public sealed partial class ConversationThreadPage : BaseAppPage<IConversationTh
 
         base.OnAppearing();
 
+        // OnDisappearing let go of the model's changes; taken again here, once (the constructor
+        // took them for the first appearing).
+        Model.ConversationItems.CollectionChanged -= ConversationItems_CollectionChanged;
+        Model.ConversationItems.CollectionChanged += ConversationItems_CollectionChanged;
+        Model.PropertyChanged -= Model_PropertyChanged;
+        Model.PropertyChanged += Model_PropertyChanged;
+
         // Each registration here is paired with an Unregister in OnDisappearing, so appearing
         // again does not register twice.
         WeakReferenceMessenger.Default.Register<UnfocusMessage>(this, OnUnfocusMessage);
