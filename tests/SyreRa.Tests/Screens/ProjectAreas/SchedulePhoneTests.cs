@@ -127,6 +127,24 @@ public class SchedulePhoneTests : IAsyncLifetime
     }
 
     [Fact]
+    public async Task TheTasksDetailsShowAnAssigneesConfirmation()
+    {
+        // Rough plumbing assigned to Paul Partner, who confirmed it.
+        await _session.RestartServerAsync(data => data.Replace("\"TaskAssignmentList\": [], \"PredecessorList\": [ { \"PredecessorId\": 1,",
+            "\"TaskAssignmentList\": [ { \"AssigneeOId\": 4, \"AssigneeUserId\": 4, \"AssigneeType\": \"Partner\", \"DisplayName\": \"Paul Partner\", \"AvatarText\": \"PP\", " +
+            "\"IsConfirmed\": true } ], \"PredecessorList\": [ { \"PredecessorId\": 1,"));
+        _session.SignIn("manager@northwind.test", "manager1");
+        _session.Until("Lakeside Remodel / 12 Lake Road");
+        _session.Act("tap Tasks", "tap Filter", "tap Paul Partner", "tap Done");
+        _session.Until("Rough plumbing / Lakeside Remodel / Mon, Dec 07, 2026 To Fri, Dec 11, 2026 / 40%");
+        _session.Act("tap Rough plumbing / Lakeside Remodel / Mon, Dec 07, 2026 To Fri, Dec 11, 2026 / 40%");
+
+        var screen = _session.Until("PP / Paul Partner", "(ic_confirmed.png)");
+        Assert.IsType<NewScheduleTaskDetailsPage>(_session.Phone.CurrentPage);
+        Assert.Contains("(ic_confirmed.png)", screen);
+    }
+
+    [Fact]
     public void TheContractorGetsTheTasksWebDetails()
     {
         OpenSchedule("manager@northwind.test", "manager1", "Schedule / 1");
