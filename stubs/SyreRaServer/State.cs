@@ -222,10 +222,7 @@ public class State
         entry.UserLastName = employee.LastName;
         entry.ContractorId = Data.Contractor.ContractorId;
         entry.EnteredById = caller.UserId;
-        entry.StartTimeUtc = start;
-        entry.StartTime = start;
-        entry.UserLocalStartTime = start.AddMilliseconds(OffsetMs(employee));
-        entry.EntryDate = entry.UserLocalStartTime.Value.Date;
+        Start(entry, start.AddMilliseconds(OffsetMs(employee)), employee);
         entry.EndTime = null;
         entry.LoggedTime = null;
         entry.AreHoursCalculated = false;
@@ -249,7 +246,7 @@ public class State
             return new ClockOutOperationResult { ValidationError = true, ValidationErrorList = [(int)ValidationErrors.EndTimeMustBeAfterStartTime] };
 
         var employee = User(open.UserId.Value);
-        Close(open, end, employee, entry.Note, caller);
+        Close(open, end.AddMilliseconds(OffsetMs(employee)), entry.Note, caller);
         var (day, week) = LoggedTime(employee);
         return new ClockOutOperationResult
         {
@@ -295,27 +292,27 @@ public class State
         if (stored is null)
             return Refused(ValidationErrors.CanOnlyEditExistingEntries);
 
-        var start = entry.StartTime ?? entry.StartTimeUtc ?? stored.StartTimeUtc.Value;
+        var employee = User(stored.UserId.Value);
+        var start = entry.StartTime ?? entry.StartTimeUtc?.AddMilliseconds(OffsetMs(employee)) ?? stored.StartTime.Value;
         var end = entry.EndTime;
         if (end is not null && end <= start)
             return Refused(ValidationErrors.EndTimeMustBeAfterStartTime);
-        if (start > DateTime.UtcNow.AddMinutes(1))
+        if (start > DateTime.UtcNow.AddMilliseconds(OffsetMs(employee)).AddMinutes(1))
             return Refused(ValidationErrors.CanNotCreateEntryInFuture);
 
         var overlapping = EntriesOf(stored.UserId.Value)
-            .Where(e => e != stored && e.StartTimeUtc < (end ?? DateTime.MaxValue) && (e.EndTime ?? DateTime.MaxValue) > start).ToList();
+            .Where(e => e != stored && e.StartTime < (end ?? DateTime.MaxValue) && (e.EndTime ?? DateTime.MaxValue) > start).ToList();
         if (overlapping.Count > 0 && !adjustOverlapping)
             return Refused(ValidationErrors.AttemptToUpdateEntryToOverlapWithOtherExistingEntries);
 
-        var employee = User(stored.UserId.Value);
         foreach (var other in overlapping)
         {
-            if (other.StartTimeUtc < start)
-                Close(other, start, employee, other.Note, caller);
+            if (other.StartTime < start)
+                Close(other, start, other.Note, caller);
             else if (end is not null)
             {
-                other.StartTimeUtc = other.StartTime = end;
-                if (other.EndTime is not null) Close(other, other.EndTime.Value, employee, other.Note, caller);
+                Start(other, end.Value, employee);
+                if (other.EndTime is not null) Close(other, other.EndTime.Value, other.Note, caller);
             }
         }
 
@@ -333,9 +330,7 @@ public class State
             history.Add(before);
         }
 
-        stored.StartTimeUtc = stored.StartTime = start;
-        stored.UserLocalStartTime = start.AddMilliseconds(OffsetMs(employee));
-        stored.EntryDate = stored.UserLocalStartTime.Value.Date;
+        Start(stored, start, employee);
         stored.ProjectId = entry.ProjectId;
         stored.CostCodeId = entry.CostCodeId;
         stored.ContractorTimeEntryTypeId = entry.ContractorTimeEntryTypeId;
@@ -347,7 +342,7 @@ public class State
             stored.Note = entry.Note;
         }
         else
-            Close(stored, end.Value, employee, entry.Note, caller);
+            Close(stored, end.Value, entry.Note, caller);
 
         return new OperationResult { ItemId = stored.TimeEntryId.Value };
     }
@@ -407,7 +402,7 @@ public class State
     private static List<string> Changes(TimeClockEntry stored, TimeClockEntry entry, DateTime start, DateTime? end)
     {
         var changes = new List<string>();
-        if (stored.StartTimeUtc != start) changes.Add("Clock in time changed");
+        if (stored.StartTime != start) changes.Add("Clock in time changed");
         if (stored.EndTime != end) changes.Add("Clock out time changed");
         if (stored.ProjectId != entry.ProjectId) changes.Add("Project changed");
         if (stored.CostCodeId != entry.CostCodeId) changes.Add("Activity changed");
@@ -416,11 +411,22 @@ public class State
         return changes;
     }
 
-    private void Close(TimeClockEntry entry, DateTime end, ServerUser employee, string note, ServerUser caller)
+    /// <summary>
+    /// Starts the entry at the employee's local time: StartTime and UserLocalStartTime are that
+    /// time, StartTimeUtc is it less the employee's offset.
+    /// </summary>
+    private static void Start(TimeClockEntry entry, DateTime localStart, ServerUser employee)
     {
-        entry.EndTime = end;
-        entry.UserLocalEndTime = end.AddMilliseconds(OffsetMs(employee));
-        entry.LoggedTime = (int)(end - entry.StartTimeUtc.Value).TotalMilliseconds;
+        entry.StartTime = entry.UserLocalStartTime = localStart;
+        entry.StartTimeUtc = localStart.AddMilliseconds(-OffsetMs(employee));
+        entry.EntryDate = localStart.Date;
+    }
+
+    /// <summary>Closes the entry at the employee's local time.</summary>
+    private void Close(TimeClockEntry entry, DateTime end, string note, ServerUser caller)
+    {
+        entry.EndTime = entry.UserLocalEndTime = end;
+        entry.LoggedTime = (int)(end - entry.StartTime.Value).TotalMilliseconds;
         entry.AreHoursCalculated = true;
         entry.Note = note ?? entry.Note;
         entry.UpdatedById = caller.UserId;

@@ -133,6 +133,30 @@ public class TimeClockPhoneTests : IAsyncLifetime
     }
 
     /// <summary>
+    /// An entry of an employee five hours behind the manager keeps its local times when the
+    /// manager saves it with only a reason; the edit page warns of the other time zone.
+    /// </summary>
+    [Fact]
+    public async Task AnEntryOfAnEmployeeInAnotherTimeZoneKeepsItsTimesWhenSaved()
+    {
+        await _session.DisposeAsync();
+        _session = await PhoneSession.StartAsync("time-clock", data => data.Replace("\"LastName\": \"Employee\", \"GMTOffset\": 0", "\"LastName\": \"Employee\", \"GMTOffset\": -5"));
+        _session.SignIn("manager@northwind.test", "manager1");
+        _session.Until("Time clock");
+        _session.Act("tap Time clock", "tap Entries");
+        _session.Until("Erik Employee - Main Street Office / 02 Framing");
+        _session.Act("tap Erik Employee - Main Street Office / 02 Framing");
+        _session.Until("Clock in / ");
+        _session.Act("tap Edit", "type reasonForChangeEditor = Checked", "tap Done");
+        _session.Until("Clock in / ");
+
+        var shown = _session.Act("tap Edit");
+        Assert.Contains("Clock in / 7:00 AM", shown);
+        Assert.Contains("Clock out / 12:00 PM", shown);
+        Assert.Contains(PhoneSession.Translation("ErrorCodeClientTC-1716"), shown);
+    }
+
+    /// <summary>
     /// A clock-in made offline is not synced until the alarm sends it, which refreshes the Entries
     /// tab; clocked out online, it stays synced.
     /// </summary>
