@@ -167,7 +167,15 @@ public static partial class Program
                 || t.ToCommentType() == e.ItemType.ToCommentType() && t.ToCommentType() != CommentType.Message)).ToList() : Missing());
         Post<EventHistoryRequest>(project, "GetProjectFeatureEventHistoryList", state, (r, _) =>
             state.Events.Where(e => e.Type == r.AssociationType && e.Id == r.AssociationId).Select(e => e.Item).Reverse().ToList());
-        Post<ProjectBaseRequest>(project, "GetProjectInfo", state, (r, u) => Of(u, r.ProjectId)?.ProjectInfo ?? Missing());
+        // The project's clients and its updates contact are named as their users.
+        Post<ProjectBaseRequest>(project, "GetProjectInfo", state, (r, u) =>
+        {
+            if (Of(u, r.ProjectId)?.ProjectInfo is not { } info) return Missing();
+            foreach (var person in (info.Clients ?? []).Append(info.ClearUpdatesUserInfo))
+                if (state.Data.Users.FirstOrDefault(x => x.UserId == person?.UserOId) is { } user)
+                    (person.DisplayName, person.AvatarText) = (user.DisplayName, state.UserInfo(user).AvatarText);
+            return info;
+        });
         Post<ProjectBaseRequest>(project, "GetProjectMilestoneTasks", state, (r, u) => Of(u, r.ProjectId) is { } p
             ? new ProjectMilestonesInfo
             {

@@ -13,7 +13,6 @@ public enum UserType
     Customer,
     Subcontractor,
     ClearUpdates,
-    Owner,
     TradePartner,
     PartnerAccount,
     None,
@@ -33,5 +32,7 @@ public enum UserType
     Unknown,
     // The conversation menus' names for a client and a trade partner.
     Homeowner = Client,
-    Professional = Partner
+    Professional = Partner,
+    // Project info's name for the contractor's users, to whom it shows the project's clients.
+    Owner = Contractor
 }

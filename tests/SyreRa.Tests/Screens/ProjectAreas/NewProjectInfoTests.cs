@@ -77,4 +77,16 @@ public class NewProjectInfoPhoneTests : IAsyncLifetime
 
         Assert.Contains("[map]  47.6,-122.3", _session.Act("tap 12 Lake Road, / Seattle, WA 98101"));
     }
+
+    [Fact]
+    public void TheManagersProjectInfoListsTheProjectsClient()
+    {
+        _session.SignIn("manager@northwind.test", "manager1");
+        _session.Until("Lakeside Remodel / 12 Lake Road");
+        _session.Act("tap Lakeside Remodel / 12 Lake Road");
+        _session.Until("Project Info");
+        _session.Act("tap Project Info");
+
+        Assert.Matches(@"CLIENTS\s+row \[\d+\] CC / Clara Client", _session.Until("Clara Client"));
+    }
 }
