@@ -73,7 +73,9 @@ public class SelectionsAndMediaPhoneTests : IAsyncLifetime
         _session.Act("tap Upload");
         _session.Act("tap " + Regex.Match(_session.Until(".png / Delete"), @"tap \[(\d+)\] \d+\.png").Groups[1].Value, "back");
         Assert.Matches(@"Title: Tile delivery[\s\S]*\d+\.png / Delete", _session.Until(".png / Delete"));
+        // The photo viewed on the page is saved with the order.
         _session.Act("tap Draft");
+        Assert.Contains("2 Tile delivery / Draft / 0.00", _session.Until("2 Tile delivery / Draft / 0.00"));
         _session.Act("tap 2 Tile delivery / Draft / 0.00");
         _session.Act("tap " + Regex.Match(_session.Until(".png / Delete"), @"tap \[(\d+)\] \d+\.png").Groups[1].Value);
 

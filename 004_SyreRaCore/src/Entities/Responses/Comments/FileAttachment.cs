@@ -1,3 +1,4 @@
+using Newtonsoft.Json;
 using SyreRa.Core.Entities.Enums;
 
 namespace SyreRa.Core.Entities.Responses.Comments;
@@ -44,6 +45,7 @@ public class FileAttachment
 
     public string ValidationToken { get; set; }
 
+    [JsonIgnore]
     public Func<View> PreloadedViewFactory { get; set; }
 
     public string TempFileName { get; set; }
