@@ -75,7 +75,7 @@ public static partial class Program
 
     private static PublishedScheduleTaskBasicInfo Published(ScheduleTaskDetailItem t) => new()
     {
-        SequenceNumber = t.SequenceNumber, Name = t.TaskName, PercentComplete = t.PercentComplete, StartDate = t.StartDate,
+        PublishedTaskId = t.TaskId, SequenceNumber = t.SequenceNumber, Name = t.TaskName, PercentComplete = t.PercentComplete, StartDate = t.StartDate,
         FinishDate = t.FinishDate.ToString("M/d/yyyy h:mm:ss tt", System.Globalization.CultureInfo.InvariantCulture), PublishedDate = t.PublishedDate
     };
 

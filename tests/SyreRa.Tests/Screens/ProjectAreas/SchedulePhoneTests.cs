@@ -68,6 +68,20 @@ public class SchedulePhoneTests : IAsyncLifetime
     }
 
     [Fact]
+    public async Task ANewTaskGoesBelowTheLastPublishedTask()
+    {
+        // Framing inspection published last: the add page offers to add below it.
+        await _session.RestartServerAsync(data => data.Replace("\"WorkDays\": 0, \"PercentComplete\": 0, \"PublishedDate\": \"2026-11-20",
+            "\"WorkDays\": 0, \"PercentComplete\": 0, \"PublishedDate\": \"2026-11-21"));
+        OpenSchedule("manager@northwind.test", "manager1", "Schedule / 1");
+        _session.Act("tap 7");
+        _session.Until(PhoneSession.Translation("AddBelow"), "3 Framing inspection");
+        _session.Act("type taskNameEntry = Tile", "tap " + PhoneSession.Translation("Done"));
+
+        Assert.Contains("==== 4 Tile ====", _session.Until("==== 4 Tile ===="));
+    }
+
+    [Fact]
     public void PickedStartAndFinishDatesSetTheWorkDays()
     {
         OpenSchedule("manager@northwind.test", "manager1", "Schedule / 1");
