@@ -170,6 +170,10 @@ public class AuthService : ServiceBase, IAuthService
 		var userData = await _httpHelper.SendNonBaseRequest<UserData, ValidateUserRequest>(request, ControllerName + "/ValidateUser", false);
 		if (!userData.UserIsValid) return false;
 
+		// A user still signed in (the maintenance page's Sign out only opens sign-in) is signed out
+		// first: the local database is keyed with that session's token, which the new one cannot open.
+		if (_persistedDataHelper.GetAuthData().IsNotNull() && !await SignOut(false)) return false;
+
 		// The validation token returned at sign-in is stored as the encryption key of the local
 		// database; it must be saved before the store is initialized, which reads it back.
 		var success = await _persistedDataHelper.PersistKeyToSecuredStorageAsync("CoConMobileDBEncryptionKeyName", userData.ValidationToken);

@@ -46,6 +46,18 @@ public class SettingsPhoneTests : IAsyncLifetime
     }
 
     [Fact]
+    public async Task SigningOutOfTheMaintenancePageOnceMaintenanceEndsSignsInAgain()
+    {
+        await SignInAsync("manager@northwind.test", "manager1");
+        await _session.RestartAsync(data => data.Replace("\"SiteUnderMaintenance\": false", "\"SiteUnderMaintenance\": true"));
+        _session.Until("The site is under maintenance");
+        await _session.RestartServerAsync();
+
+        _session.Act("tap Sign out", "type Password = manager1", "tap Sign In");
+        Assert.Contains("[5] More", _session.Until("[5] More", "Lakeside Remodel"));
+    }
+
+    [Fact]
     public async Task SigningOutAfterAServerRestartLetsTheNextSignInLastAndAFailedSignOutSaysSo()
     {
         await SignInAsync("manager@northwind.test", "manager1");

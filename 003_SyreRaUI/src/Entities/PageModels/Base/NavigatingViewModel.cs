@@ -243,13 +243,18 @@ public abstract class NavigatingViewModel : BaseViewModel, INavigatingViewModel
 	}
 
 	/// <summary>
-	/// Asks the server whether the site is under maintenance; when it is, the maintenance page
-	/// becomes the main page with the maintenance message.
+	/// Asks the server, through the app status, whether the site is under maintenance, so the
+	/// status's flag that gates every other call follows the answer; when it is, the maintenance
+	/// page becomes the main page with the maintenance message.
 	/// </summary>
 	public async Task<bool> IsSiteUnderMaintenanceMode()
 	{
-		var authService = GetService<IAuthService>();
-		if (authService == null || !await authService.IsSiteUnderMaintenanceMode())
+		var appStatusHelper = GetService<IAppStatusHelper>();
+		if (appStatusHelper == null)
+			return false;
+
+		await appStatusHelper.UpdateAppStatusAsync(GetService<IAuthService>(), false);
+		if (!appStatusHelper.IsSiteUnderMaintenance)
 			return false;
 
 		IsAppOffline = true;
