@@ -84,11 +84,12 @@ public static partial class Program
 
     /// <summary>
     /// The name of what a conversation hangs on: a schedule task, selection, change or purchase
-    /// order of the project, else the project.
+    /// order or to-do of the project, else the project.
     /// </summary>
-    private static string ItemName(ServerProject p, int id) =>
+    private static string ItemName(ServerProject p, List<ServerWorkItem> workItems, int id) =>
         p.ScheduleTasks.FirstOrDefault(t => t.TaskId == id)?.TaskName ?? p.Selections.FirstOrDefault(s => s.SelectionId == id)?.Name
-        ?? p.ChangeOrders.FirstOrDefault(c => c.ChangeOrderOId == id)?.Name ?? p.PurchaseOrders.FirstOrDefault(o => o.PurchaseOrderId == id)?.DisplayName ?? p.Info.Name;
+        ?? p.ChangeOrders.FirstOrDefault(c => c.ChangeOrderOId == id)?.Name ?? p.PurchaseOrders.FirstOrDefault(o => o.PurchaseOrderId == id)?.DisplayName
+        ?? workItems.FirstOrDefault(w => w.Item.ItemId == id && w.Item.ProjectId == p.Info.ProjectId)?.Item.ItemName ?? p.Info.Name;
 
     private static List<ProjectEntity> Entities(ServerProject p, List<ServerWorkItem> workItems) =>
     [
@@ -159,7 +160,7 @@ public static partial class Program
             {
                 ProjectId = x.Project.Info.ProjectId, ProjectName = x.Project.Info.Name, Status = x.Project.Info.Status.ToString(), PrimaryPhotoUri = x.Project.Info.PrimaryPhotoUri,
                 CommentDateTime = x.Latest.CommentDateTime, CommentText = x.Latest.CommentText, CommentType = x.Latest.CommentTypeId,
-                AssociatedItemName = ItemName(x.Project, x.Latest.CommentFK), UserInfoData = x.Latest.UserInfoData
+                AssociatedItemName = ItemName(x.Project, state.Data.WorkItems, x.Latest.CommentFK), UserInfoData = x.Latest.UserInfoData
             }).OrderByDescending(x => x.CommentDateTime).ToList());
         // A type asked under another of its names (Tasks for the schedule's tasks) lists the same items.
         Post<ProjectEntitiesRequest>(project, "GetEntitiesInfoForProject", state, (r, u) => Of(u, r.ProjectId) is { } p
@@ -684,7 +685,7 @@ public static partial class Program
             ? p.Comments.Where(c => Sees(u, c)).GroupBy(c => (c.CommentFK, c.CommentTypeId)).Select(g => g.MaxBy(c => c.CommentDateTime)).Select(c => new ProjectConversation
             {
                 CommentDateTime = c.CommentDateTime, CommentFK = c.CommentFK, CommentOrQuestionId = c.CommentOId, IsQuestion = c.IsQuestion,
-                CommentType = c.CommentTypeId.ToString(), DisplayedItemName = ItemName(p, c.CommentFK), UserFullName = c.UserInfoData?.FullName, CommentText = c.CommentText
+                CommentType = c.CommentTypeId.ToString(), DisplayedItemName = ItemName(p, state.Data.WorkItems, c.CommentFK), UserFullName = c.UserInfoData?.FullName, CommentText = c.CommentText
             }).OrderByDescending(c => c.CommentDateTime).ToList() : Missing());
         Post<ConversationSearchRequest>(communication, "SearchConversations", state, (r, u) => Of(u, r.ProjectId) is { } p
             ? p.Comments.Where(c => Sees(u, c) && !string.IsNullOrWhiteSpace(r.SearchText) && c.CommentText?.Contains(r.SearchText.Trim(), StringComparison.OrdinalIgnoreCase) == true)

@@ -1,0 +1,33 @@
+using SyreRa.Tests.Start;
+
+namespace SyreRa.Tests.Screens.Comms;
+
+/// <summary>
+/// The Inbox's conversations and topics, and who sees a bid's message, on the phone stand-in
+/// against the server stand-in.
+/// </summary>
+[Collection(nameof(StartTests))]
+public class InboxTopicsTests : IAsyncLifetime
+{
+    private PhoneSession _session;
+
+    public Task InitializeAsync() => Task.CompletedTask;
+
+    public async Task DisposeAsync() => await _session.DisposeAsync();
+
+    private async Task SignInAsync(string email, string password, Func<string, string> editData = null)
+    {
+        _session = await PhoneSession.StartAsync("topics", editData);
+        _session.SignIn(email, password);
+    }
+
+    [Fact]
+    public async Task AToDosConversationIsTitledWithTheToDo()
+    {
+        await SignInAsync("manager@northwind.test", "manager1", data => data.Replace("\"Comments\": [", "\"Comments\": [ { \"CommentOId\": 505, \"CommentFK\": 1301, "
+            + "\"CommentTypeId\": \"ToDo\", \"CommentText\": \"Hardware to match the pulls\", \"CommentDateTime\": \"2026-11-20T10:00:00\" },"));
+        _session.Act("tap Inbox", "tap Lakeside Remodel / You");
+
+        Assert.Contains("Order cabinet hardware / Hardware to match the pulls", _session.Until("Hardware to match the pulls"));
+    }
+}
