@@ -38,6 +38,11 @@ namespace SyreRa.Components.Converters
         public object DailyLogValue { get; set; }
         public object PunchListValue { get; set; }
         public object TasksValue { get; set; }
+        public object ShowSomethingValue { get; set; }
+        public object BidValue { get; set; }
+        public object SelectionCategoryValue { get; set; }
+        public object SubmittalValue { get; set; }
+        public object ClientInquiryValue { get; set; }
 
 
 
@@ -86,7 +91,9 @@ namespace SyreRa.Components.Converters
                     return ScheduleValue;
                 case ItemType.GeneralProjectAssistance:
                     return GeneralProjectAssistanceValue;
+                // The conversations menu's names for the compose page's topics read as those.
                 case ItemType.ProjectMessages:
+                case ItemType.Discussion:
                     return ProjectMessagesValue;
                 case ItemType.ChangeOrders:
                     return ChangeOrdersValue;
@@ -97,6 +104,7 @@ namespace SyreRa.Components.Converters
                 case ItemType.Designer:
                     return DesignerValue;
                 case ItemType.RfiConversation:
+                case ItemType.RequestForInformation:
                     return RfiConversationValue;
                 case ItemType.ActionItems:
                     return ActionItemsValue;
@@ -106,6 +114,16 @@ namespace SyreRa.Components.Converters
                     return PunchListValue;
                 case ItemType.Tasks:
                     return TasksValue;
+                case ItemType.ShowSomething:
+                    return ShowSomethingValue;
+                case ItemType.Bid:
+                    return BidValue;
+                case ItemType.SelectionCategory:
+                    return SelectionCategoryValue;
+                case ItemType.Submittal:
+                    return SubmittalValue;
+                case ItemType.ClientInquiry:
+                    return ClientInquiryValue;
                 default:
                     // Unlisted item types fall back to MessageValue, the same value used for
                     // Message.

@@ -73,6 +73,29 @@ public class InboxPhoneTests : IAsyncLifetime
     }
 
     [Fact]
+    public void AProjectsConversationsOfferTheTopicMenuWhoseEntriesOpenTheirLists()
+    {
+        var screen = SignInToTheInbox("tap Lakeside Remodel / You");
+        Assert.Matches(@"toolbar \[\d+\] ic_settings.png[\s\S]*Contractor inquiry[\s\S]*Project messages[\s\S]*Change orders[\s\S]*Bids[\s\S]*RFI conversation[\s\S]*Selections", screen);
+
+        _session.Act("tap Change orders");
+        Assert.Contains("Change order: Add pantry shelving", _session.Until("Change order: Add pantry shelving"));
+    }
+
+    [Fact]
+    public async Task AProjectWithoutConversationsStartsOneOnTheComposePage()
+    {
+        await _session.RestartServerAsync(seed => seed.Replace("""[ { "MenuItemType": "Schedule", "Name": "Schedule", "WebAppUrl": "shared/schedule.aspx?projectoid=102" } ]""",
+            """[ { "MenuItemType": "Discussion", "Name": "Messages" } ]"""));
+        _session.SignIn("manager@northwind.test", "manager1");
+        _session.Act("tap Main Street Office / 400 Main Street", "tap Messages");
+        _session.Until("Start a conversation");
+
+        _session.Act("tap Start a conversation");
+        Assert.IsType<ComposeNewMessagePage>(_session.Phone.CurrentPage);
+    }
+
+    [Fact]
     public void ACommentMovedToATaskOpensThatTasksThreadWhichTakesTheNextPost()
     {
         var screen = OpenCountertopComment();
