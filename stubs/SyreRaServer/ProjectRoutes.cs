@@ -453,12 +453,14 @@ public static partial class Program
             return Done(stored.CostCodeId);
         });
 
-        // Financials: totals are summed from the lines and the approved change orders.
+        // Financials: totals are summed from the lines, the chosen selection options' differences
+        // from their allowances and the approved change orders.
         var financials = api.MapGroup("ProjectFinancials");
         Post<ProjectBaseRequest>(financials, "GetProjectFinancialsSummaryBudgetData", state, (r, u) =>
         {
             if (Of(u, r.ProjectId) is not { } p) return Missing();
             var f = p.Financials;
+            f.SelectionsTotal = p.Selections.SelectMany(s => s.SelectionOptionList ?? []).Where(o => o.IsSelected).Sum(o => o.DifferenceFromBudget);
             f.ChangeOrdersTotal = p.ChangeOrders.Where(c => c.Status == ChangeOrderStatusType.Approved).Sum(Total);
             f.TotalPrice = f.BasePrice + f.SelectionsTotal + f.ChangeOrdersTotal;
             f.AmountDue = f.TotalPrice - f.TotalPayments;

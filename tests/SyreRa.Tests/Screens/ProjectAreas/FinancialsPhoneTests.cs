@@ -51,6 +51,25 @@ public class FinancialsPhoneTests : IAsyncLifetime
     }
 
     /// <summary>
+    /// The summary's Selections are the chosen options' differences from their allowances: the
+    /// Laminate countertop chosen, 1,500 under its allowance.
+    /// </summary>
+    [Fact]
+    public async Task TheSummarysSelectionsFollowTheChosenOptions()
+    {
+        await _session.DisposeAsync();
+        _session = await PhoneSession.StartAsync("financials", data => data
+            .Replace("\"DifferenceFromBudget\": -1500, \"IsSelected\": false", "\"DifferenceFromBudget\": -1500, \"IsSelected\": true")
+            .Replace("\"DifferenceFromBudget\": 1200, \"IsSelected\": true", "\"DifferenceFromBudget\": 1200, \"IsSelected\": false"));
+        _session.SignIn("manager@northwind.test", "manager1");
+        _session.Until("Lakeside Remodel / 12 Lake Road");
+        _session.Act("tap Lakeside Remodel / 12 Lake Road");
+        _session.Until("Budgeted Hours");
+        _session.Act("tap Budget");
+        Assert.Contains("Total / 83,500.00", _session.Until("Selections / -1,500.00"));
+    }
+
+    /// <summary>
     /// The line's projected figures are the server's: 7,200 spent and 5,300 left of 12,500, over
     /// 2,000 sq ft and 32,500 projected for both lines.
     /// </summary>

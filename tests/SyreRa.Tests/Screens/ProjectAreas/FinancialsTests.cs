@@ -48,7 +48,8 @@ public class FinancialsTests : IAsyncLifetime
         for (var waited = 0; !summary.LoadCompleted && waited < 10000; waited += 20)
             await Task.Delay(20);
 
-        // Only approved change orders count: the project's one change order is pending.
-        Assert.Equal((85000m, 0m, 86100m), (summary.BasePrice, summary.ChangeOrdersTotal, summary.TotalPrice));
+        // Only approved change orders count: the project's one change order is pending; the chosen
+        // Quartz countertop is 1,200 over its allowance.
+        Assert.Equal((85000m, 0m, 86200m), (summary.BasePrice, summary.ChangeOrdersTotal, summary.TotalPrice));
     }
 }
