@@ -136,7 +136,11 @@ public class Screen(Phone phone)
                 ItemRows(itemsView);
                 return;
             case WebView webView:
-                Line($"web page {(webView.Source as UrlWebViewSource)?.Url}");
+                // An HTML source is named by the address of the image it shows.
+                var address = webView.Source is HtmlWebViewSource { Html: { } html }
+                    ? System.Net.WebUtility.HtmlDecode(System.Text.RegularExpressions.Regex.Match(html, "<img[^>]* src=\"([^\"]*)\"").Groups[1].Value)
+                    : (webView.Source as UrlWebViewSource)?.Url;
+                Line($"web page {address}");
                 return;
             case Image image:
                 // An image that shows something and takes taps is offered as a tap under its file name.
@@ -147,6 +151,8 @@ public class Screen(Phone phone)
                 }
                 // In a row a shown image tells its state (a check mark on the chosen row).
                 else if (inRow && image.Source is FileImageSource file) Line($"({file.File})");
+                // An image from memory (a picked photo's bytes) shows as an image.
+                else if (image.Source is StreamImageSource { IsEmpty: false }) Line("(image)");
                 return;
         }
         depth++;

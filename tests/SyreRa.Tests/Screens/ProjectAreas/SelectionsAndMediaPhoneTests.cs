@@ -68,8 +68,7 @@ public class SelectionsAndMediaPhoneTests : IAsyncLifetime
         _session.Act(Button(_session.Until("Add photos"), "Add photos"), "tap Add labels", "tap Progress", "tap Done");
         Assert.Matches(@"==== Attach photos ====[\s\S]*row \[\d+\] Progress", _session.Screen.Render());
 
-        _session.Act("tap Select photos", "answer Choose picture", "choose photo.png");
-        Assert.NotNull(((IElementController)_session.Phone.CurrentPage).Descendants().OfType<Image>().Single(i => i.AutomationId == "mediaItemPhotoDisplay").Source);
+        Assert.Contains("(image)", _session.Act("tap Select photos", "answer Choose picture", "choose photo.png"));
         _session.Act("tap Upload");
         _session.Act("tap " + Regex.Match(_session.Until(".png / Delete"), @"tap \[(\d+)\] \d+\.png").Groups[1].Value, "back");
         Assert.Matches(@"Title: Tile delivery[\s\S]*\d+\.png / Delete", _session.Until(".png / Delete"));
@@ -77,10 +76,8 @@ public class SelectionsAndMediaPhoneTests : IAsyncLifetime
         _session.Act("tap Draft");
         Assert.Contains("2 Tile delivery / Draft / 0.00", _session.Until("2 Tile delivery / Draft / 0.00"));
         _session.Act("tap 2 Tile delivery / Draft / 0.00");
-        _session.Act("tap " + Regex.Match(_session.Until(".png / Delete"), @"tap \[(\d+)\] \d+\.png").Groups[1].Value);
-
-        var shown = ((IElementController)_session.Phone.CurrentPage).Descendants().OfType<WebView>().Select(w => (w.Source as HtmlWebViewSource)?.Html).Single();
-        var photo = _session.Read(new HttpClient().GetByteArrayAsync(Regex.Match(shown, "src=\"([^\"]+)\"").Groups[1].Value));
+        var shown = _session.Act("tap " + Regex.Match(_session.Until(".png / Delete"), @"tap \[(\d+)\] \d+\.png").Groups[1].Value);
+        var photo = _session.Read(new HttpClient().GetByteArrayAsync(Regex.Match(shown, @"web page (\S+)").Groups[1].Value));
         Assert.Equal("PNG"u8.ToArray(), photo[1..4]);
     }
 
