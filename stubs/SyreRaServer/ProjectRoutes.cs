@@ -500,6 +500,8 @@ public static partial class Program
         {
             ChangeOrderDetails = order,
             CanUserViewFinancials = Can(u, "CanViewFinancials"),
+            IsChangeOrderLinkedToPayPal = p.ChangeOrderPayPalLinks.ContainsKey(order.ChangeOrderOId),
+            PayPalLink = p.ChangeOrderPayPalLinks.GetValueOrDefault(order.ChangeOrderOId),
             FileAttachmentList = p.ChangeOrderFiles.GetValueOrDefault(order.ChangeOrderOId, []).Select(f => { f.FileAttachmentUrl = OnThisServer(http, f.FileAttachmentUrl); return f; }).ToList(),
             OtherApprovedChangeOrders = p.ChangeOrders.Where(c => c != order && c.Status == ChangeOrderStatusType.Approved).Select(c => new ChangeOrder { Name = c.Name, TotalAmount = Total(c) }).ToList()
         };

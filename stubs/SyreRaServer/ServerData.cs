@@ -123,6 +123,11 @@ public class ServerProject
     public ProjectEstimateInfoResponse EstimateInfo { get; set; } = new();
     public List<ChangeOrderDetails> ChangeOrders { get; set; } = [];
     public Dictionary<int, List<FileAttachment>> ChangeOrderFiles { get; set; } = [];
+
+    /// <summary>
+    /// The payment links of the change orders paid through PayPal, by change order.
+    /// </summary>
+    public Dictionary<int, string> ChangeOrderPayPalLinks { get; set; } = [];
     public List<PurchaseOrderDetails> PurchaseOrders { get; set; } = [];
 }
 

@@ -21,7 +21,6 @@ public enum UserType
     Physical,
     CeSyreRa,
     Vendor,
-    OwnerOrConsumer,
     Trade,
     Employee,
     Sub,
@@ -34,5 +33,7 @@ public enum UserType
     Homeowner = Client,
     Professional = Partner,
     // Project info's name for the contractor's users, to whom it shows the project's clients.
-    Owner = Contractor
+    Owner = Contractor,
+    // The change order's name for the client who approves and pays it.
+    OwnerOrConsumer = Client
 }

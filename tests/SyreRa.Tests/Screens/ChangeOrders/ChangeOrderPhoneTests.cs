@@ -139,6 +139,26 @@ public class ChangeOrderPhoneTests : IAsyncLifetime
     }
 
     /// <summary>
+    /// A change order paid through PayPal offers the client its PayPal link; the client, whose
+    /// approval is pending, is told to approve it before paying.
+    /// </summary>
+    [Fact]
+    public async Task TheClientIsToldToApproveAChangeOrderBeforePayingForIt()
+    {
+        await _session.RestartServerAsync(data => data.Replace("\"Status\": \"Submitted\"", "\"Status\": \"Pending\"")
+            .Replace("\"ChangeOrderFiles\": {", "\"ChangeOrderPayPalLinks\": { \"801\": \"https://pay.example.test/801\" }, \"ChangeOrderFiles\": {"));
+        _session.SignIn("client@example.test", "client1");
+        _session.Until("Change Orders");
+        _session.Act("tap Change Orders");
+        _session.Until("Add pantry shelving / 2,400.00");
+        // The row is the seventh target: after the three tabs, the toolbar, the list and the search.
+        _session.Act("tap 7");
+        _session.Until("Shelving / Kitchen / 2,400.00");
+
+        Assert.Contains("Approve this Change Order before paying for it.", _session.Act("tap PayPal"));
+    }
+
+    /// <summary>
     /// The client ticks the files (listed with their sizes) and signs: the change order is
     /// approved on the server.
     /// </summary>
