@@ -91,14 +91,25 @@ public static partial class Program
         ?? p.ChangeOrders.FirstOrDefault(c => c.ChangeOrderOId == id)?.Name ?? p.PurchaseOrders.FirstOrDefault(o => o.PurchaseOrderId == id)?.DisplayName
         ?? workItems.FirstOrDefault(w => w.Item.ItemId == id && w.Item.ProjectId == p.Info.ProjectId)?.Item.ItemName ?? p.Info.Name;
 
-    private static List<ProjectEntity> Entities(ServerProject p, List<ServerWorkItem> workItems) =>
+    /// <summary>
+    /// What the user may start or join a conversation on: the project's own threads (its messages,
+    /// general assistance, the contractor inquiry), its items, and the questions (a question's
+    /// thread named by its question's id) and bids the user sees.
+    /// </summary>
+    private static List<ProjectEntity> Entities(ServerProject p, List<ServerWorkItem> workItems, ServerUser user) =>
     [
+        .. new[] { ItemType.Discussion, ItemType.GeneralProjectAssistance, ItemType.ClientInquiry }
+            .Select(t => new ProjectEntity { ItemId = p.Info.ProjectId, ItemType = t, ItemName = p.Info.Name, DisplayedItemName = p.Info.Name }),
         .. workItems.Select(w => w.Item).Where(i => i.ProjectId == p.Info.ProjectId && i.TaskItemType == ItemType.ToDo)
             .Select(i => new ProjectEntity { ItemId = i.ItemId, ItemType = ItemType.ToDo, ItemName = i.ItemName, DisplayedItemName = $"To-do: {i.ItemName}" }),
         .. p.ScheduleTasks.Select(t => new ProjectEntity { ItemId = t.TaskId, ItemType = ItemType.ScheduleTask, ItemName = t.TaskName, DisplayedItemName = $"Schedule: {t.TaskName}" }),
         .. p.Selections.Select(s => new ProjectEntity { ItemId = s.SelectionId, ItemType = ItemType.SelectionItem, ItemName = s.Name, DisplayedItemName = $"Selection: {s.Name}" }),
         .. p.ChangeOrders.Select(c => new ProjectEntity { ItemId = c.ChangeOrderOId, ItemType = ItemType.ChangeOrder, ItemName = c.Name, DisplayedItemName = $"Change order: {c.Name}" }),
-        .. p.PurchaseOrders.Select(o => new ProjectEntity { ItemId = o.PurchaseOrderId, ItemType = ItemType.PurchaseOrder, ItemName = o.DisplayName, DisplayedItemName = $"Purchase order: {o.DisplayName}" })
+        .. p.PurchaseOrders.Select(o => new ProjectEntity { ItemId = o.PurchaseOrderId, ItemType = ItemType.PurchaseOrder, ItemName = o.DisplayName, DisplayedItemName = $"Purchase order: {o.DisplayName}" }),
+        .. p.Comments.Where(c => c.IsQuestion && Sees(user, c))
+            .Select(c => new ProjectEntity { ItemId = c.CommentOId, ItemType = ItemType.RequestForInformation, ItemName = c.CommentText, DisplayedItemName = $"Question: {c.CommentText}" }),
+        .. p.Comments.Where(c => c.CommentTypeId == CommentType.Bid && Sees(user, c)).Select(c => c.CommentFK).Distinct()
+            .Select(id => new ProjectEntity { ItemId = id, ItemType = ItemType.Bid, ItemName = ItemName(p, workItems, id), DisplayedItemName = $"Bid: {ItemName(p, workItems, id)}" })
     ];
 
     private static ProjectCountInfo Counts(ServerProject p) => new()
@@ -164,7 +175,7 @@ public static partial class Program
             }).OrderByDescending(x => x.CommentDateTime).ToList());
         // A type asked under another of its names (Tasks for the schedule's tasks) lists the same items.
         Post<ProjectEntitiesRequest>(project, "GetEntitiesInfoForProject", state, (r, u) => Of(u, r.ProjectId) is { } p
-            ? Entities(p, state.Data.WorkItems).Where(e => r.ItemTypes is not { Count: > 0 } || r.ItemTypes.Any(t => t == e.ItemType
+            ? Entities(p, state.Data.WorkItems, u).Where(e => r.ItemTypes is not { Count: > 0 } || r.ItemTypes.Any(t => t == e.ItemType
                 || t.ToCommentType() == e.ItemType.ToCommentType() && t.ToCommentType() != CommentType.Message)).ToList() : Missing());
         Post<EventHistoryRequest>(project, "GetProjectFeatureEventHistoryList", state, (r, _) =>
             state.Events.Where(e => e.Type == r.AssociationType && e.Id == r.AssociationId).Select(e => e.Item).Reverse().ToList());

@@ -22,6 +22,19 @@ public class InboxTopicsTests : IAsyncLifetime
     }
 
     [Fact]
+    public async Task TheComposeTopicsProjectMessagesAndRfiConversationOpenTheProjectsThreadAndTheQuestion()
+    {
+        await SignInAsync("manager@northwind.test", "manager1", data => data.Replace("\"CEOReport\" ]", "\"CEOReport\", \"RequestForInformation\" ]"));
+        _session.Act("tap Inbox", "tap ic_plus.png", "tap Lakeside Remodel / 12 Lake Road", "tap Project messages");
+        _session.Until("row [3] Lakeside Remodel");
+        Assert.Contains("Demolition starts Monday.", _session.Act("tap 4"));
+
+        _session.Act("back", "back", "tap RFI conversation");
+        _session.Until("Question: Which tile colour for the backsplash?");
+        Assert.Contains("==== Question: Which tile colour for the backsplash? ====", _session.Act("tap 4"));
+    }
+
+    [Fact]
     public async Task AToDosConversationIsTitledWithTheToDo()
     {
         await SignInAsync("manager@northwind.test", "manager1", data => data.Replace("\"Comments\": [", "\"Comments\": [ { \"CommentOId\": 505, \"CommentFK\": 1301, "
