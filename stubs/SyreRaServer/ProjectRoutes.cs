@@ -765,7 +765,7 @@ public static partial class Program
         {
             var p = Of(u, r.ProjectId);
             if (p is null || string.IsNullOrWhiteSpace(r.MessageText)) return new UpdateCommentOperationResult { ValidationError = true, ValidationErrorList = [0] };
-            var comment = NewComment(u, r.ThreadId > 0 ? r.ThreadId : r.BidRequestId, CommentType.Bid, r.MessageText, r.IsVisibleToClient, r.IsVisibleToPartner || u.UserType == UserType.Partner);
+            var comment = NewComment(u, r.ThreadId > 0 ? r.ThreadId : r.BidRequestId, CommentType.Bid, r.MessageText, r.IsVisibleToClient, r.IsVisibleToPartner || r.SendToAllBidders || u.UserType == UserType.Partner);
             p.Comments.Add(comment);
             return new UpdateCommentOperationResult { ItemId = comment.CommentOId };
         });

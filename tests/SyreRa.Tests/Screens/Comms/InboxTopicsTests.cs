@@ -43,4 +43,17 @@ public class InboxTopicsTests : IAsyncLifetime
 
         Assert.Contains("Order cabinet hardware / Hardware to match the pulls", _session.Until("Hardware to match the pulls"));
     }
+
+    [Fact]
+    public async Task ABidMessageSentToAllBiddersShowsForTheTradePartner()
+    {
+        await SignInAsync("manager@northwind.test", "manager1");
+        _session.Act("tap Inbox", "tap Lakeside Remodel / You", "tap Lakeside Remodel / We can build the cabinets for 9,800.");
+        _session.Act("tap Send to all bidders", "type Message = Site visit Friday.", "tap Send");
+        _session.Until("M / Site visit Friday.");
+        _session.Act("back", "back", "tap More", "tap Sign out", "type Email = partner@example.test", "type Password = partner1", "tap Sign In");
+
+        _session.Act("tap Inbox", "tap Lakeside Remodel / Maria Manager");
+        Assert.Contains("Lakeside Remodel / Site visit Friday.", _session.Until("Site visit Friday."));
+    }
 }
