@@ -1,11 +1,13 @@
 // Stand-in for the company's server: the JSON API under /api/ that Core's services post to (each
-// answer computed from the request and the in-memory state), and the web-view pages, which answer
-// with a plain page naming the route and its parameters.
+// answer computed from the request and the in-memory state), the files uploaded and the documents
+// the data file names, and the web-view pages, which answer with a plain page naming the route and
+// its parameters.
 // Start: dotnet run --project stubs/SyreRaServer [-- [http://127.0.0.1:5080 | --urls URL] [--data FILE]];
 // the app reaches it when SYRERA_SERVER holds the same address (ClientConstants.Init, Debug).
 using Microsoft.AspNetCore.Builder;
 using Microsoft.AspNetCore.Http;
 using Microsoft.AspNetCore.Routing;
+using Microsoft.AspNetCore.StaticFiles;
 using Microsoft.Extensions.Logging;
 using Newtonsoft.Json;
 using SyreRa.Core.Entities.Constants;
@@ -60,6 +62,8 @@ public static partial class Program
 
         // Files uploaded through FilesService/UploadFiles.
         app.MapGet("/files/{id:int}", (int id) => state.Files.TryGetValue(id, out var bytes) ? Results.Bytes(bytes, "application/octet-stream") : Results.NotFound());
+        // Documents the data file names as documents/NAME.
+        app.MapGet("/documents/{name}", Document);
         app.MapFallback("{**path}", (HttpContext http) => http.Request.Path.StartsWithSegments("/api") ? Results.NotFound() : WebViewPage(http.Request));
         return app;
     }
@@ -96,6 +100,19 @@ public static partial class Program
 
     private static string OnThisServer(HttpContext http, string url) =>
         url is null || Uri.IsWellFormedUriString(url, UriKind.Absolute) ? url : $"{http.Request.Scheme}://{http.Request.Host}/{url.TrimStart('/')}";
+
+    /// <summary>
+    /// A document the data file names by the relative path documents/NAME: the file of that name
+    /// in the documents folder beside the program (a seeded PDF is a small real PDF there), of the
+    /// type its extension tells.
+    /// </summary>
+    private static IResult Document(string name)
+    {
+        var path = Path.Combine(AppContext.BaseDirectory, "documents", name);
+        return File.Exists(path)
+            ? Results.File(path, new FileExtensionContentTypeProvider().TryGetContentType(name, out var type) ? type : "application/octet-stream")
+            : Results.NotFound();
+    }
 
     private static IResult WebViewPage(HttpRequest request)
     {

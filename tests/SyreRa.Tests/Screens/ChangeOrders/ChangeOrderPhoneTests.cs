@@ -130,12 +130,18 @@ public class ChangeOrderPhoneTests : IAsyncLifetime
         Assert.Equal(["Erik Employee"], _session.Read(service.GetChangeOrderDetails(deck.ChangeOrderId)).ChangeOrderDetails.NotificationRecipients.Select(r => r.DisplayName));
     }
 
+    /// <summary>
+    /// The seeded file opens, and shares as the PDF it is.
+    /// </summary>
     [Fact]
     public void AChangeOrdersFileOpens()
     {
         OpenPantryShelving("manager@northwind.test", "manager1");
         Assert.Matches(@"tap \[\d+\] ic_share.png\s+tap \[\d+\] ic_download.png\s+tap \[\d+\] ic_close.png", _session.Act("tap Pantry plan.pdf"));
         Assert.IsType<FileDisplayWebViewPage>(_session.Phone.CurrentPage);
+
+        var shared = Regex.Match(_session.Act("tap ic_share.png"), @"\[share\] (.+)$", RegexOptions.Multiline).Groups[1].Value;
+        Assert.StartsWith("%PDF-", File.ReadAllText(shared));
     }
 
     /// <summary>
