@@ -112,8 +112,11 @@ public static partial class Program
             .Select(id => new ProjectEntity { ItemId = id, ItemType = ItemType.Bid, ItemName = ItemName(p, workItems, id), DisplayedItemName = $"Bid: {ItemName(p, workItems, id)}" })
     ];
 
-    private static ProjectCountInfo Counts(ServerProject p) => new()
+    private static ProjectCountInfo Counts(ServerProject p, List<ServerWorkItem> workItems) => new()
     {
+        // The project's open warranty items not yet late.
+        WarrantyUpcomingCount = workItems.Select(w => w.Item).Count(i => i.ProjectId == p.Info.ProjectId && i.TaskItemType == ItemType.WarrantyItem
+            && StateOf(i.FinishDate, i.PercentComplete) is TaskItemState.DueToday or TaskItemState.DueAfter),
         ScheduleOverdueCount = p.ScheduleTasks.Count(t => StateOf(t.FinishDate, t.PercentComplete) == TaskItemState.Late),
         ChangeOrdersAwaitingApprovalCount = p.ChangeOrders.Count(c => c.Status is ChangeOrderStatusType.Pending or ChangeOrderStatusType.Submitted),
         SelectionUpComingCount = p.Selections.Count(s => s.IsMandatory && !(s.SelectionOptionList ?? []).Any(o => o.IsSelected)),
@@ -156,7 +159,7 @@ public static partial class Program
         Post<ProjectListRequest>(project, "GetProjectsWithContractor", state, (r, u) => Listed(u, 0, r.ProjectStatuses).Select(p => p.Info).ToList());
         Post<ProjectIdListRequest>(project, "GetProjectsForUserTotalsCount", state, (r, u) => (r.ProjectIds ?? []).Select(id => Of(u, id)).Where(p => p is not null).Select(p =>
         {
-            var counts = Counts(p);
+            var counts = Counts(p, state.Data.WorkItems);
             return new ProjectStatusInfo
             {
                 ProjectId = p.Info.ProjectId,
@@ -199,7 +202,7 @@ public static partial class Program
         Post<ProjectBaseRequest>(project, "GetProjectOverview", state, (r, u) =>
         {
             if (Of(u, r.ProjectId) is not { } p) return Missing();
-            var counts = Counts(p);
+            var counts = Counts(p, state.Data.WorkItems);
             var menu = Copy(p.MenuItems);
             foreach (var item in menu)
                 (item.OverDueCount, item.UpcomingCount) = item.MenuItemType switch
@@ -218,7 +221,7 @@ public static partial class Program
                 FinancialStructure = p.Financials.FinancialStructure
             };
         });
-        Post<ProjectBaseRequest>(project, "GetProjectCountInfo", state, (r, u) => Of(u, r.ProjectId) is { } p ? Counts(p) : Missing());
+        Post<ProjectBaseRequest>(project, "GetProjectCountInfo", state, (r, u) => Of(u, r.ProjectId) is { } p ? Counts(p, state.Data.WorkItems) : Missing());
         Post<ProjectBaseRequest>(project, "GetClientPermissionsForProject", state, (r, u) => Of(u, r.ProjectId) is { } p
             ? new ProjectClientPermissions { IsScheduleCalendarVisibleToClients = p.IsScheduleCalendarVisibleToClients } : Missing());
         Post<MediaUploadSettingsRequest>(project, "GetUserMediaUploadSettingsForProject", state, (r, u) => Of(u, r.ProjectId) is { } p

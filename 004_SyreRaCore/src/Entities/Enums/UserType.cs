@@ -5,7 +5,6 @@ public enum UserType
     Contractor,
     Partner,
     Client,
-    Builder,
     CBUser,
     ContractorUser,
     PartnerUser,
@@ -35,5 +34,7 @@ public enum UserType
     // Project info's name for the contractor's users, to whom it shows the project's clients.
     Owner = Contractor,
     // The change order's name for the client who approves and pays it.
-    OwnerOrConsumer = Client
+    OwnerOrConsumer = Client,
+    // The contractor's users as the schedule, its assignees, change orders and warranties name them.
+    Builder = Contractor
 }

@@ -36,13 +36,13 @@ public class SchedulePhoneTests : IAsyncLifetime
     public void ATaskIsAddedWithAnAssigneeAndAPredecessor()
     {
         OpenSchedule("manager@northwind.test", "manager1", "Schedule / 1");
-        // The list's toolbar: the calendar icon, then the add icon (after the five tabs).
+        // The calendar's toolbar: the list icon, then the add icon (after the five tabs).
         _session.Act("tap 7");
         Assert.Contains(PhoneSession.Translation("NoAssignees"), _session.Until(PhoneSession.Translation("NoAssignees")));
         _session.Act("type taskNameEntry = Tile", "tap " + PhoneSession.Translation("Edit"));
-        _session.Until("Maria Manager");
-        _session.Act("tap Maria Manager", "tap " + PhoneSession.Translation("Done"));
-        // The assignee's confirmation image takes a tap: confirmed becomes unconfirmed.
+        _session.Until("Paul Partner");
+        _session.Act("tap Paul Partner", "tap " + PhoneSession.Translation("Done"));
+        // A trade partner's confirmation image takes a tap: confirmed becomes unconfirmed.
         _session.Until("ic_confirmed.png");
         Assert.Contains("ic_unconfirmed.png", _session.Act("tap ic_confirmed.png"));
         _session.Act("tap " + PhoneSession.Translation("Done"));
@@ -58,7 +58,7 @@ public class SchedulePhoneTests : IAsyncLifetime
 
         var screen = _session.Until("3 - Framing inspection / Mon, Dec 14, 2026");
         Assert.IsType<NewScheduleTaskDetailsPage>(_session.Phone.CurrentPage);
-        Assert.Contains("MM / Maria Manager", screen);
+        Assert.Contains("PP / Paul Partner", screen);
         Assert.Contains("3 - Framing inspection / Mon, Dec 14, 2026", screen);
 
         var service = _session.Phone.Services.GetRequiredService<IScheduleService>();
@@ -161,7 +161,10 @@ public class SchedulePhoneTests : IAsyncLifetime
     [Fact]
     public void TheContractorGetsTheTasksWebDetails()
     {
+        // The contractor's schedule opens on the calendar; its toolbar's list icon shows the list.
         OpenSchedule("manager@northwind.test", "manager1", "Schedule / 1");
+        _session.Act("tap ic_list_unordered.png");
+        _session.Until("2 Rough plumbing");
         _session.Act("tap 2 Rough plumbing");
 
         Assert.IsType<TaskDetailsPage>(_session.Phone.CurrentPage);

@@ -12,11 +12,13 @@ using SyreRa.Core.Repositories.Projects;
 using SyreRa.Core.Services;
 using SyreRa.Tests.Core;
 using SyreRa.Tests.Screens.Start;
+using SyreRa.Tests.Start;
 using SyreRa.UI.Entities.DataTransfer.MainTabs.Projects;
 using SyreRa.UI.Entities.Interfaces;
 using SyreRa.UI.Entities.Interfaces.Common;
 using SyreRa.UI.Entities.Interfaces.Navigation;
 using SyreRa.UI.Entities.PageModels.MainTabs.Projects;
+using SyreRa.UI.Pages.MainTabs.Projects.Schedule;
 
 namespace SyreRa.Tests.Screens.Projects;
 
@@ -59,5 +61,37 @@ public class ProjectOverviewTests : IAsyncLifetime
         Assert.Contains("Change Orders", model.MenuItems.Select(m => m.Name));
         Assert.Equal(101, current.ProjectId);
         Assert.Equal("Change Order", current.ProjectChangeOrderSingularName);
+    }
+}
+
+/// <summary>
+/// A project's overview on the phone stand-in against the server stand-in.
+/// </summary>
+[Collection(nameof(StartTests))]
+public class ProjectOverviewPhoneTests : IAsyncLifetime
+{
+    private PhoneSession _session;
+
+    // Lakeside Remodel has a warranty item due in a month.
+    public async Task InitializeAsync() => _session = await PhoneSession.StartAsync("project-overview", data => data.Replace(
+        "{ \"AssigneeId\": 4,", "{ \"AssigneeId\": 2, \"AssigneeUserType\": \"Contractor\", \"Item\": { \"ItemId\": 1401, \"ItemName\": \"Loose cabinet door\", " +
+        $"\"ProjectId\": 101, \"TaskItemType\": \"WarrantyItem\", \"FinishDate\": \"{DateTime.UtcNow.AddDays(30):yyyy-MM-dd}\" }} }}, {{ \"AssigneeId\": 4,"));
+
+    public async Task DisposeAsync() => await _session.DisposeAsync();
+
+    /// <summary>
+    /// The contractor's users see the upcoming warranty items counted, and their schedule opens on
+    /// the calendar the first time.
+    /// </summary>
+    [Fact]
+    public void TheManagersWarrantyCountsUpcomingItemsAndTheScheduleOpensOnTheCalendar()
+    {
+        _session.SignIn("manager@northwind.test", "manager1");
+        _session.Until("Lakeside Remodel / 12 Lake Road");
+        _session.Act("tap Lakeside Remodel / 12 Lake Road");
+        Assert.Contains("Warranty / 1", _session.Until("Warranty / 1"));
+
+        _session.Act("tap Schedule / 1");
+        Assert.IsType<ScheduleCalendarPage>(_session.Phone.CurrentPage);
     }
 }
