@@ -35,9 +35,11 @@ public class Screen(Phone phone)
         if (NavigationPage.GetTitleView(page) is View titleView) View(titleView);
         foreach (var item in page.ToolbarItems)
         {
+            // An item with neither text nor icon (a hidden one whose icon was cleared) shows nothing.
+            if (string.IsNullOrEmpty(item.Text) && item.IconImageSource is null or { IsEmpty: true }) continue;
             // An item with an icon and no text shows its icon.
             var name = string.IsNullOrEmpty(item.Text) && item.IconImageSource is FileImageSource { File.Length: > 0 } icon ? icon.File : item.Text ?? item.AutomationId;
-            Line("toolbar " + Target(name, name, _ => { ((IMenuItemController)item).Activate(); return true; }));
+            Line("toolbar " + Target(item.IsEnabled ? name : $"{name} (disabled)", name, _ => { if (!item.IsEnabled) return false; ((IMenuItemController)item).Activate(); return true; }));
         }
         depth = 0;
         View(page);
@@ -439,8 +441,17 @@ public class Screen(Phone phone)
         {
             return kind(targets[number - 1].Element) ? targets[number - 1] : default;
         }
-        var match = candidates.FirstOrDefault(t => string.Equals(t.Text, target, StringComparison.OrdinalIgnoreCase));
-        if (match.Act == null) match = candidates.FirstOrDefault(t => t.Text.Contains(target, StringComparison.OrdinalIgnoreCase));
+        var match = LandedOn(candidates.Where(t => string.Equals(t.Text, target, StringComparison.OrdinalIgnoreCase)).ToList());
+        if (match.Act == null) match = LandedOn(candidates.Where(t => t.Text.Contains(target, StringComparison.OrdinalIgnoreCase)).ToList());
         return match;
     }
+
+    /// <summary>
+    /// Of the targets that show the same text, the one the finger lands on: the first that holds
+    /// no later button or row (a row's button rather than the row, a row rather than the page
+    /// around the list); a row itself taps its own tappable view.
+    /// </summary>
+    static (string Text, Func<string, bool> Act, Element Element) LandedOn(List<(string Text, Func<string, bool> Act, Element Element)> matches) =>
+        matches.Where((outer, i) => outer.Element == null || !matches.Skip(i + 1).Any(inner =>
+            (inner.Element is Button || inner.Element?.Parent is ViewCell or ItemsView) && Ancestors(inner.Element).Contains(outer.Element))).FirstOrDefault();
 }

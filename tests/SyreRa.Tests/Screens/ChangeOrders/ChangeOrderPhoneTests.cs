@@ -177,7 +177,7 @@ public class ChangeOrderPhoneTests : IAsyncLifetime
         Assert.Contains("Pantry plan.pdf / 2.5 MB", shown);
         Assert.DoesNotContain("MB MB", shown);
 
-        _session.Act("tap 7", "tap Next");
+        _session.Act("tap ic_unconfirmed.png", "tap Next");
         _session.Until("signaturePadDisplay");
         _session.Act("sign signaturePadDisplay", "tap Approve");
         Assert.Contains("Add pantry shelving / Approved / 2,400.00", _session.Until("Add pantry shelving / Approved"));

@@ -65,7 +65,8 @@ public class SelectionsAndMediaPhoneTests : IAsyncLifetime
     {
         OpenProjectItem("Purchase Orders");
         _session.Act(FirstToolbarItem(_session.Until("PO-1 Plumbing rough-in")), "type Title = Tile delivery");
-        _session.Act(Button(_session.Until("Add photos"), "Add photos"), "tap Add labels", "tap Progress", "tap Done");
+        _session.Until("Add photos");
+        _session.Act("tap Add photos", "tap Add labels", "tap Progress", "tap Done");
         Assert.Matches(@"==== Attach photos ====[\s\S]*row \[\d+\] Progress", _session.Screen.Render());
 
         Assert.Contains("(image)", _session.Act("tap Select photos", "answer Choose picture", "choose photo.png"));
@@ -105,11 +106,6 @@ public class SelectionsAndMediaPhoneTests : IAsyncLifetime
         _session.Until(item);
         _session.Act("tap " + item);
     }
-
-    /// <summary>
-    /// "tap N" for the button with this text (a list row shows the same text).
-    /// </summary>
-    private static string Button(string screen, string text) => "tap " + Regex.Match(screen, $@"button \[(\d+)\] {text}").Groups[1].Value;
 
     /// <summary>
     /// "tap N" for the first toolbar item on the screen.
