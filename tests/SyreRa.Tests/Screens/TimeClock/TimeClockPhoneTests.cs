@@ -124,12 +124,21 @@ public class TimeClockPhoneTests : IAsyncLifetime
     [Fact]
     public async Task AnOpenEntryWithoutAProjectShowsNoProject()
     {
-        var start = DateTime.UtcNow.AddHours(-1).ToString("o");
-        await _session.DisposeAsync();
-        _session = await PhoneSession.StartAsync("time-clock", data => data.Replace("\"TimeEntries\": [", "\"TimeEntries\": [{\"TimeEntryId\": 1003, \"UserId\": 2, " +
-            $"\"ContractorId\": 1, \"ProjectId\": -1, \"CostCodeId\": 10, \"ContractorTimeEntryTypeId\": 1, \"StartTime\": \"{start}\", \"StartTimeUtc\": \"{start}\"}},"));
-        OpenTimeClock("employee");
+        await StartClockedInWithoutAProjectAsync();
         Assert.Matches(@"Project / No Project[\s\S]*button \[\d+\] Clock out", _session.Until("Clock out", "Project / No Project"));
+    }
+
+    /// <summary>
+    /// Add entry, opened while clocked in on the server, fills the activity and time type.
+    /// </summary>
+    [Fact]
+    public async Task AnEntryAddedWhileClockedInHasTheDefaultActivityAndTimeType()
+    {
+        await StartClockedInWithoutAProjectAsync();
+        _session.Until("Clock out");
+        _session.Act("tap ic_plus.png");
+
+        Assert.Contains("Time type / Regular", _session.Until("Activity / 01 Site work", "Time type / Regular"));
     }
 
     /// <summary>
@@ -176,6 +185,18 @@ public class TimeClockPhoneTests : IAsyncLifetime
         _session.Until("Main Street Office");
         Assert.NotNull(entries.EntriesDisplayList[0].First().EndTime);
         Assert.True(entries.EntriesDisplayList[0].First().IsSynced);
+    }
+
+    /// <summary>
+    /// The employee's Clock tab, opened on a new start with an open entry without a project.
+    /// </summary>
+    private async Task StartClockedInWithoutAProjectAsync()
+    {
+        var start = DateTime.UtcNow.AddHours(-1).ToString("o");
+        await _session.DisposeAsync();
+        _session = await PhoneSession.StartAsync("time-clock", data => data.Replace("\"TimeEntries\": [", "\"TimeEntries\": [{\"TimeEntryId\": 1003, \"UserId\": 2, " +
+            $"\"ContractorId\": 1, \"ProjectId\": -1, \"CostCodeId\": 10, \"ContractorTimeEntryTypeId\": 1, \"StartTime\": \"{start}\", \"StartTimeUtc\": \"{start}\"}},"));
+        OpenTimeClock("employee");
     }
 
     /// <summary>

@@ -694,6 +694,8 @@ public sealed class NewTimeClockViewModel : NavigatingViewModel, INewTimeClockVi
     {
         LogEvent("LoadingClockOutPage", UserData.UserId.ToString());
         var entry = _currentTimeClockData.CurrentEntry;
+        if (IsRequiredDataPresent(_currentTimeClockData))
+            UpdateDefaultSelectedIds();
         SetSelectedProject(entry.ProjectId.GetValueOrDefault(), entry.ProjectName);
         SetSelectedActivity(entry.CostCodeId.GetValueOrDefault(), entry.CostCodeName);
         SetSelectedEntryType(entry.ContractorTimeEntryTypeId.GetValueOrDefault());
@@ -1213,7 +1215,7 @@ public sealed class NewTimeClockViewModel : NavigatingViewModel, INewTimeClockVi
     /// <summary>
     /// -99999999 is the "never saved" default. Activity and entry type fall back to the first
     /// available item when the saved id is missing from the current lists, so both lists must be
-    /// non-empty; DisplayClockInViewAsync checks that first. The project gets no such fallback and
+    /// non-empty; DisplayClockInViewAsync and DisplayClockOutViewAsync check that first. The project gets no such fallback and
     /// ends up as "No Project".
     /// </summary>
     private void UpdateDefaultSelectedIds()
