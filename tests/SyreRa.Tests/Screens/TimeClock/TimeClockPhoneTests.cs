@@ -118,6 +118,24 @@ public class TimeClockPhoneTests : IAsyncLifetime
     }
 
     /// <summary>
+    /// A manager's search of the Entries by project, with an entry without a project listed,
+    /// lists that project's entries.
+    /// </summary>
+    [Fact]
+    public void AManagersSearchByProjectPassesOverAnEntryWithoutAProject()
+    {
+        _session.SignIn("manager@northwind.test", "manager1");
+        _session.Read(_session.Phone.Services.GetRequiredService<ITimeClockService>().ClockIn(new TimeClockEntry { UserId = 2, CostCodeId = 11, ContractorTimeEntryTypeId = 1 }));
+        _session.Until("Time clock");
+        _session.Act("tap Time clock", "tap Entries");
+        _session.Until("Erik Employee - No project");
+
+        var shown = _session.Act("type Search by project = Lakeside");
+        Assert.Contains("Erik Employee - Lakeside Remodel", shown);
+        Assert.DoesNotContain("Erik Employee - Main Street Office", shown);
+    }
+
+    /// <summary>
     /// An open entry clocked in with No Project (id -1, as the Clock tab sends it), on a phone that
     /// did not make it, shows No Project on the Clock tab.
     /// </summary>

@@ -2,5 +2,5 @@ namespace SyreRa.Core.Entities.Responses.TimeClock;
 
 public class TimeClockDayEntries
 {
-    public List<TimeClockDayEntry> EntryDayList { get; set; }
+    public List<TimeClockDayEntry> EntryDayList { get; set; } = [];
 }

@@ -482,7 +482,7 @@ public class TimeClockEntriesViewModel : NavigatingViewModel, ITimeClockEntriesV
                 var employeeName = (entryDay.UserFirstName + " " + entryDay.UserLastName).ToLowerInvariant();
                 // Uses non-short-circuit & on bools; the result equals &&.
                 var isInNoProject = entryDay.ProjectName.IsBlank() & isSearchingNoProject;
-                var isInProject = entryDay.ProjectName.Contains(searchString, StringComparison.OrdinalIgnoreCase);
+                var isInProject = entryDay.ProjectName?.Contains(searchString, StringComparison.OrdinalIgnoreCase) == true;
                 var isInCostCode = entryDay.CostCodeName.Contains(searchString, StringComparison.OrdinalIgnoreCase);
                 // Names are searchable only for managers, since others see just their own entries.
                 var isInEmployee = ShowSearchBar && employeeName.Contains(searchString, StringComparison.OrdinalIgnoreCase);
