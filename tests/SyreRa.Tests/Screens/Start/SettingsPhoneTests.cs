@@ -137,6 +137,18 @@ public class SettingsPhoneTests : IAsyncLifetime
     }
 
     [Fact]
+    public async Task NotificationsTurnedOffStayOffAtTheNextStart()
+    {
+        await SignInAsync("manager@northwind.test", "manager1");
+        var toggle = Regex.Match(_session.Act("tap More", "tap Notifications"), @"switch \[(\d+)\]").Groups[1].Value;
+        _session.Act($"tap {toggle}");
+        await _session.RestartAsync();
+        _session.Until("[5] More");
+
+        Assert.Matches(@"switch \[\d+\] off(?![\s\S]*alert)", _session.Act("tap More", "tap Notifications"));
+    }
+
+    [Fact]
     public async Task TheProjectsSearchBarShowsItsPlaceholderAndTheCommunitysBackArrowItsIconAndGoesBackToMore()
     {
         await SignInAsync("manager@northwind.test", "manager1");

@@ -190,9 +190,6 @@ public class NotificationSettingsPageViewModel : NavigatingViewModel, INotificat
                 _pushNotificationSettings = (tempSettings is null || tempSettings.CurrentUserId == -1 || tempSettings.NotificationSettingId == -1)
                     ? await _settingsService.GetPushNotificationSettings()
                     : tempSettings;
-
-                if (_pushNotificationSettings.IsNotNull() && _pushNotificationSettings.CurrentUserId != -1 && _pushNotificationSettings.NotificationSettingId != -1)
-                    _pushNotificationSettings.NotificationPaused = !_notificationHelper.AreNotificationsPermittedAsync().Result;
             }
 
             if (_pushNotificationSettings.IsNull() || UserInfo.IsNull())
