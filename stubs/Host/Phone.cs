@@ -182,7 +182,10 @@ public class Phone
     public void Load(WebView webView)
     {
         var url = (webView.Source as UrlWebViewSource)?.Url;
-        if (url == null || (webPages.TryGetValue(webView, out var loaded) && loaded == url)) return;
+        // A web view asked to reload loads its address again, as the platform view does.
+        var reload = webView as SyreRa.Components.Web.HybridWebView is { ShouldReloadWebView: true } hybrid ? hybrid : null;
+        if (url == null || (reload == null && webPages.TryGetValue(webView, out var loaded) && loaded == url)) return;
+        if (reload != null) (reload.ShouldReloadWebView, reload.NavigationFailed, reload.IsLoading) = (false, false, true);
         webPages.AddOrUpdate(webView, url);
         Task.Run(async () =>
         {

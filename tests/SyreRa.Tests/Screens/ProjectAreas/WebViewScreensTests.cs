@@ -5,6 +5,7 @@ using SyreRa.Core.Entities.Shared;
 using SyreRa.Core.Initializers;
 using SyreRa.Tests.Core;
 using SyreRa.Tests.Screens.Start;
+using SyreRa.Tests.Start;
 using SyreRa.UI.Entities.Interfaces.Common;
 using SyreRa.UI.Entities.Interfaces.Navigation;
 using SyreRa.UI.Entities.PageModels;
@@ -67,5 +68,32 @@ public class WebViewScreensTests : IAsyncLifetime
             var page = await browser.GetStringAsync(screens[i].Url);
             Assert.Contains($"mobile/{routes[i]}?projectoid=101", page, StringComparison.OrdinalIgnoreCase);
         }
+    }
+}
+
+/// <summary>
+/// A project's web-view screen on the phone stand-in against the server stand-in.
+/// </summary>
+[Collection(nameof(StartTests))]
+public class WebViewScreensPhoneTests : IAsyncLifetime
+{
+    private PhoneSession _session;
+
+    public async Task InitializeAsync() => _session = await PhoneSession.StartAsync("web-view-screens");
+
+    public async Task DisposeAsync() => await _session.DisposeAsync();
+
+    [Fact]
+    public void AScreenThatFailedOfflineLoadsOnRetryOnceOnline()
+    {
+        _session.SignIn("client@example.test", "client1");
+        _session.Until("Files");
+        _session.Act("network off", "tap Files");
+        _session.Until("Retry");
+
+        _session.Act("network on", "tap Retry");
+        var shown = _session.Until("[web page loaded]");
+        Assert.Contains("[web page loaded]", shown);
+        Assert.DoesNotContain("Retry", shown);
     }
 }

@@ -57,6 +57,8 @@ public class WebViewControl : ContentView
             AutomationId = "retryButtonAction"
         };
         retry.SetBinding(Button.CommandProperty, new Binding(nameof(RetryCommand), source: this));
+        // The platform view loads the page again when asked to reload.
+        retry.Clicked += (_, _) => WebView.ShouldReloadWebView = true;
         retry.SetBinding(IsVisibleProperty, new Binding(nameof(HybridWebView.NavigationFailed), source: WebView));
 
         var offlineIcon = new Image { HeightRequest = 120 };
