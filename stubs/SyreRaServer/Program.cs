@@ -212,6 +212,7 @@ public static partial class Program
             {
                 state.DeviceSettingIds[r.MobileDeviceIdentifier ?? ""] = id = state.NextId();
                 state.DeviceTriggers[id] = [NotificationTriggerType.TypeAll];
+                state.SaveDeviceSettings(id);
             }
             return new DevicePushNotificationSettingsResult
             {
@@ -225,12 +226,14 @@ public static partial class Program
         {
             if (!state.DeviceTriggers.ContainsKey(r.NotificationSettingId)) return Refused();
             state.DeviceTriggers[r.NotificationSettingId] = r.NotificationTriggerTypeList ?? [];
+            state.SaveDeviceSettings(r.NotificationSettingId);
             return Done(r.NotificationSettingId);
         });
         Post<DevicePushNotificationPauseRequest>(settings, "UpdateDevicePushNotificationPause", state, (r, _) =>
         {
             if (!state.DeviceSettingIds.TryGetValue(r.MobileDeviceIdentifier ?? "", out var id)) return Refused();
             state.DevicePaused[id] = r.Paused;
+            state.SaveDeviceSettings(id);
             return Done(id);
         });
         Post<DevicePushNotificationProjectGroupRequest>(settings, "UpdateDevicePushDefaultProjectSetting", state, (r, _) =>
@@ -238,6 +241,7 @@ public static partial class Program
             if (!state.DeviceSettingIds.TryGetValue(r.MobileDeviceIdentifier ?? "", out var id)) return Refused();
             state.DeviceDefaultProjectGroup[id] = r.ProjectGroupId;
             state.DeviceSourceType[id] = r.NotificationSourceType;
+            state.SaveDeviceSettings(id);
             return Done(id);
         });
         // A project or conversation without its own setting follows the device's.
@@ -273,6 +277,7 @@ public static partial class Program
             state.DeviceTriggers[id] = [NotificationTriggerType.TypeAll];
             state.DeviceSourceType.Remove(id);
             state.DeviceDefaultProjectGroup.Remove(id);
+            state.SaveDeviceSettings(id);
             return Done(id);
         });
     }

@@ -26,7 +26,8 @@ public class State
     public Dictionary<string, string> Devices { get; } = [];
 
     /// <summary>
-    /// Push settings by setting id; a device gets its id the first time it asks.
+    /// Push settings by setting id; a device gets its id the first time it asks; kept in the
+    /// token file too.
     /// </summary>
     public Dictionary<string, int> DeviceSettingIds { get; } = [];
     public Dictionary<int, List<NotificationTriggerType>> DeviceTriggers { get; } = [];
@@ -42,7 +43,8 @@ public class State
     /// <summary>
     /// The sign-in tokens issued, one "token user-id" a line, in a file beside the data, so a
     /// phone signed in before stays signed in when the server starts again; the devices
-    /// registered and unregistered are lines "device id pns-token" and "undevice id" there.
+    /// registered and unregistered are lines "device id pns-token" and "undevice id" there, and
+    /// their push settings lines "settings ...".
     /// </summary>
     private readonly string _tokenFile;
     private static readonly object TokenFileLock = new();
@@ -58,6 +60,13 @@ public class State
                         Devices[device] = pnsToken;
                     else if (line is ["undevice", var gone])
                         Devices.Remove(gone);
+                    else if (line is ["settings", var setting, var settingDevice, var json] && int.TryParse(setting, out var id))
+                    {
+                        (DeviceTriggers[id], DevicePaused[id], DeviceDefaultProjectGroup[id], DeviceSourceType[id]) =
+                            JsonConvert.DeserializeObject<(List<NotificationTriggerType>, bool, int, NotificationSourceType)>(json);
+                        DeviceSettingIds[settingDevice] = id;
+                        _nextId = Math.Max(_nextId, id);
+                    }
                     else if (line.Length == 2 && int.TryParse(line[1], out var userId) && User(userId) is { } user)
                         _tokens[line[0]] = user;
     }
@@ -118,6 +127,18 @@ public class State
         Devices[device] = pnsToken;
         lock (TokenFileLock)
             File.AppendAllText(_tokenFile, $"device {device} {pnsToken}\n");
+    }
+
+    /// <summary>
+    /// A device's push settings, as a line "settings id device json" in the token file, so they
+    /// are there when the server starts again.
+    /// </summary>
+    public void SaveDeviceSettings(int id)
+    {
+        var json = JsonConvert.SerializeObject((DeviceTriggers[id], DevicePaused.GetValueOrDefault(id), DeviceDefaultProjectGroup.GetValueOrDefault(id),
+            DeviceSourceType.GetValueOrDefault(id, NotificationSourceType.AllUserProjects)));
+        lock (TokenFileLock)
+            File.AppendAllText(_tokenFile, $"settings {id} {DeviceSettingIds.First(d => d.Value == id).Key} {json}\n");
     }
 
     public bool UnregisterDevice(string device)

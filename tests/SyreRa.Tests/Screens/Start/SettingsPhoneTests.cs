@@ -149,6 +149,16 @@ public class SettingsPhoneTests : IAsyncLifetime
     }
 
     [Fact]
+    public async Task NotificationsTurnedOffAndOnAfterTheServerStartsAgainSaveWithoutAnError()
+    {
+        await SignInAsync("manager@northwind.test", "manager1");
+        var toggle = Regex.Match(_session.Act("tap More", "tap Notifications"), @"switch \[(\d+)\]").Groups[1].Value;
+        await _session.RestartServerAsync();
+
+        Assert.Matches(@"switch \[\d+\] on(?![\s\S]*alert)", _session.Act($"tap {toggle}", $"tap {toggle}"));
+    }
+
+    [Fact]
     public async Task TheProjectsSearchBarShowsItsPlaceholderAndTheCommunitysBackArrowItsIconAndGoesBackToMore()
     {
         await SignInAsync("manager@northwind.test", "manager1");
