@@ -34,7 +34,12 @@ public sealed class ServerSession : IAsyncDisposable
 
     public static async Task<ServerSession> StartAsync()
     {
-        var server = SyreRa.Server.Program.Build(["http://127.0.0.1:0"]);
+        // A copy of the seed in the session's own folder, where the server keeps its tokens and
+        // the test device's push settings, so no other session or run sees them.
+        var data = Path.Combine(Path.GetTempPath(), "syrera-server-" + Guid.NewGuid().ToString("N"), "server-data.json");
+        Directory.CreateDirectory(Path.GetDirectoryName(data));
+        File.Copy(Path.Combine(AppContext.BaseDirectory, "server-data.json"), data);
+        var server = SyreRa.Server.Program.Build(["http://127.0.0.1:0", "--data", data]);
         await server.StartAsync();
         ClientConstants.BuildConfiguration ??= new MSBuildConfiguration { Configuration = BuildConfigurations.Debug };
 
