@@ -98,6 +98,26 @@ public class TimeClockPhoneTests : IAsyncLifetime
     }
 
     /// <summary>
+    /// An entry without a project opens for editing with No project, not the project last picked
+    /// on the Clock tab.
+    /// </summary>
+    [Fact]
+    public void AnEntryWithoutAProjectEditsWithNoProject()
+    {
+        OpenTimeClock("manager");
+        _session.Act("tap Project / No Project", "tap Lakeside Remodel", "tap Clock in", "answer Ok");
+        _session.Until("Clock out");
+        _session.Act("tap Clock out", "answer Ok");
+        _session.Read(_session.Phone.Services.GetRequiredService<ITimeClockService>().ClockIn(new TimeClockEntry { UserId = 2, CostCodeId = 11, ContractorTimeEntryTypeId = 1 }));
+        _session.Act("tap Entries");
+        _session.Until("Erik Employee - No project / 02 Framing");
+        _session.Act("tap Erik Employee - No project / 02 Framing");
+        _session.Until("Clock in / ");
+
+        Assert.Contains("Project / No project", _session.Act("tap Edit"));
+    }
+
+    /// <summary>
     /// The team member a manager filters the Entries by is applied on coming back from the filter
     /// page; with none of their entries the list says so.
     /// </summary>

@@ -701,9 +701,10 @@ public class AddEditTimeEntryPageViewModel : NavigatingViewModel, IAddEditTimeEn
         SelectedEmployeeName = _selectableItems?.AvailableEmployees.FirstOrDefault(i => i.TypeId == _currentEntry.UserId)?.Description;
         SelectedActivityName = _currentEntry.CostCodeName.IsBlank() ? _selectableItems?.AvailableActivities.FirstOrDefault(i => i.TypeId == _timeClockHelper.PreviouslySelectedActivityId)?.Description : _currentEntry.CostCodeName;
         SelectedEntryTypeName = _currentEntry.ContractorTimeEntryTypeName.IsBlank() ? _selectableItems?.AvailableEntryTypes.FirstOrDefault(i => i.TypeId == _timeClockHelper.PreviouslySelectedEntryTypeId)?.Description : _currentEntry.ContractorTimeEntryTypeName;
-        // Blank names fall back to the helper's previously selected ids. A project that is still
-        // unresolved shows the translated "No Project" text.
-        SelectedProjectName = (_currentEntry.ProjectName.IsBlank() ? _selectableItems?.AvailableProjects.FirstOrDefault(i => i.TypeId == _timeClockHelper.PreviouslySelectedProjectId)?.Description : _currentEntry.ProjectName) ?? GetTranslation("No Project");
+        // Blank names fall back to the helper's previously selected ids, and a blank project name
+        // to the entry's own project (a new entry's is the previously selected one). A project
+        // that is still unresolved shows the translated "No Project" text.
+        SelectedProjectName = (_currentEntry.ProjectName.IsBlank() ? _selectableItems?.AvailableProjects.FirstOrDefault(i => i.TypeId == _currentEntry.ProjectId)?.Description : _currentEntry.ProjectName) ?? GetTranslation("No Project");
         IsTimeZoneWarningVisible = IsEntryInDifferentTimeZone();
         IsTotalHoursNegative = false;
 
