@@ -94,7 +94,7 @@ public class Phone
             dialogsPage = Window.Page;
             SubscribeDialogs();
         }
-        foreach (var page in PageTree(Window.Page).Concat(Window.Navigation.ModalStack.SelectMany(PageTree)))
+        foreach (var page in PageTree(Window.Page).Concat(Window.Navigation.ModalStack.SelectMany(PageTree)).ToList())
         {
             if (!page.IsPlatformEnabled) page.IsPlatformEnabled = true;
         }
