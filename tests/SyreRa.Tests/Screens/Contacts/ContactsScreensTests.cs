@@ -98,7 +98,8 @@ public class ContactsScreensTests : IAsyncLifetime
     }
 
     /// <summary>
-    /// The project info page names a client by user id; the details show that user's contact.
+    /// The project info page names a client by user id; the details show that user's contact. A
+    /// user without a contact (Erik) then opens a page that fails to load, with no other's name.
     /// </summary>
     [Fact]
     public void AProjectsClientOpensTheClientsContactDetails()
@@ -114,6 +115,10 @@ public class ContactsScreensTests : IAsyncLifetime
         var details = _session.Until("Kick-off meeting");
         Assert.Contains("==== Clara Client ====", details);
         Assert.Contains("Mobile / 555-0101", details);
+
+        _session.Act("back");
+        ((NewProjectInfoPage)_session.Phone.CurrentPage).Model.ItemSelected.Execute(new ProjectUserInfo { UserOId = 2 });
+        Assert.DoesNotContain("Clara Client", _session.Until("An error occurred"));
     }
 
     [Fact]

@@ -143,6 +143,7 @@ public sealed class ContactDetailsPageViewModel : NavigatingViewModel, IContactD
                 _userOId = null;
                 break;
             case int userOId:
+                CurrentContact = new FullContactDisplayModel();
                 _userOId = userOId;
                 break;
             case ContactSettings settings:
