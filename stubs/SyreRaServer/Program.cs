@@ -173,7 +173,7 @@ public static partial class Program
         Post<TimeClockEntryRequest>(entries, "ClockIn", state, (r, user) => state.ClockIn(user, r.CurrentEntry, r.DidUpdateEntryOffline));
         Post<TimeClockEntryRequest>(entries, "ClockOut", state, (r, user) => state.ClockOut(user, r.CurrentEntry, r.DidUpdateEntryOffline));
         Post<SwitchTimeEntryRequest>(entries, "SwitchTimeEntry", state, (r, user) => state.Switch(user, r.TimeEntryToClockOut, r.TimeEntryToSwitch, r.DidSwitchEntryOffline));
-        Post<UdpateTimeClockEntryRequest>(entries, "UpdateTimeClockEntry", state, (r, user) => state.UpdateEntry(user, r.CurrentEntry, r.AdjustOverlappingEntry, r.ReasonForChange));
+        Post<UdpateTimeClockEntryRequest>(entries, "UpdateTimeClockEntry", state, (r, user) => state.UpdateEntry(user, r.CurrentEntry, r.AdjustOverlappingEntry, r.ReasonForChange, r.DidUpdateTimeEntryOffline));
         Post<BaseRequest>(entries, "GetTimeClockData", state, (_, user) => state.TimeClockData(user));
         Post<TimeClockDayEntriesRequest>(entries, "GetTimeEntries", state, (r, user) => state.DayEntries(user, r.StartDate, r.EndDate, r.EmployeeIdList, Can(user, "CanManageTimeClock")));
         Post<TimeClockEntryHistoryRequest>(entries, "GetTimeClockEntryDetails", state, (r, _) =>

@@ -304,9 +304,9 @@ public class State
     /// Edits an existing entry, or adds a new one (id -1); an edited entry as it was goes into its
     /// change history with what changed, the reason, who and when. An edit that overlaps another
     /// entry of the employee is refused unless the request asks to adjust the others, which are
-    /// then cut at the edited entry's edges.
+    /// then cut at the edited entry's edges. An entry made offline gives its times in UTC.
     /// </summary>
-    public OperationResult UpdateEntry(ServerUser caller, TimeClockEntry entry, bool adjustOverlapping, string reason)
+    public OperationResult UpdateEntry(ServerUser caller, TimeClockEntry entry, bool adjustOverlapping, string reason, bool offline)
     {
         var isNew = entry?.TimeEntryId == -1;
         var stored = isNew ? NewEntry(caller, entry) : FindEntry(entry, caller);
@@ -314,8 +314,8 @@ public class State
             return Refused(ValidationErrors.CanOnlyEditExistingEntries);
 
         var employee = User(stored.UserId.Value);
-        var start = entry.StartTime ?? entry.StartTimeUtc?.AddMilliseconds(OffsetMs(employee)) ?? stored.StartTime.Value;
-        var end = entry.EndTime;
+        var start = (offline ? null : entry.StartTime) ?? entry.StartTimeUtc?.AddMilliseconds(OffsetMs(employee)) ?? stored.StartTime.Value;
+        var end = offline ? entry.EndTime?.AddMilliseconds(OffsetMs(employee)) : entry.EndTime;
         if (end is not null && end <= start)
             return Refused(ValidationErrors.EndTimeMustBeAfterStartTime);
         if (start > DateTime.UtcNow.AddMilliseconds(OffsetMs(employee)).AddMinutes(1))

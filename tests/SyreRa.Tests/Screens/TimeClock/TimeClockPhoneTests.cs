@@ -186,8 +186,7 @@ public class TimeClockPhoneTests : IAsyncLifetime
     [Fact]
     public async Task AnEntryOfAnEmployeeInAnotherTimeZoneKeepsItsTimesWhenSaved()
     {
-        await _session.DisposeAsync();
-        _session = await PhoneSession.StartAsync("time-clock", data => data.Replace("\"LastName\": \"Employee\", \"GMTOffset\": 0", "\"LastName\": \"Employee\", \"GMTOffset\": -5"));
+        await StartWithTheEmployeeFiveHoursBehindAsync();
         _session.SignIn("manager@northwind.test", "manager1");
         _session.Until("Time clock");
         _session.Act("tap Time clock", "tap Entries");
@@ -223,6 +222,31 @@ public class TimeClockPhoneTests : IAsyncLifetime
         _session.Until("Main Street Office");
         Assert.NotNull(entries.EntriesDisplayList[0].First().EndTime);
         Assert.True(entries.EntriesDisplayList[0].First().IsSynced);
+    }
+
+    /// <summary>
+    /// A clock-in and clock-out made offline by an employee five hours behind UTC are on the
+    /// server with his local times once the alarm sends them.
+    /// </summary>
+    [Fact]
+    public async Task AnOfflineEntryOfAnEmployeeInAnotherTimeZoneIsSavedWithHisLocalTimes()
+    {
+        await StartWithTheEmployeeFiveHoursBehindAsync();
+        OpenTimeClock("employee");
+        _session.Act("network off", "tap Clock in", "answer Ok", "tap Clock out", "answer Ok", "tap Entries", "network on", "alarm");
+        _session.Until("Main Street Office");
+
+        var entry = _session.Phone.Services.GetRequiredService<ITimeClockEntriesViewModel>().EntriesDisplayList[0].First();
+        var saved = JsonConvert.DeserializeObject<TimeClockEntry>(_session.Read(
+            _session.Phone.Services.GetRequiredService<ITimeClockService>().GetTimeClockEntryDetails(entry.TimeEntryId)));
+        Assert.InRange(saved.StartTime.Value, DateTime.UtcNow.AddHours(-5).AddMinutes(-2), DateTime.UtcNow.AddHours(-5));
+        Assert.InRange(saved.EndTime.Value, saved.StartTime.Value, DateTime.UtcNow.AddHours(-5));
+    }
+
+    private async Task StartWithTheEmployeeFiveHoursBehindAsync()
+    {
+        await _session.DisposeAsync();
+        _session = await PhoneSession.StartAsync("time-clock", data => data.Replace("\"LastName\": \"Employee\", \"GMTOffset\": 0", "\"LastName\": \"Employee\", \"GMTOffset\": -5"));
     }
 
     /// <summary>
