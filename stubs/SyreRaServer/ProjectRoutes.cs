@@ -112,11 +112,18 @@ public static partial class Program
             .Select(id => new ProjectEntity { ItemId = id, ItemType = ItemType.Bid, ItemName = ItemName(p, workItems, id), DisplayedItemName = $"Bid: {ItemName(p, workItems, id)}" })
     ];
 
+    // The project's open work items of a type, late or not yet late.
+    private static int OpenCount(ServerProject p, List<ServerWorkItem> workItems, ItemType type, bool late) => workItems.Select(w => w.Item)
+        .Count(i => i.ProjectId == p.Info.ProjectId && i.TaskItemType == type && StateOf(i.FinishDate, i.PercentComplete) is var s
+            && (late ? s == TaskItemState.Late : s is TaskItemState.DueToday or TaskItemState.DueAfter));
+
     private static ProjectCountInfo Counts(ServerProject p, List<ServerWorkItem> workItems) => new()
     {
-        // The project's open warranty items not yet late.
-        WarrantyUpcomingCount = workItems.Select(w => w.Item).Count(i => i.ProjectId == p.Info.ProjectId && i.TaskItemType == ItemType.WarrantyItem
-            && StateOf(i.FinishDate, i.PercentComplete) is TaskItemState.DueToday or TaskItemState.DueAfter),
+        // No work item marks a warranty item as needing the client's verification, so none is counted.
+        ToDoUpcomingCount = OpenCount(p, workItems, ItemType.ToDo, false),
+        ToDoOverdueCount = OpenCount(p, workItems, ItemType.ToDo, true),
+        WarrantyUpcomingCount = OpenCount(p, workItems, ItemType.WarrantyItem, false),
+        WarrantyOverdueCount = OpenCount(p, workItems, ItemType.WarrantyItem, true),
         ScheduleOverdueCount = p.ScheduleTasks.Count(t => StateOf(t.FinishDate, t.PercentComplete) == TaskItemState.Late),
         ChangeOrdersAwaitingApprovalCount = p.ChangeOrders.Count(c => c.Status is ChangeOrderStatusType.Pending or ChangeOrderStatusType.Submitted),
         SelectionUpComingCount = p.Selections.Count(s => s.IsMandatory && !(s.SelectionOptionList ?? []).Any(o => o.IsSelected)),
@@ -490,6 +497,7 @@ public static partial class Program
             foreach (var l in f.AccountingCodeBudgetLineList)
                 l.ProjectedPortionOfTotalAmount = projected > 0 ? Math.Round(100 * l.ProjectedTotalAmount / projected, 1) : 0;
             f.CostToComplete = f.AccountingCodeBudgetLineList.Sum(l => l.ProjectedCostToCompleteAmount);
+            f.CostToCompleteLabel ??= "Cost to complete";
             return f;
         });
         Post<BudgetActualsRequest>(financials, "GetBudgetActuals", state, (r, u) => Of(u, r.ProjectId) is { } p

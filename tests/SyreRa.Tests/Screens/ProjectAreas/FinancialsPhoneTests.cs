@@ -70,6 +70,21 @@ public class FinancialsPhoneTests : IAsyncLifetime
     }
 
     /// <summary>
+    /// With the contractor's cost-to-complete setting on, the client's summary names its row: what
+    /// both lines have left of their revised budgets.
+    /// </summary>
+    [Fact]
+    public async Task TheClientsSummaryNamesItsCostToComplete()
+    {
+        await _session.DisposeAsync();
+        _session = await PhoneSession.StartAsync("financials", data => data.Replace("\"mobile-offline-timeclock\": true", "\"mobile-offline-timeclock\": true, \"cost-to-complete\": true"));
+        _session.SignIn("client@example.test", "client1");
+        _session.Until("Budgeted Hours");
+        _session.Act("tap Budget");
+        Assert.Contains("Cost to complete / 25,300.00", _session.Until("Cost to complete / 25,300.00"));
+    }
+
+    /// <summary>
     /// The line's projected figures are the server's: 7,200 spent and 5,300 left of 12,500, over
     /// 2,000 sq ft and 32,500 projected for both lines.
     /// </summary>

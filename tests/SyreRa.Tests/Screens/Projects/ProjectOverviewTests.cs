@@ -72,10 +72,15 @@ public class ProjectOverviewPhoneTests : IAsyncLifetime
 {
     private PhoneSession _session;
 
-    // Lakeside Remodel has a warranty item due in a month.
-    public async Task InitializeAsync() => _session = await PhoneSession.StartAsync("project-overview", data => data.Replace(
-        "{ \"AssigneeId\": 4,", "{ \"AssigneeId\": 2, \"AssigneeUserType\": \"Contractor\", \"Item\": { \"ItemId\": 1401, \"ItemName\": \"Loose cabinet door\", " +
-        $"\"ProjectId\": 101, \"TaskItemType\": \"WarrantyItem\", \"FinishDate\": \"{DateTime.UtcNow.AddDays(30):yyyy-MM-dd}\" }} }}, {{ \"AssigneeId\": 4,"));
+    public async Task InitializeAsync() => _session = await Start();
+
+    // Lakeside Remodel has a warranty item due in a month and one late, Erik's to-do due in two days and one late.
+    private static Task<PhoneSession> Start() => PhoneSession.StartAsync("project-overview", data => data
+        .Replace("{ \"AssigneeId\": 4,", WorkItem(1401, "WarrantyItem", 30) + WorkItem(1402, "WarrantyItem", -3) + WorkItem(1303, "ToDo", -3) + "{ \"AssigneeId\": 4,")
+        .Replace("2026-12-16T00:00:00", $"{DateTime.UtcNow.AddDays(2):yyyy-MM-dd}"));
+
+    private static string WorkItem(int id, string type, int days) => "{ \"AssigneeId\": 2, \"AssigneeUserType\": \"Contractor\", \"Item\": { " +
+        $"\"ItemId\": {id}, \"ItemName\": \"Item {id}\", \"ProjectId\": 101, \"TaskItemType\": \"{type}\", \"FinishDate\": \"{DateTime.UtcNow.AddDays(days):yyyy-MM-dd}\" }} }}, ";
 
     public async Task DisposeAsync() => await _session.DisposeAsync();
 
@@ -93,5 +98,27 @@ public class ProjectOverviewPhoneTests : IAsyncLifetime
 
         _session.Act("tap Schedule / 1");
         Assert.IsType<ScheduleCalendarPage>(_session.Phone.CurrentPage);
+    }
+
+    /// <summary>
+    /// To-Do's and Warranty count their upcoming and late items for the manager; the client's
+    /// Warranty counts the late one (none is marked as needing the client's verification).
+    /// </summary>
+    [Fact]
+    public async Task ToDosAndWarrantyCountUpcomingAndLateItems()
+    {
+        _session.SignIn("manager@northwind.test", "manager1");
+        _session.Until("Lakeside Remodel / 12 Lake Road");
+        _session.Act("tap Lakeside Remodel / 12 Lake Road");
+        var manager = _session.Until("To-Do's / 1 / 1", "Warranty / 1 / 1");
+        Assert.Contains("To-Do's / 1 / 1", manager);
+        Assert.Contains("Warranty / 1 / 1", manager);
+
+        await _session.DisposeAsync();
+        _session = await Start();
+        _session.SignIn("client@example.test", "client1");
+        var client = _session.Until("To-Do's / 1 / 1", "Warranty / 1");
+        Assert.Contains("Warranty / 1", client);
+        Assert.DoesNotContain("Warranty / 1 / 1", client);
     }
 }
