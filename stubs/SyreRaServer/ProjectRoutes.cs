@@ -696,8 +696,11 @@ public static partial class Program
     {
         (ServerProject Project, Comment Comment) FindComment(ServerUser u, int commentOId) =>
             state.ProjectsOf(u).SelectMany(p => p.Comments.Select(c => (p, c))).FirstOrDefault(x => x.c.CommentOId == commentOId);
-        IEnumerable<Comment> Thread(ServerUser u, int threadId, CommentType type) =>
-            state.ProjectsOf(u).SelectMany(p => p.Comments).Where(c => c.CommentFK == threadId && c.CommentTypeId == type && Sees(u, c)).OrderBy(c => c.CommentDateTime);
+        // A bid's bidders' threads, by bid and trade partner; a bidder's thread lists the bid's messages.
+        Dictionary<(int Bid, int Partner), int> bidderThreads = [];
+        int BidOf(int threadId) => bidderThreads.FirstOrDefault(t => t.Value == threadId).Key.Bid is > 0 and var bid ? bid : threadId;
+        IEnumerable<Comment> Thread(ServerUser u, int threadId, CommentType type) => state.ProjectsOf(u).SelectMany(p => p.Comments)
+            .Where(c => c.CommentFK == (type == CommentType.Bid ? BidOf(threadId) : threadId) && c.CommentTypeId == type && Sees(u, c)).OrderBy(c => c.CommentDateTime);
         List<AssignableUser> Mentionable(int projectId) => state.Data.Users
             .Where(x => x.IsActive && (x.UserType == UserType.Contractor || x.ProjectIds.Contains(projectId))).Select(state.Assignable).ToList();
         Comment NewComment(ServerUser u, int threadId, CommentType type, string text, bool client, bool partner) => new()
@@ -716,13 +719,15 @@ public static partial class Program
         Post<ConversationSearchRequest>(communication, "SearchConversations", state, (r, u) => Of(u, r.ProjectId) is { } p
             ? p.Comments.Where(c => Sees(u, c) && !string.IsNullOrWhiteSpace(r.SearchText) && c.CommentText?.Contains(r.SearchText.Trim(), StringComparison.OrdinalIgnoreCase) == true)
                 .Select(c => c.CommentFK).Distinct().Select(id => new ConversationSearchResult { RelatedItemId = id }).ToList() : Missing());
-        Post<BidConversationsRequest>(communication, "GetBidBidderConversationList", state, (r, u) => Thread(u, r.BidId, CommentType.Bid)
-            .GroupBy(c => c.UserInfoData?.UserOId ?? 0).Select(g => g.Last()).Select(c => new BidBidderConversation
+        // One row a bidder (the bid project's trade partners; a partner sees his own), with the bid's latest message.
+        Post<BidConversationsRequest>(communication, "GetBidBidderConversationList", state, (r, u) => Thread(u, r.BidId, CommentType.Bid).LastOrDefault() is { } latest
+            ? state.Data.Users.Where(x => x.IsActive && x.UserType == UserType.Partner && x.ProjectIds.Contains(FindComment(u, latest.CommentOId).Project.Info.ProjectId)
+                && (u.UserType != UserType.Partner || x == u)).Select(x => new BidBidderConversation
             {
-                BidderId = c.UserInfoData?.UserOId ?? 0, BidderDisplayName = c.UserInfoData?.DisplayName, ConversationDescription = c.CommentText,
-                ConversationDateTime = c.CommentDateTime, HasConversation = true
-            }).ToList());
-        Post<CommentThreadRequest>(communication, "GetBidId", state, (r, u) => Thread(u, r.ThreadId, CommentType.Bid).Any() ? new BidIdResponse { BidRequestId = r.ThreadId } : Missing());
+                BidderId = bidderThreads.TryGetValue((r.BidId, x.UserId), out var id) ? id : bidderThreads[(r.BidId, x.UserId)] = state.NextId(),
+                BidderDisplayName = x.DisplayName, ConversationDescription = latest.CommentText, ConversationDateTime = latest.CommentDateTime, HasConversation = true
+            }).ToList() : []);
+        Post<CommentThreadRequest>(communication, "GetBidId", state, (r, u) => Thread(u, r.ThreadId, CommentType.Bid).Any() ? new BidIdResponse { BidRequestId = BidOf(r.ThreadId) } : Missing());
         Post<CommentThreadRequest>(communication, "GetConversationThread", state, (r, u) => Thread(u, r.ThreadId, r.CommentType).ToList());
         // The question, its first answer (no answer yet: an empty text), and what followed.
         Post<CommentThreadRequest>(communication, "GetQuestionAndAnswerThread", state, (r, u) =>
@@ -776,7 +781,9 @@ public static partial class Program
         {
             var p = Of(u, r.ProjectId);
             if (p is null || string.IsNullOrWhiteSpace(r.MessageText)) return new UpdateCommentOperationResult { ValidationError = true, ValidationErrorList = [0] };
-            var comment = NewComment(u, r.ThreadId > 0 ? r.ThreadId : r.BidRequestId, CommentType.Bid, r.MessageText, r.IsVisibleToClient, r.IsVisibleToPartner || r.SendToAllBidders || u.UserType == UserType.Partner);
+            // A message in a bidder's thread is the bid's, for the bidder to see.
+            var comment = NewComment(u, BidOf(r.ThreadId > 0 ? r.ThreadId : r.BidRequestId), CommentType.Bid, r.MessageText, r.IsVisibleToClient,
+                r.IsVisibleToPartner || r.SendToAllBidders || u.UserType == UserType.Partner || bidderThreads.ContainsValue(r.ThreadId));
             p.Comments.Add(comment);
             return new UpdateCommentOperationResult { ItemId = comment.CommentOId };
         });

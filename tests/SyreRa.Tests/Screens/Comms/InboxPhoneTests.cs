@@ -138,6 +138,16 @@ public class InboxPhoneTests : IAsyncLifetime
     }
 
     [Fact]
+    public void ABiddersRowOpensTheBiddersThreadWithTheBidsMessages()
+    {
+        SignInToTheInbox("tap Lakeside Remodel / You", "tap Bids", "tap Bid: Lakeside Remodel", "tap Paul Partner");
+        Assert.Contains("PP / Paul Partner / 11:00 AM / We can build the cabinets for 9,800.", _session.Until("We can build"));
+
+        _session.Act("type Message = Hello Paul", "tap Send");
+        Assert.Matches(@"tap \[\d+\] You / \d+:\d\d [AP]M / Hello Paul", _session.Until("M / Hello Paul"));
+    }
+
+    [Fact]
     public void APartnersReplyToTheBidIsListedInTheBidsThread()
     {
         _session.SignIn("partner@example.test", "partner1");
