@@ -679,7 +679,10 @@ public static partial class Program
             if (Find(u, r.PurchaseOrderId) is not (_, { } o) || o.UpdatedDate > r.UpdatedDate.AddSeconds(1)) return Answer(Refused());
             o.PurchaseOrderStatusType = r.PurchaseOrderStatusType;
             o.UpdatedDate = DateTime.UtcNow;
-            if (r.PurchaseOrderStatusType == PurchaseOrderStatusType.Accepted) o.IsAccepted = true;
+            // The app names who accepted it as Contractor (on the partner's behalf) or TradePartner.
+            if (r.PurchaseOrderStatusType == PurchaseOrderStatusType.Accepted)
+                (o.IsAccepted, o.AcceptedByUserType, o.AcceptedByFirstName, o.AcceptedByLastName, o.ApprovedDate) =
+                    (true, u.UserType == UserType.Partner ? UserType.TradePartner : u.UserType, u.FirstName, u.LastName, o.UpdatedDate);
             state.LogEvent(EventAssociationType.PurchaseOrder, o.PurchaseOrderId, $"{u.DisplayName} set the status to {r.PurchaseOrderStatusType}");
             return Answer(Done(o.PurchaseOrderId));
         });

@@ -1,3 +1,4 @@
+using System.Globalization;
 using Microsoft.Extensions.DependencyInjection;
 using SyreRa.Core.Entities.Enums;
 using SyreRa.Core.Entities.Interfaces.Services;
@@ -47,6 +48,20 @@ public class PurchaseOrdersPhoneTests : IAsyncLifetime
         _session.Until("Labour and pipe / 1 Each x 6,500.00 / 6,500.00");
         _session.Act("tap Labour and pipe / 1 Each x 6,500.00 / 6,500.00");
         Assert.Contains("Unit: Each", _session.Until("Unit: Each"));
+    }
+
+    /// <summary>
+    /// An order the manager accepts for the partner names her, on his behalf, and the day.
+    /// </summary>
+    [Fact]
+    public void AnAcceptedOrderNamesWhoAcceptedItAndWhen()
+    {
+        OpenList();
+        _session.Act("tap PO-1 Plumbing rough-in / Paul Partner / Active / 6,500.00");
+        // The page fetches the accepted order again only when its last load is a second old.
+        _session.Act("wait", "tap Accept", "answer Accept");
+        var row = $"Maria Manager / on behalf of Paul Partner / {DateTime.UtcNow.ToString("MMM d, yyyy", CultureInfo.InvariantCulture)}";
+        Assert.Contains(row, _session.Until(row));
     }
 
     /// <summary>
