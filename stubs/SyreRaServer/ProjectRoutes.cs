@@ -255,6 +255,12 @@ public static partial class Program
             if (task is null) return Missing();
             // What the task is to this user and project (a saved task keeps only what the app sent).
             task.CanUpdateSchedulePermission = u.UserType == UserType.Contractor;
+            // The contractor's staff and the task's own assignees mark it complete.
+            task.CanMarkScheduleTasksCompletePermission = u.UserType == UserType.Contractor || task.TaskAssignmentList?.Any(a => a.AssigneeUserId == u.UserId) == true
+                || state.Data.WorkItems.Any(w => w.Item.TaskItemType == ItemType.Schedule && w.Item.ItemId == task.TaskId && w.AssigneeId == u.UserId);
+            // Each assignee as the user it is (the app sends a new one's type as None or Company).
+            foreach (var (assignment, user) in (task.TaskAssignmentList ?? []).Join(state.Data.Users, a => a.AssigneeUserId, x => x.UserId, (a, x) => (a, x)))
+                assignment.AssigneeType = user.UserType;
             task.ProjectStatus = p.Info.Status;
             // Each predecessor with its from-task's dates, work days and progress, as they are now.
             foreach (var (link, from) in (task.PredecessorList ?? []).Join(p.ScheduleTasks, x => x.FromTaskOId, t => t.TaskId, (x, t) => (x, t)))

@@ -25,6 +25,11 @@ public class SchedulePhoneTests : IAsyncLifetime
     private string OpenSchedule(string email, string password, string row)
     {
         _session.SignIn(email, password);
+        return OpenSchedule(row);
+    }
+
+    private string OpenSchedule(string row)
+    {
         _session.Until("Lakeside Remodel / 12 Lake Road");
         _session.Act("tap Lakeside Remodel / 12 Lake Road");
         _session.Until(row);
@@ -65,6 +70,52 @@ public class SchedulePhoneTests : IAsyncLifetime
         var tile = _session.Read(service.GetAllScheduleTaskItemsIncludingMileStones(101)).ScheduleTaskItemsList.Single(t => t.Name == "Tile");
         var saved = JsonConvert.DeserializeObject<ScheduleTaskDetailItem>(_session.Read(service.GetScheduleTaskDetails(tile.Id, 101)));
         Assert.False(Assert.Single(saved.TaskAssignmentList).IsConfirmed);
+    }
+
+    private void AddTile(params string[] assignees)
+    {
+        OpenSchedule("manager@northwind.test", "manager1", "Schedule / 1");
+        _session.Act("tap 7");
+        _session.Until(PhoneSession.Translation("NoAssignees"));
+        _session.Act("type taskNameEntry = Tile", "tap " + PhoneSession.Translation("Edit"));
+        _session.Until("Paul Partner");
+        _session.Act([.. assignees.Select(a => "tap " + a), "tap " + PhoneSession.Translation("Done"), "tap " + PhoneSession.Translation("Done")]);
+        _session.Until("==== 5 Tile ====");
+    }
+
+    private ScheduleTaskDetailItem Stored(string name)
+    {
+        var service = _session.Phone.Services.GetRequiredService<IScheduleService>();
+        var task = _session.Read(service.GetAllScheduleTaskItemsIncludingMileStones(101)).ScheduleTaskItemsList.Single(t => t.Name == name);
+        return JsonConvert.DeserializeObject<ScheduleTaskDetailItem>(_session.Read(service.GetScheduleTaskDetails(task.Id, 101)));
+    }
+
+    [Fact]
+    public void OnASavedTasksEditOnlyThePartnerHasAConfirmationAndATapOnItSaves()
+    {
+        AddTile("Maria Manager", "Erik Employee", "Paul Partner");
+        _session.Act("tap " + PhoneSession.Translation("Edit"));
+
+        var edit = _session.Until(PhoneSession.Translation("EditScheduleTask"), "ic_confirmed.png");
+        Assert.Single(Regex.Matches(edit, @"ic_(un)?confirmed\.png"));
+        _session.Act("tap ic_confirmed.png", "tap " + PhoneSession.Translation("Done"));
+        _session.Until("==== 5 Tile ====");
+        Assert.False(Stored("Tile").TaskAssignmentList.Single(a => a.DisplayName == "Paul Partner").IsConfirmed);
+    }
+
+    [Fact]
+    public void APartnerMarksCompleteATaskTheManagerAssignedHim()
+    {
+        AddTile("Paul Partner");
+        _session.Act("tap " + PhoneSession.Translation("Done"), "tap More", "tap Sign out", "type Email = partner@example.test", "type Password = partner1", "tap Sign In");
+        OpenSchedule("Schedule");
+        _session.Act("tap ic_list_unordered.png");
+        _session.Until("5 Tile");
+        _session.Act("tap 5 Tile");
+        _session.Until("Mark complete");
+
+        Assert.Contains("/ 100%", _session.Act("tap Mark complete"));
+        Assert.Equal(100, Stored("Tile").PercentComplete);
     }
 
     [Fact]
