@@ -344,8 +344,14 @@ public static partial class Program
         Post<TaskItemsRequest>(work, "GetWorkItems", state, (r, u) => new TaskItemsResponse
         {
             ContractorDateFormat = state.Data.Contractor.DateFormat,
-            TaskItemsList = state.Data.WorkItems
+            // The seeded work items, then each schedule task as a work item of each of its assignees.
+            TaskItemsList = state.Data.WorkItems.Concat(state.Data.Projects.SelectMany(p => p.ScheduleTasks.SelectMany(t => (t.TaskAssignmentList ?? []).Select(a => new ServerWorkItem
+                {
+                    AssigneeId = a.AssigneeUserId,
+                    Item = new TaskItem { ItemId = t.TaskId, TaskItemType = ItemType.Schedule, ProjectId = p.Info.ProjectId, ProjectName = p.Info.Name }
+                }))))
                 .Where(w => r.AssigneeId > 0 ? w.AssigneeId == r.AssigneeId : u.UserType == UserType.Contractor || w.AssigneeId == u.UserId)
+                .DistinctBy(w => (w.Item.TaskItemType, w.Item.ItemId))
                 .Select(w => Current(w.Item))
                 .Where(i => DueBy(i.FinishDate, i.PercentComplete, r.TaskItemDueDate))
                 .Select(i =>

@@ -1,6 +1,8 @@
+using System.Text.RegularExpressions;
 using Microsoft.Extensions.DependencyInjection;
 using SyreRa.Core.Entities.Interfaces.Repositories.Schedule;
 using SyreRa.Tests.Start;
+using SyreRa.UI.Pages.MainTabs.Projects.Schedule.NewScheduleTasks;
 using SyreRa.UI.Pages.MainTabs.Tasks;
 
 namespace SyreRa.Tests.Screens.Tasks;
@@ -59,5 +61,31 @@ public class TasksPhoneTests : IAsyncLifetime
         // What the details show first when they open again.
         var stored = _session.Read(_session.Phone.Services.GetRequiredService<IScheduleRepository>().GetScheduleTaskDetails(202, 101, shouldFetchFromService: false));
         Assert.Equal(100, stored.PercentComplete);
+    }
+
+    [Fact]
+    public async Task AScheduleTaskAssignedInTheAppIsListedForItsAssigneeOnceAndOpens()
+    {
+        // Rough plumbing names its partner in its assignments as well as in its seeded work item.
+        await _session.DisposeAsync();
+        _session = await PhoneSession.StartAsync("tasks", data => data.Replace("\"TaskAssignmentList\": [], \"PredecessorList\": [ {", "\"TaskAssignmentList\": [ { \"AssigneeUserId\": 4 } ], \"PredecessorList\": [ {"));
+        _session.SignIn("manager@northwind.test", "manager1");
+        _session.Until("Lakeside Remodel / 12 Lake Road");
+        _session.Act("tap Lakeside Remodel / 12 Lake Road");
+        _session.Until("Schedule / 1");
+        _session.Act("tap Schedule / 1");
+        _session.Until("Cabinets");
+        _session.Act("tap 7");
+        _session.Until(PhoneSession.Translation("NoAssignees"));
+        _session.Act("type taskNameEntry = Tile", "tap " + PhoneSession.Translation("Edit"));
+        _session.Until("Paul Partner");
+        _session.Act("tap Paul Partner", "tap " + PhoneSession.Translation("Done"), "tap " + PhoneSession.Translation("Done"));
+        _session.Until("==== 5 Tile ====");
+
+        _session.Act("tap " + PhoneSession.Translation("Done"), "tap Tasks", "tap Filter", "tap Paul Partner", "back");
+        var listed = _session.Until("Tile / Lakeside Remodel", "Rough plumbing");
+        Assert.Single(Regex.Matches(listed, @"row \[\d+\] Rough plumbing"));
+        Assert.Contains("==== 5 Tile ====", _session.Act("tap Tile / Lakeside Remodel"));
+        Assert.IsType<NewScheduleTaskDetailsPage>(_session.Phone.CurrentPage);
     }
 }
