@@ -64,6 +64,18 @@ public class InboxPhoneTests : IAsyncLifetime
     }
 
     [Fact]
+    public void AThreadsNotificationBellTurnedOffAndOnAgainReadsSoWhenTheThreadReopens()
+    {
+        OpenCountertopComment();
+        Assert.Contains("toolbar [1] ic_notifications_on.png", _session.Until("ic_notifications_"));
+        _session.Act("tap ic_notifications_on.png", "back", "tap Countertop / Can we see the quartz sample?");
+        Assert.Contains("toolbar [1] ic_notifications_off.png", _session.Until("ic_notifications_"));
+
+        _session.Act("tap ic_notifications_off.png", "back", "tap Countertop / Can we see the quartz sample?");
+        Assert.Contains("toolbar [1] ic_notifications_on.png", _session.Until("ic_notifications_"));
+    }
+
+    [Fact]
     public void AMessageSentAfterReturningFromACommentsVisibilityIsListedWithItsText()
     {
         var screen = OpenCountertopComment();

@@ -287,9 +287,9 @@ public class ConversationThreadPageViewModel : MessageBaseViewModel, IConversati
 
         var response = await _settingsService.GetConversationNotification(_pushNotificationSettings, CType.ToNotificationAssociationType(), ThreadId);
 
-        // An empty trigger list counts as enabled, so notifications default to on until a
-        // thread-specific choice exists.
-        IsNotificationToolbarItemEnabled = response.NotificationTriggerTypeList.IsEmpty() || response.NotificationTriggerTypeList.Contains(NotificationTriggerType.ConversationThread);
+        // Only None, which the toggle saves when turned off, counts as disabled, so notifications
+        // default to on until a thread-specific choice exists.
+        IsNotificationToolbarItemEnabled = !response.NotificationTriggerTypeList.Contains(NotificationTriggerType.None);
 
         WeakReferenceMessenger.Default.Send(new UpdateConversationThreadPageToolbarItemsMessage());
     }
