@@ -448,10 +448,10 @@ public class Screen(Phone phone)
 
     /// <summary>
     /// Of the targets that show the same text, the one the finger lands on: the first that holds
-    /// no later button or row (a row's button rather than the row, a row rather than the page
-    /// around the list); a row itself taps its own tappable view.
+    /// no later button or enabled view (a row's button rather than the row, a row rather than the
+    /// page around the list); a row itself taps its own tappable view.
     /// </summary>
     static (string Text, Func<string, bool> Act, Element Element) LandedOn(List<(string Text, Func<string, bool> Act, Element Element)> matches) =>
         matches.Where((outer, i) => outer.Element == null || !matches.Skip(i + 1).Any(inner =>
-            (inner.Element is Button || inner.Element?.Parent is ViewCell or ItemsView) && Ancestors(inner.Element).Contains(outer.Element))).FirstOrDefault();
+            inner.Element is Button or View { IsEnabled: true } && Ancestors(inner.Element).Contains(outer.Element))).FirstOrDefault();
 }

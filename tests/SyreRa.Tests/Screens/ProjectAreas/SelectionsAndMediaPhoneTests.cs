@@ -86,7 +86,8 @@ public class SelectionsAndMediaPhoneTests : IAsyncLifetime
     public void AFileAddedToASelectionIsNamedOnTheUploaderAndOpensFromTheSelection()
     {
         OpenProjectItem("Selections");
-        _session.Act("tap " + Regex.Matches(_session.Until("Kitchen"), @"tap \[(\d+)\] Kitchen$", RegexOptions.Multiline)[^1].Groups[1].Value, "tap Countertop");
+        _session.Until("Kitchen");
+        _session.Act("tap Kitchen", "tap Countertop");
         _session.Until("Add files");
         Assert.Matches(@"row \[\d+\] document\.pdf", _session.Act("tap Add files", "tap Select files", "choose document.pdf"));
 

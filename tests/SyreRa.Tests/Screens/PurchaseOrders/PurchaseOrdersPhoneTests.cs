@@ -48,6 +48,8 @@ public class PurchaseOrdersPhoneTests : IAsyncLifetime
         _session.Until("Labour and pipe / 1 Each x 6,500.00 / 6,500.00");
         _session.Act("tap Labour and pipe / 1 Each x 6,500.00 / 6,500.00");
         Assert.Contains("Unit: Each", _session.Until("Unit: Each"));
+        // Part of the row's text lands on the row, not on the page around it.
+        Assert.Contains("==== Choose Accounting code ====", _session.Act("tap Cost type"));
     }
 
     /// <summary>
