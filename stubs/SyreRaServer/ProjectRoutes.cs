@@ -313,6 +313,9 @@ public static partial class Program
                 task.SequenceNumber = stored.SequenceNumber;
                 p.ScheduleTasks[p.ScheduleTasks.IndexOf(stored)] = task;
             }
+            // A new predecessor link (the app sends it with id -1) gets its id.
+            foreach (var link in (task.PredecessorList ?? []).Where(x => x.PredecessorId <= 0))
+                link.PredecessorId = state.NextId();
             task.PublishedDate = DateTime.UtcNow;
             task.IsScheduleInDraftMode = !r.IsPublishScheduleRequired && p.IsScheduleInDraftMode;
             return new ScheduleTaskPublishOperationResult { ItemId = task.TaskId, ScheduledTaskPublishedTime = task.PublishedDate };

@@ -104,6 +104,22 @@ public class SchedulePhoneTests : IAsyncLifetime
     }
 
     [Fact]
+    public void ASecondPredecessorKeepsTheFirstAndASavedOneCanBeDeleted()
+    {
+        AddTile();
+        foreach (var task in new[] { "3 - Framing inspection", "1 - Demolition" })
+        {
+            _session.Act("tap Add predecessor");
+            _session.Until(task);
+            _session.Act("tap " + task, "tap " + PhoneSession.Translation("Done"));
+        }
+        Assert.Contains("3 - Framing inspection / Mon, Dec 14, 2026", _session.Until("1 - Demolition / Mon, Nov 30, 2026", "3 - Framing inspection / Mon, Dec 14, 2026"));
+
+        _session.Act("tap 3 - Framing inspection / Mon, Dec 14, 2026 / Due Today", "tap Delete predecessor", "answer Delete");
+        Assert.Equal([201], Stored("Tile").PredecessorList.Select(p => p.FromTaskOId));
+    }
+
+    [Fact]
     public void APartnerMarksCompleteATaskTheManagerAssignedHim()
     {
         AddTile("Paul Partner");
