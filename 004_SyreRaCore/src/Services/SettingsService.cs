@@ -129,8 +129,8 @@ namespace SyreRa.Core.Services
             request.AssociationId = threadId;
             request.AssociationTypeId = notificationAssociationType;
             request.NotificationSettingId = notificationSettings.NotificationSettingId;
-            // The toggle maps to a single trigger: ConversationThread when enabled, None when disabled.
-            request.NotificationTriggerTypeList = isNotificationEnabled ? new() { NotificationTriggerType.ConversationThread } : new() { NotificationTriggerType.None };
+            // The toggle maps to a single trigger: All when enabled, None when disabled.
+            request.NotificationTriggerTypeList = isNotificationEnabled ? new() { NotificationTriggerType.All } : new() { NotificationTriggerType.None };
             request.ProjectId = projectId;
 
             var result = await _httpHelper.SendRequest<OperationResult, UpdateConversationNotificationRequest>(request, ControllerName + "/UpdateConversationPushNotificationCustomSettings");

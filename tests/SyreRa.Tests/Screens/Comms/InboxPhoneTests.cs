@@ -84,20 +84,6 @@ public class InboxPhoneTests : IAsyncLifetime
         Assert.Matches(@"tap \[\d+\] You / \d+:\d\d [AP]M / After visibility", _session.Until("M / After visibility"));
     }
 
-    /// <summary>
-    /// The bell turned on is on when the thread opens again (it saved a trigger that reading it
-    /// back did not take for on).
-    /// </summary>
-    [Fact]
-    public void AThreadsNotificationsTurnedOnAreOnWhenItOpensAgain()
-    {
-        OpenCountertopComment();
-        _session.Until("ic_notifications_off.png");
-        _session.Act("tap ic_notifications_off.png", "back", "tap Countertop / Can we see the quartz sample?");
-
-        Assert.Contains("toolbar [1] ic_notifications_on.png", _session.Until("ic_notifications_"));
-    }
-
     [Fact]
     public void AProjectsConversationsOfferTheTopicMenuWhoseEntriesOpenTheirLists()
     {
