@@ -76,6 +76,14 @@ public class InboxPhoneTests : IAsyncLifetime
     }
 
     [Fact]
+    public void APhotoSentWithoutTextIsListedWithItsTimeAndFile()
+    {
+        SignInToTheInbox("tap Lakeside Remodel / You", "tap Lakeside Remodel / Demolition starts Monday.", "tap +", "answer Choose picture", "choose photo.png");
+
+        Assert.Matches(@"tap \[\d+\] You / \d+:\d\d [AP]M / \d+\.png", _session.Act("tap Send", "wait"));
+    }
+
+    [Fact]
     public void AMessageSentAfterReturningFromACommentsVisibilityIsListedWithItsText()
     {
         var screen = OpenCountertopComment();

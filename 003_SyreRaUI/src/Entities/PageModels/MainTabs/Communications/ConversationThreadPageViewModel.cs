@@ -389,7 +389,7 @@ public class ConversationThreadPageViewModel : MessageBaseViewModel, IConversati
         // negated.
         var newComment = new Comment
         {
-            CommentText = MessageText,
+            CommentText = MessageText ?? string.Empty,
             CommentDateTime = DateTime.Now,
             IsCommentByCurrentUser = true,
             CommentOId = -new Random().Next(1, int.MaxValue),
