@@ -99,6 +99,30 @@ public class ChangeOrderPhoneTests : IAsyncLifetime
         Assert.IsType<ChangeOrderDetailsPage>(_session.Phone.CurrentPage);
     }
 
+    /// <summary>
+    /// A draft's saved extra charge opens with its charge type and accounting code, and Done
+    /// takes it back to the order.
+    /// </summary>
+    [Fact]
+    public async Task ASavedExtraChargeOpensWithItsChargeTypeAndSaves()
+    {
+        await _session.RestartServerAsync(data => data.Replace("\"ChargeTypeId\": 1,", "\"ChargeTypeId\": -1,").Replace("\"Status\": \"Submitted\", \"IntroNotes\"",
+            "\"Status\": \"Draft\", \"ExtraChargeDescription\": \"Permit\", \"ExtraChargeAmount\": 150, \"ExtraChargeTypeAssociationId\": -1, \"ExtraChargeCostCodeId\": 11, \"ExtraChargeCostCodeName\": \"02 Framing\", \"IntroNotes\""));
+        _session.SignIn("manager@northwind.test", "manager1");
+        _session.Until("Lakeside Remodel / 12 Lake Road");
+        _session.Act("tap Lakeside Remodel / 12 Lake Road");
+        _session.Until("Change Orders");
+        _session.Act("tap Change Orders");
+        _session.Until("Add pantry shelving / Draft");
+        _session.Act("tap Add pantry shelving / Draft");
+        _session.Until("Permit / 150.00");
+        _session.Act("tap Permit / 150.00");
+        Assert.Contains(": Overhead", _session.Until("Accounting code / 02 Framing", ": Overhead"));
+        _session.Act("tap Done");
+        Assert.Contains("Permit / 150.00", _session.Until("Permit / 150.00"));
+        Assert.IsType<AddEditChangeOrderPage>(_session.Phone.CurrentPage);
+    }
+
     [Fact]
     public void TheListOffersNoFilter()
     {

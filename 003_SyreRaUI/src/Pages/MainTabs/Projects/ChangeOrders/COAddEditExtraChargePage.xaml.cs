@@ -24,10 +24,12 @@ namespace SyreRa.UI.Pages.MainTabs.Projects.ChangeOrders
                 // may be sent from a background thread.
                 MainThread.BeginInvokeOnMainThread(() =>
                 {
+                    // A picker given its items clears its selection, which reaches the model.
+                    var (chargeType, taxCalculation) = (Model.SelectedChargeType, Model.SelectedTaxCalculation);
                     chargeTypePicker.PickerSource = Model.AvailableChargeTypes;
-                    chargeTypePicker.SelectedItem = Model.SelectedChargeType!;
+                    chargeTypePicker.SelectedItem = chargeType!;
                     taxCalculationsPicker.PickerSource = Model.TaxCalculations;
-                    taxCalculationsPicker.SelectedItem = Model.SelectedTaxCalculation!;
+                    taxCalculationsPicker.SelectedItem = taxCalculation!;
                 });
             });
             base.OnAppearing();
