@@ -653,9 +653,14 @@ public static partial class Program
                 IsPurchaseOrderPrefixFeatureEnabled = p.PurchaseOrders.Any(o => !string.IsNullOrEmpty(o.Prefix))
             };
         });
-        Post<PurchaseOrderRequest>(orders, "GetPurchaseOrderDetails", state, (r, u) => Find(u, r.PurchaseOrderId) is (_, { } o)
-            ? new PurchaseOrderDetailsResponse { PurchaseOrderDetails = o, CanUserEditFinancials = Can(u, "CanEditFinancials"), CanUserViewFinancials = Can(u, "CanViewFinancials") }
-            : Missing());
+        // An order is answered with its comments' count and latest, as they are now.
+        Post<PurchaseOrderRequest>(orders, "GetPurchaseOrderDetails", state, (r, u) =>
+        {
+            if (Find(u, r.PurchaseOrderId) is not ({ } p, { } o)) return Missing();
+            var comments = p.Comments.Where(c => c.CommentFK == o.PurchaseOrderId && c.CommentTypeId == CommentType.PurchaseOrder && Sees(u, c)).ToList();
+            (o.CommentCount, o.LatestComment) = (comments.Count, comments.MaxBy(c => c.CommentDateTime));
+            return new PurchaseOrderDetailsResponse { PurchaseOrderDetails = o, CanUserEditFinancials = Can(u, "CanEditFinancials"), CanUserViewFinancials = Can(u, "CanViewFinancials") };
+        });
         // Saving totals the lines (what is not billed of it is unbilled) and numbers a new order
         // after the project's last.
         Post<UpdatePurchaseOrderRequest>(orders, "UpdatePurchaseOrder", state, (r, u) =>

@@ -67,6 +67,22 @@ public class PurchaseOrdersPhoneTests : IAsyncLifetime
     }
 
     /// <summary>
+    /// A comment posted on an order is counted, and shown as its latest, on the order's details.
+    /// </summary>
+    [Fact]
+    public void ACommentPostedOnAnOrderIsCountedOnItsDetails()
+    {
+        OpenList();
+        _session.Act("tap PO-1 Plumbing rough-in / Paul Partner / Active / 6,500.00");
+        _session.Until("View/add comments (0)");
+        _session.Act("tap View/add comments (0)", "type Message = Start Monday?", "tap Send");
+        _session.Until("M / Start Monday?");
+        _session.Act("back");
+
+        Assert.Matches(@"Start Monday\?\s+button \[\d+\] View/add comments \(1\)", _session.Until("View/add comments (1)"));
+    }
+
+    /// <summary>
     /// An order saved without bills keeps an empty bill list, and its details offer no bills to
     /// view, also after another order's bills were viewed.
     /// </summary>
