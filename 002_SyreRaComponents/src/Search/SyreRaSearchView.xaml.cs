@@ -205,14 +205,14 @@ public partial class SyreRaSearchView
 		// The buttons stay in search mode while there is text, even after focus is lost.
 		var isFiltering = !SearchBar.Text.IsBlank() || SearchBar.IsFocused;
 
+		// Cancel and filter buttons share column 1, and the cancel button lies over the filter
+		// button while visible. The flag drops only as the cancel button hides, so after the search
+		// is left on Android the next filter click is swallowed once. Column 1 stays 65 wide while
+		// searching or when a filter command is bound, and shrinks to 3 otherwise.
+		_isFilterClickable = isFiltering || !CancelButton.IsVisible;
+
 		// Instead of visibility true on cancel, it seems expanding position and box might be better? Seems to be to much for so few platforms, so visibility trigger will do.
 		CancelButton.IsVisible = isFiltering;
-
-		// Cancel and filter buttons share column 1, and the cancel button lies over the filter
-		// button while visible. The flag follows that visibility, so after the search is left on
-		// Android the next filter click is swallowed once. Column 1 stays 65 wide while searching
-		// or when a filter command is bound, and shrinks to 3 otherwise.
-		_isFilterClickable = isFiltering;
 
 		// MAGIC NUMBER: Based on embedded filter button size
 		SearchGrid.ColumnDefinitions[1].Width = new GridLength(isFiltering || SearchGrid.GetValue(FilterProperty).IsAssigned() ? 65.0 : 3.0);

@@ -49,6 +49,19 @@ public class ContactsScreensTests : IAsyncLifetime
     }
 
     [Fact]
+    public void TheFirstTapOnFilterOpensTheFilterWhoseTypeNarrowsTheList()
+    {
+        OpenMore("tap Contacts");
+        var list = _session.Until("Leo Lead");
+        _session.Act("tap " + System.Text.RegularExpressions.Regex.Match(list, @"button \[(\d+)\] Filter").Groups[1].Value);
+        Assert.IsType<ContactFilterPage>(_session.Phone.CurrentPage);
+
+        list = _session.Act("tap Lead");
+        Assert.Matches(@"row \[\d+\] LL / Leo Lead", list);
+        Assert.DoesNotMatch(@"row \[\d+\] CC / Clara Client", list);
+    }
+
+    [Fact]
     public void AContactIsAddedAndEditedAndTheServerReturnsIt()
     {
         OpenMore("tap Contacts");

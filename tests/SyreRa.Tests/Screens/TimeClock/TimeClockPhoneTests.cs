@@ -129,8 +129,7 @@ public class TimeClockPhoneTests : IAsyncLifetime
         _session.Until("Time clock");
         _session.Act("tap Time clock", "tap Entries");
         var shown = _session.Until("Erik Employee - ");
-        // On Android the search view lets its first filter tap go (SyreRaSearchView.FilterButton_OnClicked).
-        _session.Act("tap " + Button(shown, "Filter"), "tap " + Button(shown, "Filter"), "tap " + PhoneSession.Translation("MyEntries"));
+        _session.Act("tap " + Button(shown, "Filter"), "tap " + PhoneSession.Translation("MyEntries"));
 
         shown = _session.Until(PhoneSession.Translation("NoResultsFound"));
         Assert.DoesNotContain("row", shown);
