@@ -84,6 +84,20 @@ public class InboxPhoneTests : IAsyncLifetime
     }
 
     [Fact]
+    public void AMessageMentioningErikIsListedWithItsTimeAndTheNextMessageMentionsNobody()
+    {
+        var screen = SignInToTheInbox("tap Lakeside Remodel / You", "tap Lakeside Remodel / Demolition starts Monday.", "type Message = Hi @Eri");
+        _session.Act($"tap {Number(screen, @"\[(\d+)\] Erik Employee")}", "type Message = Hi @Erik Employee see this", "tap Send");
+        Assert.Matches(@"tap \[\d+\] You / \d+:\d\d [AP]M / Hi @Erik Employee see this", _session.Until("M / Hi @Erik"));
+
+        _session.Act("type Message = Plain one", "tap Send");
+        _session.Until("M / Plain one");
+        var thread = _session.Read(_session.Phone.Services.GetRequiredService<ICommunicationService>().GetConversationThread(101, CommentType.ProjectMessage));
+        Assert.Equal([2], thread.Single(c => c.CommentText == "Hi @Erik Employee see this").MentionList.Select(m => m.UserId));
+        Assert.Empty(thread.Single(c => c.CommentText == "Plain one").MentionList);
+    }
+
+    [Fact]
     public void AMessageSentAfterReturningFromACommentsVisibilityIsListedWithItsText()
     {
         var screen = OpenCountertopComment();

@@ -402,11 +402,11 @@ public class ConversationThreadPageViewModel : MessageBaseViewModel, IConversati
                 HasProfilePic = false,
                 UserOId = UserData?.UserId ?? 0
             },
-            MentionList = MentionUsers?.Where(mu => mu.IsSelected).Select(mu => new CommentMention
+            MentionList = _mentionedUsers.Select(mu => new CommentMention
             {
-                UserId = mu.TypeId,
-                UserDisplayName = mu.Description
-            }).ToList() ?? [],
+                UserId = mu.UserOId,
+                UserDisplayName = mu.DisplayName
+            }).ToList(),
             FileAttachmentList = Images?.Select(img => new FileAttachment
             {
                 LoadFromByteArray = true,

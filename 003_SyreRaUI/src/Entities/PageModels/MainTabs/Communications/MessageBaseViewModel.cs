@@ -52,7 +52,7 @@ public class MessageBaseViewModel : NavigatingViewModel, IMessageBaseViewModel
 	private List<ImageItemDisplayModel> _images;
 	private bool _isMentioningInProgress;
 	private bool _sendToAllBidders;
-	private readonly List<AssignableUser> _mentionedUsers;
+	protected readonly List<AssignableUser> _mentionedUsers;
 	private List<AssignableUser> _initialMentionUsers;
 
 	/// <summary>
@@ -382,6 +382,7 @@ public class MessageBaseViewModel : NavigatingViewModel, IMessageBaseViewModel
 				SendRefreshSignalToScheduleTaskDetailsAsync();
 				SendRefreshSignalToPurchaseOrderDetails();
 				MessageText = string.Empty;
+				_mentionedUsers.Clear();
 				// On an attachment error the images are kept so they can be sent again. The text
 				// is cleared either way.
 				if (response.FileAttachmentsHasError)
