@@ -182,6 +182,16 @@ public class SchedulePhoneTests : IAsyncLifetime
     }
 
     [Fact]
+    public void APartnersTappedPredecessorOpensNoEditPage()
+    {
+        OpenPartnersTask();
+        _session.Act("tap 1 - Demolition / Mon, Nov 30, 2026 - Fri, Dec 04, 2026 / 5 Days / 100%");
+
+        Assert.IsType<NewScheduleTaskDetailsPage>(_session.Phone.CurrentPage);
+        Assert.DoesNotContain(PhoneSession.Translation("Delete_Predecessor"), _session.Screen.Render());
+    }
+
+    [Fact]
     public void ACommentPostedOnTheTaskShowsOnItsDetails()
     {
         OpenPartnersTask();

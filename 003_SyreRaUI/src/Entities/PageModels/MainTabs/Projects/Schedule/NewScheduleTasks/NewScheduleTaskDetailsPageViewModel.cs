@@ -483,7 +483,8 @@ public class NewScheduleTaskDetailsPageViewModel : MediaAttachmentsHandlerViewMo
     
     private async Task NavigateToEditPredecessorAsync(ScheduleTaskPredecessorListItemDisplayModel selectedPredecessor)
     {
-        if (IsUpdateTaskInProgress) return;
+        // Without edit rights (as Add predecessor) a predecessor is only shown.
+        if (IsUpdateTaskInProgress || !CanEditScheduleTask) return;
 
         // First throws if the chosen row no longer has a matching predecessor in the loaded
         // details.
