@@ -56,6 +56,18 @@ public class TimeClockPhoneTests : IAsyncLifetime
     }
 
     /// <summary>
+    /// An entry added for today, its date left as it is, keeps the clock-out picked.
+    /// </summary>
+    [Fact]
+    public void AnEntryAddedForTodayKeepsItsClockOut()
+    {
+        OpenTimeClock("employee");
+        _session.Act("tap ic_plus.png", "tap Clock in", "answer 00:00", "tap Clock out", "answer 00:30", "tap Done");
+
+        Assert.Contains("Clock out / 12:30 AM", _session.Until("Total hours / 0:30", "Clock out / 12:30 AM"));
+    }
+
+    /// <summary>
     /// The entry's timer starts at 00:00; Switch, offered while clocked in, closes the entry and
     /// opens one with the activity chosen.
     /// </summary>

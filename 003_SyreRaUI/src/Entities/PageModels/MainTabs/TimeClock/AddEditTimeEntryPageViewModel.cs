@@ -498,7 +498,7 @@ public class AddEditTimeEntryPageViewModel : NavigatingViewModel, IAddEditTimeEn
         {
             hasClockOutTimeBeenUpdated = ClockOutDisplay != null && _currentEntry.EndTime != null
                 ? (int)ClockOutDisplay.Value.TotalMinutes != (int)(_currentEntry.EndTime.Value - _currentEntry.EndTime.Value.Date).TotalMinutes
-                : false;
+                : ClockOutDisplay != null;
         }
 
         // Every negative project id is normalised to -1, the value used for "No Project".
