@@ -396,6 +396,14 @@ public static partial class Program
     private static void MapSelectionsAndFiles(RouteGroupBuilder api, State state, Func<ServerUser, int, ServerProject> Of, Func<object> Missing)
     {
         var selections = api.MapGroup("SpecsAndSelections");
+        bool HiddenFrom(ServerUser u, FileAttachment f) => state.FilesHiddenFrom.TryGetValue(f.UserFileOId, out var types) && types.Contains(u.UserType);
+        // A selection as the user sees it: without the files not shared with him.
+        EstimateSpecAndSelectionItem Seen(EstimateSpecAndSelectionItem s, ServerUser u)
+        {
+            var seen = Copy(s);
+            seen.FileAttachmentList?.RemoveAll(f => HiddenFrom(u, f));
+            return seen;
+        }
         // The sent selection replaces the stored one, unless its choice is locked for the caller; a
         // contractor's new selection (no id yet) is added with new ids for it and its options.
         object Update(UpdateSelectionItemRequest r, ServerUser u)
@@ -412,8 +420,10 @@ public static partial class Program
             var stored = p?.Selections.FirstOrDefault(s => s.SelectionId == r.SelectionToUpdate?.SelectionId);
             if (stored is null || (!stored.IsUserAllowedToUpdateSelectionChoice && u.UserType != UserType.Contractor))
                 return new UpdateSelectionItemResponse { ValidationError = true, ValidationErrorList = [0] };
+            // The files the user does not see stay with the selection.
+            r.SelectionToUpdate.FileAttachmentList = [.. r.SelectionToUpdate.FileAttachmentList ?? [], .. (stored.FileAttachmentList ?? []).Where(f => HiddenFrom(u, f))];
             p.Selections[p.Selections.IndexOf(stored)] = r.SelectionToUpdate;
-            return new UpdateSelectionItemResponse { ItemId = stored.SelectionId, UpdatedSelectionItem = r.SelectionToUpdate };
+            return new UpdateSelectionItemResponse { ItemId = stored.SelectionId, UpdatedSelectionItem = Seen(r.SelectionToUpdate, u) };
         }
         Post<UpdateSelectionItemRequest>(selections, "UpdateSelectionItem", state, Update);
         Post<UpdateSelectionItemRequest>(selections, "UpdateSelectionItemV2", state, Update);
@@ -429,10 +439,10 @@ public static partial class Program
             return answer;
         });
         Post<SelectionItemDetailListRequest>(selections, "GetProjectSpecsAndSelectionDetailsList", state, (r, u) => Of(u, r.ProjectId) is { } p
-            ? new SpecAndSelectionDetailsListResponse { SelectionDetailList = p.Selections.Where(s => r.SelectionIdList is not { Count: > 0 } || r.SelectionIdList.Contains(s.SelectionId)).ToList() }
+            ? new SpecAndSelectionDetailsListResponse { SelectionDetailList = p.Selections.Where(s => r.SelectionIdList is not { Count: > 0 } || r.SelectionIdList.Contains(s.SelectionId)).Select(s => Seen(s, u)).ToList() }
             : Missing());
         Post<SelectionItemDetailsRequest>(selections, "GetSelectionItemDetail", state, (r, u) =>
-            Of(u, r.ProjectId)?.Selections.FirstOrDefault(s => s.SelectionId == r.SelectionId) is { } s ? new SelectionItemDetailResponse { SelectionItemDetail = s } : Missing());
+            Of(u, r.ProjectId)?.Selections.FirstOrDefault(s => s.SelectionId == r.SelectionId) is { } s ? new SelectionItemDetailResponse { SelectionItemDetail = Seen(s, u) } : Missing());
 
         var files = api.MapGroup("FilesService");
         // Each file is kept in memory and served back at /files/{id}.
@@ -445,6 +455,8 @@ public static partial class Program
                     return new MediaAttachmentListResponse { FileUploadResultList = uploaded, OperationResult = Refused() };
                 var id = state.NextId();
                 state.Files[id] = file.FileContentBytes;
+                state.FilesHiddenFrom[id] = [.. new[] { (UserType.Client, file.ClientUserFileVisibilityType), (UserType.Partner, file.PartnerUserFileVisibilityType) }
+                    .Where(x => x.Item2 != MediaVisibilityType.Visible).Select(x => x.Item1)];
                 var extension = Path.GetExtension(file.FileName ?? "").ToLowerInvariant();
                 uploaded.Add(new FileAttachment
                 {

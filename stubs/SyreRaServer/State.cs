@@ -38,6 +38,8 @@ public class State
     public Dictionary<(int SettingId, int AssociationId, NotificationAssociationType Type), List<NotificationTriggerType>> ConversationTriggers { get; } = [];
 
     public Dictionary<int, byte[]> Files { get; } = [];
+    // The user types an uploaded file is not shared with (its visibility for them not Visible).
+    public Dictionary<int, List<UserType>> FilesHiddenFrom { get; } = [];
     public List<(EventAssociationType Type, int Id, EventHistoryItem Item)> Events { get; } = [];
 
     /// <summary>

@@ -96,6 +96,30 @@ public class SelectionsAndMediaPhoneTests : IAsyncLifetime
         Assert.IsType<FileDisplayWebViewPage>(_session.Phone.CurrentPage);
     }
 
+    [Fact]
+    public void AFileUploadedNotSharedWithClientsIsNotShownToTheClient()
+    {
+        OpenProjectItem("Selections");
+        _session.Until("Kitchen");
+        _session.Act("tap Kitchen", "tap Countertop");
+        _session.Until("Add files");
+        var uploader = _session.Act("tap Add files", "tap Select files", "choose document.pdf");
+        // The first switch shares with clients (on by default).
+        _session.Act("tap " + Regex.Match(uploader, @"switch \[(\d+)\] on").Groups[1].Value, "tap Upload");
+        _session.Until("document.pdf");
+        _session.Act("tap Done", "tap More", "tap Sign out", "type Email = client@example.test", "type Password = client1", "tap Sign In");
+        _session.Until("Lakeside Remodel / 12 Lake Road");
+        _session.Act("tap Lakeside Remodel / 12 Lake Road");
+        _session.Until("Selections");
+        _session.Act("tap Selections");
+        _session.Until("Kitchen");
+        _session.Act("tap Kitchen", "tap Countertop");
+
+        var selection = _session.Until("Add files", "Laminate");
+        Assert.Contains("Option 1 / Laminate", selection);
+        Assert.DoesNotContain("document.pdf", selection);
+    }
+
     /// <summary>
     /// Signs in as the manager and opens an item of Lakeside Remodel's menu.
     /// </summary>
