@@ -512,10 +512,11 @@ public static partial class Program
             f.ChangeOrdersTotal = p.ChangeOrders.Where(c => c.Status == ChangeOrderStatusType.Approved).Sum(Total);
             f.TotalPrice = f.BasePrice + f.SelectionsTotal + f.ChangeOrdersTotal;
             f.AmountDue = f.TotalPrice - f.TotalPayments;
-            // Each line is projected at what it spent plus what its revised budget has left.
+            // Each line is projected at what it spent plus what its revised budget has left (a
+            // line marked complete has nothing left to spend).
             foreach (var l in f.AccountingCodeBudgetLineList)
             {
-                l.ProjectedCostToCompleteAmount = Math.Max(0, l.RevisedBudgetAmount - l.ActualAmount);
+                l.ProjectedCostToCompleteAmount = l.IsComplete ? 0 : Math.Max(0, l.RevisedBudgetAmount - l.ActualAmount);
                 l.ProjectedTotalAmount = l.ActualAmount + l.ProjectedCostToCompleteAmount;
                 l.DifferenceFromRevisedBudgetTotalAmount = l.ProjectedTotalAmount - l.RevisedBudgetAmount;
                 l.PricePerSquareAmount = p.Area > 0 ? Math.Round(l.ProjectedTotalAmount / p.Area, 2) : 0;

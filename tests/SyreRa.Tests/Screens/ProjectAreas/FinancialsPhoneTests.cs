@@ -100,6 +100,22 @@ public class FinancialsPhoneTests : IAsyncLifetime
         Assert.IsType<BudgetMoreDetailsPage>(_session.Phone.CurrentPage);
     }
 
+    /// <summary>
+    /// A line switched to complete has nothing left to spend: it is projected at its 7,200 actuals.
+    /// </summary>
+    [Fact]
+    public void ALineMarkedCompleteHasNoCostToComplete()
+    {
+        OpenSiteWork();
+        _session.Until("switch [18] off");
+        _session.Act("tap 18");
+        _session.Until("01 Site work / 12,500.00 / 12,000.00 / 7,200.00");
+        _session.Act("tap 01 Site work");
+        var shown = _session.Until("Cost to complete / 0.00");
+        Assert.Contains("Cost to complete / 0.00", shown);
+        Assert.Contains("Projected total amount / 7,200.00", shown);
+    }
+
     [Fact]
     public void ABudgetLinesActualsListTheirTransactionsNewestFirst()
     {
