@@ -245,6 +245,22 @@ public static partial class Program
         MapCommunication(api.MapGroup("Communication"), state, Of, Missing);
     }
 
+    /// <summary>
+    /// A file kept in memory and served back at /files/{id}.
+    /// </summary>
+    private static FileAttachment Stored(State state, HttpContext http, string name, byte[] bytes)
+    {
+        var id = state.NextId();
+        state.Files[id] = bytes;
+        var extension = Path.GetExtension(name ?? "").ToLowerInvariant();
+        return new FileAttachment
+        {
+            UserFileOId = id, FileAttachmentName = name, FileAttachmentUrl = OnThisServer(http, $"files/{id}"), FileExtension = extension,
+            IsPhoto = extension is ".jpg" or ".jpeg" or ".png" or ".gif" or ".heic", SizeKB = bytes.Length / 1024.0,
+            UploadDate = DateTime.UtcNow, IsActiveItem = true, SpecialFileType = SpecialFileType.None
+        };
+    }
+
     private static void MapSchedule(RouteGroupBuilder api, State state, Func<ServerUser, int, ServerProject> Of, Func<object> Missing)
     {
         var schedule = api.MapGroup("Schedule");
@@ -453,18 +469,11 @@ public static partial class Program
             {
                 if (file.FileContentBytes is not { Length: > 0 })
                     return new MediaAttachmentListResponse { FileUploadResultList = uploaded, OperationResult = Refused() };
-                var id = state.NextId();
-                state.Files[id] = file.FileContentBytes;
-                state.FilesHiddenFrom[id] = [.. new[] { (UserType.Client, file.ClientUserFileVisibilityType), (UserType.Partner, file.PartnerUserFileVisibilityType) }
+                var stored = Stored(state, http, file.FileName, file.FileContentBytes);
+                (stored.FileAttachmentGuid, stored.Description) = (file.MediaAttachmentGuid, file.Description);
+                state.FilesHiddenFrom[stored.UserFileOId] = [.. new[] { (UserType.Client, file.ClientUserFileVisibilityType), (UserType.Partner, file.PartnerUserFileVisibilityType) }
                     .Where(x => x.Item2 != MediaVisibilityType.Visible).Select(x => x.Item1)];
-                var extension = Path.GetExtension(file.FileName ?? "").ToLowerInvariant();
-                uploaded.Add(new FileAttachment
-                {
-                    UserFileOId = id, FileAttachmentGuid = file.MediaAttachmentGuid, FileAttachmentName = file.FileName, Description = file.Description,
-                    FileAttachmentUrl = OnThisServer(http, $"files/{id}"), FileExtension = extension,
-                    IsPhoto = extension is ".jpg" or ".jpeg" or ".png" or ".gif" or ".heic", SizeKB = file.FileContentBytes.Length / 1024.0,
-                    UploadDate = DateTime.UtcNow, IsActiveItem = true, SpecialFileType = SpecialFileType.None
-                });
+                uploaded.Add(stored);
             }
             return new MediaAttachmentListResponse { FileUploadResultList = uploaded, OperationResult = Done(uploaded.Count) };
         });
@@ -796,7 +805,7 @@ public static partial class Program
                 PartnerConversationVisibilityType = partners.Count > 0 ? ConversationVisibilityType.SpecificUsers : ConversationVisibilityType.NotAvailable
             };
         });
-        Post<UpdateCommentRequest>(communication, "UpdateComment", state, (r, u) =>
+        Post<UpdateCommentRequest>(communication, "UpdateComment", state, (r, u, http) =>
         {
             var p = Of(u, r.ProjectId);
             if (p is null || string.IsNullOrWhiteSpace(r.CommentText) && r.FileAttachmentList is not { Length: > 0 })
@@ -807,7 +816,8 @@ public static partial class Program
             if (r.CommentType == CommentType.Question && FindComment(u, threadId).Comment is { IsQuestion: true } asked) threadId = asked.CommentFK;
             var comment = NewComment(u, threadId, r.CommentType, r.CommentText, r.IsVisibleToClient || u.UserType == UserType.Client, r.IsVisibleToPartner || u.UserType == UserType.Partner);
             comment.IsQuestion = r.CommentType == CommentType.Question && !Thread(u, threadId, CommentType.Question).Any();
-            comment.FileAttachmentList = [.. r.FileAttachmentList ?? []];
+            // The files sent with it are kept and served back, as uploaded files are.
+            comment.FileAttachmentList = [.. (r.FileAttachmentList ?? []).Select(f => Stored(state, http, f.FileAttachmentName, f.DataArray))];
             comment.HasAttachments = comment.FileAttachmentList.Count > 0;
             comment.MentionList = (r.AtMentionedUserList ?? []).Select(m => new CommentMention { UserId = m.UserOId, UserDisplayName = m.DisplayName }).ToList();
             p.Comments.Add(comment);

@@ -76,11 +76,15 @@ public class InboxPhoneTests : IAsyncLifetime
     }
 
     [Fact]
-    public void APhotoSentWithoutTextIsListedWithItsTimeAndFile()
+    public void APhotoSentWithoutTextIsListedWithItsTimeAndOpensAsThePhoto()
     {
         SignInToTheInbox("tap Lakeside Remodel / You", "tap Lakeside Remodel / Demolition starts Monday.", "tap +", "answer Choose picture", "choose photo.png");
 
-        Assert.Matches(@"tap \[\d+\] You / \d+:\d\d [AP]M / \d+\.png", _session.Act("tap Send", "wait"));
+        var screen = _session.Act("tap Send", "wait");
+        Assert.Matches(@"tap \[\d+\] You / \d+:\d\d [AP]M", screen);
+        screen = _session.Act($"tap {Number(screen, @"tap \[(\d+)\] [^\n]*\n\s*tap \[\d+\] ic_clients_on.png")}");
+        var photo = _session.Read(new HttpClient().GetByteArrayAsync(Number(screen, @"web page (\S+)")));
+        Assert.Equal("PNG"u8.ToArray(), photo[1..4]);
     }
 
     [Fact]
