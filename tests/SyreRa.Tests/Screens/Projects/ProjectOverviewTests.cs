@@ -121,4 +121,19 @@ public class ProjectOverviewPhoneTests : IAsyncLifetime
         Assert.Contains("Warranty / 1", client);
         Assert.DoesNotContain("Warranty / 1 / 1", client);
     }
+
+    /// <summary>
+    /// A phase filter that matches no project shows No results found instead of the projects of
+    /// the previous filter.
+    /// </summary>
+    [Fact]
+    public void AFilterMatchingNoProjectShowsNoResultsWithoutThePreviousProjects()
+    {
+        _session.SignIn("manager@northwind.test", "manager1");
+        _session.Until("Lakeside Remodel / 12 Lake Road");
+        _session.Act("tap Projects", "tap Filter", "tap Prospect", "tap Active", "back");
+        var screen = _session.Until("No results found");
+        Assert.Contains("No results found", screen);
+        Assert.DoesNotContain("Lakeside Remodel", screen);
+    }
 }
