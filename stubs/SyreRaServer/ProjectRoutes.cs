@@ -615,10 +615,15 @@ public static partial class Program
         });
         Post<ClearChangeOrderLineItemsRequest>(changeOrders, "ClearChoiceAndDeleteChangeOrderLineItems", state, (r, u) =>
         {
-            if (FindOrder(u, r.ChangeOrderId) is not ({ } p, { } c)) return Refused();
+            // An order cancelled before its first save has no id; its selections are the project's.
+            if (Of(u, r.ProjectId) is not { } p) return Refused();
+            var c = p.ChangeOrders.FirstOrDefault(x => x.ChangeOrderOId == r.ChangeOrderId) ?? new ChangeOrderDetails();
             var ids = r.SelectionIds ?? [];
             if (r.ShouldDeleteSelections)
+            {
                 c.ChangeOrderLineItemList?.RemoveAll(l => ids.Contains(l.SelectionItemOId));
+                p.Selections.RemoveAll(s => ids.Contains(s.SelectionId));
+            }
             if (r.ShouldClearChoices)
                 foreach (var option in p.Selections.Where(s => ids.Contains(s.SelectionId)).SelectMany(s => s.SelectionOptionList ?? []))
                     option.IsSelected = false;

@@ -123,6 +123,29 @@ public class ChangeOrderPhoneTests : IAsyncLifetime
         Assert.IsType<AddEditChangeOrderPage>(_session.Phone.CurrentPage);
     }
 
+    /// <summary>
+    /// A new change order cancelled before its first save deletes the selection its line item
+    /// made, and the list shows again.
+    /// </summary>
+    [Fact]
+    public void ANewChangeOrderCancelledDeletesTheSelectionsItMade()
+    {
+        OpenChangeOrders("manager@northwind.test", "manager1");
+        _session.Act("tap 6");
+        _session.Until("Create line item");
+        _session.Act("type Title = Deck", "tap Create line item");
+        _session.Until("selectionNameEntry");
+        _session.Act("type selectionNameEntry = Decking", "type choiceDescriptionEntry = Cedar deck", "tap Category");
+        _session.Until("Kitchen");
+        _session.Act("tap Kitchen", "tap Done");
+        _session.Until("Decking / Kitchen");
+        _session.Act("tap Cancel");
+        _session.Until("Delete selections");
+        Assert.DoesNotContain("Oops", _session.Act("answer Delete selections"));
+        _session.Until("Add pantry shelving / Awaiting approval");
+        Assert.IsType<ChangeOrderListPage>(_session.Phone.CurrentPage);
+    }
+
     [Fact]
     public void TheListOffersNoFilter()
     {
