@@ -1,6 +1,7 @@
 using Microsoft.Extensions.DependencyInjection;
 using SyreRa.Core.Entities.Enums;
 using SyreRa.Core.Entities.Interfaces.Common;
+using SyreRa.Core.Entities.Interfaces.Repositories;
 using SyreRa.Core.Entities.Interfaces.Repositories.ChangeOrderServices;
 using SyreRa.Core.Entities.Responses.Comments;
 using SyreRa.Core.Initializers;
@@ -45,7 +46,7 @@ public class ChangeOrderListTests : IAsyncLifetime
             .On(nameof(IChangeOrderRepository.GetChangeOrderList), args => _service.GetChangeOrderList((int)args[0]))
             .On(nameof(IChangeOrderRepository.GetChangeOrderDetails), args => _service.GetChangeOrderDetails((int)args[0])).Object;
         _list = new ChangeOrderListPageViewModel(_repository, _project, _session.Analytics, Fake<IMessageDialogService>.Create().Object,
-            _session.UserData, _navigation.Object) { TransferredData = 101 };
+            _session.UserData, _navigation.Object, Fake<IPermissionsHelper>.Create().Object) { TransferredData = 101 };
     }
 
     public async Task DisposeAsync() => await _session.DisposeAsync();

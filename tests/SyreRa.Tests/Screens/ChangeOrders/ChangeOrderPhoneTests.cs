@@ -50,6 +50,20 @@ public class ChangeOrderPhoneTests : IAsyncLifetime
         Assert.IsType<ChangeOrderLineItemDetailsPage>(_session.Phone.CurrentPage);
     }
 
+    /// <summary>
+    /// An employee without financial access opens an order's details without its figures.
+    /// </summary>
+    [Fact]
+    public void AnEmployeeWithoutFinancialAccessOpensTheDetailsWithoutFigures()
+    {
+        OpenChangeOrders("employee@northwind.test", "employee1");
+        _session.Act("tap Add pantry shelving / Awaiting approval / 2,400.00");
+        var shown = _session.Until("LINE ITEMS", "Shelving / Kitchen");
+        Assert.Contains("Shelving / Kitchen", shown);
+        Assert.DoesNotContain("2,400.00", shown);
+        Assert.IsType<NoViewFinancialUserChangeOrderDetailsPage>(_session.Phone.CurrentPage);
+    }
+
     [Fact]
     public void AnExtraChargeWithNoChargeTypeShowsTheRequiredFields()
     {

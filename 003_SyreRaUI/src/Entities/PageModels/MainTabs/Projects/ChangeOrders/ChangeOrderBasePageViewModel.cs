@@ -128,8 +128,8 @@ public abstract class ChangeOrderBasePageViewModel : MediaAttachmentsHandlerView
     protected void SetupLineItemsToDisplay(List<ChangeOrderLineItem> lineItems)
     {
         _lineItems = lineItems ?? new List<ChangeOrderLineItem>();
-        DisplayModel.ChangeOrderLineItemList ??= new ObservableRangeCollection<ChangeOrderLineItemDisplayModel>();
-        DisplayModel.ChangeOrderLineItemList.ReplaceRange(_lineItems.Select(x => x.GetChangeOrderLineItemDisplayModel()));
+        // A new list, so what the page shows by whether it has lines is read again.
+        DisplayModel.ChangeOrderLineItemList = new ObservableRangeCollection<ChangeOrderLineItemDisplayModel>(_lineItems.Select(x => x.GetChangeOrderLineItemDisplayModel()));
     }
 
     private async Task NavigateToChangeOrderLineItemDetailsPageAsync(ChangeOrderLineItemDisplayModel lineItemDisplay)

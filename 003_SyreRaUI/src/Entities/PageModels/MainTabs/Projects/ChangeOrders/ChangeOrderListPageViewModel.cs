@@ -30,6 +30,7 @@ public class ChangeOrderListPageViewModel : SyreRaSearchViewModel, IChangeOrderL
 {
     private readonly IChangeOrderRepository _changeOrderRepository;
     private readonly ICurrentProjectHelper _currentProjectHelper;
+    private readonly IPermissionsHelper _permissionsHelper;
 
     private int _projectId;
     private List<ChangeOrder> _changeOrders = new();
@@ -47,10 +48,11 @@ public class ChangeOrderListPageViewModel : SyreRaSearchViewModel, IChangeOrderL
 
     public ChangeOrderListPageViewModel(IChangeOrderRepository changeOrderRepository, ICurrentProjectHelper currentProjectHelper,
         IAnalyticsService analyticsService, IMessageDialogService dialogService, IUserDataHelper userDataHelper,
-        INavigationHelper navigationHelper) : base(analyticsService, dialogService, userDataHelper, navigationHelper)
+        INavigationHelper navigationHelper, IPermissionsHelper permissionsHelper) : base(analyticsService, dialogService, userDataHelper, navigationHelper)
     {
         _changeOrderRepository = changeOrderRepository;
         _currentProjectHelper = currentProjectHelper;
+        _permissionsHelper = permissionsHelper;
 
         ChangeOrderList = new ObservableRangeCollection<Grouping<string, ChangeOrderItemDisplayModel>>();
         CreateChangeOrderToolbarIconSource = "ic_add.png";
@@ -227,6 +229,14 @@ public class ChangeOrderListPageViewModel : SyreRaSearchViewModel, IChangeOrderL
         {
             await NavigationHelper.NavigateAsync<IAddEditChangeOrderPageViewModel>(Navigation,
                 new AddEditChangeOrderPageDataTransfer { ChangeOrderId = changeOrder.ItemId, IsDraftChangeOrder = true });
+            return;
+        }
+
+        // A contractor user without financial access opens the details without figures.
+        if (UserData.CurrentUserType == UserType.Builder && !_permissionsHelper.Permissions.CanViewFinancials)
+        {
+            await NavigationHelper.NavigateAsync<INoViewFinancialUserChangeOrderDetailsPageViewModel>(Navigation,
+                new ChangeOrderDetailsPageDataTransfer { ChangeOrderId = changeOrder.ItemId });
             return;
         }
 
