@@ -160,6 +160,23 @@ public class SchedulePhoneTests : IAsyncLifetime
         Assert.Contains("5 Paint / Tue, Dec 08, 2026 - Wed, Dec 09, 2026 / 2 work days", _session.Until("==== 5 Paint ===="));
     }
 
+    [Fact]
+    public void WorkDaysTypedAndLeftMoveTheFinishDate()
+    {
+        OpenSchedule("manager@northwind.test", "manager1", "Schedule / 1");
+        _session.Act("tap 7", "type taskNameEntry = Paint");
+        // The finger enters the field, types and leaves it, as a tap elsewhere does on the phone
+        // (the stand-in's typing does not move the focus).
+        var workDays = (IView)_session.Phone.CurrentPage.GetVisualTreeDescendants().OfType<Entry>().Single(e => e.AutomationId == "workDaysEntry");
+        workDays.IsFocused = true;
+        _session.Act("type workDaysEntry = 3");
+        workDays.IsFocused = false;
+        _session.Until("button [11] Dec 17, 2026");
+        _session.Act("tap Done");
+
+        Assert.Contains("5 Paint / Tue, Dec 15, 2026 - Thu, Dec 17, 2026 / 3 work days", _session.Until("==== 5 Paint ===="));
+    }
+
     private static string Day(string screen, int day) => Regex.Match(screen, $@"button \[(\d+)\] {day}$", RegexOptions.Multiline).Groups[1].Value;
 
     private string OpenPartnersTask()
