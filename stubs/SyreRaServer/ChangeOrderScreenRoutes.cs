@@ -26,7 +26,7 @@ public static partial class Program
                 ChangeOrderList = project.ChangeOrders.Where(c => isContractor || c.Status != ChangeOrderStatusType.Draft)
                     .Select(c => new ChangeOrder { ChangeOrderId = c.ChangeOrderOId, Name = c.Name, Status = c.Status, TotalAmount = Total(c), CreatedDate = c.ContractDate })
                     .ToList(),
-                CanUserAddEditChangeOrders = isContractor,
+                CanUserAddEditChangeOrders = isContractor && Can(u, "CanViewFinancials"),
                 CanUserEditFinancials = Can(u, "CanEditFinancials")
             };
         });

@@ -64,6 +64,16 @@ public class ChangeOrderPhoneTests : IAsyncLifetime
         Assert.IsType<NoViewFinancialUserChangeOrderDetailsPage>(_session.Phone.CurrentPage);
     }
 
+    /// <summary>
+    /// An employee without financial access is offered no + to add a change order.
+    /// </summary>
+    [Fact]
+    public void AnEmployeeWithoutFinancialAccessCannotAddAChangeOrder()
+    {
+        OpenChangeOrders("employee@northwind.test", "employee1");
+        Assert.Contains("toolbar [6] ic_add.png (disabled)", _session.Screen.Render());
+    }
+
     [Fact]
     public void AnExtraChargeWithNoChargeTypeShowsTheRequiredFields()
     {
