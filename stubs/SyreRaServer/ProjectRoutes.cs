@@ -631,10 +631,11 @@ public static partial class Program
             return Done(c.ChangeOrderOId);
         });
         // The caller's approval is recorded (a signature is required); the order is approved once
-        // every approver has approved.
+        // every approver has approved, but an order paid through PayPal stays as it was (unpaid):
+        // its payment is the billing service's, which this stand-in does not make.
         Post<ChangeOrderApprovalRequest>(changeOrders, "ApproveChangeOrder", state, (r, u) =>
         {
-            if (FindOrder(u, r.ChangeOrderId) is not (_, { } c) || c.Status is not (ChangeOrderStatusType.Pending or ChangeOrderStatusType.Submitted) || string.IsNullOrEmpty(r.SignatureContents))
+            if (FindOrder(u, r.ChangeOrderId) is not ({ } p, { } c) || c.Status is not (ChangeOrderStatusType.Pending or ChangeOrderStatusType.Submitted) || string.IsNullOrEmpty(r.SignatureContents))
                 return Refused();
             c.ApprovalList ??= [];
             var approval = c.ApprovalList.FirstOrDefault(a => a.UserOId == u.UserId);
@@ -642,7 +643,7 @@ public static partial class Program
                 c.ApprovalList.Add(approval = new ChangeOrderApproval { UserOId = u.UserId, UserDisplayName = u.DisplayName, ApprovalUserType = u.UserType });
             approval.Status = ChangeOrderStatusType.Approved;
             approval.ActionDate = DateTime.UtcNow;
-            if (c.ApprovalList.All(a => a.Status == ChangeOrderStatusType.Approved))
+            if (c.ApprovalList.All(a => a.Status == ChangeOrderStatusType.Approved) && !p.ChangeOrderPayPalLinks.ContainsKey(c.ChangeOrderOId))
                 c.Status = ChangeOrderStatusType.Approved;
             return Done(c.ChangeOrderOId);
         });

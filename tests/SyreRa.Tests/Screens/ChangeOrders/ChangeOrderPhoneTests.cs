@@ -222,6 +222,31 @@ public class ChangeOrderPhoneTests : IAsyncLifetime
     [Fact]
     public async Task TheClientIsToldToApproveAChangeOrderBeforePayingForIt()
     {
+        await OpenPendingOrderPaidThroughPayPalAsync();
+
+        Assert.Contains("Approve this Change Order before paying for it.", _session.Act("tap PayPal"));
+    }
+
+    /// <summary>
+    /// The client, its only approver, approves a change order paid through PayPal: it stays
+    /// unpaid, and its PayPal link opens.
+    /// </summary>
+    [Fact]
+    public async Task TheClientPaysAChangeOrderSheApproved()
+    {
+        await OpenPendingOrderPaidThroughPayPalAsync();
+        _session.Act("tap Approve");
+        _session.Until("Pantry plan.pdf / 2.5 MB");
+        _session.Act("tap ic_unconfirmed.png", "tap Next");
+        _session.Until("signaturePadDisplay");
+        _session.Act("sign signaturePadDisplay", "tap Approve");
+        _session.Until("Clara Client / Approved");
+
+        Assert.Contains("[browser] https://pay.example.test/801", _session.Act("tap PayPal"));
+    }
+
+    private async Task OpenPendingOrderPaidThroughPayPalAsync()
+    {
         await _session.RestartServerAsync(data => data.Replace("\"Status\": \"Submitted\"", "\"Status\": \"Pending\"")
             .Replace("\"ChangeOrderFiles\": {", "\"ChangeOrderPayPalLinks\": { \"801\": \"https://pay.example.test/801\" }, \"ChangeOrderFiles\": {"));
         _session.SignIn("client@example.test", "client1");
@@ -231,8 +256,6 @@ public class ChangeOrderPhoneTests : IAsyncLifetime
         // The row is the seventh target: after the three tabs, the toolbar, the list and the search.
         _session.Act("tap 7");
         _session.Until("Shelving / Kitchen / 2,400.00");
-
-        Assert.Contains("Approve this Change Order before paying for it.", _session.Act("tap PayPal"));
     }
 
     /// <summary>
