@@ -797,7 +797,7 @@ public static partial class Program
             };
         });
         // The project's partners; those of the comment (or of the thread, for a new message) while
-        // it is visible to partners. Clients see what is visible to them, partners the ones chosen.
+        // it is visible to partners. Clients see what is visible to them (never a bid), partners the ones chosen.
         Post<CommentVisibilityRequest>(communication, "GetConversationVisibilitySettings", state, (r, u) =>
         {
             var people = state.Data.Users.Where(x => x.IsActive && x.ProjectIds.Contains(r.ProjectId)).ToList();
@@ -807,7 +807,7 @@ public static partial class Program
             {
                 ItemId = r.CommentOId, ConversationMentionsList = Mentionable(r.ProjectId).Where(x => r.IncludePartners || x.BelroVikUserType != UserType.Partner).ToList(),
                 ProjectPartners = partners, ConversationPartners = shared ? partners : [],
-                ClientConversationVisibilityType = people.Any(x => x.UserType == UserType.Client) ? ConversationVisibilityType.VisibleToClientOnly : ConversationVisibilityType.NotAvailable,
+                ClientConversationVisibilityType = r.CommentType != CommentType.Bid && people.Any(x => x.UserType == UserType.Client) ? ConversationVisibilityType.VisibleToClientOnly : ConversationVisibilityType.NotAvailable,
                 PartnerConversationVisibilityType = partners.Count > 0 ? ConversationVisibilityType.SpecificUsers : ConversationVisibilityType.NotAvailable
             };
         });
@@ -833,8 +833,8 @@ public static partial class Program
         {
             var p = Of(u, r.ProjectId);
             if (p is null || string.IsNullOrWhiteSpace(r.MessageText)) return new UpdateCommentOperationResult { ValidationError = true, ValidationErrorList = [0] };
-            // A message in a bidder's thread is the bid's, for the bidder to see.
-            var comment = NewComment(u, BidOf(r.ThreadId > 0 ? r.ThreadId : r.BidRequestId), CommentType.Bid, r.MessageText, r.IsVisibleToClient,
+            // A message in a bidder's thread is the bid's, for the bidder to see, never the client.
+            var comment = NewComment(u, BidOf(r.ThreadId > 0 ? r.ThreadId : r.BidRequestId), CommentType.Bid, r.MessageText, false,
                 r.IsVisibleToPartner || r.SendToAllBidders || u.UserType == UserType.Partner || bidderThreads.ContainsValue(r.ThreadId));
             p.Comments.Add(comment);
             return new UpdateCommentOperationResult { ItemId = comment.CommentOId };

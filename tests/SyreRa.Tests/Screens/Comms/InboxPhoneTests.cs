@@ -186,6 +186,21 @@ public class InboxPhoneTests : IAsyncLifetime
     }
 
     [Fact]
+    public void ABidMessageToABidderIsNotShownToTheClient()
+    {
+        SignInToTheInbox("tap Lakeside Remodel / You", "tap Bids", "tap Bid: Lakeside Remodel", "tap Paul Partner");
+        _session.Until("We can build");
+        _session.Act("type Message = Could you start the cabinets on Jan 4?", "tap Send");
+        _session.Until("M / Could you start the cabinets on Jan 4?");
+        _session.Act("back", "back", "back", "back", "tap More", "tap Sign out", "type Email = client@example.test", "type Password = client1", "tap Sign In");
+        _session.Act("tap Inbox", "tap Lakeside Remodel / Maria Manager");
+
+        Assert.DoesNotContain("Jan 4", _session.Until("Demolition starts Monday."));
+        _session.Act("tap Bids");
+        Assert.DoesNotContain("Bid: Lakeside Remodel", _session.Until("No conversations yet"));
+    }
+
+    [Fact]
     public void APartnersReplyToTheBidIsListedInTheBidsThread()
     {
         _session.SignIn("partner@example.test", "partner1");
