@@ -130,7 +130,7 @@ public class ChangeOrderPhoneTests : IAsyncLifetime
     [Fact]
     public async Task ASavedExtraChargeOpensWithItsChargeTypeAndSaves()
     {
-        await _session.RestartServerAsync(data => data.Replace("\"ChargeTypeId\": 1,", "\"ChargeTypeId\": -1,").Replace("\"Status\": \"Submitted\", \"IntroNotes\"",
+        await _session.RestartServerAsync(data => data.Replace("\"Status\": \"Submitted\", \"IntroNotes\"",
             "\"Status\": \"Draft\", \"ExtraChargeDescription\": \"Permit\", \"ExtraChargeAmount\": 150, \"ExtraChargeTypeAssociationId\": -1, \"ExtraChargeCostCodeId\": 11, \"ExtraChargeCostCodeName\": \"02 Framing\", \"IntroNotes\""));
         _session.SignIn("manager@northwind.test", "manager1");
         _session.Until("Lakeside Remodel / 12 Lake Road");
@@ -145,6 +145,40 @@ public class ChangeOrderPhoneTests : IAsyncLifetime
         _session.Act("tap Done");
         Assert.Contains("Permit / 150.00", _session.Until("Permit / 150.00"));
         Assert.IsType<AddEditChangeOrderPage>(_session.Phone.CurrentPage);
+    }
+
+    /// <summary>
+    /// An extra charge and a tax saved with their own accounting codes each reopen with theirs.
+    /// </summary>
+    [Fact]
+    public void ASavedExtraChargeAndTaxReopenWithTheirOwnAccountingCodes()
+    {
+        OpenChangeOrders("manager@northwind.test", "manager1");
+        _session.Act("tap 6");
+        _session.Until("Add extra charge");
+        _session.Act("type Title = Deck", "tap Add extra charge");
+        _session.Until("Accounting code");
+        _session.Act("type extraChargeDescriptionEntry = Permit", "type clientPriceTextDisplay = 150", "pick 11 = Overhead", "tap Accounting code");
+        _session.Until("02 Framing");
+        _session.Act("tap 02 Framing", "tap Done");
+        _session.Until("Add tax");
+        _session.Act("tap Add tax");
+        _session.Until("Accounting code");
+        _session.Act("type extraChargeDescriptionEntry = Sales tax", "type amountTextDisplay = 20", "pick 12 = Overhead", "tap Accounting code");
+        _session.Until("01 Site work");
+        _session.Act("tap 01 Site work", "tap Done");
+        _session.Until("Sales tax / 20.00");
+        _session.Act("tap Draft");
+        _session.Until("Deck / Draft / 170.00");
+        _session.Act("tap Deck / Draft / 170.00");
+        _session.Until("Sales tax / 20.00");
+        _session.Act("tap Sales tax / 20.00");
+        _session.Until("Accounting code / 01 Site work");
+        _session.Act("tap Done");
+        _session.Until("Permit / 150.00");
+        _session.Act("tap Permit / 150.00");
+        Assert.Contains("Accounting code / 02 Framing", _session.Until("Accounting code /"));
+        Assert.IsType<COAddEditExtraChargePage>(_session.Phone.CurrentPage);
     }
 
     /// <summary>
