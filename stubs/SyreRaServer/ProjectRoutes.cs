@@ -421,7 +421,9 @@ public static partial class Program
             return seen;
         }
         // The sent selection replaces the stored one, unless its choice is locked for the caller; a
-        // contractor's new selection (no id yet) is added with new ids for it and its options.
+        // contractor's new selection (no id yet) is added with new ids for it and its options, and
+        // its options' figures the app leaves unset as the data file's options carry them: the
+        // client price is the price, the difference from budget the price over the item's budget.
         object Update(UpdateSelectionItemRequest r, ServerUser u)
         {
             var p = Of(u, r.ProjectId);
@@ -429,7 +431,13 @@ public static partial class Program
             {
                 created.SelectionId = state.NextId();
                 foreach (var option in (created.SelectionOptionList ?? []).Where(o => o.OptionId == 0))
+                {
                     option.OptionId = state.NextId();
+                    if (option.ClientPrice == 0)
+                        option.ClientPrice = option.Price;
+                    if (option.DifferenceFromBudget == 0)
+                        option.DifferenceFromBudget = option.Price - created.OriginalBudgetPrice;
+                }
                 p.Selections.Add(created);
                 return new UpdateSelectionItemResponse { ItemId = created.SelectionId, UpdatedSelectionItem = created };
             }

@@ -5,6 +5,7 @@ using SyreRa.Core.Entities.Interfaces.Services;
 using SyreRa.Tests.Start;
 using SyreRa.UI.Pages.DeadEnds;
 using SyreRa.UI.Pages.MainTabs.Projects.ChangeOrders;
+using SyreRa.UI.Pages.MainTabs.Projects.Selections;
 
 namespace SyreRa.Tests.Screens.ChangeOrders;
 
@@ -39,6 +40,21 @@ public class ChangeOrderPhoneTests : IAsyncLifetime
         OpenChangeOrders(email, password, oneProject);
         _session.Act("tap Add pantry shelving / Awaiting approval / 2,400.00");
         _session.Until("Shelving / Kitchen / 2,400.00");
+    }
+
+    /// <summary>
+    /// The manager's new change order's line item page, its selection named and in Kitchen.
+    /// </summary>
+    private void StartALineItemInKitchen(string title, string selectionName, string choice)
+    {
+        OpenChangeOrders("manager@northwind.test", "manager1");
+        _session.Act("tap 6");
+        _session.Until("Create line item");
+        _session.Act($"type Title = {title}", "tap Create line item");
+        _session.Until("selectionNameEntry");
+        _session.Act($"type selectionNameEntry = {selectionName}", $"type choiceDescriptionEntry = {choice}", "tap Category");
+        _session.Until("Kitchen");
+        _session.Act("tap Kitchen");
     }
 
     [Fact]
@@ -188,20 +204,45 @@ public class ChangeOrderPhoneTests : IAsyncLifetime
     [Fact]
     public void ANewChangeOrderCancelledDeletesTheSelectionsItMade()
     {
-        OpenChangeOrders("manager@northwind.test", "manager1");
-        _session.Act("tap 6");
-        _session.Until("Create line item");
-        _session.Act("type Title = Deck", "tap Create line item");
-        _session.Until("selectionNameEntry");
-        _session.Act("type selectionNameEntry = Decking", "type choiceDescriptionEntry = Cedar deck", "tap Category");
-        _session.Until("Kitchen");
-        _session.Act("tap Kitchen", "tap Done");
+        StartALineItemInKitchen("Deck", "Decking", "Cedar deck");
+        _session.Act("tap Done");
         _session.Until("Decking / Kitchen");
         _session.Act("tap Cancel");
         _session.Until("Delete selections");
         Assert.DoesNotContain("Oops", _session.Act("answer Delete selections"));
         _session.Until("Add pantry shelving / Awaiting approval");
         Assert.IsType<ChangeOrderListPage>(_session.Phone.CurrentPage);
+    }
+
+    /// <summary>
+    /// A line item's new selection opens with its option's client price and difference, as the
+    /// seeded options do.
+    /// </summary>
+    [Fact]
+    public void ANewLineItemsOptionOpensWithItsClientPrice()
+    {
+        StartALineItemInKitchen("Mirror", "Mirror cabinet", "Mirror cabinet");
+        _session.Act("tap Add a cost line");
+        _session.Until("unitEntry");
+        _session.Act("type costLineDescriptionEntry = Cabinet", "type unitEntry = 418", "tap Accounting code");
+        _session.Until("01 Site work");
+        _session.Act("tap 01 Site work", "tap Done");
+        _session.Until("Client price / 418.00");
+        _session.Act("tap Done");
+        _session.Until("Mirror cabinet / Kitchen / 418.00");
+        _session.Act("tap Draft");
+        _session.Until("Mirror / Draft");
+        _session.Act("back");
+        _session.Until("Selections");
+        _session.Act("tap Selections");
+        _session.Until("Kitchen");
+        _session.Act("tap Kitchen");
+        _session.Until("Mirror cabinet");
+        _session.Act("tap Mirror cabinet");
+        _session.Until("Custom option / Mirror cabinet / 418.00");
+        _session.Act("tap Custom option / Mirror cabinet / 418.00");
+        Assert.Contains("Difference / 418.00", _session.Until("Client price / 418.00"));
+        Assert.IsType<SelectionOptionDetailsPage>(_session.Phone.CurrentPage);
     }
 
     [Fact]
