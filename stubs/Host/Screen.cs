@@ -106,7 +106,7 @@ public class Screen(Phone phone)
                 }));
                 return;
             case Switch @switch:
-                Line("switch " + Target(@switch.IsToggled ? "on" : "off", @switch.AutomationId, _ => { @switch.IsToggled = !@switch.IsToggled; return true; }));
+                Line("switch " + Target((@switch.IsToggled ? "on" : "off") + (@switch.IsEnabled ? "" : " (disabled)"), @switch.AutomationId, _ => { if (!@switch.IsEnabled) return false; @switch.IsToggled = !@switch.IsToggled; return true; }));
                 return;
             case CheckBox checkBox:
                 Line("check " + Target(checkBox.IsChecked ? "[x]" : "[ ]", checkBox.AutomationId, _ => { checkBox.IsChecked = !checkBox.IsChecked; return true; }));

@@ -479,8 +479,9 @@ public static partial class Program
                     return new MediaAttachmentListResponse { FileUploadResultList = uploaded, OperationResult = Refused() };
                 var stored = Stored(state, http, file.FileName, file.FileContentBytes);
                 (stored.FileAttachmentGuid, stored.Description) = (file.MediaAttachmentGuid, file.Description);
-                state.FilesHiddenFrom[stored.UserFileOId] = [.. new[] { (UserType.Client, file.ClientUserFileVisibilityType), (UserType.Partner, file.PartnerUserFileVisibilityType) }
-                    .Where(x => x.Item2 != MediaVisibilityType.Visible).Select(x => x.Item1)];
+                var settings = state.Data.Contractor.MediaVisibility;
+                state.FilesHiddenFrom[stored.UserFileOId] = [.. new[] { (UserType.Client, file.ClientUserFileVisibilityType, settings.DefaultClientUserFileVisibilityValue), (UserType.Partner, file.PartnerUserFileVisibilityType, settings.DefaultPartnerUserFileVisibilityValue) }
+                    .Where(x => x.Item2 == MediaVisibilityType.Customizable ? !x.Item3 : x.Item2 != MediaVisibilityType.Visible).Select(x => x.Item1)];
                 uploaded.Add(stored);
             }
             return new MediaAttachmentListResponse { FileUploadResultList = uploaded, OperationResult = Done(uploaded.Count) };

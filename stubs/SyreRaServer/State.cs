@@ -38,7 +38,7 @@ public class State
     public Dictionary<(int SettingId, int AssociationId, NotificationAssociationType Type), List<NotificationTriggerType>> ConversationTriggers { get; } = [];
 
     public Dictionary<int, byte[]> Files { get; } = [];
-    // The user types an uploaded file is not shared with (its visibility for them not Visible).
+    // The user types an uploaded file is not shared with (sent Hidden or Default for them, or Customizable with the contractor's default off).
     public Dictionary<int, List<UserType>> FilesHiddenFrom { get; } = [];
     public List<(EventAssociationType Type, int Id, EventHistoryItem Item)> Events { get; } = [];
 

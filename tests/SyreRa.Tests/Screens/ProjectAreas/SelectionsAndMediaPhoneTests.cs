@@ -97,15 +97,34 @@ public class SelectionsAndMediaPhoneTests : IAsyncLifetime
     }
 
     [Fact]
-    public void AFileUploadedNotSharedWithClientsIsNotShownToTheClient()
+    public async Task AFileUploadedNotSharedWithClientsIsNotShownToTheClient()
+    {
+        // The contractor's client setting Default (not Customizable) lets the uploader's Clients switch be turned.
+        await _session.DisposeAsync();
+        _session = await PhoneSession.StartAsync("selections-media", data => data.Replace("\"ClientUserFileVisibilityType\": 0", "\"ClientUserFileVisibilityType\": 3"));
+
+        var selection = CountertopAsTheClientSeesAfterUploading(turnClientsOff: true);
+        Assert.Contains("Option 1 / Laminate", selection);
+        Assert.DoesNotContain("document.pdf", selection);
+    }
+
+    [Fact]
+    public void AFileUploadedWithTheShareSwitchesAsShownIsShownToTheClient() =>
+        Assert.Contains("document.pdf", CountertopAsTheClientSeesAfterUploading(turnClientsOff: false));
+
+    /// <summary>
+    /// The manager uploads document.pdf to Countertop, the uploader's first switch (Clients) turned
+    /// off when asked; returns Countertop as the client then sees it.
+    /// </summary>
+    private string CountertopAsTheClientSeesAfterUploading(bool turnClientsOff)
     {
         OpenProjectItem("Selections");
         _session.Until("Kitchen");
         _session.Act("tap Kitchen", "tap Countertop");
         _session.Until("Add files");
         var uploader = _session.Act("tap Add files", "tap Select files", "choose document.pdf");
-        // The first switch shares with clients (on by default).
-        _session.Act("tap " + Regex.Match(uploader, @"switch \[(\d+)\] on").Groups[1].Value, "tap Upload");
+        if (turnClientsOff) _session.Act("tap " + Regex.Match(uploader, @"switch \[(\d+)\] on").Groups[1].Value);
+        _session.Act("tap Upload");
         _session.Until("document.pdf");
         _session.Act("tap Done", "tap More", "tap Sign out", "type Email = client@example.test", "type Password = client1", "tap Sign In");
         _session.Until("Lakeside Remodel / 12 Lake Road");
@@ -114,10 +133,7 @@ public class SelectionsAndMediaPhoneTests : IAsyncLifetime
         _session.Act("tap Selections");
         _session.Until("Kitchen");
         _session.Act("tap Kitchen", "tap Countertop");
-
-        var selection = _session.Until("Add files", "Laminate");
-        Assert.Contains("Option 1 / Laminate", selection);
-        Assert.DoesNotContain("document.pdf", selection);
+        return _session.Until("Add files", "Laminate");
     }
 
     /// <summary>
