@@ -111,6 +111,16 @@ public class InboxPhoneTests : IAsyncLifetime
     }
 
     [Fact]
+    public void AThreadOpenedAfterThePictureSheetWasCancelledInAnotherListsItsOwnMessages()
+    {
+        OpenCountertopComment();
+        _session.Act("tap +", "answer Cancel", "back", "tap Lakeside Remodel / Demolition starts Monday.");
+
+        Assert.Contains("Demolition starts Monday.", _session.Until("Demolition starts Monday."));
+        Assert.DoesNotContain("Can we see the quartz sample?", _session.Screen.Render());
+    }
+
+    [Fact]
     public void AProjectsConversationsOfferTheTopicMenuWhoseEntriesOpenTheirLists()
     {
         var screen = SignInToTheInbox("tap Lakeside Remodel / You");

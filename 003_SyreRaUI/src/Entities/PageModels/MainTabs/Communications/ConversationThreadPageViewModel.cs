@@ -88,6 +88,10 @@ public class ConversationThreadPageViewModel : MessageBaseViewModel, IConversati
             if (value is not ConversationThreadPageDataTransfer transferred)
                 return;
 
+            // A thread handed over starts from the reset the page makes when left, which a
+            // picker's appearing block (no appearing follows a picker) skipped, keeping the last
+            // thread's rows for this one.
+            ResetUI.Execute(null);
             _transferred                   = transferred;
             ProjectId                      = _transferred.ProjectId;
             CType                          = _transferred.CType;
