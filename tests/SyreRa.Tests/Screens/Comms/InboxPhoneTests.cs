@@ -164,6 +164,18 @@ public class InboxPhoneTests : IAsyncLifetime
     }
 
     [Fact]
+    public void ATopicChosenAfterAMoveWasLeftOpensItsThreadAndMovesNothing()
+    {
+        var screen = OpenCountertopComment();
+        _session.Act($"tap {Number(screen, @"tap \[(\d+)\] CC / Clara Client")}", "tap Move comment", "tap Tasks", "back", "back", "back", "back", "tap Selections");
+        _session.Until("Selection: Vanity");
+
+        Assert.Contains("==== Selection: Vanity ====", _session.Act("tap Selection: Vanity"));
+        var thread = _session.Read(_session.Phone.Services.GetRequiredService<ICommunicationService>().GetConversationThread(311, CommentType.SpecAndSelection));
+        Assert.Contains(thread, c => c.CommentText == "Can we see the quartz sample?");
+    }
+
+    [Fact]
     public void ACommentMovedToAPunchListOpensThatToDosThread()
     {
         var screen = OpenCountertopComment();

@@ -40,6 +40,7 @@ public class CommunicationSelectableItemsPageViewModel
     private List<Core.Entities.Responses.Projects.ProjectEntity> _allItems;
     private List<Core.Entities.Responses.Projects.ProjectEntity> _filteredItems;
     private bool _isMoveCommentInProgress;
+    private bool _isMoveCommentHandedOver;
     private MoveCommentPageDataTransfer _moveCommentDataTransfer;
     private ProjectStatus _projectStatus;
 
@@ -82,6 +83,10 @@ public class CommunicationSelectableItemsPageViewModel
             _conversationType = dataTransfer.SelectedType;
             PageTitle = _conversationType.ToCommentType();
             _projectStatus = dataTransfer.ProjectStatus;
+            // Only the list the move page opens after handing over its comment moves it; a move
+            // left by going back must not turn the next topic chosen here into a move.
+            _isMoveCommentInProgress = _isMoveCommentHandedOver;
+            _isMoveCommentHandedOver = false;
         }
     }
 
@@ -376,7 +381,7 @@ public class CommunicationSelectableItemsPageViewModel
         if (typeof(T) != typeof(IMoveCommentTopicPageViewModel)) return;
         if (dataToReceive is not MoveCommentPageDataTransfer dataTransfer) return;
         _moveCommentDataTransfer = dataTransfer;
-        _isMoveCommentInProgress = true;
+        _isMoveCommentHandedOver = true;
     }
 
     /// <summary>
