@@ -296,6 +296,28 @@ public static partial class Program
             if (p is null || task is null || task.FinishDate < task.StartDate)
                 return new ScheduleTaskPublishOperationResult { ValidationError = true, ValidationErrorList = [0] };
 
+            // The task starts where its predecessor links let it (the latest of them), counting
+            // lag and its own length in the project's work days, as the schedule does.
+            DateTime Shift(DateTime day, int workDays)
+            {
+                for (var left = Math.Abs(workDays); left > 0;)
+                {
+                    day = day.AddDays(Math.Sign(workDays));
+                    if (p.WorkDays.Contains(day.DayOfWeek) && !p.Holidays.Contains(day.Date)) left--;
+                }
+                return day;
+            }
+            var length = Math.Max(task.WorkDays - 1, 0);
+            var starts = (task.PredecessorList ?? []).Join(p.ScheduleTasks, x => x.FromTaskOId, t => t.TaskId, (x, from) => x.PredecessorType switch
+            {
+                PredecessorType.FinishToStart => Shift(from.FinishDate.Date, x.Lag + 1),
+                PredecessorType.StartToStart => Shift(from.StartDate.Date, x.Lag),
+                PredecessorType.FinishToFinish => Shift(Shift(from.FinishDate.Date, x.Lag), -length),
+                _ => Shift(Shift(from.StartDate.Date, x.Lag - 1), -length)
+            }).ToList();
+            if (starts.Count > 0)
+                (task.StartDate, task.FinishDate) = (starts.Max(), Shift(starts.Max(), length));
+
             var stored = p.ScheduleTasks.FirstOrDefault(t => t.TaskId == task.TaskId);
             if (task.TaskId > 0 && stored is null)
                 return new ScheduleTaskPublishOperationResult { ValidationError = true, ValidationErrorList = [0] };

@@ -119,6 +119,18 @@ public class SchedulePhoneTests : IAsyncLifetime
         Assert.Equal([201], Stored("Tile").PredecessorList.Select(p => p.FromTaskOId));
     }
 
+    /// A finish-to-start link with a lag moves the task after its predecessor's finish (Rough
+    /// plumbing ends Fri Dec 11; two work days' lag starts Tile on Wed Dec 16, not Tue Dec 15).
+    [Fact]
+    public void APredecessorWithALagMovesTheTask()
+    {
+        AddTile();
+        _session.Act("tap Add predecessor");
+        _session.Until("2 - Rough plumbing");
+        _session.Act("tap 2 - Rough plumbing", "type lagDaysEntry = 2", "tap " + PhoneSession.Translation("Done"));
+        Assert.Contains("5 Tile / Wed, Dec 16, 2026 - Wed, Dec 16, 2026", _session.Until("Wed, Dec 16, 2026"));
+    }
+
     [Fact]
     public void APartnerMarksCompleteATaskTheManagerAssignedHim()
     {
