@@ -125,4 +125,17 @@ public class PurchaseOrdersPhoneTests : IAsyncLifetime
         Assert.Contains("PO-1 Plumbing rough-in / Paul Partner / Active / 6,500.00", Filtered("Released"));
         Assert.Contains("Showing: Released", _session.Screen.Render());
     }
+
+    /// <summary>
+    /// A status no order has gives No results found, not a blank page.
+    /// </summary>
+    [Fact]
+    public void AStatusNoOrderHasShowsNoResults()
+    {
+        OpenList();
+        _session.Act("tap Filter");
+        _session.Until("Any status");
+        _session.Act("tap Draft", "tap Done");
+        Assert.Contains(PhoneSession.Translation("NoResultsFound"), _session.Until(PhoneSession.Translation("NoResultsFound")));
+    }
 }

@@ -219,10 +219,10 @@ namespace SyreRa.UI.Entities.PageModels.MainTabs.Projects.PurchaseOrders
 				// CanAddPurchaseOrder is false after a failure, so the add icon is hidden whenever
 				// loading failed.
 				AddPurchaseOrderToolbarItemImageSource = CanAddPurchaseOrder ? "ic_plus.png" : string.Empty;
-				// Runs on success and on error. "No matches" needs orders, search text and an
-				// empty list. "No orders" needs no orders and no search text. If the load failed
-				// before the list was replaced, these use the list from the previous load.
-				ShowNoMatchesFoundScreen = _allPurchaseOrders.Any() && !string.IsNullOrEmpty(SearchBarText) && !PurchaseOrdersDisplayList.Any();
+				// Runs on success and on error. "No matches" needs orders and an empty list (a
+				// search or a filter left none). "No orders" needs no orders and no search text.
+				// If the load failed before the list was replaced, these use the previous load's.
+				ShowNoMatchesFoundScreen = _allPurchaseOrders.Any() && !PurchaseOrdersDisplayList.Any();
 				ShowNoPurchaseOrdersScreen = !_allPurchaseOrders.Any() && string.IsNullOrEmpty(SearchBarText);
 			}
 		}
