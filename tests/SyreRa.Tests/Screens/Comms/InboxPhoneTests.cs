@@ -121,6 +121,17 @@ public class InboxPhoneTests : IAsyncLifetime
     }
 
     [Fact]
+    public void TheBackKeyOnAThreadWithAnUnsentMessageAsksBeforeLeavingIt()
+    {
+        OpenCountertopComment();
+        Assert.Contains("Your message has not been sent yet.", _session.Act("type Message = Sample due Friday", "back"));
+
+        Assert.Matches(@"field \[\d+\] Message: Sample due Friday", _session.Act("answer Continue"));
+        _session.Act("back", "answer Leave");
+        Assert.IsType<ConversationsPage>(_session.Phone.CurrentPage);
+    }
+
+    [Fact]
     public void AProjectsConversationsOfferTheTopicMenuWhoseEntriesOpenTheirLists()
     {
         var screen = SignInToTheInbox("tap Lakeside Remodel / You");

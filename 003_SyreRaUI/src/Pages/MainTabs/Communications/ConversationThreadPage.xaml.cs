@@ -151,6 +151,15 @@ public sealed partial class ConversationThreadPage : BaseAppPage<IConversationTh
         WeakReferenceMessenger.Default.Unregister<UpdateConversationThreadPageToolbarItemsMessage>(this);
     }
 
+    /// <summary>
+    /// The back key goes to the model, which asks before an unsent message or photo is dropped.
+    /// </summary>
+    protected override bool OnBackButtonPressed()
+    {
+        Model.BackButtonCommand.Execute(null);
+        return true;
+    }
+
     public void SetNavigatingToModal(bool value)
     {
         _isNavigatingToModal = value;
