@@ -131,6 +131,25 @@ public class SchedulePhoneTests : IAsyncLifetime
         Assert.Contains("5 Tile / Wed, Dec 16, 2026 - Wed, Dec 16, 2026", _session.Until("Wed, Dec 16, 2026"));
     }
 
+    /// A filter no task matches lists no task (Main Street Office has no completed task, and its
+    /// Site survey stayed listed under All completed, above No results found).
+    [Fact]
+    public void AFilterNoTaskMatchesListsNoTask()
+    {
+        _session.SignIn("manager@northwind.test", "manager1");
+        _session.Until("Main Street Office / 400 Main Street");
+        _session.Act("tap Main Street Office / 400 Main Street");
+        _session.Until("Schedule / 1");
+        _session.Act("tap Schedule / 1");
+        _session.Until("1 - Site survey");
+        _session.Act("tap ic_list_unordered.png");
+        _session.Until("1 Site survey");
+        _session.Act("tap Filter");
+        _session.Until("All completed");
+        _session.Act("tap All completed");
+        Assert.DoesNotContain("1 Site survey", _session.Until(PhoneSession.Translation("NoResultsFound")));
+    }
+
     [Fact]
     public void APartnerMarksCompleteATaskTheManagerAssignedHim()
     {

@@ -286,7 +286,8 @@ namespace SyreRa.UI.Entities.PageModels.MainTabs.Projects.Schedule.NewScheduleTa
             if (!_searchResults.Any())
             {
                 // An empty list shows "no matches" when a search is active and "no schedules"
-                // otherwise. Exactly one of the two is set.
+                // otherwise. Exactly one of the two is set, and the previous tasks go.
+                ScheduleTasksDisplayList.Clear();
                 ShowNoMatchesFoundScreen = !string.IsNullOrEmpty(SearchBarText);
                 ShowNoSchedulesScreen = string.IsNullOrEmpty(SearchBarText);
                 return;
