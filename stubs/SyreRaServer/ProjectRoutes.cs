@@ -793,10 +793,11 @@ public static partial class Program
 
         // One row a conversation: its latest comment the caller may see.
         Post<ProjectBaseRequest>(communication, "GetProjectConversationList", state, (r, u) => Of(u, r.ProjectId) is { } p
-            ? p.Comments.Where(c => Sees(u, c)).GroupBy(c => (c.CommentFK, c.CommentTypeId)).Select(g => g.MaxBy(c => c.CommentDateTime)).Select(c => new ProjectConversation
+            ? p.Comments.Where(c => Sees(u, c)).GroupBy(c => (c.CommentFK, c.CommentTypeId)).Select(g => (c: g.MaxBy(c => c.CommentDateTime), Question: g.FirstOrDefault(c => c.IsQuestion))).Select(x => new ProjectConversation
             {
-                CommentDateTime = c.CommentDateTime, CommentFK = c.CommentFK, CommentOrQuestionId = c.CommentOId, IsQuestion = c.IsQuestion,
-                CommentType = c.CommentTypeId.ToString(), DisplayedItemName = ItemName(p, state.Data.WorkItems, c.CommentFK), UserFullName = c.UserInfoData?.FullName, CommentText = c.CommentText
+                // A question's conversation is its question's, whichever comment came last.
+                CommentDateTime = x.c.CommentDateTime, CommentFK = x.c.CommentFK, CommentOrQuestionId = (x.Question ?? x.c).CommentOId, IsQuestion = x.Question is not null,
+                CommentType = x.c.CommentTypeId.ToString(), DisplayedItemName = ItemName(p, state.Data.WorkItems, x.c.CommentFK), UserFullName = x.c.UserInfoData?.FullName, CommentText = x.c.CommentText
             }).OrderByDescending(c => c.CommentDateTime).ToList() : Missing());
         Post<ConversationSearchRequest>(communication, "SearchConversations", state, (r, u) => Of(u, r.ProjectId) is { } p
             ? p.Comments.Where(c => Sees(u, c) && !string.IsNullOrWhiteSpace(r.SearchText) && c.CommentText?.Contains(r.SearchText.Trim(), StringComparison.OrdinalIgnoreCase) == true)

@@ -88,6 +88,19 @@ public class InboxPhoneTests : IAsyncLifetime
     }
 
     [Fact]
+    public void AnAnsweredQuestionsBellTurnedOffReadsOffFromTheProjectsConversations()
+    {
+        SignInToTheInbox("tap Lakeside Remodel / You", "tap RFI conversation");
+        _session.Until("Question: Which tile colour for the backsplash?");
+        _session.Act("tap Question: Which tile colour for the backsplash?", "type Message = White please", "tap Send");
+        _session.Until("ic_notifications_on.png", "M / A / White please");
+        _session.Act("tap ic_notifications_on.png", "back", "back");
+
+        _session.Act($"tap {Number(_session.Until("White please"), @"tap \[(\d+)\] Lakeside Remodel / White please")}");
+        Assert.Contains("toolbar [1] ic_notifications_off.png", _session.Until("ic_notifications_"));
+    }
+
+    [Fact]
     public void AMessageMentioningErikIsListedWithItsTimeAndTheNextMessageMentionsNobody()
     {
         var screen = SignInToTheInbox("tap Lakeside Remodel / You", "tap Lakeside Remodel / Demolition starts Monday.", "type Message = Hi @Eri");
