@@ -339,10 +339,10 @@ public static partial class Program
                         t.FinishDate += shift;
                     }
                 // The task stays where it is while AddTaskBelowOId names its closest task (the
-                // next one, else the one before); another task there moves it below that task.
+                // one before, else the next one); another task there moves it below that task.
                 var ordered = p.ScheduleTasks.OrderBy(t => t.SequenceNumber).ToList();
-                var next = ordered.FirstOrDefault(t => t.SequenceNumber > stored.SequenceNumber) ?? ordered.LastOrDefault(t => t.SequenceNumber < stored.SequenceNumber);
-                if (r.AddTaskBelowOId != next?.TaskId && ordered.FirstOrDefault(t => t.TaskId == r.AddTaskBelowOId && t != stored) is { } target)
+                var closest = ordered.LastOrDefault(t => t.SequenceNumber < stored.SequenceNumber) ?? ordered.FirstOrDefault(t => t.SequenceNumber > stored.SequenceNumber);
+                if (r.AddTaskBelowOId != closest?.TaskId && ordered.FirstOrDefault(t => t.TaskId == r.AddTaskBelowOId && t != stored) is { } target)
                 {
                     ordered.Remove(stored);
                     ordered.Insert(ordered.IndexOf(target) + 1, stored);
@@ -366,11 +366,12 @@ public static partial class Program
                 ? Published(t) : Missing());
         Post<PublishedScheduleTaskBasicInfoListRequest>(schedule, "GetAllScheduleTaskItemsIncludingMileStones", state, (r, u) => Of(u, r.ProjectId) is { } p
             ? new ScheduleTaskItemsListResponse { IsScheduleInDraftMode = p.IsScheduleInDraftMode, ScheduleTaskItemsList = p.ScheduleTasks.OrderBy(t => t.SequenceNumber).Select(ScheduleRow).ToList() } : Missing());
-        // The task next to the given sequence number: the following one, else the one before.
+        // The task next to the given sequence number: the one before (the task it is below, which
+        // the edit page's Move below names), else the following one.
         Post<ClosestScheduleTaskRequest>(schedule, "GetClosestScheduleTask", state, (r, u) =>
         {
             var tasks = Of(u, r.ProjectId)?.ScheduleTasks.Where(t => t.SequenceNumber != r.SequenceNumber).ToList() ?? [];
-            var closest = tasks.Where(t => t.SequenceNumber > r.SequenceNumber).MinBy(t => t.SequenceNumber) ?? tasks.MaxBy(t => t.SequenceNumber);
+            var closest = tasks.Where(t => t.SequenceNumber < r.SequenceNumber).MaxBy(t => t.SequenceNumber) ?? tasks.MinBy(t => t.SequenceNumber);
             return closest is null ? Missing() : Published(closest);
         });
 

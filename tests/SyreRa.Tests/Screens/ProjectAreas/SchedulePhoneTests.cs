@@ -150,6 +150,24 @@ public class SchedulePhoneTests : IAsyncLifetime
         Assert.DoesNotContain("1 Site survey", _session.Until(PhoneSession.Translation("NoResultsFound")));
     }
 
+    /// A task's edit page names the task it is below (Tile, added below Rough plumbing, was said
+    /// to be below Framing inspection, the task after it).
+    [Fact]
+    public void ATasksEditNamesTheTaskItIsBelow()
+    {
+        OpenSchedule("manager@northwind.test", "manager1", "Schedule / 1");
+        _session.Act("tap 7");
+        _session.Until(PhoneSession.Translation("NoAssignees"));
+        _session.Act("type taskNameEntry = Tile", "tap 4 Cabinets");
+        _session.Until("2 Rough plumbing / Dec 07, 2026");
+        _session.Act("tap 2 Rough plumbing / Dec 07, 2026 - Dec 11, 2026", "tap Done", "tap Done");
+        _session.Until("==== 3 Tile ====");
+        _session.Act("tap " + PhoneSession.Translation("Edit"));
+        var edit = _session.Until(PhoneSession.Translation("MoveBelow"), "2 Rough plumbing");
+        Assert.Contains("2 Rough plumbing", edit);
+        Assert.DoesNotContain("Framing inspection", edit);
+    }
+
     [Fact]
     public void APartnerMarksCompleteATaskTheManagerAssignedHim()
     {
