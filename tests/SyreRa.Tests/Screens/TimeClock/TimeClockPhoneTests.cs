@@ -17,6 +17,11 @@ public class TimeClockPhoneTests : IAsyncLifetime
 {
     private PhoneSession _session;
 
+    /// <summary>
+    /// The seed's edit that opens the employee's entry, which a restarted server keeps too.
+    /// </summary>
+    private Func<string, string> _clockedInSeed;
+
     public async Task InitializeAsync() => _session = await PhoneSession.StartAsync("time-clock");
 
     public async Task DisposeAsync() => await _session.DisposeAsync();
@@ -254,6 +259,21 @@ public class TimeClockPhoneTests : IAsyncLifetime
         Assert.InRange(saved.EndTime.Value, saved.StartTime.Value, DateTime.UtcNow.AddHours(-5));
     }
 
+    /// <summary>
+    /// A clock-out made offline and sent at the next start, after the Clock tab loaded there,
+    /// shows on the Clock tab.
+    /// </summary>
+    [Fact]
+    public async Task AnOfflineClockOutSentAtTheNextStartShowsOnTheClockTab()
+    {
+        await StartClockedInWithoutAProjectAsync();
+        _session.Act("network off", "tap Clock out", "answer Ok");
+
+        await _session.RestartAsync(_clockedInSeed);
+        _session.Act("tap Time clock");
+        Assert.Contains("button [12] Clock in", _session.Until("button [12] Clock in"));
+    }
+
     private async Task StartWithTheEmployeeFiveHoursBehindAsync()
     {
         await _session.DisposeAsync();
@@ -267,7 +287,7 @@ public class TimeClockPhoneTests : IAsyncLifetime
     {
         var start = DateTime.UtcNow.AddHours(-1).ToString("o");
         await _session.DisposeAsync();
-        _session = await PhoneSession.StartAsync("time-clock", data => data.Replace("\"TimeEntries\": [", "\"TimeEntries\": [{\"TimeEntryId\": 1003, \"UserId\": 2, " +
+        _session = await PhoneSession.StartAsync("time-clock", _clockedInSeed = data => data.Replace("\"TimeEntries\": [", "\"TimeEntries\": [{\"TimeEntryId\": 1003, \"UserId\": 2, " +
             $"\"ContractorId\": 1, \"ProjectId\": -1, \"CostCodeId\": 10, \"ContractorTimeEntryTypeId\": 1, \"StartTime\": \"{start}\", \"StartTimeUtc\": \"{start}\"}},"));
         OpenTimeClock("employee");
     }

@@ -148,6 +148,13 @@ public sealed class NewTimeClockViewModel : NavigatingViewModel, INewTimeClockVi
         _device = device;
         _timeClockRepository = timeClockRepository;
         Load = BaseCommand.FromTask(async () => await LoadTabDataAsync());
+        // Clock-ins and clock-outs queued offline and sent after the tab loaded (at the next start,
+        // the tab loading first) change what the server answers, so the tab loads again.
+        WeakReferenceMessenger.Default.Register<TimeClockQueueMessageServiceFinishedProcessingMessage>(this, (_, _) =>
+        {
+            LastRefreshTime = DateTime.MinValue;
+            Load?.Execute(null);
+        });
         ClockIn = BaseCommand.FromTask(async () => await ClockInAsync(), () => !IsBusy);
         ClockOut = BaseCommand.FromTask(async () => await ClockOutAsync(), () => !IsBusy);
         NotesClicked = BaseCommand.FromTask(async () => await NavigateToNotesPageAsync(), () => !IsBusy);
