@@ -316,7 +316,8 @@ public static partial class Program
                 _ => Shift(Shift(from.StartDate.Date, x.Lag - 1), -length)
             }).ToList();
             if (starts.Count > 0)
-                (task.StartDate, task.FinishDate) = (starts.Max(), Shift(starts.Max(), length));
+                task.StartDate = starts.Max();
+            task.FinishDate = Shift(task.StartDate, length);
 
             var stored = p.ScheduleTasks.FirstOrDefault(t => t.TaskId == task.TaskId);
             if (task.TaskId > 0 && stored is null)

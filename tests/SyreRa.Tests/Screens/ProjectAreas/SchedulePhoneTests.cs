@@ -226,6 +226,17 @@ public class SchedulePhoneTests : IAsyncLifetime
         Assert.Contains("5 Paint / Tue, Dec 15, 2026 - Thu, Dec 17, 2026 / 3 work days", _session.Until("==== 5 Paint ===="));
     }
 
+    /// Work days typed and saved with the toolbar's Done, the field never left, set the finish.
+    [Fact]
+    public void WorkDaysTypedAndSavedSetTheFinishDate()
+    {
+        OpenSchedule("manager@northwind.test", "manager1", "Schedule / 1");
+        _session.Act("tap 7", "type taskNameEntry = Caulking", "tap 9");
+        _session.Act("tap " + Day(_session.Until("Selected:", "(disabled)"), 28), "tap Done", "type workDaysEntry = 4", "tap Done");
+
+        Assert.Contains("5 Caulking / Mon, Dec 28, 2026 - Thu, Dec 31, 2026 / 4 work days", _session.Until("==== 5 Caulking ===="));
+    }
+
     private static string Day(string screen, int day) => Regex.Match(screen, $@"button \[(\d+)\] {day}$", RegexOptions.Multiline).Groups[1].Value;
 
     private string OpenPartnersTask()
