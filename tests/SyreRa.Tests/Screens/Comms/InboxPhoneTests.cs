@@ -101,6 +101,18 @@ public class InboxPhoneTests : IAsyncLifetime
     }
 
     [Fact]
+    public void TappingAQuestionsQRowOpensNoVisibilityPage()
+    {
+        SignInToTheInbox("tap Lakeside Remodel / You", "tap RFI conversation");
+        _session.Until("Question: Which tile colour for the backsplash?");
+        _session.Act("tap Question: Which tile colour for the backsplash?");
+        _session.Until("Q / Which tile colour");
+        _session.Act("tap You / 10:00 AM / Q / Which tile colour for the backsplash?");
+
+        Assert.IsType<ConversationThreadPage>(_session.Phone.CurrentPage);
+    }
+
+    [Fact]
     public void AMessageMentioningErikIsListedWithItsTimeAndTheNextMessageMentionsNobody()
     {
         var screen = SignInToTheInbox("tap Lakeside Remodel / You", "tap Lakeside Remodel / Demolition starts Monday.", "type Message = Hi @Eri");

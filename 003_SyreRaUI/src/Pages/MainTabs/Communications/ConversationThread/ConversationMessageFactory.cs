@@ -32,11 +32,12 @@ public static class ConversationMessageFactory
         // and a left-side tail.
         var result = comment.IsCommentByCurrentUser ? BuildMyComment(weakReference, comment) : BuildOtherUserComment(weakReference, comment);
 
-        // A tapped comment opens its visibility page (who sees it, and moving it elsewhere).
+        // A tapped comment opens its visibility page (who sees it, and moving it elsewhere); the
+        // question and answer rows carry no comment id, so a tap on them opens nothing.
         var tapGesture = new TapGestureRecognizer();
         tapGesture.Tapped += (_, _) =>
         {
-            if (weakReference.TryGetTarget(out var pageRef) && pageRef.Model.NavigateToCommentVisibility.CanExecute(comment))
+            if (comment.CommentOId != 0 && weakReference.TryGetTarget(out var pageRef) && pageRef.Model.NavigateToCommentVisibility.CanExecute(comment))
                 pageRef.Model.NavigateToCommentVisibility.Execute(comment);
         };
         result.GestureRecognizers.Add(tapGesture);
