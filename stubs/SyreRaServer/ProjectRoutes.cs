@@ -751,7 +751,7 @@ public static partial class Program
             else
                 p.PurchaseOrders[p.PurchaseOrders.IndexOf(stored)] = order;
             order.DisplayName = string.IsNullOrEmpty(order.Prefix) ? $"{order.Number} {order.Title}" : $"{order.Prefix}-{order.Number} {order.Title}";
-            state.LogEvent(EventAssociationType.PurchaseOrder, order.PurchaseOrderId, $"{u.DisplayName} saved {order.DisplayName}");
+            state.LogEvent(EventAssociationType.PurchaseOrder, order.PurchaseOrderId, $"{u.DisplayName} saved {order.DisplayName}", u);
             return Answer(Done(order.PurchaseOrderId));
         });
         // A change made over a newer save of the order is refused.
@@ -764,14 +764,14 @@ public static partial class Program
             if (r.PurchaseOrderStatusType == PurchaseOrderStatusType.Accepted)
                 (o.IsAccepted, o.AcceptedByUserType, o.AcceptedByFirstName, o.AcceptedByLastName, o.ApprovedDate) =
                     (true, u.UserType == UserType.Partner ? UserType.TradePartner : u.UserType, u.FirstName, u.LastName, o.UpdatedDate);
-            state.LogEvent(EventAssociationType.PurchaseOrder, o.PurchaseOrderId, $"{u.DisplayName} set the status to {r.PurchaseOrderStatusType}");
+            state.LogEvent(EventAssociationType.PurchaseOrder, o.PurchaseOrderId, $"{u.DisplayName} set the status to {r.PurchaseOrderStatusType}", u);
             return Answer(Done(o.PurchaseOrderId));
         });
         Post<PurchaseOrderRequest>(orders, "DeletePurchaseOrder", state, (r, u) =>
         {
             if (Find(u, r.PurchaseOrderId) is not ({ } p, { } o) || !o.CanBeDeleted) return Answer(Refused());
             p.PurchaseOrders.Remove(o);
-            state.LogEvent(EventAssociationType.PurchaseOrder, o.PurchaseOrderId, $"{u.DisplayName} deleted {o.DisplayName}");
+            state.LogEvent(EventAssociationType.PurchaseOrder, o.PurchaseOrderId, $"{u.DisplayName} deleted {o.DisplayName}", u);
             return Answer(Done(o.PurchaseOrderId));
         });
     }

@@ -88,8 +88,8 @@ public class State
     public IEnumerable<ServerProject> ProjectsOf(ServerUser user) =>
         Data.Projects.Where(p => user.UserType == UserType.Contractor || user.ProjectIds.Contains(p.Info.ProjectId));
 
-    public void LogEvent(EventAssociationType type, int id, string message) =>
-        Events.Add((type, id, new EventHistoryItem { EventId = NextId(), Message = message, EventDateDisplay = DateTime.UtcNow.ToString("ddd, MMM dd, yyyy h:mm tt") }));
+    public void LogEvent(EventAssociationType type, int id, string message, ServerUser user) =>
+        Events.Add((type, id, new EventHistoryItem { EventId = NextId(), Message = message, EventDateDisplay = DateTime.UtcNow.AddMilliseconds(OffsetMs(user)).ToString("ddd, MMM dd, yyyy h:mm tt") }));
 
     #region Sign-in
 
@@ -349,7 +349,7 @@ public class State
             before.ChangeList = Changes(stored, entry, start, end);
             before.ReasonForChange = reason;
             before.ChangeMadeByUserDisplayName = caller.DisplayName;
-            before.ChangeDate = DateTime.UtcNow;
+            before.ChangeDate = DateTime.UtcNow.AddMilliseconds(OffsetMs(caller));
             history.Add(before);
         }
 
@@ -453,7 +453,7 @@ public class State
         entry.AreHoursCalculated = true;
         entry.Note = note ?? entry.Note;
         entry.UpdatedById = caller.UserId;
-        entry.UpdatedDate = entry.ChangeDate = DateTime.UtcNow;
+        entry.UpdatedDate = entry.ChangeDate = DateTime.UtcNow.AddMilliseconds(OffsetMs(caller));
     }
 
     private void Name(TimeClockEntry entry)

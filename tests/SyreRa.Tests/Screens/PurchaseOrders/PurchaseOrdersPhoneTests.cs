@@ -67,6 +67,26 @@ public class PurchaseOrdersPhoneTests : IAsyncLifetime
     }
 
     /// <summary>
+    /// A status the manager, five hours behind UTC, sets is in the order's history at her time.
+    /// </summary>
+    [Fact]
+    public async Task AStatusSetIsInTheHistoryAtTheManagersTime()
+    {
+        await _session.DisposeAsync();
+        _session = await PhoneSession.StartAsync("purchase-orders", data => data.Replace("\"LastName\": \"Manager\", \"GMTOffset\": 0", "\"LastName\": \"Manager\", \"GMTOffset\": -5"));
+        OpenList();
+        _session.Act("tap PO-1 Plumbing rough-in / Paul Partner / Active / 6,500.00");
+        var before = DateTime.UtcNow.AddHours(-5);
+        _session.Act("wait", "tap Accept", "answer Accept");
+        _session.Until("Maria Manager / on behalf of Paul Partner");
+
+        _session.Act("tap History");
+        var shown = _session.Until("Maria Manager set the status to Accepted");
+        var after = DateTime.UtcNow.AddHours(-5);
+        Assert.True(shown.Contains($"{before:ddd, MMM dd, yyyy h:mm tt}") || shown.Contains($"{after:ddd, MMM dd, yyyy h:mm tt}"), shown);
+    }
+
+    /// <summary>
     /// A comment posted on an order is counted, and shown as its latest, on the order's details.
     /// </summary>
     [Fact]

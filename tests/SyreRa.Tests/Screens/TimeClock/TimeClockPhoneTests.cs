@@ -219,6 +219,26 @@ public class TimeClockPhoneTests : IAsyncLifetime
     }
 
     /// <summary>
+    /// A change an employee five hours behind UTC makes to his entry is in its history at his time.
+    /// </summary>
+    [Fact]
+    public async Task AChangeOfAnEmployeeInAnotherTimeZoneIsInTheHistoryAtHisTime()
+    {
+        await StartWithTheEmployeeFiveHoursBehindAsync();
+        OpenTimeClock("employee");
+        _session.Act("tap Entries");
+        _session.Until("Main Street Office / 02 Framing");
+        _session.Act("tap Main Street Office / 02 Framing");
+        _session.Until("Clock in / ");
+        var before = DateTime.UtcNow.AddHours(-5);
+        _session.Act("tap Edit", "type reasonForChangeEditor = Checked", "tap Done");
+
+        var shown = _session.Until("Checked");
+        var after = DateTime.UtcNow.AddHours(-5);
+        Assert.True(shown.Contains($" at {before:h:mm tt}") || shown.Contains($" at {after:h:mm tt}"), shown);
+    }
+
+    /// <summary>
     /// A clock-in made offline is not synced until the alarm sends it, which refreshes the Entries
     /// tab; clocked out online, it stays synced.
     /// </summary>
