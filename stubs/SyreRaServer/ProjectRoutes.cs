@@ -529,10 +529,19 @@ public static partial class Program
 
     private static void MapMoney(RouteGroupBuilder api, State state, Func<ServerUser, int, ServerProject> Of, Func<object> Missing)
     {
-        // Budgeted hours: remaining hours move with the revised hours.
+        // Budgeted hours: each cost code has worked the project's time logged on it and has left
+        // its revised hours less that.
         var hours = api.MapGroup("BudgetedHours");
-        Post<ProjectBaseRequest>(hours, "GetBudgetHoursToActuals", state, (r, u) => Of(u, r.ProjectId) is { } p
-            ? new { BudgetHoursToActuals = new { RemainingHoursTotal = p.BudgetHours.Sum(h => h.RemainingHours), BudgetHourList = p.BudgetHours } } : Missing());
+        Post<ProjectBaseRequest>(hours, "GetBudgetHoursToActuals", state, (r, u) =>
+        {
+            if (Of(u, r.ProjectId) is not { } p) return Missing();
+            foreach (var h in p.BudgetHours)
+            {
+                h.ActualHours = state.Data.TimeEntries.Where(e => e.ProjectId == p.Info.ProjectId && e.CostCodeId == h.CostCodeId).Sum(e => (decimal)(e.LoggedTime ?? 0)) / 3_600_000;
+                h.RemainingHours = h.RevisedHours - h.ActualHours;
+            }
+            return new { BudgetHoursToActuals = new { RemainingHoursTotal = p.BudgetHours.Sum(h => h.RemainingHours), BudgetHourList = p.BudgetHours } };
+        });
         Post<UpdateBudgetHourRequest>(hours, "UpdateBudgetHour", state, (r, u) =>
         {
             var p = Of(u, r.ProjectId);
@@ -558,6 +567,9 @@ public static partial class Program
             // line marked complete has nothing left to spend).
             foreach (var l in f.AccountingCodeBudgetLineList)
             {
+                // Released and accepted orders commit their lines on the code.
+                l.CommittedAmount = p.PurchaseOrders.Where(o => o.PurchaseOrderStatusType is PurchaseOrderStatusType.Active or PurchaseOrderStatusType.Accepted)
+                    .SelectMany(o => o.PurchaseOrderLineItemsList ?? []).Where(x => x.CostCodeOId == l.AccountingCodeId).Sum(x => x.Total);
                 l.ProjectedCostToCompleteAmount = l.IsComplete ? 0 : Math.Max(0, l.RevisedBudgetAmount - l.ActualAmount);
                 l.ProjectedTotalAmount = l.ActualAmount + l.ProjectedCostToCompleteAmount;
                 l.DifferenceFromRevisedBudgetTotalAmount = l.ProjectedTotalAmount - l.RevisedBudgetAmount;

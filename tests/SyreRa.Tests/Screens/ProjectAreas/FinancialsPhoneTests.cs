@@ -116,6 +116,33 @@ public class FinancialsPhoneTests : IAsyncLifetime
         Assert.Contains("Projected total amount / 7,200.00", shown);
     }
 
+    /// <summary>
+    /// A purchase order released with a line on 02 Framing commits that line's total there.
+    /// </summary>
+    [Fact]
+    public void AReleasedOrderCommitsItsLinesOnTheirCodes()
+    {
+        _session.SignIn("manager@northwind.test", "manager1");
+        _session.Until("Lakeside Remodel / 12 Lake Road");
+        _session.Act("tap Lakeside Remodel / 12 Lake Road");
+        _session.Until("Purchase Orders");
+        _session.Act("tap Purchase Orders");
+        _session.Until("PO-1 Plumbing rough-in");
+        _session.Act("tap ic_plus.png", "type Title = Lumber", "tap Create line item", "type Description = Studs", "tap Cost type", "tap 02 Framing",
+            "type Unit cost = 906.10", "pick Unit = Each", "tap Done");
+        _session.Until("Studs / 1 Each x 906.10");
+        _session.Act("tap Trade partner");
+        _session.Until("Paul Partner");
+        _session.Act("tap Paul Partner", "tap Released");
+        _session.Until("2 Lumber / Paul Partner / Active / 906.10");
+        _session.Act("back", "tap Budget");
+        _session.Until("Contract price");
+        _session.Act("tap Budget");
+        _session.Until("02 Framing / 20,000.00");
+        _session.Act("tap 02 Framing");
+        Assert.Contains("Committed amount / 906.10", _session.Until("Committed amount / 906.10"));
+    }
+
     [Fact]
     public void ABudgetLinesActualsListTheirTransactionsNewestFirst()
     {
@@ -148,12 +175,12 @@ public class FinancialsPhoneTests : IAsyncLifetime
         Assert.Contains("Add notes: Crew of four", back);
         Assert.Contains("==== 02 Framing ====", back);
         _session.Act("tap Done");
-        _session.Until("01 Site work / 12.00");
+        _session.Until("01 Site work / 35.50");
         var hours = _session.Read(_session.Phone.Services.GetRequiredService<IBudgetedHoursService>().GetBudgetHoursToActualsAsync(101));
         Assert.Equal("Crew of four", hours.BudgetHoursToActuals.BudgetHourList.Single(h => h.CostCodeId == 11).Notes);
 
-        _session.Act("tap 01 Site work / 12.00");
-        Assert.Contains("Worked hours / 32.00", _session.Until("Estimated hours / 44.00"));
+        _session.Act("tap 01 Site work / 35.50");
+        Assert.Contains("Worked hours / 8.50", _session.Until("Estimated hours / 44.00"));
         Assert.IsType<BudgetedHourDetailsPage>(_session.Phone.CurrentPage);
     }
 }

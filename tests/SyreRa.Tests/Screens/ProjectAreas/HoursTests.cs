@@ -41,8 +41,8 @@ public class HoursTests : IAsyncLifetime
         for (var waited = 0; !model.LoadCompleted && waited < 10000; waited += 20)
             await Task.Delay(20);
 
-        Assert.Equal("92.00", model.TotalHoursDisplayText);
-        Assert.Equal(["12.00", "80.00"], model.BudgetedHoursDisplayList.Select(r => r.ChevronText));
+        Assert.Equal("115.50", model.TotalHoursDisplayText);
+        Assert.Equal(["35.50", "80.00"], model.BudgetedHoursDisplayList.Select(r => r.ChevronText));
         Assert.False(model.IsBudgetHoursListEmpty);
         Assert.Equal("Lakeside", model.PageSubTitle);
     }

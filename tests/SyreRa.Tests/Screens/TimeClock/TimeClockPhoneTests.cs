@@ -73,6 +73,29 @@ public class TimeClockPhoneTests : IAsyncLifetime
     }
 
     /// <summary>
+    /// An entry logged on a project's cost code counts as worked on its budgeted hours.
+    /// </summary>
+    [Fact]
+    public void AnEntryOnACostCodeIsWorkedOnItsBudgetedHours()
+    {
+        OpenTimeClock("manager");
+        _session.Act("tap ic_plus.png", "tap Project / No project");
+        _session.Until("Lakeside Remodel");
+        _session.Act("tap Lakeside Remodel", "tap Activity / 01 Site work");
+        _session.Until("02 Framing");
+        _session.Act("tap 02 Framing", "tap Date", "answer 2026-12-09", "tap Clock in", "answer 07:00", "tap Clock out", "answer 13:30", "tap Done");
+        _session.Until("Total hours / 6:30");
+        _session.Act("tap Projects");
+        _session.Until("Lakeside Remodel / 12 Lake Road");
+        _session.Act("tap Lakeside Remodel / 12 Lake Road");
+        _session.Until("Budgeted Hours");
+        _session.Act("tap Budgeted Hours");
+        _session.Until("02 Framing / 73.50");
+        _session.Act("tap 02 Framing / 73.50");
+        Assert.Contains("Remaining / 73.50", _session.Until("Worked hours / 6.50"));
+    }
+
+    /// <summary>
     /// The entry's timer starts at 00:00; Switch, offered while clocked in, closes the entry and
     /// opens one with the activity chosen.
     /// </summary>
