@@ -79,8 +79,11 @@ public static partial class Program
         FinishDate = t.FinishDate.ToString("M/d/yyyy h:mm:ss tt", System.Globalization.CultureInfo.InvariantCulture), PublishedDate = t.PublishedDate
     };
 
-    private static bool Sees(ServerUser user, Comment c) =>
-        user.UserType switch { UserType.Client => c.IsVisibleToClient, UserType.Partner => c.IsVisibleToPartner, _ => true };
+    private static bool Sees(ServerUser user, ServerComment c) =>
+        user.UserType switch { UserType.Client => c.IsVisibleToClient, UserType.Partner => c.IsVisibleToPartner && IsFor(c, user.UserId), _ => true };
+
+    // Whether a bid's message is in a bidder's thread (0: the whole bid's): his and the all-bidders ones.
+    private static bool IsFor(ServerComment c, int bidder) => bidder == 0 || c.BidderId == 0 || c.BidderId == bidder;
 
     /// <summary>
     /// The name of what a conversation hangs on: a schedule task, selection, change or purchase
@@ -790,16 +793,17 @@ public static partial class Program
 
     private static void MapCommunication(RouteGroupBuilder communication, State state, Func<ServerUser, int, ServerProject> Of, Func<object> Missing)
     {
-        (ServerProject Project, Comment Comment) FindComment(ServerUser u, int commentOId) =>
+        (ServerProject Project, ServerComment Comment) FindComment(ServerUser u, int commentOId) =>
             state.ProjectsOf(u).SelectMany(p => p.Comments.Select(c => (p, c))).FirstOrDefault(x => x.c.CommentOId == commentOId);
-        // A bid's bidders' threads, by bid and trade partner; a bidder's thread lists the bid's messages.
+        // A bid's bidders' threads, by bid and trade partner; a bidder's thread lists the bid's messages for him.
         Dictionary<(int Bid, int Partner), int> bidderThreads = [];
         int BidOf(int threadId) => bidderThreads.FirstOrDefault(t => t.Value == threadId).Key.Bid is > 0 and var bid ? bid : threadId;
+        int BidderOf(int threadId) => bidderThreads.FirstOrDefault(t => t.Value == threadId).Key.Partner;
         IEnumerable<Comment> Thread(ServerUser u, int threadId, CommentType type) => state.ProjectsOf(u).SelectMany(p => p.Comments)
-            .Where(c => c.CommentFK == (type == CommentType.Bid ? BidOf(threadId) : threadId) && c.CommentTypeId == type && Sees(u, c)).OrderBy(c => c.CommentDateTime);
+            .Where(c => c.CommentFK == (type == CommentType.Bid ? BidOf(threadId) : threadId) && c.CommentTypeId == type && Sees(u, c) && IsFor(c, BidderOf(threadId))).OrderBy(c => c.CommentDateTime);
         List<AssignableUser> Mentionable(int projectId) => state.Data.Users
             .Where(x => x.IsActive && (x.UserType == UserType.Contractor || x.ProjectIds.Contains(projectId))).Select(state.Assignable).ToList();
-        Comment NewComment(ServerUser u, int threadId, CommentType type, string text, bool client, bool partner) => new()
+        ServerComment NewComment(ServerUser u, int threadId, CommentType type, string text, bool client, bool partner) => new()
         {
             CommentOId = state.NextId(), CommentFK = threadId, CommentTypeId = type, CommentText = text, CommentDateTime = DateTime.UtcNow,
             IsVisibleToClient = client, IsVisibleToPartner = partner, UserInfoData = state.UserInfo(u), IsCommentText = true
@@ -816,15 +820,19 @@ public static partial class Program
         Post<ConversationSearchRequest>(communication, "SearchConversations", state, (r, u) => Of(u, r.ProjectId) is { } p
             ? p.Comments.Where(c => Sees(u, c) && !string.IsNullOrWhiteSpace(r.SearchText) && c.CommentText?.Contains(r.SearchText.Trim(), StringComparison.OrdinalIgnoreCase) == true)
                 .Select(c => c.CommentFK).Distinct().Select(id => new ConversationSearchResult { RelatedItemId = id }).ToList() : Missing());
-        // One row a bidder (the bid project's trade partners; a partner sees his own), with the bid's latest message.
+        // One row a bidder (the bid project's trade partners; a partner sees his own), with his thread's latest message.
         Post<BidConversationsRequest>(communication, "GetBidBidderConversationList", state, (r, u) => Thread(u, r.BidId, CommentType.Bid).LastOrDefault() is { } latest
             ? state.Data.Users.Where(x => x.IsActive && x.UserType == UserType.Partner && x.ProjectIds.Contains(FindComment(u, latest.CommentOId).Project.Info.ProjectId)
-                && (u.UserType != UserType.Partner || x == u)).Select(x => new BidBidderConversation
+                && (u.UserType != UserType.Partner || x == u)).Select(x =>
             {
-                BidderId = bidderThreads.TryGetValue((r.BidId, x.UserId), out var id) ? id : bidderThreads[(r.BidId, x.UserId)] = state.NextId(),
-                BidderDisplayName = x.DisplayName, ConversationDescription = latest.CommentText, ConversationDateTime = latest.CommentDateTime, HasConversation = true
+                var threadId = bidderThreads.TryGetValue((r.BidId, x.UserId), out var id) ? id : bidderThreads[(r.BidId, x.UserId)] = state.NextId();
+                var his = Thread(u, threadId, CommentType.Bid).LastOrDefault();
+                return new BidBidderConversation
+                {
+                    BidderId = threadId, BidderDisplayName = x.DisplayName, ConversationDescription = his?.CommentText, ConversationDateTime = his?.CommentDateTime ?? default, HasConversation = his is not null
+                };
             }).ToList() : []);
-        Post<CommentThreadRequest>(communication, "GetBidId", state, (r, u) => Thread(u, r.ThreadId, CommentType.Bid).Any() ? new BidIdResponse { BidRequestId = BidOf(r.ThreadId) } : Missing());
+        Post<CommentThreadRequest>(communication, "GetBidId", state, (r, u) => Thread(u, BidOf(r.ThreadId), CommentType.Bid).Any() ? new BidIdResponse { BidRequestId = BidOf(r.ThreadId) } : Missing());
         Post<CommentThreadRequest>(communication, "GetConversationThread", state, (r, u) => Thread(u, r.ThreadId, r.CommentType).ToList());
         // The question, its first answer (no answer yet: an empty text), and what followed.
         Post<CommentThreadRequest>(communication, "GetQuestionAndAnswerThread", state, (r, u) =>
@@ -882,6 +890,8 @@ public static partial class Program
             // A message in a bidder's thread is the bid's, for the bidder to see, never the client.
             var comment = NewComment(u, BidOf(r.ThreadId > 0 ? r.ThreadId : r.BidRequestId), CommentType.Bid, r.MessageText, false,
                 r.IsVisibleToPartner || r.SendToAllBidders || u.UserType == UserType.Partner || bidderThreads.ContainsValue(r.ThreadId));
+            // It is for the bidder whose thread it was sent in (a partner's, his own), else for every bidder.
+            comment.BidderId = u.UserType == UserType.Partner ? u.UserId : r.SendToAllBidders ? 0 : BidderOf(r.ThreadId);
             p.Comments.Add(comment);
             return new UpdateCommentOperationResult { ItemId = comment.CommentOId };
         });

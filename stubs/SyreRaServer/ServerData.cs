@@ -111,7 +111,7 @@ public class ServerProject
     public List<MediaLabels> PhotoLabels { get; set; } = [];
     public List<MobilePhoto> Photos { get; set; } = [];
     public List<BudgetHourDetails> BudgetHours { get; set; } = [];
-    public List<Comment> Comments { get; set; } = [];
+    public List<ServerComment> Comments { get; set; } = [];
     public ProjectFinancialsSummaryBudgetData Financials { get; set; } = new();
 
     /// <summary>
@@ -129,6 +129,15 @@ public class ServerProject
     /// </summary>
     public Dictionary<int, string> ChangeOrderPayPalLinks { get; set; } = [];
     public List<PurchaseOrderDetails> PurchaseOrders { get; set; } = [];
+}
+
+/// <summary>
+/// A comment (Core's Comment) with, for a bid's message, the trade partner it is for (his own, or
+/// the one whose thread it was sent in); 0 for every bidder.
+/// </summary>
+public class ServerComment : Comment
+{
+    public int BidderId { get; set; }
 }
 
 /// <summary>

@@ -259,6 +259,22 @@ public class InboxPhoneTests : IAsyncLifetime
     }
 
     [Fact]
+    public async Task AMessageInOneBiddersThreadIsNotListedForAnotherBidder()
+    {
+        await _session.DisposeAsync();
+        _session = await PhoneSession.StartAsync("inbox", data => data.Replace("\"Users\": [", "\"Users\": [ { \"UserId\": 5, \"Email\": \"petra@example.test\", "
+            + "\"Password\": \"petra1\", \"UserType\": \"Partner\", \"FirstName\": \"Petra\", \"LastName\": \"Partner\", \"ProjectIds\": [ 101 ] },"));
+        SignInToTheInbox("tap Lakeside Remodel / You", "tap Bids", "tap Bid: Lakeside Remodel", "tap Petra Partner");
+        _session.Act("type Message = Petra, please confirm your crew size.", "tap Send");
+        _session.Until("M / Petra, please confirm your crew size.");
+        _session.Act("back", "back", "back", "back", "tap More", "tap Sign out", "type Email = partner@example.test", "type Password = partner1", "tap Sign In", "tap Inbox");
+
+        Assert.Contains("Lakeside Remodel / You", _session.Until("Lakeside Remodel / You"));
+        _session.Act("tap Lakeside Remodel / You", "tap Lakeside Remodel / We can build the cabinets for 9,800.");
+        Assert.DoesNotContain("crew size", _session.Until("We can build"));
+    }
+
+    [Fact]
     public void APartnersReplyToTheBidIsListedInTheBidsThread()
     {
         _session.SignIn("partner@example.test", "partner1");
