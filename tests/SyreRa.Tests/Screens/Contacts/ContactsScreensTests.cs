@@ -134,6 +134,28 @@ public class ContactsScreensTests : IAsyncLifetime
         Assert.DoesNotContain("Clara Client", _session.Until("An error occurred"));
     }
 
+    /// <summary>
+    /// Opened from the project info page, a client's opportunity shows its owner and stage, and
+    /// saving it keeps them.
+    /// </summary>
+    [Fact]
+    public void AnOpportunitySavedFromAProjectsClientKeepsItsOwnerAndStage()
+    {
+        _session.SignIn("manager@northwind.test", "manager1");
+        _session.Until("Lakeside Remodel / 12 Lake Road");
+        _session.Act("tap Lakeside Remodel / 12 Lake Road");
+        _session.Until("Project Info");
+        _session.Act("tap Project Info");
+        _session.Until("CC / Clara Client");
+        _session.Act("tap CC / Clara Client");
+        Assert.Contains("Lakeside kitchen / Qualified", _session.Until("Kick-off meeting"));
+
+        _session.Act("tap Lakeside kitchen", "tap Done");
+        _session.Until("Kick-off meeting");
+        var opportunity = Assert.Single(_session.Read(_session.Phone.Services.GetRequiredService<IContactsService>().GetContactOpportunities(1201)));
+        Assert.Equal((1, 2), (opportunity.OwnedByUserId, opportunity.LeadStageId));
+    }
+
     [Fact]
     public void TheSupportPageOpensAndCallsTheNumberTapped()
     {

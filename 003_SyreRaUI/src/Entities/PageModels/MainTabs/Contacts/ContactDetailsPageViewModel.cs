@@ -39,6 +39,7 @@ public sealed class ContactDetailsPageViewModel : NavigatingViewModel, IContactD
     private readonly IClipboardHelper _clipboardHelper;
     private readonly IToastHelper _toastHelper;
     private readonly IMapper _mapper;
+    private readonly ISettingsService _settingsService;
 
     private ContactSettings _contactSettings;
     private int? _userOId;
@@ -55,9 +56,11 @@ public sealed class ContactDetailsPageViewModel : NavigatingViewModel, IContactD
                                        IMessageDialogService dialogService,
                                        IUserDataHelper userDataHelper,
                                        INavigationHelper navigationHelper,
-                                       IMapper mapper)
+                                       IMapper mapper,
+                                       ISettingsService settingsService)
         : base(analyticsService, dialogService, userDataHelper, navigationHelper)
     {
+        _settingsService = settingsService;
         _contactsService = contactsService;
         _contactHelper = contactHelper;
         _device = device;
@@ -172,6 +175,7 @@ public sealed class ContactDetailsPageViewModel : NavigatingViewModel, IContactD
             if (_userOId is { } userOId)
             {
                 CurrentContact = _mapper.Map<FullContactDisplayModel>(await _contactsService.GetContactWithDetails(userOId));
+                _contactSettings ??= await _settingsService.GetContactSettings();
                 _userOId = null;
             }
 
