@@ -1,3 +1,5 @@
+using System.ComponentModel;
+using System.Diagnostics;
 using System.Text.RegularExpressions;
 using Microsoft.Extensions.DependencyInjection;
 using SyreRa.Core.Entities.Enums;
@@ -243,6 +245,47 @@ public class ChangeOrderPhoneTests : IAsyncLifetime
         _session.Act("tap Custom option / Mirror cabinet / 418.00");
         Assert.Contains("Difference / 418.00", _session.Until("Client price / 418.00"));
         Assert.IsType<SelectionOptionDetailsPage>(_session.Phone.CurrentPage);
+    }
+
+    /// <summary>
+    /// A tax rate whose amount needs rounding, typed after an extra charge was added, gives the
+    /// rounded tax, and the order saves with it.
+    /// </summary>
+    [Fact]
+    public void ATaxRateAfterAnExtraChargeGivesItsRoundedTaxAndSaves()
+    {
+        StartALineItemInKitchen("Deck", "Site", "Site");
+        _session.Act("tap Add a cost line");
+        _session.Until("unitEntry");
+        _session.Act("type costLineDescriptionEntry = Work", "type unitEntry = 4120.28", "tap Accounting code");
+        _session.Until("01 Site work");
+        _session.Act("tap 01 Site work", "tap Done");
+        _session.Until("Client price / 4,120.28");
+        _session.Act("tap Done");
+        _session.Until("Add extra charge");
+        _session.Act("tap Add extra charge");
+        _session.Until("Accounting code");
+        _session.Act("type extraChargeDescriptionEntry = Dump fees", "type clientPriceTextDisplay = 135.50", "pick 11 = Overhead", "tap Accounting code");
+        _session.Until("01 Site work");
+        _session.Act("tap 01 Site work", "tap Done");
+        _session.Until("Add tax");
+        _session.Act("tap Add tax");
+        _session.Until("Accounting code");
+        _session.Act("type extraChargeDescriptionEntry = County tax", "pick 9 = Rate tax type", "pick 12 = Overhead", "tap Accounting code");
+        _session.Until("01 Site work");
+        _session.Act("tap 01 Site work");
+        _session.Until("rateText");
+        // Typing the rate once never ended: past 10 s the page's next change fails the test.
+        var model = (INotifyPropertyChanged)((COAddEditExtraChargePage)_session.Phone.CurrentPage).Model;
+        var typing = Stopwatch.StartNew();
+        PropertyChangedEventHandler limit = (_, _) => { if (typing.Elapsed > TimeSpan.FromSeconds(10)) throw new TimeoutException("typing the rate never ends"); };
+        model.PropertyChanged += limit;
+        _session.Act("type rateText = 9.25");
+        model.PropertyChanged -= limit;
+        _session.Act("tap Done");
+        _session.Until("County tax / 381.13");
+        _session.Act("tap Draft");
+        Assert.Contains("Deck / Draft / 4,636.91", _session.Until("Deck / Draft / 4,636.91"));
     }
 
     [Fact]
