@@ -128,6 +128,8 @@ public class ContactsScreensTests : IAsyncLifetime
         var details = _session.Until("Kick-off meeting");
         Assert.Contains("==== Clara Client ====", details);
         Assert.Contains("Mobile / 555-0101", details);
+        // Her number shows without the empty Phone and Mobile rows a contact with none has.
+        Assert.DoesNotMatch(@"(?m)\] (Phone|Mobile)$", details);
 
         _session.Act("back");
         ((NewProjectInfoPage)_session.Phone.CurrentPage).Model.ItemSelected.Execute(new ProjectUserInfo { UserOId = 2 });

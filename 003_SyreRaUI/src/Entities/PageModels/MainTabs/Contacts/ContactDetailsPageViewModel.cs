@@ -174,7 +174,7 @@ public sealed class ContactDetailsPageViewModel : NavigatingViewModel, IContactD
             // A user's contact is looked up once; its details then load as any contact's do.
             if (_userOId is { } userOId)
             {
-                CurrentContact = _mapper.Map<FullContactDisplayModel>(await _contactsService.GetContactWithDetails(userOId));
+                CurrentContact.CopyValuesFrom(_mapper.Map<FullContactDisplayModel>(await _contactsService.GetContactWithDetails(userOId)));
                 _contactSettings ??= await _settingsService.GetContactSettings();
                 _userOId = null;
             }
