@@ -78,6 +78,17 @@ public class ContactsScreensTests : IAsyncLifetime
     }
 
     [Fact]
+    public void AnAddressTypedForAContactWithNoneIsSaved()
+    {
+        OpenMore("tap Contacts");
+        _session.Until("Leo Lead");
+        _session.Act("tap Leo Lead");
+        _session.Until("No activities");
+        _session.Act("tap Edit", "type addressLine1Entry = 5 Oak St", "type cityEntry = Tacoma", "tap Done");
+        Assert.Contains("5 Oak St / Tacoma", _session.Until("5 Oak St / Tacoma"));
+    }
+
+    [Fact]
     public void AnOpportunityIsAddedToAContact()
     {
         AddOpportunity();

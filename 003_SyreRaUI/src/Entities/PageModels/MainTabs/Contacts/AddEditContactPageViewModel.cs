@@ -274,6 +274,9 @@ public sealed class AddEditContactPageViewModel : NavigatingViewModel, IAddEditC
             else if(numbers.All(n => n.PhoneTypeId != 1) && numbers.Count < 20)
                 numbers.Add(GetEmptyMobilePhone());
 
+            // A contact with no address gets an empty new one (id -1), as a new contact does.
+            if (_updatedContact is { Address: null })
+                _updatedContact.Address = new AddressDisplayModel { AddressId = -1 };
             Address = _updatedContact?.Address;
             PhoneNumbers.ReplaceRange(numbers);
 
