@@ -149,6 +149,18 @@ public class SettingsPhoneTests : IAsyncLifetime
     }
 
     [Fact]
+    public async Task NotificationTypesChosenFromTheProjectsConversationsReadSoWhenOpenedAgain()
+    {
+        await SignInAsync("client@example.test", "client1");
+        _session.Act("tap Settings", "tap Notifications");
+        await _session.RestartAsync();
+        _session.Until("Messages");
+        _session.Act("tap Messages", "tap ic_settings.png", "tap None", "tap Done");
+
+        Assert.Matches(@"tap \[\d+\] None\s+\(ic_check.png\)", _session.Act("tap ic_settings.png"));
+    }
+
+    [Fact]
     public async Task NotificationsTurnedOffAndOnAfterTheServerStartsAgainSaveWithoutAnError()
     {
         await SignInAsync("manager@northwind.test", "manager1");

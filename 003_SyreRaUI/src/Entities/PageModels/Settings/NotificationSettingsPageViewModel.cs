@@ -99,8 +99,9 @@ public class NotificationSettingsPageViewModel : NavigatingViewModel, INotificat
 
     public override void ReceiveData<T>(object? dataToReceive)
     {
-        // Until settings are loaded there is nothing to apply a returning sub-page's choice to, so
-        // the data is dropped and nothing is persisted.
+        // Before this page loads (types chosen from a project's conversations), the choice goes to
+        // the cached copy; with none cached it is dropped, the next read asking the server.
+        _pushNotificationSettings ??= _persistedDataWrapper.GetObject<DevicePushNotificationSettingsResult?>("PushNotificationSettings", null);
         if (_pushNotificationSettings is null)
             return;
 
