@@ -306,7 +306,8 @@ public class State
     /// Edits an existing entry, or adds a new one (id -1); an edited entry as it was goes into its
     /// change history with what changed, the reason, who and when. An edit that overlaps another
     /// entry of the employee is refused unless the request asks to adjust the others, which are
-    /// then cut at the edited entry's edges. An entry made offline gives its times in UTC.
+    /// then cut at the edited entry's edges (those it covers whole are removed). An entry made
+    /// offline gives its times in UTC.
     /// </summary>
     public OperationResult UpdateEntry(ServerUser caller, TimeClockEntry entry, bool adjustOverlapping, string reason, bool offline)
     {
@@ -332,7 +333,9 @@ public class State
         {
             if (other.StartTime < start)
                 Close(other, start, other.Note, caller);
-            else if (end is not null)
+            else if (end is null || other.EndTime <= end)
+                Data.TimeEntries.Remove(other);
+            else
             {
                 Start(other, end.Value, employee);
                 if (other.EndTime is not null) Close(other, other.EndTime.Value, other.Note, caller);

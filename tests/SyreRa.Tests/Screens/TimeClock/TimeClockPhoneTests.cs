@@ -96,6 +96,24 @@ public class TimeClockPhoneTests : IAsyncLifetime
     }
 
     /// <summary>
+    /// An entry added over the whole of another, the others adjusted, takes its place.
+    /// </summary>
+    [Fact]
+    public void AnEntryAddedOverAWholeEntryTakesItsPlace()
+    {
+        OpenTimeClock("manager");
+        _session.Act("tap ic_plus.png", "tap Team member / Maria Manager");
+        _session.Until("Erik Employee");
+        _session.Act("tap Erik Employee", "tap Date", "answer 2026-12-11", "tap Clock in", "answer 06:00", "tap Clock out", "answer 13:00", "tap Done");
+        _session.Until(PhoneSession.Translation("Yes"));
+        _session.Act("answer " + PhoneSession.Translation("Yes"));
+        _session.Until("Total hours / 7:00");
+        _session.Act("back", "tap Entries");
+
+        Assert.Contains("FRI, DEC 11, 2026 / 7:00", _session.Until("FRI, DEC 11, 2026"));
+    }
+
+    /// <summary>
     /// The entry's timer starts at 00:00; Switch, offered while clocked in, closes the entry and
     /// opens one with the activity chosen.
     /// </summary>
