@@ -556,13 +556,15 @@ public static partial class Program
         });
 
         // Financials: totals are summed from the lines, the chosen selection options' differences
-        // from their allowances and the approved change orders.
+        // from their allowances (but a change order's own selections, which its total prices) and
+        // the approved change orders.
         var financials = api.MapGroup("ProjectFinancials");
         Post<ProjectBaseRequest>(financials, "GetProjectFinancialsSummaryBudgetData", state, (r, u) =>
         {
             if (Of(u, r.ProjectId) is not { } p) return Missing();
             var f = p.Financials;
-            f.SelectionsTotal = p.Selections.SelectMany(s => s.SelectionOptionList ?? []).Where(o => o.IsSelected).Sum(o => o.DifferenceFromBudget);
+            f.SelectionsTotal = p.Selections.Where(s => !p.ChangeOrders.Any(c => (c.ChangeOrderLineItemList ?? []).Any(l => l.SelectionItemOId == s.SelectionId)))
+                .SelectMany(s => s.SelectionOptionList ?? []).Where(o => o.IsSelected).Sum(o => o.DifferenceFromBudget);
             f.ChangeOrdersTotal = p.ChangeOrders.Where(c => c.Status == ChangeOrderStatusType.Approved).Sum(Total);
             f.TotalPrice = f.BasePrice + f.SelectionsTotal + f.ChangeOrdersTotal;
             f.AmountDue = f.TotalPrice - f.TotalPayments;

@@ -143,6 +143,30 @@ public class FinancialsPhoneTests : IAsyncLifetime
         Assert.Contains("Committed amount / 906.10", _session.Until("Committed amount / 906.10"));
     }
 
+    /// <summary>
+    /// A change order's own selection is priced in the order's total, not in the summary's
+    /// Selections: a draft order's 450.00 backsplash leaves them at the Quartz countertop's 1,200.00.
+    /// </summary>
+    [Fact]
+    public void AChangeOrdersSelectionIsNotCountedInTheSummarysSelections()
+    {
+        _session.SignIn("manager@northwind.test", "manager1");
+        _session.Until("Lakeside Remodel / 12 Lake Road");
+        _session.Act("tap Lakeside Remodel / 12 Lake Road");
+        _session.Until("Change Orders");
+        _session.Act("tap Change Orders");
+        _session.Until("Add pantry shelving");
+        _session.Act("tap ic_add.png", "tap Create line item", "type selectionNameEntry = Backsplash tile", "tap Category");
+        _session.Until("Kitchen");
+        _session.Act("tap Kitchen", "type choiceDescriptionEntry = White subway", "tap Add a cost line", "type costLineDescriptionEntry = Tile",
+            "type quantityEntry = 30", "type unitEntry = 15", "tap Accounting code");
+        _session.Until("02 Framing");
+        _session.Act("tap 02 Framing", "tap Done", "tap Done", "type Title = Backsplash", "tap Draft");
+        _session.Until("Backsplash / Draft / 450.00");
+        _session.Act("back", "tap Budget");
+        Assert.Contains("Selections / 1,200.00", _session.Until("Contract price"));
+    }
+
     [Fact]
     public void ABudgetLinesActualsListTheirTransactionsNewestFirst()
     {
