@@ -252,11 +252,9 @@ public class MainTabPageViewModel : NavigatingViewModel, IMainTabPageViewModel
 		var hasTimeClockSubscription = await _featureHelper.IsFeatureEnabled(FeatureType.TimeClock, UserData.ContractorId);
 		var hasCeoDashboardSubscription = await _featureHelper.IsFeatureEnabled(FeatureType.CEOReport, UserData.ContractorId);
 
-		var statusFilters = _persistedDataHelper.GetObject<List<ProjectStatus>>("ProjectStatusFilters", 
-			[ProjectStatus.All, ProjectStatus.Active, ProjectStatus.Pending]);
-
+		// Any project gives the Projects tab, whatever phases its list is filtered to.
 		var projects =
-			await _projectService.GetProjectsWithContractor(statusFilters, shouldFetchFromService: shouldFetchFromService);
+			await _projectService.GetProjectsWithContractor([ProjectStatus.All], shouldFetchFromService: shouldFetchFromService);
 		
 		var hasProjectAccess = projects?.Any() == true;
 

@@ -136,4 +136,19 @@ public class ProjectOverviewPhoneTests : IAsyncLifetime
         Assert.Contains("No results found", screen);
         Assert.DoesNotContain("Lakeside Remodel", screen);
     }
+
+    /// <summary>
+    /// The Projects tab stays at the next start when the list's phases match no project, so the
+    /// manager can change the filter back.
+    /// </summary>
+    [Fact]
+    public async Task TheProjectsTabStaysWhenTheFilterMatchesNoProject()
+    {
+        _session.SignIn("manager@northwind.test", "manager1");
+        _session.Until("Lakeside Remodel / 12 Lake Road");
+        _session.Act("tap Filter", "tap Prospect", "tap Active", "back");
+        _session.Until("No results found");
+        await _session.RestartAsync();
+        Assert.Contains("[1] *Projects*", _session.Until("No results found"));
+    }
 }
