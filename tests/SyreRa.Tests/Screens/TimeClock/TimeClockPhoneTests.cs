@@ -156,6 +156,29 @@ public class TimeClockPhoneTests : IAsyncLifetime
     }
 
     /// <summary>
+    /// A manager clocked in with a note who clocks out an employee's entry from its details keeps
+    /// the note for her own entry, and the employee's entry does not take it.
+    /// </summary>
+    [Fact]
+    public void AManagersNoteStaysHersWhenSheClocksOutAnEmployee()
+    {
+        OpenTimeClock("manager");
+        _session.Act("tap Clock in", "answer Ok");
+        _session.Until("Clock out");
+        _session.Act("tap Team member notes / Add team member notes", "type notesEditor = Site walk", "tap Done");
+        var service = _session.Phone.Services.GetRequiredService<ITimeClockService>();
+        var entryId = _session.Read(service.ClockIn(new TimeClockEntry { UserId = 2, ProjectId = 101, CostCodeId = 11, ContractorTimeEntryTypeId = 1 })).ItemId;
+        _session.Act("tap Entries");
+        _session.Until("Erik Employee - Lakeside Remodel / 02 Framing");
+        _session.Act("tap Erik Employee - Lakeside Remodel / 02 Framing");
+        _session.Act("tap " + Button(_session.Until("Clock in / "), PhoneSession.Translation("ClockOut")));
+
+        Assert.True(string.IsNullOrEmpty(JsonConvert.DeserializeObject<TimeClockEntry>(_session.Read(service.GetTimeClockEntryDetails(entryId))).Note));
+        _session.Act("back", "tap Clock");
+        Assert.Contains("Team member notes / Site walk", _session.Until("Team member notes / Site walk"));
+    }
+
+    /// <summary>
     /// An entry without a project opens for editing with No project, not the project last picked
     /// on the Clock tab.
     /// </summary>

@@ -335,7 +335,8 @@ namespace SyreRa.UI.Entities.PageModels.MainTabs.TimeClock
 
                 // The saved draft is removed only after a successful clock-out so it survives
                 // failures and can be retried.
-                _persistedData.RemoveValue("LastSavedNotes");
+                if (_currentEntry.UserId == UserData.UserId)
+                    _persistedData.RemoveValue("LastSavedNotes");
 
                 // Resetting to MinValue forces the next refresh to treat the data as stale.
                 LastRefreshTime = DateTime.MinValue;
@@ -522,11 +523,15 @@ namespace SyreRa.UI.Entities.PageModels.MainTabs.TimeClock
         }
 
         /// <summary>
-        /// The first call stores the entry's note under LastSavedNotes, so later calls return that
-        /// stored text rather than the current note, trimmed (no note counts as empty).
+        /// For the user's own entry, the first call stores the entry's note under LastSavedNotes,
+        /// so later calls return that stored text rather than the current note; another user's
+        /// entry keeps its own note. Trimmed (no note counts as empty).
         /// </summary>
         private string GetClockOutNotes()
         {
+            if (_currentEntry.UserId != UserData.UserId)
+                return (_currentEntry.Note ?? string.Empty).Trim();
+
             if (!_persistedData.Contains("LastSavedNotes"))
                 _persistedData.PersistValue("LastSavedNotes", _currentEntry.Note);
 
