@@ -184,6 +184,21 @@ public class SchedulePhoneTests : IAsyncLifetime
     }
 
     [Fact]
+    public void ATaskMarkedCompleteFromTheCalendarsDayListReadsCompleteThere()
+    {
+        OpenSchedule("partner@example.test", "partner1", "Schedule");
+        _session.Act("tap 9 / 2 - Rough plumbing", "tap 9 / 2 - Rough plumbing");
+        _session.Until("2 - Rough plumbing / 5 Days / 40%");
+        _session.Act("tap 2 - Rough plumbing / 5 Days / 40%");
+        _session.Until("Mark complete");
+        _session.Act("tap Mark complete");
+        _session.Until("/ 100%");
+        _session.Act("tap Done");
+
+        Assert.Contains("2 - Rough plumbing / 5 Days / 100%", _session.Until("2 - Rough plumbing / 5 Days / 100%"));
+    }
+
+    [Fact]
     public async Task ANewTaskGoesBelowTheLastPublishedTask()
     {
         // Framing inspection published last: the add page offers to add below it.

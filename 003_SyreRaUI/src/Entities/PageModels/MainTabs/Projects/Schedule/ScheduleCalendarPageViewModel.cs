@@ -184,6 +184,8 @@ namespace SyreRa.UI.Entities.PageModels.MainTabs.Projects.Schedule
                 scheduledTasksResponse = await GetScheduleTaskResponse(shouldFetchFromService);
 
                 ScheduleTaskItemsList = SetupScheduleTaskItemsList(scheduledTasksResponse.ScheduleTaskItemsList);
+                // The open day's list shows the tasks as reloaded (a task marked complete on its details).
+                SelectedDateScheduleTaskItemsList = new(ScheduleTaskItemsList.Where(item => SelectedDate >= item.From && SelectedDate <= item.To));
                 IsScheduleInDraftMode = scheduledTasksResponse.IsScheduleInDraftMode;
 
                 SetInitialCalendarDateDisplay();
