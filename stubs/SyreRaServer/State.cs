@@ -433,7 +433,7 @@ public class State
         if (stored.ProjectId != entry.ProjectId) changes.Add("Project changed");
         if (stored.CostCodeId != entry.CostCodeId) changes.Add("Activity changed");
         if (stored.ContractorTimeEntryTypeId != entry.ContractorTimeEntryTypeId) changes.Add("Entry type changed");
-        if (entry.Note is not null && stored.Note != entry.Note) changes.Add("Note changed");
+        if (entry.Note is not null && (stored.Note ?? "") != entry.Note) changes.Add("Note changed");
         return changes;
     }
 

@@ -303,6 +303,24 @@ public class TimeClockPhoneTests : IAsyncLifetime
     }
 
     /// <summary>
+    /// An open entry without a note edited with only a reason names no note change.
+    /// </summary>
+    [Fact]
+    public void AnOpenEntryEditedWithOnlyAReasonNamesNoNoteChange()
+    {
+        OpenTimeClock("employee");
+        _session.Act("tap Clock in", "answer Ok");
+        _session.Until("Clock out");
+        _session.Act("tap Entries");
+        _session.Until("CURRENT / Clocked in");
+        _session.Act("tap CURRENT / Clocked in");
+        _session.Until("Clock in / ");
+        _session.Act("tap Edit", "type reasonForChangeEditor = Checked", "tap Done");
+
+        Assert.DoesNotContain("Note changed", _session.Until("Checked"));
+    }
+
+    /// <summary>
     /// A clock-in made offline is not synced until the alarm sends it, which refreshes the Entries
     /// tab; clocked out online, it stays synced.
     /// </summary>
