@@ -853,7 +853,7 @@ public static partial class Program
             };
         });
         // The project's partners; those of the comment (or of the thread, for a new message) while
-        // it is visible to partners. Clients see what is visible to them (never a bid), partners the ones chosen.
+        // it is visible to partners. Clients see what is visible to them (never a bid or a purchase order), partners the ones chosen.
         Post<CommentVisibilityRequest>(communication, "GetConversationVisibilitySettings", state, (r, u) =>
         {
             var people = state.Data.Users.Where(x => x.IsActive && x.ProjectIds.Contains(r.ProjectId)).ToList();
@@ -863,7 +863,7 @@ public static partial class Program
             {
                 ItemId = r.CommentOId, ConversationMentionsList = Mentionable(r.ProjectId).Where(x => r.IncludePartners || x.BelroVikUserType != UserType.Partner).ToList(),
                 ProjectPartners = partners, ConversationPartners = shared ? partners : [],
-                ClientConversationVisibilityType = r.CommentType != CommentType.Bid && people.Any(x => x.UserType == UserType.Client) ? ConversationVisibilityType.VisibleToClientOnly : ConversationVisibilityType.NotAvailable,
+                ClientConversationVisibilityType = r.CommentType is not (CommentType.Bid or CommentType.PurchaseOrder) && people.Any(x => x.UserType == UserType.Client) ? ConversationVisibilityType.VisibleToClientOnly : ConversationVisibilityType.NotAvailable,
                 PartnerConversationVisibilityType = partners.Count > 0 ? ConversationVisibilityType.SpecificUsers : ConversationVisibilityType.NotAvailable
             };
         });

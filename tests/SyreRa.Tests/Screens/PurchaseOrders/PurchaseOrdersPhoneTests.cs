@@ -103,6 +103,22 @@ public class PurchaseOrdersPhoneTests : IAsyncLifetime
     }
 
     /// <summary>
+    /// A comment on an order, between the contractor and its trade partner, is not the client's.
+    /// </summary>
+    [Fact]
+    public void ACommentOnAnOrderIsNotShownToTheClient()
+    {
+        OpenList();
+        _session.Act("tap PO-1 Plumbing rough-in / Paul Partner / Active / 6,500.00");
+        _session.Until("View/add comments (0)");
+        _session.Act("tap View/add comments (0)", "type Message = Start Monday?", "tap Send");
+        _session.Until("M / Start Monday?");
+        _session.Act("back", "tap More", "tap Sign out", "type Email = client@example.test", "type Password = client1", "tap Sign In");
+        _session.Act("tap Inbox", "tap Lakeside Remodel / Maria Manager");
+        Assert.DoesNotContain("Start Monday?", _session.Until("Demolition starts Monday."));
+    }
+
+    /// <summary>
     /// An order saved without bills keeps an empty bill list, and its details offer no bills to
     /// view, also after another order's bills were viewed.
     /// </summary>
