@@ -88,4 +88,17 @@ public class TasksPhoneTests : IAsyncLifetime
         Assert.Contains("==== 5 Tile ====", _session.Act("tap Tile / Lakeside Remodel"));
         Assert.IsType<NewScheduleTaskDetailsPage>(_session.Phone.CurrentPage);
     }
+
+    [Fact]
+    public void TheNextUsersTasksAreAssignedToHimAsMe()
+    {
+        _session.SignIn("manager@northwind.test", "manager1");
+        _session.Act("tap Tasks", "tap Filter", "tap Erik Employee", "back");
+        _session.Until("Assigned to Erik Employee");
+        _session.Act("tap More", "tap Sign out", "type Email = employee@northwind.test", "type Password = employee1", "tap Sign In");
+        _session.Until("Lakeside Remodel / 12 Lake Road");
+
+        _session.Act("tap Tasks");
+        Assert.Contains("Assigned to Me", _session.Until("Order cabinet hardware"));
+    }
 }

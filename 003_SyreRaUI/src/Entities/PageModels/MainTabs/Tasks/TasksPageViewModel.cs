@@ -180,6 +180,7 @@ namespace SyreRa.UI.Entities.PageModels.MainTabs.Tasks
             ShowNoMatchesFoundScreen = false;
             ListHeaderLabelText = string.Empty;
             _taskItemsResponse = null;
+            _persistedAssigneeFilterItem = null;
             await Task.CompletedTask;
         }
         
