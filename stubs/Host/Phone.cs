@@ -94,7 +94,14 @@ public class Phone
             dialogsPage = Window.Page;
             SubscribeDialogs();
         }
-        foreach (var page in PageTree(Window.Page).Concat(Window.Navigation.ModalStack.SelectMany(PageTree)).ToList())
+        List<Page> pages = null;
+        while (pages == null)
+        {
+            // The app may change a navigation stack from another thread while it is walked: walk again.
+            try { pages = PageTree(Window.Page).Concat(Window.Navigation.ModalStack.SelectMany(PageTree)).ToList(); }
+            catch (InvalidOperationException) { }
+        }
+        foreach (var page in pages)
         {
             if (!page.IsPlatformEnabled) page.IsPlatformEnabled = true;
         }
