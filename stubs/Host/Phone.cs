@@ -6,6 +6,7 @@ using System.Reflection;
 using Microsoft.Maui.Controls.Internals;
 using Microsoft.Maui.Dispatching;
 using Microsoft.Maui.Handlers;
+using SyreRa.Core.BackgroundServices.TimeClock;
 
 namespace SyreRa.Host;
 
@@ -35,6 +36,9 @@ public class Phone
 
     public Phone(string dataDirectory)
     {
+        // One app a process, as on a phone: the phone before this one stops its alarm, which would
+        // otherwise send this app's queue through the app container it finds.
+        (Current?.Services?.GetService(typeof(IBackgroundJobService)) as IBackgroundJobService)?.Stop();
         Current = this;
         DataDirectory = dataDirectory;
         Essentials.Install(dataDirectory);
