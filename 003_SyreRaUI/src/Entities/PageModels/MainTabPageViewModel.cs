@@ -228,13 +228,11 @@ public class MainTabPageViewModel : NavigatingViewModel, IMainTabPageViewModel
 
 	private async Task LoadForClientAsync(bool shouldFetchFromService)
 	{
-		var statusFilters = _persistedDataHelper.GetObject<List<ProjectStatus>>("ProjectStatusFilters",
-			[ProjectStatus.All, ProjectStatus.Active, ProjectStatus.Pending]);
-
+		// Her projects in every phase, whatever phases the Projects list is filtered to.
 		var projects =
-			await _projectService.GetProjectsWithContractor(statusFilters, shouldFetchFromService: shouldFetchFromService);
+			await _projectService.GetProjectsWithContractor([ProjectStatus.All], shouldFetchFromService: shouldFetchFromService);
 		IsASingleProjectClient = projects.Count == 1;
-		// This throws when the list is empty. The exception is caught and logged by LoadAsync.
+		// This throws only for a client with no project. The exception is caught and logged by LoadAsync.
 		SingleProjectInfo = projects[0];
 
 		TabPageNames.ReplaceRange(["ProjectsPage", "CommunicationsPage", "Settings"]);

@@ -151,4 +151,22 @@ public class ProjectOverviewPhoneTests : IAsyncLifetime
         await _session.RestartAsync();
         Assert.Contains("[1] *Projects*", _session.Until("No results found"));
     }
+
+    /// <summary>
+    /// A client with two projects keeps her tabs at the next start when the list's phases match
+    /// neither, so she can change the filter back.
+    /// </summary>
+    [Fact]
+    public async Task AClientsTabsStayWhenTheFilterMatchesNeitherOfHerProjects()
+    {
+        Func<string, string> twoProjects = data => data.Replace("\"ProjectIds\": [ 101 ]", "\"ProjectIds\": [ 101, 102 ]");
+        await _session.DisposeAsync();
+        _session = await PhoneSession.StartAsync("project-overview", twoProjects);
+        _session.SignIn("client@example.test", "client1");
+        _session.Until("Lakeside Remodel / 12 Lake Road");
+        _session.Act("tap Filter", "tap Warranty", "tap Active", "back");
+        _session.Until("No results found");
+        await _session.RestartAsync(twoProjects);
+        Assert.Contains("[1] *Projects* | [2] Inbox | [3] Settings", _session.Until("No results found"));
+    }
 }
