@@ -166,6 +166,23 @@ public class ChangeOrderPhoneTests : IAsyncLifetime
     }
 
     /// <summary>
+    /// An order with an extra charge and a tax shows its subtotal, charge and tax above its total.
+    /// </summary>
+    [Fact]
+    public async Task TheDetailsShowTheSubtotalExtraChargeAndTax()
+    {
+        await _session.RestartServerAsync(data => data.Replace("\"IntroNotes\"",
+            "\"ExtraChargeDescription\": \"Permit\", \"ExtraChargeAmount\": 198.65, \"TaxName\": \"Sales tax\", \"TaxAmount\": 227.97, \"IntroNotes\""));
+        _session.SignIn("client@example.test", "client1");
+        _session.Until("Change Orders");
+        _session.Act("tap Change Orders");
+        _session.Until("Add pantry shelving / 2,826.62");
+        _session.Act("tap 7");
+        var shown = _session.Until("Total / 2,826.62");
+        Assert.Matches(@"Subtotal / 2,400.00\s[\s\S]*Permit / 198.65\s[\s\S]*Sales tax / 227.97\s[\s\S]*Total / 2,826.62", shown);
+    }
+
+    /// <summary>
     /// An extra charge and a tax saved with their own accounting codes each reopen with theirs.
     /// </summary>
     [Fact]
