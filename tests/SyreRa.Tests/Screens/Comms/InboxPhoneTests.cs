@@ -54,6 +54,19 @@ public class InboxPhoneTests : IAsyncLifetime
     }
 
     [Fact]
+    public void AHiddenMessagesVisibilityOpenedAfterAVisibleOnesKeepsItHidden()
+    {
+        SignInToTheInbox("tap Lakeside Remodel / You", "tap Lakeside Remodel / Demolition starts Monday.", "type Message = Supplier margin is 18 percent", "tap Send");
+        _session.Until("M / Supplier margin is 18 percent");
+        var screen = _session.Act("tap Supplier margin is 18 percent");
+        _session.Act($"tap {Number(screen, @"Client\s+switch \[(\d+)\] on")}", "back", "tap Demolition starts Monday.", "back");
+
+        Assert.Matches(@"Client\s+switch \[\d+\] off", _session.Act("tap Supplier margin is 18 percent"));
+        var thread = _session.Read(_session.Phone.Services.GetRequiredService<ICommunicationService>().GetConversationThread(101, CommentType.ProjectMessage));
+        Assert.False(thread.Single(c => c.CommentText == "Supplier margin is 18 percent").IsVisibleToClient);
+    }
+
+    [Fact]
     public void TheComposeTopicsReadTheirNamesUnderTheProjectsTitle()
     {
         Assert.Contains("==== Projects ====", SignInToTheInbox("tap ic_plus.png"));

@@ -97,6 +97,9 @@ public class CommentVisibilityPageViewModel : NavigatingViewModel, ICommentVisib
             if (value is not CommentVisibilityPageDataTransfer data) return;
             _trasferredData = data;
             SelectedComment = _trasferredData.Comment;
+            // The new page's switches bind these at once, so they start from this comment's values.
+            ClientMessageVisibility = SelectedComment.IsVisibleToClient;
+            PartnerMessageVisibility = SelectedComment.IsVisibleToPartner;
         }
     }
 
