@@ -82,8 +82,8 @@ public static partial class Program
     private static bool Sees(ServerUser user, ServerComment c) =>
         user.UserType switch { UserType.Client => c.IsVisibleToClient, UserType.Partner => c.IsVisibleToPartner && IsFor(c, user.UserId), _ => true };
 
-    // Whether a bid's message is in a bidder's thread (0: the whole bid's): his and the all-bidders ones.
-    private static bool IsFor(ServerComment c, int bidder) => bidder == 0 || c.BidderId == 0 || c.BidderId == bidder;
+    // Whether a bid's message is in a bidder's thread (0: the whole bid's): his and the all-bidders ones he may see.
+    private static bool IsFor(ServerComment c, int bidder) => bidder == 0 || c.IsVisibleToPartner && (c.BidderId == 0 || c.BidderId == bidder);
 
     /// <summary>
     /// The name of what a conversation hangs on: a schedule task, selection, change or purchase

@@ -288,6 +288,19 @@ public class InboxPhoneTests : IAsyncLifetime
     }
 
     [Fact]
+    public void TheBidsOwnMessageNotSentToAllBiddersIsNotListedInABiddersThread()
+    {
+        SignInToTheInbox("tap Lakeside Remodel / You", "tap Lakeside Remodel / We can build the cabinets for 9,800.");
+        _session.Act("type Message = Could your crew begin February 2?", "tap Send");
+        _session.Until("M / Could your crew begin February 2?");
+        _session.Act("back", "tap Bids", "tap Bid: Lakeside Remodel");
+
+        Assert.Contains("Paul Partner / We can build the cabinets for 9,800.", _session.Until("Paul Partner / We can build"));
+        _session.Act("tap Paul Partner");
+        Assert.DoesNotContain("February", _session.Until("We can build"));
+    }
+
+    [Fact]
     public void APartnersReplyToTheBidIsListedInTheBidsThread()
     {
         _session.SignIn("partner@example.test", "partner1");
