@@ -310,17 +310,21 @@ public static partial class Program
                 }
                 return day;
             }
-            var length = Math.Max(task.WorkDays - 1, 0);
-            var starts = (task.PredecessorList ?? []).Join(p.ScheduleTasks, x => x.FromTaskOId, t => t.TaskId, (x, from) => x.PredecessorType switch
+            void Place(ScheduleTaskDetailItem task)
             {
-                PredecessorType.FinishToStart => Shift(from.FinishDate.Date, x.Lag + 1),
-                PredecessorType.StartToStart => Shift(from.StartDate.Date, x.Lag),
-                PredecessorType.FinishToFinish => Shift(Shift(from.FinishDate.Date, x.Lag), -length),
-                _ => Shift(Shift(from.StartDate.Date, x.Lag - 1), -length)
-            }).ToList();
-            if (starts.Count > 0)
-                task.StartDate = starts.Max();
-            task.FinishDate = Shift(task.StartDate, length);
+                var length = Math.Max(task.WorkDays - 1, 0);
+                var starts = (task.PredecessorList ?? []).Join(p.ScheduleTasks, x => x.FromTaskOId, t => t.TaskId, (x, from) => x.PredecessorType switch
+                {
+                    PredecessorType.FinishToStart => Shift(from.FinishDate.Date, x.Lag + 1),
+                    PredecessorType.StartToStart => Shift(from.StartDate.Date, x.Lag),
+                    PredecessorType.FinishToFinish => Shift(Shift(from.FinishDate.Date, x.Lag), -length),
+                    _ => Shift(Shift(from.StartDate.Date, x.Lag - 1), -length)
+                }).ToList();
+                if (starts.Count > 0)
+                    task.StartDate = starts.Max();
+                task.FinishDate = Shift(task.StartDate, length);
+            }
+            Place(task);
 
             var stored = p.ScheduleTasks.FirstOrDefault(t => t.TaskId == task.TaskId);
             if (task.TaskId > 0 && stored is null)
@@ -336,12 +340,6 @@ public static partial class Program
             else
             {
                 var shift = task.FinishDate - stored.FinishDate;
-                if (r.UpdateDependentTasks && shift != TimeSpan.Zero)
-                    foreach (var t in p.ScheduleTasks.Where(t => t.PredecessorList?.Any(x => x.FromTaskOId == task.TaskId) == true))
-                    {
-                        t.StartDate += shift;
-                        t.FinishDate += shift;
-                    }
                 // The task stays where it is while AddTaskBelowOId names its closest task (the
                 // one before, else the next one); another task there moves it below that task.
                 var ordered = p.ScheduleTasks.OrderBy(t => t.SequenceNumber).ToList();
@@ -354,6 +352,18 @@ public static partial class Program
                 }
                 task.SequenceNumber = stored.SequenceNumber;
                 p.ScheduleTasks[p.ScheduleTasks.IndexOf(stored)] = task;
+                // Each task linked to a moved one is placed again by its links, then its own dependents.
+                void Follow(ScheduleTaskDetailItem moved)
+                {
+                    foreach (var t in p.ScheduleTasks.Where(t => t.PredecessorList?.Any(x => x.FromTaskOId == moved.TaskId) == true))
+                    {
+                        var finish = t.FinishDate;
+                        Place(t);
+                        if (t.FinishDate != finish) Follow(t);
+                    }
+                }
+                if (r.UpdateDependentTasks && shift != TimeSpan.Zero)
+                    Follow(task);
             }
             // A new predecessor link (the app sends it with id -1) gets its id.
             foreach (var link in (task.PredecessorList ?? []).Where(x => x.PredecessorId <= 0))

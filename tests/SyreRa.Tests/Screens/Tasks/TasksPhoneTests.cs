@@ -1,6 +1,7 @@
 using System.Text.RegularExpressions;
 using Microsoft.Extensions.DependencyInjection;
 using SyreRa.Core.Entities.Interfaces.Repositories.Schedule;
+using SyreRa.Core.Entities.Interfaces.Services;
 using SyreRa.Tests.Start;
 using SyreRa.UI.Pages.MainTabs.Projects.Schedule.NewScheduleTasks;
 using SyreRa.UI.Pages.MainTabs.Tasks;
@@ -100,5 +101,29 @@ public class TasksPhoneTests : IAsyncLifetime
 
         _session.Act("tap Tasks");
         Assert.Contains("Assigned to Me", _session.Until("Order cabinet hardware"));
+    }
+
+    /// Dependent tasks are placed by their links in work days (Tile backer's work days 4 -> 6, its
+    /// finish Thu Dec 24, moved Mosaic inlay, linked with a day's lag, by two calendar days onto
+    /// Sat Dec 26 - Wed Dec 30; the day after Fri Dec 25, the holiday, it starts Tue Dec 29).
+    [Fact]
+    public async Task UpdatedDependentTasksStartAfterTheirLinkInWorkDays()
+    {
+        await _session.DisposeAsync();
+        _session = await PhoneSession.StartAsync("tasks", data => data.Replace("{ \"TaskId\": 204,", """
+            { "TaskId": 206, "SequenceNumber": 5, "TaskName": "Tile backer", "PublicNote": "", "PrivateNote": "", "StartDate": "2026-12-17T00:00:00", "FinishDate": "2026-12-22T00:00:00", "WorkDays": 4, "TaskAssignmentList": [ { "AssigneeUserId": 1 } ], "PredecessorList": [], "FileAttachmentList": [] },
+            { "TaskId": 207, "SequenceNumber": 6, "TaskName": "Mosaic inlay", "StartDate": "2026-12-24T00:00:00", "FinishDate": "2026-12-28T00:00:00", "WorkDays": 2, "PredecessorList": [ { "PredecessorType": "FinishToStart", "Lag": 1, "FromTaskOId": 206 } ] },
+            { "TaskId": 204,
+            """));
+        _session.SignIn("manager@northwind.test", "manager1");
+        _session.Act("tap Tasks");
+        _session.Until("Tile backer");
+        _session.Act("tap Tile backer");
+        _session.Until(PhoneSession.Translation("Edit"));
+        _session.Act("tap " + PhoneSession.Translation("Edit"), "type workDaysEntry = 6", "done workDaysEntry", "tap " + PhoneSession.Translation("Done"));
+        _session.Until("Thu, Dec 24, 2026 / 6 work days");
+
+        var mosaic = _session.Read(_session.Phone.Services.GetRequiredService<IScheduleService>().GetAllScheduleTaskItemsIncludingMileStones(101)).ScheduleTaskItemsList.Single(t => t.Name == "Mosaic inlay");
+        Assert.Equal((new DateTime(2026, 12, 29), new DateTime(2026, 12, 30)), (mosaic.StartDate, mosaic.FinishDate));
     }
 }
