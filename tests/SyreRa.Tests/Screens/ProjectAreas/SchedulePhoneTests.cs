@@ -252,6 +252,20 @@ public class SchedulePhoneTests : IAsyncLifetime
         Assert.Contains("5 Caulking / Mon, Dec 28, 2026 - Thu, Dec 31, 2026 / 4 work days", _session.Until("==== 5 Caulking ===="));
     }
 
+    /// Work days typed, then the same start day picked again, stay as typed (Erik typed 3 and
+    /// picked Dec 15 again: the page read 1 work day to Dec 17, and saved so).
+    [Fact]
+    public void TypedWorkDaysStayWhenTheSameStartIsPickedAgain()
+    {
+        OpenSchedule("employee@northwind.test", "employee1", "Schedule / 1");
+        _session.Act("tap ic_plus.png", "type taskNameEntry = Paint", "type workDaysEntry = 3", "done workDaysEntry", "tap 9");
+        _session.Act("tap " + Day(_session.Until("Selected:", "(disabled)"), 15), "tap Done");
+
+        var screen = _session.Until("button [11] Dec 17, 2026");
+        Assert.Contains("workDaysEntry: 3", screen);
+        Assert.Contains("button [11] Dec 17, 2026", screen);
+    }
+
     private static string Day(string screen, int day) => Regex.Match(screen, $@"button \[(\d+)\] {day}$", RegexOptions.Multiline).Groups[1].Value;
 
     private string OpenPartnersTask()

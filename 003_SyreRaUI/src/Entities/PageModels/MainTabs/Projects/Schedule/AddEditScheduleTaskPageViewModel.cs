@@ -378,11 +378,11 @@ public class AddEditScheduleTaskPageViewModel : NavigatingViewModel, IAddEditSch
             if (e.isStartDateSelectionInProgress)
             {
                 // A task with zero work days keeps zero when its start date moves. Otherwise the
-                // stored count is kept if the start day itself did not change, and the calendar's
-                // count is used if it did.
+                // count shown (typed or stored) is kept if the start day itself did not change, and
+                // the calendar's count is used if it did.
                 if (_scheduleTaskToEdit.WorkDays != 0)
                 {
-                    newWorkDay = _scheduleTaskToEdit.StartDate.Date == e.selectedStartDate.Value.Date ? _scheduleTaskToEdit.WorkDays : e.workDays;
+                    newWorkDay = _scheduleTaskToEdit.StartDate.Date == e.selectedStartDate.Value.Date ? WorkDays : e.workDays;
                 }
 
                 _scheduleTaskToEdit.StartDate = e.selectedStartDate.Value;
@@ -397,16 +397,17 @@ public class AddEditScheduleTaskPageViewModel : NavigatingViewModel, IAddEditSch
             else
             {
                 // The new finish day is compared with the current finish day. If it is unchanged,
-                // the stored work-day count is kept.
+                // the work-day count shown is kept.
                 newWorkDay = _scheduleTaskToEdit.FinishDate.Date == e.selectedStartDate.Value.Date
-                                 ? _scheduleTaskToEdit.WorkDays
+                                 ? WorkDays
                                  : e.workDays;
                 _scheduleTaskToEdit.FinishDate = e.selectedStartDate.Value;
                 FinishDate = e.selectedStartDate.Value.ToString(UserInfo.DateFormat, true);
                 _datesAreModified = finishDateBeforeChanges != _scheduleTaskToEdit.FinishDate.Date;
             }
-            // The task copy and the bound property are set together. This keeps the WorkDays
-            // comparison in SaveScheduleTaskAsync from flagging a calendar change twice.
+            // The task copy and the bound property are set together, so a typed count the copy
+            // did not have yet is flagged here.
+            _datesAreModified |= _scheduleTaskToEdit.WorkDays != newWorkDay;
             _scheduleTaskToEdit.WorkDays = WorkDays = newWorkDay;
         }
 
