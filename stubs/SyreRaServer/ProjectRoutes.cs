@@ -449,12 +449,11 @@ public static partial class Program
     private static void MapSelectionsAndFiles(RouteGroupBuilder api, State state, Func<ServerUser, int, ServerProject> Of, Func<object> Missing)
     {
         var selections = api.MapGroup("SpecsAndSelections");
-        bool HiddenFrom(ServerUser u, FileAttachment f) => state.FilesHiddenFrom.TryGetValue(f.UserFileOId, out var types) && types.Contains(u.UserType);
         // A selection as the user sees it: without the files not shared with him.
         EstimateSpecAndSelectionItem Seen(EstimateSpecAndSelectionItem s, ServerUser u)
         {
             var seen = Copy(s);
-            seen.FileAttachmentList?.RemoveAll(f => HiddenFrom(u, f));
+            seen.FileAttachmentList?.RemoveAll(f => state.HiddenFrom(u, f));
             return seen;
         }
         // The sent selection replaces the stored one, unless its choice is locked for the caller; a
@@ -482,7 +481,7 @@ public static partial class Program
             if (stored is null || (!stored.IsUserAllowedToUpdateSelectionChoice && u.UserType != UserType.Contractor))
                 return new UpdateSelectionItemResponse { ValidationError = true, ValidationErrorList = [0] };
             // The files the user does not see stay with the selection.
-            r.SelectionToUpdate.FileAttachmentList = [.. r.SelectionToUpdate.FileAttachmentList ?? [], .. (stored.FileAttachmentList ?? []).Where(f => HiddenFrom(u, f))];
+            r.SelectionToUpdate.FileAttachmentList = [.. r.SelectionToUpdate.FileAttachmentList ?? [], .. (stored.FileAttachmentList ?? []).Where(f => state.HiddenFrom(u, f))];
             p.Selections[p.Selections.IndexOf(stored)] = r.SelectionToUpdate;
             return new UpdateSelectionItemResponse { ItemId = stored.SelectionId, UpdatedSelectionItem = Seen(r.SelectionToUpdate, u) };
         }
@@ -614,14 +613,14 @@ public static partial class Program
         UserType ApproverType(ServerUser x) => x.UserType == UserType.Contractor ? UserType.TeamMember : x.UserType;
         (ServerProject Project, ChangeOrderDetails Order) FindOrder(ServerUser u, int id) =>
             state.ProjectsOf(u).SelectMany(p => p.ChangeOrders.Select(c => (p, c))).FirstOrDefault(x => x.c.ChangeOrderOId == id);
-        // A file's address is on this server.
+        // A file's address is on this server; the files not shared with the user are left out.
         ChangeOrderDetailsResponse Details(ServerUser u, ServerProject p, ChangeOrderDetails order, HttpContext http) => new()
         {
             ChangeOrderDetails = order,
             CanUserViewFinancials = Can(u, "CanViewFinancials"),
             IsChangeOrderLinkedToPayPal = p.ChangeOrderPayPalLinks.ContainsKey(order.ChangeOrderOId),
             PayPalLink = p.ChangeOrderPayPalLinks.GetValueOrDefault(order.ChangeOrderOId),
-            FileAttachmentList = p.ChangeOrderFiles.GetValueOrDefault(order.ChangeOrderOId, []).Select(f => { f.FileAttachmentUrl = OnThisServer(http, f.FileAttachmentUrl); return f; }).ToList(),
+            FileAttachmentList = p.ChangeOrderFiles.GetValueOrDefault(order.ChangeOrderOId, []).Where(f => !state.HiddenFrom(u, f)).Select(f => { f.FileAttachmentUrl = OnThisServer(http, f.FileAttachmentUrl); return f; }).ToList(),
             OtherApprovedChangeOrders = p.ChangeOrders.Where(c => c != order && c.Status == ChangeOrderStatusType.Approved).Select(c => new ChangeOrder { Name = c.Name, TotalAmount = Total(c) }).ToList()
         };
         Post<ChangeOrderRequest>(changeOrders, "GetChangeOrderDetails", state, (r, u, http) => FindOrder(u, r.ChangeOrderId) is ({ } p, { } c) ? Details(u, p, c, http) : Missing());
@@ -741,13 +740,16 @@ public static partial class Program
                 IsPurchaseOrderPrefixFeatureEnabled = p.PurchaseOrders.Any(o => !string.IsNullOrEmpty(o.Prefix))
             };
         });
-        // An order is answered with its comments' count and latest, as they are now.
+        // An order is answered with its comments' count and latest, as they are now, without the
+        // files not shared with the user.
         Post<PurchaseOrderRequest>(orders, "GetPurchaseOrderDetails", state, (r, u) =>
         {
             if (Find(u, r.PurchaseOrderId) is not ({ } p, { } o)) return Missing();
             var comments = p.Comments.Where(c => c.CommentFK == o.PurchaseOrderId && c.CommentTypeId == CommentType.PurchaseOrder && Sees(u, c)).ToList();
             (o.CommentCount, o.LatestComment) = (comments.Count, comments.MaxBy(c => c.CommentDateTime));
-            return new PurchaseOrderDetailsResponse { PurchaseOrderDetails = o, CanUserEditFinancials = Can(u, "CanEditFinancials"), CanUserViewFinancials = Can(u, "CanViewFinancials") };
+            var seen = Copy(o);
+            seen.FileAttachmentList?.RemoveAll(f => state.HiddenFrom(u, f));
+            return new PurchaseOrderDetailsResponse { PurchaseOrderDetails = seen, CanUserEditFinancials = Can(u, "CanEditFinancials"), CanUserViewFinancials = Can(u, "CanViewFinancials") };
         });
         // Saving totals the lines (what is not billed of it is unbilled) and numbers a new order
         // after the project's last.
@@ -757,6 +759,8 @@ public static partial class Program
             var p = order is null ? null : Of(u, order.ProjectOId);
             if (p is null || string.IsNullOrWhiteSpace(order.Title)) return Answer(Refused());
             var stored = p.PurchaseOrders.FirstOrDefault(o => o.PurchaseOrderId == order.PurchaseOrderId);
+            // The files the user does not see stay with the order.
+            order.FileAttachmentList = [.. order.FileAttachmentList ?? [], .. (stored?.FileAttachmentList ?? []).Where(f => state.HiddenFrom(u, f))];
             order.PurchaseOrderLineItemsList ??= [];
             order.PurchaseOrderBillList ??= [];
             foreach (var line in order.PurchaseOrderLineItemsList)

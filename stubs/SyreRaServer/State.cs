@@ -5,6 +5,7 @@ using Newtonsoft.Json;
 using SyreRa.Core.Entities.Enums;
 using SyreRa.Core.Entities.Responses;
 using SyreRa.Core.Entities.Responses.Authentication;
+using SyreRa.Core.Entities.Responses.Comments;
 using SyreRa.Core.Entities.Responses.Events;
 using SyreRa.Core.Entities.Responses.Projects;
 using SyreRa.Core.Entities.Responses.TimeClock;
@@ -40,6 +41,7 @@ public class State
     public Dictionary<int, byte[]> Files { get; } = [];
     // The user types an uploaded file is not shared with (sent Hidden or Default for them, or Customizable with the contractor's default off).
     public Dictionary<int, List<UserType>> FilesHiddenFrom { get; } = [];
+    public bool HiddenFrom(ServerUser user, FileAttachment file) => FilesHiddenFrom.TryGetValue(file.UserFileOId, out var types) && types.Contains(user.UserType);
     public List<(EventAssociationType Type, int Id, EventHistoryItem Item)> Events { get; } = [];
 
     /// <summary>

@@ -142,6 +142,36 @@ public class ChangeOrderPhoneTests : IAsyncLifetime
     }
 
     /// <summary>
+    /// A file added to a change order with Clients off (the contractor's default here) is the
+    /// manager's, not on the order as the client opens it.
+    /// </summary>
+    [Fact]
+    public async Task AFileNotSharedWithClientsIsNotOnTheClientsChangeOrder()
+    {
+        await _session.DisposeAsync();
+        _session = await PhoneSession.StartAsync("change-orders", data => data.Replace("\"DefaultClientUserFileVisibilityValue\": true", "\"DefaultClientUserFileVisibilityValue\": false"));
+        OpenChangeOrders("manager@northwind.test", "manager1");
+        _session.Act("tap 6");
+        _session.Until("Select people for approval");
+        _session.Act("type Title = Gate", "tap Files", "answer Files", "tap Select files", "choose document.pdf", "type descriptionDisplay = Gate hinge spec", "tap Upload", "tap Select people for approval");
+        _session.Until("Maria Manager");
+        _session.Act("tap Clara Client", "tap Maria Manager", "tap Done");
+        _session.Until("Released");
+        _session.Act("tap Released");
+        Assert.Contains("document.pdf / Gate hinge spec", _session.Until("Gate / Awaiting approval", "document.pdf / Gate hinge spec"));
+        // The details page shows the order it loaded last for minutes, to the next user too:
+        // another order opened makes the client's open load hers.
+        _session.Act("back", "tap Add pantry shelving / Awaiting approval / 2,400.00");
+        _session.Until("Pantry plan.pdf");
+        _session.Act("tap More", "tap Sign out", "type Email = client@example.test", "type Password = client1", "tap Sign In");
+        _session.Until("Change Orders");
+        _session.Act("tap Change Orders");
+        _session.Until("Gate / Awaiting approval / 0.00");
+        _session.Act("tap Gate / Awaiting approval / 0.00");
+        Assert.DoesNotContain("Gate hinge spec", _session.Until("Gate / Awaiting approval", "Maria Manager"));
+    }
+
+    /// <summary>
     /// A draft's saved extra charge opens with its charge type and accounting code, and Done
     /// takes it back to the order.
     /// </summary>

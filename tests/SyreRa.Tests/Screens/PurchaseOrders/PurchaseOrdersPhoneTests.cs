@@ -1,4 +1,5 @@
 using System.Globalization;
+using System.Text.RegularExpressions;
 using Microsoft.Extensions.DependencyInjection;
 using SyreRa.Core.Entities.Enums;
 using SyreRa.Core.Entities.Interfaces.Services;
@@ -116,6 +117,32 @@ public class PurchaseOrdersPhoneTests : IAsyncLifetime
         _session.Act("back", "tap More", "tap Sign out", "type Email = client@example.test", "type Password = client1", "tap Sign In");
         _session.Act("tap Inbox", "tap Lakeside Remodel / Maria Manager");
         Assert.DoesNotContain("Start Monday?", _session.Until("Demolition starts Monday."));
+    }
+
+    /// <summary>
+    /// A file added to an order with Trade partners off (the contractor's default) is the
+    /// manager's, not on the order as its partner (here one who may see financials) opens it.
+    /// </summary>
+    [Fact]
+    public async Task AFileNotSharedWithTradePartnersIsNotOnThePartnersOrder()
+    {
+        await _session.DisposeAsync();
+        _session = await PhoneSession.StartAsync("purchase-orders", data => Regex.Replace(data, @"(""Partner"",[^}]*""Permissions"": )\{\}", "$1{ \"CanViewFinancials\": true }"));
+        OpenList();
+        _session.Act("tap ic_plus.png", "type Title = Gates", "tap Create line item", "type Description = Hinges", "tap Cost type", "tap 02 Framing", "tap Done",
+            "tap Add files", "tap Select files", "choose document.pdf", "type descriptionDisplay = Gate hinge spec", "tap Upload", "tap Trade partner");
+        _session.Until("Paul Partner");
+        _session.Act("tap Paul Partner", "tap Released");
+        const string order = "2 Gates / Paul Partner / Active / 0.00";
+        _session.Until(order);
+        _session.Act("tap " + order);
+        Assert.Contains("document.pdf / Gate hinge spec", _session.Until("document.pdf / Gate hinge spec"));
+        _session.Act("tap More", "tap Sign out", "type Email = partner@example.test", "type Password = partner1", "tap Sign In");
+        _session.Until("Lakeside Remodel / 12 Lake Road");
+        _session.Act("tap Lakeside Remodel / 12 Lake Road", "tap Purchase Orders");
+        _session.Until(order);
+        _session.Act("tap " + order);
+        Assert.DoesNotContain("Gate hinge spec", _session.Until("2 Gates", "No files attached"));
     }
 
     /// <summary>
