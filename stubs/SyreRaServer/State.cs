@@ -354,7 +354,7 @@ public class State
             before.ChangeList = Changes(stored, entry, start, end);
             before.ReasonForChange = reason;
             before.ChangeMadeByUserDisplayName = caller.DisplayName;
-            before.ChangeDate = DateTime.UtcNow.AddMilliseconds(OffsetMs(caller));
+            before.ChangeDate = DateTime.UtcNow.AddMilliseconds(OffsetMs(employee));
             history.Add(before);
         }
 

@@ -283,10 +283,11 @@ public class TimeClockPhoneTests : IAsyncLifetime
     }
 
     /// <summary>
-    /// A change an employee five hours behind UTC makes to his entry is in its history at his time.
+    /// The changes to an entry of an employee five hours behind UTC, his and then the manager's,
+    /// are in its history at his time, the manager's newer one first.
     /// </summary>
     [Fact]
-    public async Task AChangeOfAnEmployeeInAnotherTimeZoneIsInTheHistoryAtHisTime()
+    public async Task TheChangesToAnEntryOfAnEmployeeInAnotherTimeZoneAreInTheHistoryAtHisTime()
     {
         await StartWithTheEmployeeFiveHoursBehindAsync();
         OpenTimeClock("employee");
@@ -294,12 +295,20 @@ public class TimeClockPhoneTests : IAsyncLifetime
         _session.Until("Main Street Office / 02 Framing");
         _session.Act("tap Main Street Office / 02 Framing");
         _session.Until("Clock in / ");
-        var before = DateTime.UtcNow.AddHours(-5);
         _session.Act("tap Edit", "type reasonForChangeEditor = Checked", "tap Done");
+        _session.Until("Checked");
+        _session.Act("back", "back", "tap More", "tap Sign out", "type Email = manager@northwind.test", "type Password = manager1", "tap Sign In");
+        _session.Until("Time clock");
+        _session.Act("tap Time clock", "tap Entries");
+        _session.Until("Erik Employee - Main Street Office / 02 Framing");
+        _session.Act("tap Erik Employee - Main Street Office / 02 Framing");
+        _session.Until("Clock in / ");
+        var before = DateTime.UtcNow.AddHours(-5);
+        _session.Act("tap Edit", "type reasonForChangeEditor = Rechecked", "tap Done");
 
-        var shown = _session.Until("Checked");
+        var shown = _session.Until("Rechecked");
         var after = DateTime.UtcNow.AddHours(-5);
-        Assert.True(shown.Contains($" at {before:h:mm tt}") || shown.Contains($" at {after:h:mm tt}"), shown);
+        Assert.Matches($@"Maria Manager\s+Rechecked\s+[^\n]* at ({before:h:mm tt}|{after:h:mm tt})\s+Erik Employee\s+Checked", shown);
     }
 
     /// <summary>
