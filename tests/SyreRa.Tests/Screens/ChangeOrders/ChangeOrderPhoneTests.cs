@@ -34,7 +34,7 @@ public class ChangeOrderPhoneTests : IAsyncLifetime
         }
         _session.Until("Change Orders");
         _session.Act("tap Change Orders");
-        _session.Until("Add pantry shelving / Awaiting approval / 2,400.00");
+        _session.Until("Add pantry shelving / ");
     }
 
     private void OpenPantryShelving(string email, string password, bool oneProject = false)
@@ -210,6 +210,33 @@ public class ChangeOrderPhoneTests : IAsyncLifetime
         _session.Act("tap 7");
         var shown = _session.Until("Total / 2,826.62");
         Assert.Matches(@"Subtotal / 2,400.00\s[\s\S]*Permit / 198.65\s[\s\S]*Sales tax / 227.97\s[\s\S]*Total / 2,826.62", shown);
+    }
+
+    /// <summary>
+    /// A line item added to a draft with a rate tax takes the tax again of the new subtotal, and the
+    /// draft saves with it.
+    /// </summary>
+    [Fact]
+    public async Task ARateTaxFollowsALineItemAddedAfterIt()
+    {
+        await _session.RestartServerAsync(data => data.Replace("\"Status\": \"Submitted\", \"IntroNotes\"",
+            "\"Status\": \"Draft\", \"TaxName\": \"Sales tax\", \"TaxRate\": 6.35, \"TaxAmount\": 152.40, \"IntroNotes\""));
+        OpenChangeOrders("manager@northwind.test", "manager1");
+        _session.Act("tap Add pantry shelving / Draft");
+        _session.Until("Sales tax / 152.40");
+        _session.Act("tap Create line item");
+        _session.Until("selectionNameEntry");
+        _session.Act("type selectionNameEntry = Hooks", "type choiceDescriptionEntry = Hooks", "tap Category");
+        _session.Until("Kitchen");
+        _session.Act("tap Kitchen");
+        _session.Act("tap Add a cost line");
+        _session.Until("unitEntry");
+        _session.Act("type costLineDescriptionEntry = Hooks", "type unitEntry = 91", "tap Accounting code");
+        _session.Until("01 Site work");
+        _session.Act("tap 01 Site work", "tap Done", "tap Done");
+        Assert.Contains("Sales tax / 158.18", _session.Until("Subtotal / 2,491.00"));
+        _session.Act("tap Draft");
+        Assert.Contains("Add pantry shelving / Draft / 2,649.18", _session.Until("Add pantry shelving / Draft / 2,649.18"));
     }
 
     /// <summary>

@@ -102,11 +102,13 @@ public abstract class ChangeOrderBasePageViewModel : MediaAttachmentsHandlerView
 
     /// <summary>
     /// The subtotal is the line items' differences (kept on the details, where the tax rate applies
-    /// to it); the total adds the extra charge and the tax.
+    /// to it, the tax rounded to cents); the total adds the extra charge and the tax.
     /// </summary>
     protected void CalculateAndUpdateTotals(ChangeOrderDetails changeOrderDetails)
     {
         var subtotal = changeOrderDetails.SubTotal = (changeOrderDetails.ChangeOrderLineItemList ?? new List<ChangeOrderLineItem>()).Sum(x => x.Difference);
+        if (changeOrderDetails.TaxRate != 0)
+            changeOrderDetails.TaxAmount = Math.Round(changeOrderDetails.TaxRate * subtotal / 100, 2, MidpointRounding.AwayFromZero);
 
         DisplayModel.ExtraChargeDescription = changeOrderDetails.ExtraChargeDescription;
         DisplayModel.ExtraChargeAmount = changeOrderDetails.ExtraChargeAmount;
