@@ -281,6 +281,8 @@ public static partial class Program
             foreach (var (assignment, user) in (task.TaskAssignmentList ?? []).Join(state.Data.Users, a => a.AssigneeUserId, x => x.UserId, (a, x) => (a, x)))
                 assignment.AssigneeType = user.UserType;
             task.ProjectStatus = p.Info.Status;
+            // A task without notes has them as empty texts, as the app saves them.
+            (task.PublicNote, task.PrivateNote) = (task.PublicNote ?? "", task.PrivateNote ?? "");
             // Each predecessor with its from-task's dates, work days and progress, as they are now.
             foreach (var (link, from) in (task.PredecessorList ?? []).Join(p.ScheduleTasks, x => x.FromTaskOId, t => t.TaskId, (x, t) => (x, t)))
                 (link.FromTaskName, link.FromSequenceNumber, link.FromTaskStartDate, link.FromTaskFinishDate, link.WorkDays, link.PercentComplete) =

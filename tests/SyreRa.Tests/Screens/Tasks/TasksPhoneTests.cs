@@ -65,6 +65,18 @@ public class TasksPhoneTests : IAsyncLifetime
     }
 
     [Fact]
+    public void AnEditOfAStoredScheduleTaskWithoutNotesIsSaved()
+    {
+        SignInToEveryonesTasks("tap Rough plumbing / Lakeside Remodel / Mon, Dec 07, 2026 To Fri, Dec 11, 2026 / 40%");
+        _session.Until(PhoneSession.Translation("Edit"));
+        _session.Act("tap " + PhoneSession.Translation("Edit"), "type workDaysEntry = 6", "done workDaysEntry", "tap " + PhoneSession.Translation("Done"));
+        _session.Until("Mon, Dec 14, 2026 / 6 work days");
+
+        var saved = _session.Read(_session.Phone.Services.GetRequiredService<IScheduleService>().GetAllScheduleTaskItemsIncludingMileStones(101)).ScheduleTaskItemsList.Single(t => t.Name == "Rough plumbing");
+        Assert.Equal((6, new DateTime(2026, 12, 14)), (saved.WorkDays, saved.FinishDate));
+    }
+
+    [Fact]
     public async Task AScheduleTaskAssignedInTheAppIsListedForItsAssigneeOnceAndOpens()
     {
         // Rough plumbing names its partner in its assignments as well as in its seeded work item.
