@@ -67,6 +67,16 @@ public class InboxPhoneTests : IAsyncLifetime
     }
 
     [Fact]
+    public void AMessageSwitchedHiddenFromTheClientShowsTheClientsOffIconInTheThread()
+    {
+        var screen = SignInToTheInbox("tap Lakeside Remodel / You", "tap Lakeside Remodel / Demolition starts Monday.", "tap Demolition starts Monday.");
+        _session.Act($"tap {Number(screen, @"Client\s+switch \[(\d+)\] on")}", "back");
+
+        var messages = _session.Phone.CurrentPage.FindByName<VerticalStackLayout>("MessagesStack");
+        Assert.Contains("ic_clients_off.png", messages.GetVisualTreeDescendants().OfType<Image>().Select(i => (i.Source as FileImageSource)?.File));
+    }
+
+    [Fact]
     public void TheComposeTopicsReadTheirNamesUnderTheProjectsTitle()
     {
         Assert.Contains("==== Projects ====", SignInToTheInbox("tap ic_plus.png"));

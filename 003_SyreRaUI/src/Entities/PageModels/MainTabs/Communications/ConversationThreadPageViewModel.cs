@@ -530,6 +530,8 @@ public class ConversationThreadPageViewModel : MessageBaseViewModel, IConversati
             {
                 if (!refreshRequiredFromVisibility)
                     return;
+                // The rows are built again from the server, with the comment's new visibility.
+                ConversationItems.Clear();
                 // ConfigureAwait(false) lets the method continue off the UI thread.
                 await LoadConversationThreadFromServiceAsync().ConfigureAwait(false);
             }
