@@ -322,6 +322,30 @@ public class ChangeOrderPhoneTests : IAsyncLifetime
     }
 
     /// <summary>
+    /// A line item's new selection is listed at once in the Selections read before it was made,
+    /// whose stored details lack it.
+    /// </summary>
+    [Fact]
+    public void ANewLineItemsSelectionIsListedInTheSelectionsReadBefore()
+    {
+        _session.SignIn("manager@northwind.test", "manager1");
+        _session.Until("Lakeside Remodel / 12 Lake Road");
+        _session.Act("tap Lakeside Remodel / 12 Lake Road");
+        _session.Until("Selections");
+        _session.Act("tap Selections");
+        _session.Until("Kitchen");
+        _session.Act("back", "tap Change Orders");
+        _session.Until("Add pantry shelving");
+        _session.Act("tap 6", "type Title = Lights", "tap Create line item", "type selectionNameEntry = Pendant lights",
+            "type choiceDescriptionEntry = Pendant lights", "tap Category");
+        _session.Until("Kitchen");
+        _session.Act("tap Kitchen", "tap Done", "tap Draft");
+        _session.Until("Lights / Draft");
+        _session.Act("back", "tap Selections", "tap Kitchen");
+        Assert.Contains("Kitchen / Countertop / Pendant lights", _session.Until("Countertop"));
+    }
+
+    /// <summary>
     /// A tax rate whose amount needs rounding, typed after an extra charge was added, gives the
     /// rounded tax, and the order saves with it.
     /// </summary>

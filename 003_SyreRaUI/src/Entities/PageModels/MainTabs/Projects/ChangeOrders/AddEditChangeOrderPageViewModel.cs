@@ -494,8 +494,8 @@ public class AddEditChangeOrderPageViewModel : ChangeOrderBasePageViewModel, IAd
 
     /// <summary>
     /// A line item from the selection page is appended, the list re-sorted by Category then Name,
-    /// and totals recomputed. Extra charge results only trigger a totals recalculation on the
-    /// returned details.
+    /// and totals recomputed; the selections list reads its new selection on its next load. Extra
+    /// charge results only trigger a totals recalculation on the returned details.
     /// </summary>
     public override void ReceiveData<T>(object dataToReceive)
     {
@@ -505,6 +505,7 @@ public class AddEditChangeOrderPageViewModel : ChangeOrderBasePageViewModel, IAd
             _changeOrderDetailsToSave.ChangeOrderLineItemList = _changeOrderDetailsToSave.ChangeOrderLineItemList.OrderBy(x => x.Category).ThenBy(x => x.Name).ToList();
             SetupLineItemsToDisplay(_changeOrderDetailsToSave.ChangeOrderLineItemList);
             CalculateAndUpdateTotals(_changeOrderDetailsToSave);
+            NavigationHelper.SendDataToModel<IAddEditChangeOrderPageViewModel, ISpecAndSelectionsPageViewModel>(true);
         }
 
         if (typeof(T) == typeof(ICOAddEditExtraChargePageViewModel) && dataToReceive is ChangeOrderDetails feeDataToCalculate)

@@ -100,6 +100,11 @@ public class SpecAndSelectionsPageViewModel : SyreRaSearchViewModel, ISpecAndSel
     public ICommand RefreshAccordion { get; }
 
     /// <summary>
+    /// A change order's line item that made a new selection makes the next load read the list again.
+    /// </summary>
+    public override void ReceiveData<T>(object dataToReceive) => LastRefreshTime = DateTime.MinValue;
+
+    /// <summary>
     /// The project has no selections at all (a search that matches none shows the no-matches
     /// screen instead).
     /// </summary>
@@ -115,8 +120,14 @@ public class SpecAndSelectionsPageViewModel : SyreRaSearchViewModel, ISpecAndSel
             {
                 _categories = await _specsAndSelectionsServiceRepository.GetProjectSpecsAndSelectionCategories(_projectId, secondsToRefresh) ?? [];
                 // The settings go first: the detail list asks for the selections they name.
-                await _specsAndSelectionsRepository.GetSelectionItemBasicInfosAsync(_projectId);
-                _selections = (await _specsAndSelectionsRepository.GetSelectionItemDetailList(_projectId))?.SelectionDetailList ?? [];
+                var basicInfos = await _specsAndSelectionsRepository.GetSelectionItemBasicInfosAsync(_projectId);
+                var details = (await _specsAndSelectionsRepository.GetSelectionItemDetailList(_projectId))?.SelectionDetailList ?? [];
+                // The detail list is kept 15 minutes: the page lists what the fresh basic list
+                // names, fetching the details it lacks.
+                _selections = [];
+                foreach (var id in basicInfos?.SelectionItemBasicInfoDTOList?.Select(b => b.SelectionItemId) ?? details.Select(s => s.SelectionId))
+                    if ((details.FirstOrDefault(s => s.SelectionId == id) ?? await _specsAndSelectionsRepository.GetSelectionItemDetails(id, _projectId, true)) is { } selection)
+                        _selections.Add(selection);
                 LastRefreshTime = DateTime.UtcNow;
             }
             BuildAccordion(SearchBarText);
