@@ -274,6 +274,7 @@ public class InboxPhoneTests : IAsyncLifetime
         _session.Act("type Message = Could you start the cabinets on Jan 4?", "tap Send");
         _session.Until("M / Could you start the cabinets on Jan 4?");
         _session.Act("back", "back", "back", "back", "tap More", "tap Sign out", "type Email = client@example.test", "type Password = client1", "tap Sign In");
+        _session.Until("Lakeside Remodel / 12 Lake Road");
         _session.Act("tap Inbox", "tap Lakeside Remodel / Maria Manager");
 
         Assert.DoesNotContain("Jan 4", _session.Until("Demolition starts Monday."));
