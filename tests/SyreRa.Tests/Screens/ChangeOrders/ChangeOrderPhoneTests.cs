@@ -240,6 +240,28 @@ public class ChangeOrderPhoneTests : IAsyncLifetime
     }
 
     /// <summary>
+    /// A rate whose tax falls on a half cent leaves its amount in cents: the amount, the order's tax
+    /// and the saved total are not a cent high.
+    /// </summary>
+    [Fact]
+    public async Task ARateTaxOnAHalfCentLeavesItsAmountInCents()
+    {
+        await _session.RestartServerAsync(data => data.Replace("\"Price\": 2400, \"Difference\": 2400", "\"Price\": 4120.28, \"Difference\": 4120.28").Replace("\"Status\": \"Submitted\", \"IntroNotes\"",
+            "\"Status\": \"Draft\", \"TaxName\": \"County tax\", \"TaxRate\": 6.35, \"TaxAmount\": 261.64, \"TaxTypeAssociationId\": -1, \"TaxCostCodeId\": 10, \"TaxCostCodeName\": \"01 Site work\", \"IntroNotes\""));
+        OpenChangeOrders("manager@northwind.test", "manager1");
+        _session.Act("tap Add pantry shelving / Draft");
+        _session.Until("County tax / 261.64");
+        _session.Act("tap County tax / 261.64");
+        _session.Until("rateText: 6.35");
+        // The amount the rate leaves stays when the tax is then taken as an amount.
+        Assert.Matches(@"amountTextDisplay: 365\.67\s[\s\S]*Total / 365\.67\s", _session.Act("type rateText = 8.875", "pick 9 = Amount tax type"));
+        _session.Act("tap Done");
+        Assert.Contains("County tax / 365.67", _session.Until("Total / 4,485.9"));
+        _session.Act("tap Draft");
+        Assert.Contains("Add pantry shelving / Draft / 4,485.95", _session.Until("Add pantry shelving / Draft / 4,485.9"));
+    }
+
+    /// <summary>
     /// An extra charge and a tax saved with their own accounting codes each reopen with theirs.
     /// </summary>
     [Fact]

@@ -252,7 +252,7 @@ public class COAddEditExtraChargePageViewModel : NavigatingViewModel, ICOAddEdit
             if (LoadCompleted)
             {
                 CalculateExtraChargeTotal();
-                _taxAmount = Math.Round(ExtraChargeTotal, 3, MidpointRounding.AwayFromZero);
+                _taxAmount = Math.Round(ExtraChargeTotal, 2, MidpointRounding.AwayFromZero);
             }
 
             // Raised even when the load is not complete, so a bound amount field stays in step
