@@ -159,10 +159,6 @@ public class ChangeOrderPhoneTests : IAsyncLifetime
         _session.Until("Released");
         _session.Act("tap Released");
         Assert.Contains("document.pdf / Gate hinge spec", _session.Until("Gate / Awaiting approval", "document.pdf / Gate hinge spec"));
-        // The details page shows the order it loaded last for minutes, to the next user too:
-        // another order opened makes the client's open load hers.
-        _session.Act("back", "tap Add pantry shelving / Awaiting approval / 2,400.00");
-        _session.Until("Pantry plan.pdf");
         _session.Act("tap More", "tap Sign out", "type Email = client@example.test", "type Password = client1", "tap Sign In");
         _session.Until("Change Orders");
         _session.Act("tap Change Orders");

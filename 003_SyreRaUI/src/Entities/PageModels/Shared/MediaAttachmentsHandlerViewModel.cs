@@ -114,7 +114,7 @@ public class MediaAttachmentsHandlerViewModel : NavigatingViewModel, IMediaAttac
             // External users only ever see attachments marked viewable by clients, and
             // _mediaAttachments is set from this filtered list, so later adds and removes work on
             // the filtered set too.
-            if (UserInfo.CoConUserType == UserType.External)
+            if (UserInfo?.CoConUserType == UserType.External)
                 fileAttachments = fileAttachments.Where(x => x.IsViewableByClients).ToList();
 
             var allFiles = fileAttachments.Where(x => !x.IsPhoto).ToList();
