@@ -321,6 +321,8 @@ public class State
         var employee = User(stored.UserId.Value);
         var start = (offline ? null : entry.StartTime) ?? entry.StartTimeUtc?.AddMilliseconds(OffsetMs(employee)) ?? stored.StartTime.Value;
         var end = offline ? entry.EndTime?.AddMilliseconds(OffsetMs(employee)) : entry.EndTime;
+        // An entry of total hours only (no clock times) ends its logged time after its start.
+        end ??= entry.AreHoursCalculated || !(entry.LoggedTime > 0) ? null : start.AddMilliseconds(entry.LoggedTime.Value);
         if (end is not null && end <= start)
             return Refused(ValidationErrors.EndTimeMustBeAfterStartTime);
         if (start > DateTime.UtcNow.AddMilliseconds(OffsetMs(employee)).AddMinutes(1))
@@ -370,7 +372,10 @@ public class State
             stored.Note = entry.Note;
         }
         else
+        {
             Close(stored, end.Value, entry.Note, caller);
+            stored.AreHoursCalculated = entry.EndTime is not null;
+        }
 
         return new OperationResult { ItemId = stored.TimeEntryId.Value };
     }

@@ -73,6 +73,19 @@ public class TimeClockPhoneTests : IAsyncLifetime
     }
 
     /// <summary>
+    /// An entry added with total hours only, on a day before the employee's other entries, is
+    /// saved closed with those hours.
+    /// </summary>
+    [Fact]
+    public void AnEntryOfTotalHoursOnlyIsSavedWithItsHours()
+    {
+        OpenTimeClock("employee");
+        _session.Act("tap ic_plus.png", "tap Date", "answer 2026-12-09", "tap Total hours", "answer 04:15", "tap Done");
+
+        Assert.Contains("Total hours / 4:15", _session.Until("Total hours / 4:15"));
+    }
+
+    /// <summary>
     /// An entry logged on a project's cost code counts as worked on its budgeted hours.
     /// </summary>
     [Fact]
