@@ -84,14 +84,28 @@ class HostNativeHandler : INativeHandler
     });
 
     /// <summary>
+    /// Requests sent and not yet answered: the phone's pump waits for them.
+    /// </summary>
+    public static int Pending;
+
+    /// <summary>
     /// With the phone's network off, a request fails as Android's does.
     /// </summary>
     class PhoneNetwork(HttpMessageHandler inner) : DelegatingHandler(inner)
     {
-        protected override Task<HttpResponseMessage> SendAsync(HttpRequestMessage request, CancellationToken cancellationToken) =>
-            Essentials.Network is { IsOn: false }
-                ? throw new HttpRequestException("Unable to resolve host: no network")
-                : base.SendAsync(request, cancellationToken);
+        protected override async Task<HttpResponseMessage> SendAsync(HttpRequestMessage request, CancellationToken cancellationToken)
+        {
+            if (Essentials.Network is { IsOn: false }) throw new HttpRequestException("Unable to resolve host: no network");
+            Interlocked.Increment(ref Pending);
+            try
+            {
+                return await base.SendAsync(request, cancellationToken);
+            }
+            finally
+            {
+                Interlocked.Decrement(ref Pending);
+            }
+        }
     }
 }
 

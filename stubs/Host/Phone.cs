@@ -69,8 +69,8 @@ public class Phone
 
     /// <summary>
     /// Runs the UI thread's work until nothing has come for quietMilliseconds (HTTP answers and
-    /// delays post their continuations here), marking new pages as shown so their pending
-    /// dialogs open.
+    /// delays post their continuations here) and no request is waiting for its answer, marking
+    /// new pages as shown so their pending dialogs open.
     /// </summary>
     public void Pump(int quietMilliseconds = 400, int maxMilliseconds = 10000)
     {
@@ -80,7 +80,7 @@ public class Phone
             while (Dispatcher.RunOne(0)) { }
             EnablePages();
         }
-        while (Dispatcher.RunOne(quietMilliseconds) && Environment.TickCount64 - started < maxMilliseconds);
+        while ((Dispatcher.RunOne(quietMilliseconds) || HostNativeHandler.Pending > 0) && Environment.TickCount64 - started < maxMilliseconds);
         EnablePages();
         while (Dispatcher.RunOne(0)) { }
     }

@@ -13,6 +13,11 @@ using SyreRa.UI.Entities.Interfaces.Navigation;
 using SyreRa.UI.Pages;
 using SyreRa.UI.Pages.Auth;
 
+// MAUI's XAML loader gathers its xmlns definitions into a static list without a lock: tests in
+// parallel collections that load XAML at once (controls, the scheduler) can corrupt it for the
+// whole run, after which every page fails to load. One test at a time.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
 namespace SyreRa.Tests.Start;
 
 [CollectionDefinition(nameof(StartTests), DisableParallelization = true)]
