@@ -20,6 +20,16 @@ using SyreRa.UI.Pages.Auth;
 
 namespace SyreRa.Tests.Start;
 
+static class TestProcess
+{
+    /// <summary>
+    /// The server stand-in and the phone share this process's thread pool, which some of the app's
+    /// waits block: on a two-core machine its few threads start the app's work late.
+    /// </summary>
+    [System.Runtime.CompilerServices.ModuleInitializer]
+    internal static void GiveThreads() => ThreadPool.SetMinThreads(64, 64);
+}
+
 [CollectionDefinition(nameof(StartTests), DisableParallelization = true)]
 public class StartCollection;
 
