@@ -318,7 +318,8 @@ public class State
         if (stored is null)
             return Refused(ValidationErrors.CanOnlyEditExistingEntries);
 
-        var employee = User(stored.UserId.Value);
+        // A manager may give an existing entry to another team member.
+        var employee = User(entry.UserId ?? stored.UserId.Value);
         var start = (offline ? null : entry.StartTime) ?? entry.StartTimeUtc?.AddMilliseconds(OffsetMs(employee)) ?? stored.StartTime.Value;
         var end = offline ? entry.EndTime?.AddMilliseconds(OffsetMs(employee)) : entry.EndTime;
         // An entry of total hours only (no clock times) ends its logged time after its start.
@@ -328,7 +329,7 @@ public class State
         if (start > DateTime.UtcNow.AddMilliseconds(OffsetMs(employee)).AddMinutes(1))
             return Refused(ValidationErrors.CanNotCreateEntryInFuture);
 
-        var overlapping = EntriesOf(stored.UserId.Value)
+        var overlapping = EntriesOf(employee.UserId)
             .Where(e => e != stored && e.StartTime < (end ?? DateTime.MaxValue) && (e.EndTime ?? DateTime.MaxValue) > start).ToList();
         if (overlapping.Count > 0 && !adjustOverlapping)
             return Refused(ValidationErrors.AttemptToUpdateEntryToOverlapWithOtherExistingEntries);
@@ -361,6 +362,7 @@ public class State
         }
 
         Start(stored, start, employee);
+        (stored.UserId, stored.UserFirstName, stored.UserLastName) = (employee.UserId, employee.FirstName, employee.LastName);
         stored.ProjectId = entry.ProjectId;
         stored.CostCodeId = entry.CostCodeId;
         stored.ContractorTimeEntryTypeId = entry.ContractorTimeEntryTypeId;

@@ -169,6 +169,24 @@ public class TimeClockPhoneTests : IAsyncLifetime
     }
 
     /// <summary>
+    /// An employee's entry a manager gives to another team member is saved as theirs.
+    /// </summary>
+    [Fact]
+    public void AnEntryGivenToAnotherTeamMemberIsSavedAsTheirs()
+    {
+        OpenTimeClock("manager");
+        _session.Act("tap Entries");
+        _session.Until("Erik Employee - Main Street Office / 02 Framing");
+        _session.Act("tap Erik Employee - Main Street Office / 02 Framing");
+        _session.Until("Clock in / ");
+        _session.Act("tap Edit", "tap Team member / Erik Employee");
+        _session.Until("Maria Manager");
+        _session.Act("tap Maria Manager", "type reasonForChangeEditor = Was hers", "tap Done");
+
+        Assert.Contains("Team member / Maria Manager", _session.Until("Was hers", "Team member / Maria Manager"));
+    }
+
+    /// <summary>
     /// A manager clocked in with a note who clocks out an employee's entry from its details keeps
     /// the note for her own entry, and the employee's entry does not take it.
     /// </summary>
