@@ -266,6 +266,23 @@ public class SchedulePhoneTests : IAsyncLifetime
         Assert.Contains("button [11] Dec 17, 2026", screen);
     }
 
+    /// The add page opened again after a sign-out knows the project's work days (Maria opened it
+    /// and signed out; Erik's start-date calendar read every December day disabled).
+    [Fact]
+    public void TheAddPageAfterASignOutKeepsTheProjectsWorkDays()
+    {
+        OpenSchedule("manager@northwind.test", "manager1", "Schedule / 1");
+        _session.Act("tap ic_plus.png");
+        _session.Until(PhoneSession.Translation("NoAssignees"));
+        _session.Act("back", "back", "back", "tap More", "tap Sign out", "type Email = employee@northwind.test", "type Password = employee1", "tap Sign In");
+        OpenSchedule("Schedule / 1");
+        _session.Act("tap ic_plus.png");
+        _session.Until(PhoneSession.Translation("NoAssignees"));
+        _session.Act("tap 9");
+
+        Assert.NotEmpty(Day(_session.Until("Selected:", "(disabled)"), 15));
+    }
+
     private static string Day(string screen, int day) => Regex.Match(screen, $@"button \[(\d+)\] {day}$", RegexOptions.Multiline).Groups[1].Value;
 
     private string OpenPartnersTask()

@@ -866,10 +866,9 @@ public class AddEditScheduleTaskPageViewModel : NavigatingViewModel, IAddEditSch
         WorkDays = 0;
         IsUpdateDependentTaskSwitchVisible = false;
         _datesAreModified = false;
-        // Clearing the cached work days here without resetting _projectId means a reopen of the
-        // same project loads with empty lists.
         _projectContractorHolidayList.Clear();
         _projectWorkDays.Clear();
+        _projectId = 0;
         PercentComplete = 0;
         ShouldUpdateDependentTasks = false;
         IsAssigneeListEmpty = false;
