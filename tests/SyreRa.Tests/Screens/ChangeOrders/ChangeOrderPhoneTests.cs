@@ -192,6 +192,21 @@ public class ChangeOrderPhoneTests : IAsyncLifetime
     }
 
     /// <summary>
+    /// A draft's saved amount tax opens with its amount as the total.
+    /// </summary>
+    [Fact]
+    public async Task ASavedAmountTaxOpensWithItsAmountAsTheTotal()
+    {
+        await _session.RestartServerAsync(data => data.Replace("\"Status\": \"Submitted\", \"IntroNotes\"",
+            "\"Status\": \"Draft\", \"TaxName\": \"Sales tax\", \"TaxAmount\": 152.40, \"IntroNotes\""));
+        OpenChangeOrders("manager@northwind.test", "manager1");
+        _session.Act("tap Add pantry shelving / Draft");
+        _session.Until("Sales tax / 152.40");
+        _session.Act("tap Sales tax / 152.40");
+        Assert.Contains("Total / 152.40", _session.Until("amountTextDisplay: 152.4", ": Amount tax type"));
+    }
+
+    /// <summary>
     /// An order with an extra charge and a tax shows its subtotal, charge and tax above its total.
     /// </summary>
     [Fact]

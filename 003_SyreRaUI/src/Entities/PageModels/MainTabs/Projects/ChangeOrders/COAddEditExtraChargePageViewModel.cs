@@ -438,6 +438,7 @@ public class COAddEditExtraChargePageViewModel : NavigatingViewModel, ICOAddEdit
             // on the amount entry. This depends on UpdateChangeOrderDetails storing a rate of 0
             // for amount-based taxes.
             SelectedTaxCalculation = _changeOrderDetails.TaxRate is not 0 ? TaxCalculations[1] : TaxCalculations.FirstOrDefault();
+            CalculateExtraChargeTotal();
         }
 
         await Task.CompletedTask;
