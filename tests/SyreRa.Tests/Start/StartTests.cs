@@ -15,8 +15,9 @@ using SyreRa.UI.Pages.Auth;
 
 // MAUI's XAML loader gathers its xmlns definitions into a static list without a lock: tests in
 // parallel collections that load XAML at once (controls, the scheduler) can corrupt it for the
-// whole run, after which every page fails to load. One test at a time.
-[assembly: CollectionBehavior(DisableTestParallelization = true)]
+// whole run, after which every page fails to load. One test at a time, the phone's collection
+// still last: a phone leaves its dispatcher behind, which the view-model tests must not get.
+[assembly: CollectionBehavior(MaxParallelThreads = 1)]
 
 namespace SyreRa.Tests.Start;
 
