@@ -274,7 +274,7 @@ public class InboxPhoneTests : IAsyncLifetime
         _session.Act("type Message = Could you start the cabinets on Jan 4?", "tap Send");
         _session.Until("M / Could you start the cabinets on Jan 4?");
         _session.Act("back", "back", "back", "back", "tap More", "tap Sign out", "type Email = client@example.test", "type Password = client1", "tap Sign In");
-        _session.Until("Lakeside Remodel / 12 Lake Road");
+        _session.Until("Lakeside Remodel / 12 Lake Road", "[2] Inbox");
         _session.Act("tap Inbox", "tap Lakeside Remodel / Maria Manager");
 
         Assert.DoesNotContain("Jan 4", _session.Until("Demolition starts Monday."));
@@ -291,7 +291,9 @@ public class InboxPhoneTests : IAsyncLifetime
         SignInToTheInbox("tap Lakeside Remodel / You", "tap Bids", "tap Bid: Lakeside Remodel", "tap Petra Partner");
         _session.Act("type Message = Petra, please confirm your crew size.", "tap Send");
         _session.Until("M / Petra, please confirm your crew size.");
-        _session.Act("back", "back", "back", "back", "tap More", "tap Sign out", "type Email = partner@example.test", "type Password = partner1", "tap Sign In", "tap Inbox");
+        _session.Act("back", "back", "back", "back", "tap More", "tap Sign out", "type Email = partner@example.test", "type Password = partner1", "tap Sign In");
+        _session.Until("Lakeside Remodel / 12 Lake Road", "[2] Inbox");
+        _session.Act("tap Inbox");
 
         Assert.Contains("Lakeside Remodel / You", _session.Until("Lakeside Remodel / You"));
         _session.Act("tap Lakeside Remodel / You", "tap Lakeside Remodel / We can build the cabinets for 9,800.");

@@ -52,7 +52,7 @@ public class InboxTopicsTests : IAsyncLifetime
         _session.Act("tap Send to all bidders", "type Message = Site visit Friday.", "tap Send");
         _session.Until("M / Site visit Friday.");
         _session.Act("back", "back", "tap More", "tap Sign out", "type Email = partner@example.test", "type Password = partner1", "tap Sign In");
-        _session.Until("Lakeside Remodel / 12 Lake Road");
+        _session.Until("Lakeside Remodel / 12 Lake Road", "[2] Inbox");
 
         _session.Act("tap Inbox", "tap Lakeside Remodel / Maria Manager");
         Assert.Contains("Lakeside Remodel / Site visit Friday.", _session.Until("Site visit Friday."));

@@ -115,7 +115,7 @@ public class PurchaseOrdersPhoneTests : IAsyncLifetime
         _session.Act("tap View/add comments (0)", "type Message = Start Monday?", "tap Send");
         _session.Until("M / Start Monday?");
         _session.Act("back", "tap More", "tap Sign out", "type Email = client@example.test", "type Password = client1", "tap Sign In");
-        _session.Until("Lakeside Remodel / 12 Lake Road");
+        _session.Until("Lakeside Remodel / 12 Lake Road", "[2] Inbox");
         _session.Act("tap Inbox", "tap Lakeside Remodel / Maria Manager");
         Assert.DoesNotContain("Start Monday?", _session.Until("Demolition starts Monday."));
     }
