@@ -437,6 +437,7 @@ public class State
     private static List<string> Changes(TimeClockEntry stored, TimeClockEntry entry, DateTime start, DateTime? end)
     {
         var changes = new List<string>();
+        if (entry.UserId is not null && stored.UserId != entry.UserId) changes.Add("Team member changed");
         if (stored.StartTime != start) changes.Add("Clock in time changed");
         if (stored.EndTime != end) changes.Add("Clock out time changed");
         if (stored.ProjectId != entry.ProjectId) changes.Add("Project changed");

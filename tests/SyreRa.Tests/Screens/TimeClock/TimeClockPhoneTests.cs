@@ -169,7 +169,8 @@ public class TimeClockPhoneTests : IAsyncLifetime
     }
 
     /// <summary>
-    /// An employee's entry a manager gives to another team member is saved as theirs.
+    /// An employee's entry a manager gives to another team member is saved as theirs, and its
+    /// history says the team member changed.
     /// </summary>
     [Fact]
     public void AnEntryGivenToAnotherTeamMemberIsSavedAsTheirs()
@@ -183,7 +184,9 @@ public class TimeClockPhoneTests : IAsyncLifetime
         _session.Until("Maria Manager");
         _session.Act("tap Maria Manager", "type reasonForChangeEditor = Was hers", "tap Done");
 
-        Assert.Contains("Team member / Maria Manager", _session.Until("Was hers", "Team member / Maria Manager"));
+        var details = _session.Until("Was hers", "Team member / Maria Manager", "Team member changed");
+        Assert.Contains("Team member / Maria Manager", details);
+        Assert.Contains("Team member changed", details);
     }
 
     /// <summary>
