@@ -329,8 +329,10 @@ public class State
         if (start > DateTime.UtcNow.AddMilliseconds(OffsetMs(employee)).AddMinutes(1))
             return Refused(ValidationErrors.CanNotCreateEntryInFuture);
 
+        // An entry of total hours only (an end but no clock-out) has no clock times to overlap with.
+        var hoursOnly = end is not null && entry.EndTime is null;
         var overlapping = EntriesOf(employee.UserId)
-            .Where(e => e != stored && e.StartTime < (end ?? DateTime.MaxValue) && (e.EndTime ?? DateTime.MaxValue) > start).ToList();
+            .Where(e => !hoursOnly && e != stored && (e.AreHoursCalculated || e.EndTime is null) && e.StartTime < (end ?? DateTime.MaxValue) && (e.EndTime ?? DateTime.MaxValue) > start).ToList();
         if (overlapping.Count > 0 && !adjustOverlapping)
             return Refused(ValidationErrors.AttemptToUpdateEntryToOverlapWithOtherExistingEntries);
 

@@ -61,6 +61,23 @@ public class TimeClockPhoneTests : IAsyncLifetime
     }
 
     /// <summary>
+    /// An entry of total hours only, added on a day with a clocked entry, overlaps none: both are kept.
+    /// </summary>
+    [Fact]
+    public void AnEntryOfTotalHoursOnlyLeavesTheDaysClockedEntry()
+    {
+        OpenTimeClock("employee");
+        _session.Act("tap ic_plus.png", "tap Date", "answer 2026-12-10", "tap Total hours", "answer 07:30", "tap Done");
+        Assert.DoesNotContain("---- alert:", _session.Until("Total hours / 7:30"));
+
+        _session.Act("back", "tap Entries");
+        var entries = _session.Until("THU, DEC 10, 2026 / 16:00", "7:00 AM - 3:30 PM / 8:30");
+        Assert.Contains("THU, DEC 10, 2026 / 16:00", entries);
+        Assert.Contains("No project / 01 Site work / 7:30", entries);
+        Assert.Contains("Lakeside Remodel / 01 Site work / 7:00 AM - 3:30 PM / 8:30", entries);
+    }
+
+    /// <summary>
     /// An entry added for today, its date left as it is, keeps the clock-out picked.
     /// </summary>
     [Fact]
