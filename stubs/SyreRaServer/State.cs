@@ -359,7 +359,7 @@ public class State
             before.ChangeList = Changes(stored, entry, start, end);
             before.ReasonForChange = reason;
             before.ChangeMadeByUserDisplayName = caller.DisplayName;
-            before.ChangeDate = DateTime.UtcNow.AddMilliseconds(OffsetMs(employee));
+            before.ChangeDate = DateTime.UtcNow;
             history.Add(before);
         }
 
@@ -387,10 +387,13 @@ public class State
     public EntryHistoryList History(int timeEntryId)
     {
         var entry = Data.TimeEntries.FirstOrDefault(e => e.TimeEntryId == timeEntryId);
+        // The history keeps its stamps in UTC and answers copies at the entry's employee's time.
+        var history = JsonConvert.DeserializeObject<List<TimeClockEntry>>(JsonConvert.SerializeObject(_entryHistory.GetValueOrDefault(timeEntryId))) ?? [];
+        history.ForEach(h => h.ChangeDate = h.ChangeDate.AddMilliseconds(entry is null ? 0 : OffsetMs(User(entry.UserId.Value))));
         return new EntryHistoryList
         {
             IsManualEntry = entry is not null && entry.EnteredById != entry.UserId,
-            HistoryList = _entryHistory.TryGetValue(timeEntryId, out var history) ? history : []
+            HistoryList = history
         };
     }
 

@@ -341,25 +341,34 @@ public class TimeClockPhoneTests : IAsyncLifetime
     public async Task TheChangesToAnEntryOfAnEmployeeInAnotherTimeZoneAreInTheHistoryAtHisTime()
     {
         await StartWithTheEmployeeFiveHoursBehindAsync();
-        OpenTimeClock("employee");
-        _session.Act("tap Entries");
-        _session.Until("Main Street Office / 02 Framing");
-        _session.Act("tap Main Street Office / 02 Framing");
-        _session.Until("Clock in / ");
-        _session.Act("tap Edit", "type reasonForChangeEditor = Checked", "tap Done");
-        _session.Until("Checked");
-        _session.Act("back", "back", "tap More", "tap Sign out", "type Email = manager@northwind.test", "type Password = manager1", "tap Sign In");
-        _session.Until("Time clock");
-        _session.Act("tap Time clock", "tap Entries");
-        _session.Until("Erik Employee - Main Street Office / 02 Framing");
-        _session.Act("tap Erik Employee - Main Street Office / 02 Framing");
-        _session.Until("Clock in / ");
+        CheckedByTheEmployeeAndOpenedByTheManager();
         var before = DateTime.UtcNow.AddHours(-5);
         _session.Act("tap Edit", "type reasonForChangeEditor = Rechecked", "tap Done");
 
         var shown = _session.Until("Rechecked");
         var after = DateTime.UtcNow.AddHours(-5);
         Assert.Matches($@"Maria Manager\s+Rechecked\s+[^\n]* at ({before:h:mm tt}|{after:h:mm tt})\s+Erik Employee\s+Checked", shown);
+    }
+
+    /// <summary>
+    /// The changes to an entry given by a manager seven hours behind UTC to herself, after its
+    /// employee nine hours ahead changed it, are in its history at her time, her newer one first.
+    /// </summary>
+    [Fact]
+    public async Task TheChangesToAnEntryGivenToATeamMemberInAnotherTimeZoneAreInTheHistoryAtHerTime()
+    {
+        await _session.DisposeAsync();
+        _session = await PhoneSession.StartAsync("time-clock", data => data.Replace("\"LastName\": \"Employee\", \"GMTOffset\": 0", "\"LastName\": \"Employee\", \"GMTOffset\": 9")
+            .Replace("\"LastName\": \"Manager\", \"GMTOffset\": 0", "\"LastName\": \"Manager\", \"GMTOffset\": -7"));
+        CheckedByTheEmployeeAndOpenedByTheManager();
+        _session.Act("tap Edit", "tap Team member / Erik Employee");
+        _session.Until("Maria Manager");
+        var before = DateTime.UtcNow.AddHours(-7);
+        _session.Act("tap Maria Manager", "type reasonForChangeEditor = Was hers", "tap Done");
+
+        var shown = _session.Until("Was hers", "Team member / Maria Manager");
+        var after = DateTime.UtcNow.AddHours(-7);
+        Assert.Matches($@"Maria Manager\s+Was hers\s+[^\n]* at ({before:h:mm tt}|{after:h:mm tt})\s+Erik Employee\s+Checked", shown);
     }
 
     /// <summary>
@@ -434,6 +443,27 @@ public class TimeClockPhoneTests : IAsyncLifetime
         await _session.RestartAsync(_clockedInSeed);
         _session.Act("tap Time clock");
         Assert.Contains("button [12] Clock in", _session.Until("button [12] Clock in"));
+    }
+
+    /// <summary>
+    /// The employee saves his Dec 11 entry with the reason Checked; the manager, signed in after
+    /// him, opens it.
+    /// </summary>
+    private void CheckedByTheEmployeeAndOpenedByTheManager()
+    {
+        OpenTimeClock("employee");
+        _session.Act("tap Entries");
+        _session.Until("Main Street Office / 02 Framing");
+        _session.Act("tap Main Street Office / 02 Framing");
+        _session.Until("Clock in / ");
+        _session.Act("tap Edit", "type reasonForChangeEditor = Checked", "tap Done");
+        _session.Until("Checked");
+        _session.Act("back", "back", "tap More", "tap Sign out", "type Email = manager@northwind.test", "type Password = manager1", "tap Sign In");
+        _session.Until("Time clock");
+        _session.Act("tap Time clock", "tap Entries");
+        _session.Until("Erik Employee - Main Street Office / 02 Framing");
+        _session.Act("tap Erik Employee - Main Street Office / 02 Framing");
+        _session.Until("Clock in / ");
     }
 
     private async Task StartWithTheEmployeeFiveHoursBehindAsync()
