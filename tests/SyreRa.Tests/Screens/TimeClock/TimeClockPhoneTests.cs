@@ -368,7 +368,7 @@ public class TimeClockPhoneTests : IAsyncLifetime
 
         var shown = _session.Until("Was hers", "Team member / Maria Manager");
         var after = DateTime.UtcNow.AddHours(-7);
-        Assert.Matches($@"Maria Manager\s+Was hers\s+[^\n]* at ({before:h:mm tt}|{after:h:mm tt})\s+Erik Employee\s+Checked", shown);
+        Assert.Matches($@"Was hers\s+[^\n]* at ({before:h:mm tt}|{after:h:mm tt})\s+Erik Employee\s+Checked", shown);
     }
 
     /// <summary>
