@@ -869,18 +869,20 @@ public static partial class Program
             };
         });
         // The project's partners; those of the comment (or of the thread, for a new message) while
-        // it is visible to partners. Clients see what is visible to them (never a bid or a purchase order), partners the ones chosen.
+        // it is visible to partners. Clients see what is visible to them (never a bid or a purchase order), partners the ones chosen;
+        // only the builder's users change a sent message's, the others read them.
         Post<CommentVisibilityRequest>(communication, "GetConversationVisibilitySettings", state, (r, u) =>
         {
             var people = state.Data.Users.Where(x => x.IsActive && x.ProjectIds.Contains(r.ProjectId)).ToList();
             var partners = people.Where(x => x.UserType == UserType.Partner).Select(state.UserInfo).ToList();
             var shared = r.CommentOId > 0 ? FindComment(u, r.CommentOId).Comment?.IsVisibleToPartner == true : Thread(u, r.ThreadId, r.CommentType).Any(c => c.IsVisibleToPartner);
+            var viewOnly = r.CommentOId > 0 && u.UserType != UserType.Contractor;
             return new UpdateCommentOperationResult
             {
                 ItemId = r.CommentOId, ConversationMentionsList = Mentionable(r.ProjectId).Where(x => r.IncludePartners || x.BelroVikUserType != UserType.Partner).ToList(),
                 ProjectPartners = partners, ConversationPartners = shared ? partners : [],
-                ClientConversationVisibilityType = r.CommentType is not (CommentType.Bid or CommentType.PurchaseOrder) && people.Any(x => x.UserType == UserType.Client) ? ConversationVisibilityType.VisibleToClientOnly : ConversationVisibilityType.NotAvailable,
-                PartnerConversationVisibilityType = partners.Count > 0 ? ConversationVisibilityType.SpecificUsers : ConversationVisibilityType.NotAvailable
+                ClientConversationVisibilityType = r.CommentType is not (CommentType.Bid or CommentType.PurchaseOrder) && people.Any(x => x.UserType == UserType.Client) ? viewOnly ? ConversationVisibilityType.ViewOnly : ConversationVisibilityType.VisibleToClientOnly : ConversationVisibilityType.NotAvailable,
+                PartnerConversationVisibilityType = partners.Count > 0 ? viewOnly ? ConversationVisibilityType.ViewOnly : ConversationVisibilityType.SpecificUsers : ConversationVisibilityType.NotAvailable
             };
         });
         Post<UpdateCommentRequest>(communication, "UpdateComment", state, (r, u, http) =>
@@ -915,7 +917,7 @@ public static partial class Program
         });
         object Visibility(CommentVisibilityRequest r, ServerUser u, Action<Comment> change)
         {
-            if (FindComment(u, r.CommentOId) is not (_, { } c)) return new UpdateCommentOperationResult { ValidationError = true, ValidationErrorList = [0] };
+            if (u.UserType != UserType.Contractor || FindComment(u, r.CommentOId) is not (_, { } c)) return new UpdateCommentOperationResult { ValidationError = true, ValidationErrorList = [0] };
             change(c);
             return new UpdateCommentOperationResult { ItemId = c.CommentOId };
         }

@@ -76,6 +76,25 @@ public class InboxPhoneTests : IAsyncLifetime
         Assert.Contains("ic_clients_off.png", messages.GetVisualTreeDescendants().OfType<Image>().Select(i => (i.Source as FileImageSource)?.File));
     }
 
+    /// <summary>
+    /// A client reads who sees the builder's message without switches, and the server refuses her
+    /// hiding it from clients: it stays in her thread.
+    /// </summary>
+    [Fact]
+    public void AClientCannotHideTheBuildersMessageFromClients()
+    {
+        _session.SignIn("client@example.test", "client1");
+        _session.Until("Lakeside Remodel / 12 Lake Road", "[2] Inbox");
+        _session.Act("tap Inbox", "tap Lakeside Remodel / Maria Manager", "tap Lakeside Remodel / Demolition starts Monday.");
+        _session.Until("9:00 AM / Demolition starts Monday.");
+        _session.Act("tap Demolition starts Monday.");
+        Assert.DoesNotContain("switch", _session.Until("Trade partner"));
+
+        var comms = _session.Phone.Services.GetRequiredService<ICommunicationService>();
+        _session.Read(comms.UpdateCommentClientVisibility(101, 501, CommentType.ProjectMessage, 101, false));
+        Assert.Contains(_session.Read(comms.GetConversationThread(101, CommentType.ProjectMessage)), c => c.CommentText == "Demolition starts Monday.");
+    }
+
     [Fact]
     public void TheComposeTopicsReadTheirNamesUnderTheProjectsTitle()
     {
