@@ -298,6 +298,25 @@ public class TimeClockPhoneTests : IAsyncLifetime
     }
 
     /// <summary>
+    /// A manager's search of the Entries by project stays applied when the team member filter
+    /// changes.
+    /// </summary>
+    [Fact]
+    public void AManagersSearchByProjectStaysAppliedWhenTheFilterChanges()
+    {
+        _session.SignIn("manager@northwind.test", "manager1");
+        _session.Until("Time clock");
+        _session.Act("tap Time clock", "tap Entries");
+        var shown = _session.Until("Erik Employee - Main Street Office");
+        _session.Act("type Search by project = lake", "tap " + Button(shown, "Filter"), "tap Maria Manager");
+        shown = _session.Until(PhoneSession.Translation("NoResultsFound"));
+        _session.Act("tap " + Button(shown, "Filter"), "tap Erik Employee");
+
+        shown = _session.Until("Erik Employee - Lakeside Remodel");
+        Assert.DoesNotContain("Erik Employee - Main Street Office", shown);
+    }
+
+    /// <summary>
     /// Add entry, opened while clocked in on the server, fills the activity and time type.
     /// </summary>
     [Fact]

@@ -323,7 +323,8 @@ public class TimeClockEntriesViewModel : NavigatingViewModel, ITimeClockEntriesV
         try
         {
             // Within the refresh interval the server is not called. A changed filter is applied to
-            // the cached _timeClockDayEntries; otherwise nothing happens.
+            // the cached _timeClockDayEntries through the search, so a typed search stays applied;
+            // otherwise nothing happens.
             if (!needsToRefresh)
             {
                 if (!_filterChanged)
@@ -332,7 +333,7 @@ public class TimeClockEntriesViewModel : NavigatingViewModel, ITimeClockEntriesV
                 }
 
                 LogEvent("LoadingExistingTimeClockEntriesAfterNewFilterisApplied");
-                await SetupScreenDisplay(_timeClockDayEntries, false);
+                await SearchEntriesAsync(SearchBarText);
 
                 LoadCompleted = true;
                 return;
