@@ -28,6 +28,10 @@ public class SchedulePhoneTests : IAsyncLifetime
         return OpenSchedule(row);
     }
 
+    /// <summary>
+    /// Opens the project's schedule from its menu row; the manager's row ("Schedule /") reads a
+    /// count of late and coming tasks, which moves with the date.
+    /// </summary>
     private string OpenSchedule(string row)
     {
         _session.Until("Lakeside Remodel / 12 Lake Road");
@@ -40,7 +44,7 @@ public class SchedulePhoneTests : IAsyncLifetime
     [Fact]
     public void ATaskIsAddedWithAnAssigneeAndAPredecessor()
     {
-        OpenSchedule("manager@northwind.test", "manager1", "Schedule / 1");
+        OpenSchedule("manager@northwind.test", "manager1", "Schedule /");
         // The calendar's toolbar: the list icon, then the add icon (after the five tabs).
         _session.Act("tap 7");
         Assert.Contains(PhoneSession.Translation("NoAssignees"), _session.Until(PhoneSession.Translation("NoAssignees")));
@@ -74,7 +78,7 @@ public class SchedulePhoneTests : IAsyncLifetime
 
     private void AddTile(params string[] assignees)
     {
-        OpenSchedule("manager@northwind.test", "manager1", "Schedule / 1");
+        OpenSchedule("manager@northwind.test", "manager1", "Schedule /");
         _session.Act("tap 7");
         _session.Until(PhoneSession.Translation("NoAssignees"));
         _session.Act("type taskNameEntry = Tile", "tap " + PhoneSession.Translation("Edit"));
@@ -115,7 +119,7 @@ public class SchedulePhoneTests : IAsyncLifetime
         }
         Assert.Contains("3 - Framing inspection / Mon, Dec 14, 2026", _session.Until("1 - Demolition / Mon, Nov 30, 2026", "3 - Framing inspection / Mon, Dec 14, 2026"));
 
-        _session.Act("tap 3 - Framing inspection / Mon, Dec 14, 2026 / Due Today", "tap Delete predecessor", "answer Delete");
+        _session.Act("tap 3 - Framing inspection / Mon, Dec 14, 2026", "tap Delete predecessor", "answer Delete");
         Assert.Equal([201], Stored("Tile").PredecessorList.Select(p => p.FromTaskOId));
     }
 
@@ -139,8 +143,8 @@ public class SchedulePhoneTests : IAsyncLifetime
         _session.SignIn("manager@northwind.test", "manager1");
         _session.Until("Main Street Office / 400 Main Street");
         _session.Act("tap Main Street Office / 400 Main Street");
-        _session.Until("Schedule / 1");
-        _session.Act("tap Schedule / 1");
+        _session.Until("Schedule /");
+        _session.Act("tap Schedule /");
         _session.Until("1 - Site survey");
         _session.Act("tap ic_list_unordered.png");
         _session.Until("1 Site survey");
@@ -155,7 +159,7 @@ public class SchedulePhoneTests : IAsyncLifetime
     [Fact]
     public void ATasksEditNamesTheTaskItIsBelow()
     {
-        OpenSchedule("manager@northwind.test", "manager1", "Schedule / 1");
+        OpenSchedule("manager@northwind.test", "manager1", "Schedule /");
         _session.Act("tap 7");
         _session.Until(PhoneSession.Translation("NoAssignees"));
         _session.Act("type taskNameEntry = Tile", "tap 4 Cabinets");
@@ -204,7 +208,7 @@ public class SchedulePhoneTests : IAsyncLifetime
         // Framing inspection published last: the add page offers to add below it.
         await _session.RestartServerAsync(data => data.Replace("\"WorkDays\": 0, \"PercentComplete\": 0, \"PublishedDate\": \"2026-11-20",
             "\"WorkDays\": 0, \"PercentComplete\": 0, \"PublishedDate\": \"2026-11-21"));
-        OpenSchedule("manager@northwind.test", "manager1", "Schedule / 1");
+        OpenSchedule("manager@northwind.test", "manager1", "Schedule /");
         _session.Act("tap 7");
         _session.Until(PhoneSession.Translation("AddBelow"), "3 Framing inspection");
         _session.Act("type taskNameEntry = Tile", "tap " + PhoneSession.Translation("Done"));
@@ -215,7 +219,7 @@ public class SchedulePhoneTests : IAsyncLifetime
     [Fact]
     public void PickedStartAndFinishDatesSetTheWorkDays()
     {
-        OpenSchedule("manager@northwind.test", "manager1", "Schedule / 1");
+        OpenSchedule("manager@northwind.test", "manager1", "Schedule /");
         // The add page's start date is its third target, the finish date its fifth.
         _session.Act("tap 7", "type taskNameEntry = Paint", "tap 9");
         _session.Act("tap " + Day(_session.Until("Selected:", "(disabled)"), 8), "tap Done", "tap 11");
@@ -227,7 +231,7 @@ public class SchedulePhoneTests : IAsyncLifetime
     [Fact]
     public void WorkDaysTypedAndLeftMoveTheFinishDate()
     {
-        OpenSchedule("manager@northwind.test", "manager1", "Schedule / 1");
+        OpenSchedule("manager@northwind.test", "manager1", "Schedule /");
         _session.Act("tap 7", "type taskNameEntry = Paint");
         // The finger enters the field, types and leaves it, as a tap elsewhere does on the phone
         // (the stand-in's typing does not move the focus).
@@ -245,7 +249,7 @@ public class SchedulePhoneTests : IAsyncLifetime
     [Fact]
     public void WorkDaysTypedAndSavedSetTheFinishDate()
     {
-        OpenSchedule("manager@northwind.test", "manager1", "Schedule / 1");
+        OpenSchedule("manager@northwind.test", "manager1", "Schedule /");
         _session.Act("tap 7", "type taskNameEntry = Caulking", "tap 9");
         _session.Act("tap " + Day(_session.Until("Selected:", "(disabled)"), 28), "tap Done", "type workDaysEntry = 4", "tap Done");
 
@@ -257,7 +261,7 @@ public class SchedulePhoneTests : IAsyncLifetime
     [Fact]
     public void TypedWorkDaysStayWhenTheSameStartIsPickedAgain()
     {
-        OpenSchedule("employee@northwind.test", "employee1", "Schedule / 1");
+        OpenSchedule("employee@northwind.test", "employee1", "Schedule /");
         _session.Act("tap ic_plus.png", "type taskNameEntry = Paint", "type workDaysEntry = 3", "done workDaysEntry", "tap 9");
         _session.Act("tap " + Day(_session.Until("Selected:", "(disabled)"), 15), "tap Done");
 
@@ -271,11 +275,11 @@ public class SchedulePhoneTests : IAsyncLifetime
     [Fact]
     public void TheAddPageAfterASignOutKeepsTheProjectsWorkDays()
     {
-        OpenSchedule("manager@northwind.test", "manager1", "Schedule / 1");
+        OpenSchedule("manager@northwind.test", "manager1", "Schedule /");
         _session.Act("tap ic_plus.png");
         _session.Until(PhoneSession.Translation("NoAssignees"));
         _session.Act("back", "back", "back", "tap More", "tap Sign out", "type Email = employee@northwind.test", "type Password = employee1", "tap Sign In");
-        OpenSchedule("Schedule / 1");
+        OpenSchedule("Schedule /");
         _session.Act("tap ic_plus.png");
         _session.Until(PhoneSession.Translation("NoAssignees"));
         _session.Act("tap 9");
@@ -362,7 +366,7 @@ public class SchedulePhoneTests : IAsyncLifetime
     public void TheContractorGetsTheTasksWebDetails()
     {
         // The contractor's schedule opens on the calendar; its toolbar's list icon shows the list.
-        OpenSchedule("manager@northwind.test", "manager1", "Schedule / 1");
+        OpenSchedule("manager@northwind.test", "manager1", "Schedule /");
         _session.Act("tap ic_list_unordered.png");
         _session.Until("2 Rough plumbing");
         _session.Act("tap 2 Rough plumbing");

@@ -82,7 +82,15 @@ public class SelectionsTests : IAsyncLifetime
     public async Task AnotherOptionChosenOnItsDetailsIsKeptOnTheServer()
     {
         var details = await OpenDetailsAsync("Kitchen", "Countertop");
-        details.NavigateToSelectionOptionDetailsPage.Execute(details.SelectionOptionDisplayList.Single(o => o.SecondaryText == "Laminate"));
+        // Once loaded, the page refreshes its options from the server and rebuilds the list meanwhile.
+        SelectionBasicOptionDisplayModel laminate = null;
+        for (var waited = 0; laminate is null && waited < 10000; waited += 20)
+        {
+            try { laminate = details.SelectionOptionDisplayList.FirstOrDefault(o => o.SecondaryText == "Laminate"); }
+            catch (InvalidOperationException) { }
+            if (laminate is null) await Task.Delay(20);
+        }
+        details.NavigateToSelectionOptionDetailsPage.Execute(laminate);
         var option = new SelectionOptionDetailsPageViewModel(_repository, _project, new ValidationHelper(Fake<IResourcesHelper>.Create().Object),
             _session.Analytics, _dialog.Object, _session.UserData, _navigation.Object) { TransferredData = (await Called(nameof(INavigationHelper.NavigateAsync))).Args[1] };
         await Loaded(option);

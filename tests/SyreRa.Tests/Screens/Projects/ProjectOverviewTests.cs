@@ -96,7 +96,7 @@ public class ProjectOverviewPhoneTests : IAsyncLifetime
         _session.Act("tap Lakeside Remodel / 12 Lake Road");
         Assert.Contains("Warranty / 1", _session.Until("Warranty / 1"));
 
-        _session.Act("tap Schedule / 1");
+        _session.Act("tap Schedule /");
         Assert.IsType<ScheduleCalendarPage>(_session.Phone.CurrentPage);
     }
 

@@ -85,8 +85,8 @@ public class TasksPhoneTests : IAsyncLifetime
         _session.SignIn("manager@northwind.test", "manager1");
         _session.Until("Lakeside Remodel / 12 Lake Road");
         _session.Act("tap Lakeside Remodel / 12 Lake Road");
-        _session.Until("Schedule / 1");
-        _session.Act("tap Schedule / 1");
+        _session.Until("Schedule /");
+        _session.Act("tap Schedule /");
         _session.Until("Cabinets");
         _session.Act("tap 7");
         _session.Until(PhoneSession.Translation("NoAssignees"));
