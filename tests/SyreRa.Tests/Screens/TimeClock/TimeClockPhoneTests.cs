@@ -304,9 +304,8 @@ public class TimeClockPhoneTests : IAsyncLifetime
     [Fact]
     public void AManagersSearchByProjectStaysAppliedWhenTheFilterChanges()
     {
-        _session.SignIn("manager@northwind.test", "manager1");
-        _session.Until("Time clock");
-        _session.Act("tap Time clock", "tap Entries");
+        OpenTimeClock("manager");
+        _session.Act("tap Entries");
         var shown = _session.Until("Erik Employee - Main Street Office");
         _session.Act("type Search by project = lake", "tap " + Button(shown, "Filter"), "tap Maria Manager");
         shown = _session.Until(PhoneSession.Translation("NoResultsFound"));
