@@ -100,6 +100,17 @@ public class ContactsScreensTests : IAsyncLifetime
     }
 
     /// <summary>
+    /// A new opportunity's owner picker shows the signed-in user it is saved with.
+    /// </summary>
+    [Fact]
+    public void ANewOpportunityShowsItsOwnerAsTheSignedInUser()
+    {
+        AddOpportunity();
+
+        Assert.Matches(@"Owner\s+picker \[\d+\] : Maria Manager", _session.Until("Maria Manager"));
+    }
+
+    /// <summary>
     /// A contact needs a first or last name, and an opportunity its title: saving without one
     /// shows the app's own message and stays on the page.
     /// </summary>

@@ -128,7 +128,10 @@ public sealed class AddEditOpportunityPageViewModel : NavigatingViewModel, IAddE
         // signed-in user. This lookup finds nothing, and leaves Owner null, if the owner picker
         // has not been filled yet.
         if (SelectedOpportunity?.OpportunityId == -1)
+        {
             SelectedOpportunity.Owner = AvailableActiveUsers.FirstOrDefault(i => i.TypeId == UserData?.UserId);
+            OnPropertyChanged(nameof(SelectedOpportunity));
+        }
 
         // ProjectId -1 means no linked project. When SelectedOpportunity or its project is null,
         // the comparison is null != -1, which is true, so the flag is still set.
