@@ -169,4 +169,23 @@ public class ProjectOverviewPhoneTests : IAsyncLifetime
         await _session.RestartAsync(twoProjects);
         Assert.Contains("[1] *Projects* | [2] Inbox | [3] Settings", _session.Until("No results found"));
     }
+
+    /// <summary>
+    /// A partner signing in after the manager picked a project group reads only the phases in the
+    /// Projects filter, without the builder's groups.
+    /// </summary>
+    [Fact]
+    public void APartnerAfterTheManagersGroupFilterReadsNoGroups()
+    {
+        _session.SignIn("manager@northwind.test", "manager1");
+        _session.Until("Lakeside Remodel / 12 Lake Road");
+        _session.Act("tap Filter");
+        _session.Until("Residential");
+        _session.Act("tap Residential", "back", "tap More", "tap Sign out", "type Email = partner@example.test", "type Password = partner1", "tap Sign In");
+        _session.Until("Main Street Office / 400 Main Street");
+        _session.Act("tap Filter");
+        var filter = _session.Until("Warranty");
+        Assert.Contains("Warranty", filter);
+        Assert.DoesNotContain("Residential", filter);
+    }
 }

@@ -54,6 +54,7 @@ namespace SyreRa.UI.Entities.PageModels.MainTabs.Projects
         protected override Task ClearModelData()
         {
             FilterGroups.Clear();
+            _groups.Clear();
 
             return Task.CompletedTask;
         }
