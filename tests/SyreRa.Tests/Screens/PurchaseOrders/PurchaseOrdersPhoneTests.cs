@@ -88,6 +88,24 @@ public class PurchaseOrdersPhoneTests : IAsyncLifetime
     }
 
     /// <summary>
+    /// A status set after the order's history was read is in its history when opened again.
+    /// </summary>
+    [Fact]
+    public void AStatusSetAfterTheHistoryWasReadIsInItWhenOpenedAgain()
+    {
+        OpenList();
+        _session.Act("tap PO-1 Plumbing rough-in / Paul Partner / Active / 6,500.00");
+        _session.Until("History");
+        _session.Act("tap History");
+        _session.Until("PO-1 Plumbing rough-in History");
+        _session.Act("back", "wait", "tap Accept", "answer Accept");
+        _session.Until("Maria Manager / on behalf of Paul Partner");
+
+        _session.Act("tap History");
+        Assert.Contains("Maria Manager set the status to Accepted", _session.Until("Maria Manager set the status to Accepted"));
+    }
+
+    /// <summary>
     /// A comment posted on an order is counted, and shown as its latest, on the order's details.
     /// </summary>
     [Fact]

@@ -66,17 +66,17 @@ namespace SyreRa.UI.Entities.PageModels.MainTabs.Projects
         {
             set
             {
-                // Opening the same association again keeps the loaded list and its refresh time. A
-                // new association resets the time so the next load refetches.
+                // Opening the same association again keeps the loaded list until the load; each
+                // opening resets the time so the load fetches the events since.
                 if(value is EventHistoryDataTransfer transfer)
                 {
+                    LastRefreshTime = DateTime.MinValue;
                     if(transfer.AssociationType == _associationType && transfer.AssociationId == _associationId)
                         return;
 
                     PageTitle = transfer.PageTitle;
                     _associationType = transfer.AssociationType;
                     _associationId = transfer.AssociationId;
-                    LastRefreshTime = DateTime.MinValue;
                 }
             }
         }
