@@ -106,6 +106,29 @@ public class PurchaseOrdersPhoneTests : IAsyncLifetime
     }
 
     /// <summary>
+    /// An order's history opened again after a sign-out keeps its title.
+    /// </summary>
+    [Fact]
+    public void AnOrdersHistoryOpenedAgainAfterASignOutKeepsItsTitle()
+    {
+        OpenList();
+        _session.Act("tap PO-1 Plumbing rough-in / Paul Partner / Active / 6,500.00");
+        _session.Until("History");
+        _session.Act("tap History");
+        _session.Until("PO-1 Plumbing rough-in History");
+        _session.Act("back", "back", "back", "back", "tap More", "tap Sign out", "type Email = manager@northwind.test", "type Password = manager1", "tap Sign In");
+        _session.Until("Lakeside Remodel / 12 Lake Road");
+        _session.Act("tap Lakeside Remodel / 12 Lake Road");
+        _session.Until("Purchase Orders");
+        _session.Act("tap Purchase Orders");
+        _session.Until("PO-1 Plumbing rough-in");
+        _session.Act("tap PO-1 Plumbing rough-in / Paul Partner / Active / 6,500.00");
+        _session.Until("History");
+
+        Assert.Contains("==== PO-1 Plumbing rough-in History ====", _session.Act("tap History"));
+    }
+
+    /// <summary>
     /// A comment posted on an order is counted, and shown as its latest, on the order's details.
     /// </summary>
     [Fact]

@@ -52,8 +52,8 @@ namespace SyreRa.UI.Entities.PageModels.MainTabs.Projects
         #region Properties
         protected override Task ClearModelData() => ResetDataAsync();
         /// <summary>
-        /// The association fields are kept on purpose, so the same item opened again after a clear
-        /// is skipped by TransferredData.
+        /// The association fields are kept on purpose; the same item opened again after a clear
+        /// takes its title again from TransferredData.
         /// </summary>
         private async Task ResetDataAsync()
         {
@@ -71,10 +71,10 @@ namespace SyreRa.UI.Entities.PageModels.MainTabs.Projects
                 if(value is EventHistoryDataTransfer transfer)
                 {
                     LastRefreshTime = DateTime.MinValue;
+                    PageTitle = transfer.PageTitle;
                     if(transfer.AssociationType == _associationType && transfer.AssociationId == _associationId)
                         return;
 
-                    PageTitle = transfer.PageTitle;
                     _associationType = transfer.AssociationType;
                     _associationId = transfer.AssociationId;
                 }
