@@ -2,6 +2,7 @@ using SyreRa.UI.Entities.Interfaces.Settings;
 using SyreRa.UI.ContentViews;
 using Microsoft.Maui.Controls;
 using Microsoft.Maui.Controls.Xaml;
+using SyreRa.Components.MarkupExtensions;
 
 namespace SyreRa.UI.Pages.Settings;
 [XamlCompilation(XamlCompilationOptions.Compile)]
@@ -10,6 +11,13 @@ public partial class ProjectSettingsPage : BaseAppPage<IProjectSettingsPageViewM
     public ProjectSettingsPage()
     {
         InitializeComponent();
+    }
+
+    protected override void OnAppearing()
+    {
+        base.OnAppearing();
+        // Shown again: leaving the page clears it, and a tab switch leaves it without closing it.
+        Title = TranslateExtension.GetValue("Projects", false, false);
     }
 
     protected override void OnDisappearing()

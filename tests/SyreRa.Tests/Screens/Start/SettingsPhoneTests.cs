@@ -137,6 +137,18 @@ public class SettingsPhoneTests : IAsyncLifetime
     }
 
     [Fact]
+    public async Task TheNotificationTypesAndProjectsPagesKeepTheirTitlesAfterATabSwitch()
+    {
+        await SignInAsync("manager@northwind.test", "manager1");
+        _session.Act("tap More", "tap Notifications", "tap Types / All", "tap 1");
+
+        Assert.Contains("==== Types ====", _session.Act("tap 5"));
+        _session.Act("back", "tap Projects / All", "tap 1");
+        Assert.Contains("==== Projects ====", _session.Act("tap 5"));
+        Assert.IsType<ProjectSettingsPage>(_session.Phone.CurrentPage);
+    }
+
+    [Fact]
     public async Task NotificationsTurnedOffStayOffAtTheNextStart()
     {
         await SignInAsync("manager@northwind.test", "manager1");
