@@ -52,6 +52,20 @@ public class TasksPhoneTests : IAsyncLifetime
         Assert.Contains("mobile%2Fcontractor%2Faddtodo.aspx%3Fid%3D1301%26projectOID%3D101", screen);
     }
 
+    /// <summary>
+    /// A to-do saved on its web page is listed as saved once the page closes (the server renames
+    /// it while the page is open; the page then sends its message, as it does after a save).
+    /// </summary>
+    [Fact]
+    public void AToDoChangedOnItsPageIsListedChangedWhenThePageCloses()
+    {
+        SignInToEveryonesTasks("tap Order cabinet hardware / Lakeside Remodel");
+        Task.Run(() => _session.RestartServerAsync(data => data.Replace("\"Order cabinet hardware\"", "\"Order cabinet knobs\""))).Wait();
+
+        _session.Phone.CurrentPage.GetVisualTreeDescendants().OfType<SyreRa.Components.Web.HybridWebView>().Single().CustomCommand.Execute("{\"Event\":\"close\"}");
+        Assert.Matches(@"row \[\d+\] Order cabinet knobs", _session.Until("Order cabinet knobs"));
+    }
+
     [Fact]
     public void AScheduleTaskMarkedCompleteLeavesTheOpenListAndItsStoredDetailsAreComplete()
     {

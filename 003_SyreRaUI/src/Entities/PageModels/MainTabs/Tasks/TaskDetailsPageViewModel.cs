@@ -114,7 +114,7 @@ public class TaskDetailsPageViewModel : WebPageViewModel, ITaskDetailsPageViewMo
                         break;
 
                     //send data back to the To-Do Tasks Page
-                    case ParentPageKey.ToDoPage: NavigationHelper.SendDataToModel<ITaskDetailsPageViewModel, ITasksPageViewModel>(true);
+                    case ParentPageKey.Tasks: NavigationHelper.SendDataToModel<ITaskDetailsPageViewModel, ITasksPageViewModel>(true);
                         break;
 
                     default: break;
