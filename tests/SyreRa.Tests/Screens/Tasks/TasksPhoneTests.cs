@@ -53,6 +53,25 @@ public class TasksPhoneTests : IAsyncLifetime
     }
 
     /// <summary>
+    /// A contact activity on the Tasks tab (Clara Client's kick-off meeting, assigned to the
+    /// manager) opens the contact activity's page.
+    /// </summary>
+    [Fact]
+    public async Task AContactActivityOpensItsPage()
+    {
+        await _session.DisposeAsync();
+        _session = await PhoneSession.StartAsync("tasks", data => data.Replace("\"WorkItems\": [", """
+            "WorkItems": [ { "AssigneeId": 1, "AssigneeUserType": "Contractor", "Item": { "ItemId": 1211, "ItemName": "Kick-off meeting", "ProjectId": 1201, "ProjectName": "Clara Client", "TaskItemType": "CalendarEvent", "StartDate": "2026-12-02T00:00:00", "FinishDate": "2026-12-02T00:00:00" } },
+            """));
+        _session.SignIn("manager@northwind.test", "manager1");
+        _session.Act("tap Tasks");
+        _session.Until("Kick-off meeting");
+
+        Assert.Contains("contractor%2Fcontactactivity.aspx%3Fcontactid%3D1201%26activityid%3D1211", _session.Act("tap Kick-off meeting"));
+        Assert.IsType<TaskDetailsPage>(_session.Phone.CurrentPage);
+    }
+
+    /// <summary>
     /// A to-do saved on its web page is listed as saved once the page closes (the server renames
     /// it while the page is open; the page then sends its message, as it does after a save).
     /// </summary>

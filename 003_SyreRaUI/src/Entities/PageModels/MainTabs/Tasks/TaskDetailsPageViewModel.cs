@@ -59,7 +59,7 @@ public class TaskDetailsPageViewModel : WebPageViewModel, ITaskDetailsPageViewMo
                     ? "partner/PartnerSchDetail.aspx?returnUrl=schlist&id={1}&projectOID={0}"
                     : "contractor/SchDetail.aspx?id={1}&projectOID={0}",
                 //contact activity
-                ItemType.ContactActivity => "contractor/contactactivity.aspx?contactid={0}&activityid={1}",
+                ItemType.CalendarEvent => "contractor/contactactivity.aspx?contactid={0}&activityid={1}",
                 //warranty item
                 ItemType.WarrantyItem => "shared/addwarranty.aspx?id={1}&projectOID={0}",
                 _ => string.Empty
