@@ -362,6 +362,23 @@ public class SchedulePhoneTests : IAsyncLifetime
         Assert.Contains("(ic_confirmed.png)", screen);
     }
 
+    /// <summary>
+    /// A task saved on its web page is listed as saved once the page closes (the server renames
+    /// it while the page is open; the page then sends its message, as it does after a save).
+    /// </summary>
+    [Fact]
+    public void ATaskChangedOnItsWebPageIsListedChangedWhenThePageCloses()
+    {
+        OpenSchedule("manager@northwind.test", "manager1", "Schedule /");
+        _session.Act("tap ic_list_unordered.png");
+        _session.Until("2 Rough plumbing");
+        _session.Act("tap 2 Rough plumbing");
+        Task.Run(() => _session.RestartServerAsync(data => data.Replace("\"TaskName\": \"Rough plumbing\"", "\"TaskName\": \"Rough-in plumbing\""))).Wait();
+
+        _session.Phone.CurrentPage.GetVisualTreeDescendants().OfType<SyreRa.Components.Web.HybridWebView>().Single().CustomCommand.Execute("{\"Event\":\"close\"}");
+        Assert.Contains("2 Rough-in plumbing", _session.Until("2 Rough-in plumbing"));
+    }
+
     [Fact]
     public void TheContractorGetsTheTasksWebDetails()
     {

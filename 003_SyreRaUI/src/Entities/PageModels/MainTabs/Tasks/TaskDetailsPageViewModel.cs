@@ -110,7 +110,7 @@ public class TaskDetailsPageViewModel : WebPageViewModel, ITaskDetailsPageViewMo
                 switch (parentPageKey)
                 {
                     //send data back to the Schedule Page
-                    case ParentPageKey.SchedulePage: NavigationHelper.SendDataToModel<ITaskDetailsPageViewModel, INewScheduleTasksPageViewModel>(true);
+                    case ParentPageKey.Schedule: NavigationHelper.SendDataToModel<ITaskDetailsPageViewModel, INewScheduleTasksPageViewModel>(true);
                         break;
 
                     //send data back to the To-Do Tasks Page
