@@ -207,4 +207,30 @@ public class FinancialsPhoneTests : IAsyncLifetime
         Assert.Contains("Worked hours / 8.50", _session.Until("Estimated hours / 44.00"));
         Assert.IsType<BudgetedHourDetailsPage>(_session.Phone.CurrentPage);
     }
+
+    /// <summary>
+    /// After notes failed to save offline, the next budgeted hour opened shows its own hours and
+    /// notes.
+    /// </summary>
+    [Fact]
+    public void TheHourOpenedAfterAnOfflineSaveShowsItsOwnValues()
+    {
+        _session.SignIn("manager@northwind.test", "manager1");
+        _session.Until("Lakeside Remodel / 12 Lake Road");
+        _session.Act("tap Lakeside Remodel / 12 Lake Road");
+        _session.Until("Budgeted Hours");
+        _session.Act("tap Budgeted Hours");
+        _session.Until("01 Site work / 35.50");
+        _session.Act("tap 01 Site work / 35.50");
+        _session.Until("Estimated hours / 44.00");
+        _session.Act("type Add notes = Gravel first", "network off", "tap Done");
+        _session.Until("Connection lost");
+        _session.Act("answer Ok", "network on", "back");
+        _session.Until("02 Framing / 80.00");
+        _session.Act("tap 02 Framing / 80.00");
+
+        var framing = _session.Until("Estimated hours / 80.00");
+        Assert.Contains("Estimated hours / 80.00", framing);
+        Assert.DoesNotContain("Gravel first", framing);
+    }
 }

@@ -94,6 +94,8 @@ public class BudgetedHourDetailsPageViewModel : NavigatingViewModel, IBudgetedHo
             if (value is not BudgetHourDetails budgetHourDetails) return;
 
             _budgetHourDetails = budgetHourDetails;
+            // A save that failed left the reload blocked; the hour opened loads its own values.
+            BlockExecutingAppearingCommand = false;
         }
     }
 
