@@ -761,8 +761,8 @@ public static partial class Program
             var p = order is null ? null : Of(u, order.ProjectOId);
             if (p is null || string.IsNullOrWhiteSpace(order.Title)) return Answer(Refused());
             var stored = p.PurchaseOrders.FirstOrDefault(o => o.PurchaseOrderId == order.PurchaseOrderId);
-            // The files the user does not see stay with the order.
-            order.FileAttachmentList = [.. order.FileAttachmentList ?? [], .. (stored?.FileAttachmentList ?? []).Where(f => state.HiddenFrom(u, f))];
+            // The files the user does not see stay with the order; those the app marks deleted go.
+            order.FileAttachmentList = [.. (order.FileAttachmentList ?? []).Where(f => !f.IsDeleted), .. (stored?.FileAttachmentList ?? []).Where(f => state.HiddenFrom(u, f))];
             order.PurchaseOrderLineItemsList ??= [];
             order.PurchaseOrderBillList ??= [];
             foreach (var line in order.PurchaseOrderLineItemsList)

@@ -188,6 +188,32 @@ public class PurchaseOrdersPhoneTests : IAsyncLifetime
     }
 
     /// <summary>
+    /// A photo of a saved draft, deleted on the draft before it is released, is not on the
+    /// released order.
+    /// </summary>
+    [Fact]
+    public void APhotoDeletedFromADraftIsNotOnTheReleasedOrder()
+    {
+        OpenList();
+        _session.Act("tap ic_plus.png", "type Title = Gates", "tap Add photos", "tap Select photos", "answer Choose picture", "choose photo.png", "tap Upload");
+        var photo = Regex.Match(_session.Until(".png / Delete"), @"(\d+\.png) / Delete").Groups[1].Value;
+        Assert.NotEmpty(photo);
+        _session.Act("tap Draft");
+        _session.Until("2 Gates /");
+        _session.Act("tap 2 Gates");
+        _session.Until(photo + " / Delete");
+        _session.Act("tap Delete");
+        Assert.DoesNotContain(photo, _session.Until("Add photos"));
+        _session.Act("tap Create line item", "type Description = Hinges", "tap Cost type", "tap 02 Framing", "tap Done", "tap Trade partner");
+        _session.Until("Paul Partner");
+        _session.Act("tap Paul Partner", "tap Released");
+        const string order = "2 Gates / Paul Partner / Active / 0.00";
+        _session.Until(order);
+        _session.Act("tap " + order);
+        Assert.DoesNotContain(photo, _session.Until("2 Gates", "Unbilled"));
+    }
+
+    /// <summary>
     /// An order saved without bills keeps an empty bill list, and its details offer no bills to
     /// view, also after another order's bills were viewed.
     /// </summary>
