@@ -5,6 +5,7 @@ using Microsoft.Extensions.DependencyInjection;
 using SyreRa.Core.Entities.Enums;
 using SyreRa.Core.Entities.Interfaces.Services;
 using SyreRa.Tests.Start;
+using SyreRa.UI.Pages.Auth;
 using SyreRa.UI.Pages.DeadEnds;
 using SyreRa.UI.Pages.MainTabs.Projects.ChangeOrders;
 using SyreRa.UI.Pages.MainTabs.Projects.Selections;
@@ -417,6 +418,38 @@ public class ChangeOrderPhoneTests : IAsyncLifetime
         _session.Until("County tax / 381.13");
         _session.Act("tap Draft");
         Assert.Contains("Deck / Draft / 4,636.91", _session.Until("Deck / Draft / 4,636.91"));
+    }
+
+    /// <summary>
+    /// The manager signs out after a tax was added and opened again: the sign-in page shows.
+    /// </summary>
+    [Fact]
+    public void TheManagerSignsOutAfterATaxWasOpenedAgain()
+    {
+        OpenChangeOrders("manager@northwind.test", "manager1");
+        _session.Act("tap 6");
+        _session.Until("Add tax");
+        _session.Act("type Title = Deck", "tap Add tax");
+        _session.Until("Accounting code");
+        _session.Act("type extraChargeDescriptionEntry = Sales tax", "type amountTextDisplay = 20", "pick 12 = Overhead", "tap Accounting code");
+        _session.Until("01 Site work");
+        _session.Act("tap 01 Site work", "tap Done");
+        _session.Until("Sales tax / 20.00");
+        _session.Act("tap Sales tax / 20.00");
+        _session.Until("Accounting code / 01 Site work");
+        var model = (INotifyPropertyChanged)((COAddEditExtraChargePage)_session.Phone.CurrentPage).Model;
+        _session.Act("tap Done");
+        _session.Until("Sales tax / 20.00");
+        _session.Act("tap Draft");
+        _session.Until("Deck / Draft / 20.00");
+        // Signing out never ended: past 1000 changes of the tax type the page's next change ends it.
+        var changes = 0;
+        PropertyChangedEventHandler limit = (_, e) => { if (e.PropertyName == "SelectedTaxCalculation" && ++changes > 1000) throw new TimeoutException("signing out never ends"); };
+        model.PropertyChanged += limit;
+        _session.Act("tap More", "tap Sign out");
+        model.PropertyChanged -= limit;
+        Assert.InRange(changes, 0, 1000);
+        Assert.IsType<SignInPage>(_session.Phone.CurrentPage);
     }
 
     [Fact]

@@ -207,6 +207,11 @@ public class COAddEditExtraChargePageViewModel : NavigatingViewModel, ICOAddEdit
         get => _selectedTaxCalculation;
         set
         {
+            // The same choice again (an earlier tax page's picker, still bound, hands back what it
+            // holds) changes nothing, or the pickers hand it on between them without end.
+            if (ReferenceEquals(_selectedTaxCalculation, value))
+                return;
+
             _selectedTaxCalculation = value;
 
             // Set calculation type
