@@ -903,15 +903,19 @@ public static partial class Program
             p.Comments.Add(comment);
             return new UpdateCommentOperationResult { ItemId = comment.CommentOId, ConversationMentionsList = Mentionable(p.Info.ProjectId) };
         });
-        Post<BidCommentRequest>(communication, "UpdateBidComment", state, (r, u) =>
+        Post<BidCommentRequest>(communication, "UpdateBidComment", state, (r, u, http) =>
         {
             var p = Of(u, r.ProjectId);
-            if (p is null || string.IsNullOrWhiteSpace(r.MessageText)) return new UpdateCommentOperationResult { ValidationError = true, ValidationErrorList = [0] };
+            if (p is null || string.IsNullOrWhiteSpace(r.MessageText) && r.FileAttachments is not { Count: > 0 }) return new UpdateCommentOperationResult { ValidationError = true, ValidationErrorList = [0] };
             // A message in a bidder's thread is the bid's, for the bidder to see, never the client.
-            var comment = NewComment(u, BidOf(r.ThreadId > 0 ? r.ThreadId : r.BidRequestId), CommentType.Bid, r.MessageText, false,
+            var comment = NewComment(u, BidOf(r.ThreadId > 0 ? r.ThreadId : r.BidRequestId), CommentType.Bid, r.MessageText ?? "", false,
                 r.IsVisibleToPartner || r.SendToAllBidders || u.UserType == UserType.Partner || bidderThreads.ContainsValue(r.ThreadId));
             // It is for the bidder whose thread it was sent in (a partner's, his own), else for every bidder.
             comment.BidderId = u.UserType == UserType.Partner ? u.UserId : r.SendToAllBidders ? 0 : BidderOf(r.ThreadId);
+            // Its photos and mentions are kept, as a project message's are.
+            comment.FileAttachmentList = [.. (r.FileAttachments ?? []).Select(f => Stored(state, http, f.FileAttachmentName, f.DataArray))];
+            comment.HasAttachments = comment.FileAttachmentList.Count > 0;
+            comment.MentionList = (r.MentionedUserIds ?? []).Select(id => new CommentMention { UserId = id, UserDisplayName = state.User(id)?.DisplayName }).ToList();
             p.Comments.Add(comment);
             return new UpdateCommentOperationResult { ItemId = comment.CommentOId };
         });

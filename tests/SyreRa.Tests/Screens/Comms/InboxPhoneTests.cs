@@ -341,4 +341,17 @@ public class InboxPhoneTests : IAsyncLifetime
 
         Assert.Matches(@"tap \[\d+\] You / \d+:\d\d [AP]M / Ready to start", _session.Until("M / Ready to start"));
     }
+
+    [Fact]
+    public void ABidMessageWithAPhotoAndAMentionIsListedWithItsTimeAndPhoto()
+    {
+        SignInToTheInbox("tap Lakeside Remodel / You", "tap Bids", "tap Bid: Lakeside Remodel", "tap Paul Partner");
+        _session.Until("We can build");
+        var screen = _session.Act("tap +", "answer Choose picture", "choose photo.png", "type Message = Hi @Eri");
+        _session.Act($"tap {Number(screen, @"\[(\d+)\] Erik Employee")}", "type Message = Hi @Erik Employee see the hinge", "tap Send");
+
+        Assert.Matches(@"tap \[\d+\] You / \d+:\d\d [AP]M / Hi @Erik Employee see the hinge", _session.Until("M / Hi @Erik"));
+        var messages = _session.Phone.CurrentPage.FindByName<VerticalStackLayout>("MessagesStack");
+        Assert.Contains(messages.GetVisualTreeDescendants().OfType<FFImageLoading.Maui.CachedImage>(), i => i.Source is UriImageSource { Uri.AbsolutePath: var path } && path.StartsWith("/files/"));
+    }
 }
