@@ -430,6 +430,19 @@ public class TimeClockPhoneTests : IAsyncLifetime
     }
 
     /// <summary>
+    /// An entry clocked in and out offline shows its time type in its details before it is sent.
+    /// </summary>
+    [Fact]
+    public void AnOfflineEntryShowsItsTimeTypeInItsDetails()
+    {
+        OpenTimeClock("employee");
+        _session.Act("network off", "tap Clock in", "answer Ok", "tap Clock out", "answer Ok", "tap Entries");
+        var row = Regex.Match(_session.Until("ic_sync.png"), @"tap \[(\d+)\] .*\n\s*\(ic_sync\.png\)").Groups[1].Value;
+
+        Assert.Contains("Time type / Regular", _session.Act("tap " + row));
+    }
+
+    /// <summary>
     /// A clock-in and clock-out made offline by an employee five hours behind UTC are on the
     /// server with his local times once the alarm sends them.
     /// </summary>

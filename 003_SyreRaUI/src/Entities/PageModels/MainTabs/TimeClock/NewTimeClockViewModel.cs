@@ -925,8 +925,7 @@ public sealed class NewTimeClockViewModel : NavigatingViewModel, INewTimeClockVi
         _currentTimeClockData.CurrentEntry.UserId = UserData.UserId;
         _currentTimeClockData.CurrentEntry.CostCodeId = SelectedActivity.TypeId;
         _currentTimeClockData.CurrentEntry.ContractorTimeEntryTypeId = SelectedEntryType.TypeId;
-        // These two lines set the same field.
-        _currentTimeClockData.CurrentEntry.ContractorTimeEntryTypeId = SelectedEntryType.TypeId;
+        _currentTimeClockData.CurrentEntry.ContractorTimeEntryTypeName = SelectedEntryType.Description;
         _currentTimeClockData.CurrentEntry.ProjectId = SelectedProject.TypeId;
         _currentTimeClockData.CurrentEntry.ProjectName = SelectedProject.Description;
         _currentTimeClockData.CurrentEntry.EnteredById = UserData.UserId;
