@@ -755,7 +755,7 @@ namespace SyreRa.Core.Repositories.TimeClock
 			{
 				TimeClockDayEntry newDayEntry = new TimeClockDayEntry
 				{
-					EntryDate = entryToDisplay.EntryDate.Value,
+					EntryDate = entryToDisplay.EntryDate.Value.Date,
 					TimeTotalInMilliseconds = entryToDisplay.LoggedTime ?? 0,
 					EntryList = [entryToDisplay]
 				};

@@ -443,6 +443,18 @@ public class TimeClockPhoneTests : IAsyncLifetime
     }
 
     /// <summary>
+    /// A clock-in made offline is listed under today's header on the Entries tab.
+    /// </summary>
+    [Fact]
+    public void AnOfflineClockInIsListedUnderToday()
+    {
+        OpenTimeClock("employee");
+        _session.Act("network off", "tap Clock in", "answer Ok", "tap Entries");
+
+        Assert.Contains(PhoneSession.Translation("Today").ToUpper() + " " + DateTime.Today.ToString("ddd, MMM dd, yyyy").ToUpper(), _session.Until("ic_sync.png"));
+    }
+
+    /// <summary>
     /// A clock-in and clock-out made offline by an employee five hours behind UTC are on the
     /// server with his local times once the alarm sends them.
     /// </summary>
