@@ -52,7 +52,8 @@ public class BackgroundJobService : Service, IBackgroundJobService
     /// </summary>
     private async void OnReceive()
     {
-        await _commonJobService?.ProcessQueueMessagesAsync();
+        if (_commonJobService != null)
+            await _commonJobService.ProcessQueueMessagesAsync();
     }
 }
 
@@ -65,6 +66,8 @@ public class AlarmReceiver : BroadcastReceiver
     {
         // Runs on each alarm; resolves the job service anew since the receiver is created by the
         // system.
-        await CoreInitializer.Container.GetService<ICommonJobService>()?.ProcessQueueMessagesAsync();
+        var jobService = CoreInitializer.Container.GetService<ICommonJobService>();
+        if (jobService != null)
+            await jobService.ProcessQueueMessagesAsync();
     }
 }
