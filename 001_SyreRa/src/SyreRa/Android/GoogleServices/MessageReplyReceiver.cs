@@ -56,22 +56,39 @@ namespace SyreRa.Android.GoogleServices
                 AssociatedItemName = associatedItemName
             };
 
+            var pendingResult = GoAsync();
             try
             {
-                // The send is not awaited, so the catch below only sees exceptions thrown while
-                // scheduling, not send failures.
-                Task.Run(async () => await QuickReplyHelper.SendQuickReply(reply, payload));
+                // The send runs in the background; send failures show an error notification,
+                // and notifications are only cleared once the reply has been sent.
+                Task.Run(async () =>
+                {
+                    try
+                    {
+                        await QuickReplyHelper.SendQuickReply(reply, payload);
+
+                        using (var notificationManager = NotificationManager.FromContext(context))
+                        {
+                            // Cancels every notification from this app, not just the one replied to.
+                            notificationManager?.CancelAll();
+                        }
+                    }
+                    catch (Exception sendError)
+                    {
+                        Console.WriteLine(sendError);
+                        SendErrorNotification(context);
+                    }
+                    finally
+                    {
+                        pendingResult.Finish();
+                    }
+                });
             }
             catch (Exception e)
             {
                 Console.WriteLine(e);
+                pendingResult.Finish();
                 throw;
-            }
-
-            using (var notificationManager = NotificationManager.FromContext(context))
-            {
-                // Cancels every notification from this app, not just the one replied to.
-                notificationManager?.CancelAll();
             }
         }
 
@@ -85,7 +102,9 @@ namespace SyreRa.Android.GoogleServices
 
         private void SendErrorNotification(Context context)
         {
-            var notification = new Notification.Builder(context, "syrera_default")
+            // Posted on the push channel, which exists once the replied-to notification was shown;
+            // a channel that was never created shows nothing on Android 8 and newer.
+            var notification = new Notification.Builder(context, "syrera_push_notification_channel")
                 .SetContentTitle("Unable To Send Message")
                 .SetContentText("Something went wrong. Check your connection or try again later.")
                 .SetAutoCancel(true)
