@@ -59,7 +59,7 @@ namespace SyreRa.Android.Platform
 
             // Each call gets a new request code. Otherwise UpdateCurrent would overwrite the title
             // and message extras of notifications already shown.
-            var pendingIntent = PendingIntent.GetActivity(Application.Context, _pendingIntentId++, intent, PendingIntentFlags.UpdateCurrent);
+            var pendingIntent = PendingIntent.GetActivity(Application.Context, _pendingIntentId++, intent, PendingIntentFlags.UpdateCurrent | PendingIntentFlags.Immutable);
             // Ongoing notifications cannot be swiped away by the user.
             var notification = new NotificationCompat.Builder(Application.Context, ChannelId)
                 .SetContentIntent(pendingIntent)
@@ -110,6 +110,11 @@ namespace SyreRa.Android.Platform
         /// </summary>
         public async Task<bool> AreNotificationsPermittedAsync()
         {
+            if (Build.VERSION.SdkInt < BuildVersionCodes.Tiramisu)
+            {
+                return NotificationManagerCompat.From(Application.Context).AreNotificationsEnabled();
+            }
+
             return AndroidX.Core.Content.ContextCompat.CheckSelfPermission(Application.Context, PostNotificationsPermission) == global::Android.Content.PM.Permission.Granted;
         }
     }
