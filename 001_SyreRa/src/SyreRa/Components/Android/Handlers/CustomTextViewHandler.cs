@@ -22,7 +22,14 @@ namespace SyreRa.Components.Android.Handlers;
 /// </summary>
 public class CustomTextViewHandler : ViewHandler<CustomTextView, TextView>
 {
-    public CustomTextViewHandler() : base(ViewMapper, null)
+    private static readonly Microsoft.Maui.PropertyMapper<CustomTextView, CustomTextViewHandler> CustomMapper =
+        new(ViewMapper)
+        {
+            [nameof(CustomTextView.Text)] = MapText,
+            [nameof(CustomTextView.FontFamily)] = MapFontFamily
+        };
+
+    public CustomTextViewHandler() : base(CustomMapper, null)
     {
     }
 
