@@ -19,7 +19,13 @@ namespace SyreRa.Components.Android.Handlers
         {
         }
 
-        public DefaultSwitchHandler() : this(ViewMapper)
+        private static readonly IPropertyMapper<Switch, DefaultSwitchHandler> SwitchMapper =
+            new PropertyMapper<Switch, DefaultSwitchHandler>(ViewMapper)
+            {
+                [nameof(Switch.IsToggled)] = MapIsToggled
+            };
+
+        public DefaultSwitchHandler() : this(SwitchMapper)
         {
         }
 
