@@ -61,8 +61,9 @@ public class EnhancedButtonRenderer : ButtonRenderer
         if (Element as EnhancedButton is not { } enhancedButton)
             return;
 
-        // Padding values are cast to int, so fractions are dropped, and they are applied as raw
-        // pixels, not dp.
-        Control.SetPadding((int)enhancedButton.Padding.Left, (int)enhancedButton.Padding.Top, (int)enhancedButton.Padding.Right, (int)enhancedButton.Padding.Bottom);
+        // Padding values are scaled from dp to pixels by the screen density and cast to int, so
+        // fractions are dropped.
+        var density = Context.Resources.DisplayMetrics.Density;
+        Control.SetPadding((int)(enhancedButton.Padding.Left * density), (int)(enhancedButton.Padding.Top * density), (int)(enhancedButton.Padding.Right * density), (int)(enhancedButton.Padding.Bottom * density));
     }
 }
