@@ -18,6 +18,7 @@ namespace SyreRa.Components.Android.Renderers.DataEntry;
 /// </summary>
 public class CustomReturnEntryRenderer:EntryRenderer
 {
+    private System.EventHandler<TextView.EditorActionEventArgs>? _editorActionHandler;
     public CustomReturnEntryRenderer(Context context)
         : base(context)
     {
@@ -46,9 +47,11 @@ public class CustomReturnEntryRenderer:EntryRenderer
             entry.Unfocused += OnUnfocusChanged;
             
             SetReturnType(entry);
-            // The lambda captures this entry and is never removed, so each element change adds
-            // another listener.
-            Control.EditorAction += (_, a) =>
+            // The lambda captures this entry; the previous listener is removed before a new one
+            // is added.
+            if (_editorActionHandler is not null)
+                Control.EditorAction -= _editorActionHandler;
+            _editorActionHandler = (_, a) =>
             {
                 // Only Done, Go and Next complete the entry; Send and Search actions are ignored
                 // here.
@@ -61,6 +64,7 @@ public class CustomReturnEntryRenderer:EntryRenderer
                 
                 entry.InvokeCompleted();
             };
+            Control.EditorAction += _editorActionHandler;
 
             SetUnderlineColor();
 
