@@ -26,8 +26,9 @@ public class HybridWebViewChromeClient : WebChromeClient
 
     public override void OnGeolocationPermissionsShowPrompt(string origin, GeolocationPermissions.ICallback callback)
     {
-        // Built on the application context; Show may fail where an activity context is needed.
-        AlertDialog.Builder dialog = new AlertDialog.Builder(Application.Context);
+        // Built on the current activity so the dialog has a window to attach to.
+        var activity = Microsoft.Maui.ApplicationModel.Platform.CurrentActivity;
+        AlertDialog.Builder dialog = activity != null ? new AlertDialog.Builder(activity) : null;
 
         if (dialog != null)
         {
