@@ -134,7 +134,10 @@ public class HybridWebViewRenderer : ViewRenderer<HybridWebView, WebView>
 
         if (e.OldElement is not null)
         {
-            Control?.RemoveJavascriptInterface("jsBridge");
+            if (e.NewElement is null)
+            {
+                Control?.RemoveJavascriptInterface("jsBridge");
+            }
             e.OldElement.TryGoBackEvent -= TryGoBack;
             _results = null;
         }
@@ -248,7 +251,8 @@ public class HybridWebViewRenderer : ViewRenderer<HybridWebView, WebView>
                 }
             case Result.Canceled:
                 {
-                    UploadMessage?.OnReceiveValue(_results);
+                    _results = null;
+                    UploadMessage?.OnReceiveValue(null);
                     break;
                 }
             default:
