@@ -56,7 +56,7 @@ public class MapHandler : ViewHandler<IDefaultMap, MapView>, IMapHandler
         mapView.OnResume();
 
         // The map arrives later, so Map stays null until then, and pin or user updates before that
-        // return early.
+        // return early and are applied once it arrives.
         mapView!.GetMapAsync(new OnMapReadyCallback(googleMap =>
         {
             Map = googleMap;
@@ -66,6 +66,14 @@ public class MapHandler : ViewHandler<IDefaultMap, MapView>, IMapHandler
             googleMap.UiSettings.MyLocationButtonEnabled = false;
             googleMap.SetInfoWindowAdapter(new CustomInfoWindowAdapter());
             googleMap.MyLocationChange += GoogleMap_MyLocationChange;
+
+            // The typed VirtualView throws once the handler is disconnected; the interface one
+            // gives null, so a map that arrives after the page has gone is left alone.
+            if (((IViewHandler)this).VirtualView is not null)
+            {
+                MapCustomPins(this, VirtualView);
+                UpdateIsShowingUser();
+            }
         }));
 
         return mapView;
@@ -78,10 +86,9 @@ public class MapHandler : ViewHandler<IDefaultMap, MapView>, IMapHandler
             return;
 
 
-        // The map is cleared only when there are pins, so emptying the collection leaves the old
-        // markers on the map.
-        if (map.CustomPins?.Any() == true)
-            handler.Map.Clear();
+        // The map is cleared before every redraw, so emptying the collection removes the old
+        // markers from the map.
+        handler.Map.Clear();
 
         foreach (var customPin in map.CustomPins)
         {
