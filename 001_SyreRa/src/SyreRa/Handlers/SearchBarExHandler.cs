@@ -26,7 +26,7 @@ public class SearchBarExHandler : SearchBarHandler
         base.UpdateValue(propertyName);
 
         // Runs after the base update so the icon tint follows the colour just set.
-        if (propertyName == SearchBar.TextColorProperty.PropertyName)
+        if (propertyName == SearchBar.TextColorProperty.PropertyName && VirtualView.TextColor is not null)
             SetIconColor(GetTextColor());
     }
 
@@ -44,7 +44,7 @@ public class SearchBarExHandler : SearchBarHandler
 
     public static void MapIconColor(ISearchBarHandler handler, ISearchBar searchBar)
     {
-        if (handler is SearchBarExHandler searchBarEx)
+        if (handler is SearchBarExHandler searchBarEx && searchBar.TextColor is not null)
             searchBarEx.SetIconColor(searchBarEx.GetTextColor());
     }
 
