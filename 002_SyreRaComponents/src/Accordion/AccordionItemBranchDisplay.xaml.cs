@@ -82,9 +82,9 @@ public partial class AccordionItemDisplay : ViewCell
         var expander = (Expander)sender;
 
         if (expander.IsExpanded)
-            await expander.ScaleTo(0, 350, Easing.CubicOut);
+            await expander.Content.ScaleTo(0, 350, Easing.CubicOut);
         else
-            await expander.ScaleTo(1, 450, Easing.CubicIn);
+            await expander.Content.ScaleTo(1, 450, Easing.CubicIn);
     }
 
     #endregion  -----------  Constructors  --------------
