@@ -86,7 +86,8 @@ namespace SyreRa.Components.DataEntry
             {
                 // Format is captured here before UpdateTime can replace it with the placeholder,
                 // so a cleared value can later show the saved format again.
-                OriginalFormat = Format;
+                if (OriginalFormat == null)
+                    OriginalFormat = Format;
                 UpdateTime();
             }
         }
