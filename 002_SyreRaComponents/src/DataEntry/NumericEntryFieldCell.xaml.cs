@@ -30,6 +30,19 @@ public partial class NumericEntryFieldCell
 
 	#region Bindable Properties
 
+	/// <summary>
+	/// The entry's binding only shows the value: TextEntry_TextChanged reads the typed text, so the
+	/// binding's own culture parse, which takes the other separator as a thousands separator, never
+	/// writes the value back.
+	/// </summary>
+	public static readonly IValueConverter TextEntryTextConverter = new ShowOnlyConverter();
+
+	private sealed class ShowOnlyConverter : IValueConverter
+	{
+		public object Convert(object value, Type targetType, object parameter, CultureInfo culture) => $"{value}";
+		public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture) => Binding.DoNothing;
+	}
+
 	public static readonly BindableProperty TextEntryTextProperty =
 	BindableProperty.Create(nameof(TextEntryText), typeof(decimal), typeof(NumericEntryFieldCell), defaultValue: decimal.Zero, defaultBindingMode: BindingMode.TwoWay);
 
@@ -218,7 +231,7 @@ public partial class NumericEntryFieldCell
 		// Blank text and text that fails the pattern both become zero rather than throwing.
 		if (text.IsBlank() || !IsValidNumber(text)) return decimal.Zero;
 
-		var updatedValue = Convert.ToDecimal(text);
+		var updatedValue = Convert.ToDecimal(text.Replace(',', '.'), System.Globalization.CultureInfo.InvariantCulture);
 
 		// A limit of zero means no limit on that side. Clamping returns the limit before rounding,
 		// so the limit itself is never rounded: with MaxValue 100, "150" gives 100.
