@@ -565,16 +565,14 @@ public partial class DefaultOneRowDisplay : ContentView {
     }
     
     /// <summary>
-    /// A null new value is ignored by the string pattern, so clearing the text to null leaves
-    /// ShowDecorationText at its previous value; an empty or blank string hides the label.
+    /// A null, empty or blank string hides the label.
     /// </summary>
     private static void OnDecorationTextChanged(BindableObject bindable, object oldValue, object newValue) {
         
         if (oldValue == newValue 
-            || bindable is not DefaultOneRowDisplay display
-            || newValue is not string text) return;
+            || bindable is not DefaultOneRowDisplay display) return;
     
-        display.ShowDecorationText = !text.IsBlank();
+        display.ShowDecorationText = newValue is string text && !text.IsBlank();
     }
 
 
@@ -689,13 +687,17 @@ public partial class DefaultOneRowDisplay : ContentView {
     }
 
     /// <summary>
-    /// Writes the column widths from the width properties, so a RowBalance layout set in
-    /// OnDecorationBalanceChanged is replaced whenever this runs, for example on a text or
+    /// Writes the column widths from the width properties, or re-applies a non-default RowBalance
+    /// layout from OnDecorationBalanceChanged, whenever this runs, for example on a text or
     /// indicator change.
     /// </summary>
     private void UpdateColumnDefinitions() {
 
         if (ShowDecorationGrid) {
+            if (RowBalance != RowDisplayTextBalance.Primary) {
+                OnDecorationBalanceChanged(this, RowBalance, RowBalance);
+                return;
+            }
             PrimaryTextColumn.Width = PrimaryTextColumnWidth;
             DecorationTextColumn.Width = DecorationTextColumnWidth;
         }
