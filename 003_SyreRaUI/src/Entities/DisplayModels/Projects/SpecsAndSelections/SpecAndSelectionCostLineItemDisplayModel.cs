@@ -320,6 +320,8 @@ public class SpecAndSelectionCostLineItemDisplayModel : ObservableObject
             if (currentEstimateUserColumn.IsFixedAmountSelected)
             {
                 currentEstimateUserColumn.TotalEstimateUserColumnAmount = currentEstimateUserColumn.FixedAmount;
+                if (currentEstimateUserColumn.MarkupMarginCalculationType == MarkupMarginType.ProfitsTax)
+                    totalMarginTaxableAmount += currentEstimateUserColumn.TotalEstimateUserColumnAmount;
             }
             else
             {
