@@ -249,7 +249,7 @@ namespace SyreRa.UI.Entities.Implementations.Navigation
 
             // The removal uses the underlying stack, not the modal stack. So the page underneath
             // the modal is what gets dropped.
-            if (currentPage != null)
+            if (currentPage != null && navigation.NavigationStack.Count > 1)
                 navigation.RemovePage(currentPage);
 
             CurrentPage = page;
@@ -268,7 +268,7 @@ namespace SyreRa.UI.Entities.Implementations.Navigation
             navPage.On<iOS>().SetModalPresentationStyle(UIModalPresentationStyle.FormSheet);
             await navigation.PushModalAsync(navPage);
 
-            if (currentPage != null)
+            if (currentPage != null && navigation.NavigationStack.Count > 1)
                 navigation.RemovePage(currentPage);
 
             CurrentPage = page;
