@@ -296,11 +296,11 @@ public abstract class BaseFileDownloadService : IFileDownloadService
 
                 using var rs = resumed
                     ? await resp.Content.ReadAsStreamAsync(ct).ConfigureAwait(false)
-                    : await (await _httpClient.GetAsync(uri, HttpCompletionOption.ResponseHeadersRead, ct).ConfigureAwait(false)).Content.ReadAsStreamAsync(ct).ConfigureAwait(false);
+                    : await (await _httpClient.GetAsync(uri, HttpCompletionOption.ResponseHeadersRead, ct).ConfigureAwait(false)).EnsureSuccessStatusCode().Content.ReadAsStreamAsync(ct).ConfigureAwait(false);
 
                 // Append continues after the existing partial bytes; Create truncates the file for
                 // a fresh start.
-                using var fs = new FileStream(partPath, resumed ? FileMode.Append : FileMode.Create, FileAccess.Write, FileShare.None, 64 * 1024, useAsync: true);
+                using var fs = new FileStream(partPath, resumed ? FileMode.Append : FileMode.Create, FileAccess.Write, FileShare.Read, 64 * 1024, useAsync: true);
 
                 using var sha = expectedSha256 is not null
                     ? SHA256.Create()
@@ -310,24 +310,21 @@ public abstract class BaseFileDownloadService : IFileDownloadService
                 long readTotal = offset;
                 int read;
 
+                if (sha is not null && resumed && offset > 0)
+                {
+                    // When resuming, we need to hash the *whole* file; easiest is to prime the hasher
+                    // by reading the existing part first (one-time cost).
+                    using var priming = new FileStream(partPath, FileMode.Open, FileAccess.Read, FileShare.ReadWrite | FileShare.Delete, 64 * 1024, useAsync: true);
+                    int pb;
+                    while ((pb = await priming.ReadAsync(buffer.AsMemory(0, buffer.Length), ct).ConfigureAwait(false)) > 0)
+                        sha.TransformBlock(buffer, 0, pb, null, 0);
+                }
+
                 while ((read = await rs.ReadAsync(buffer.AsMemory(0, buffer.Length), ct).ConfigureAwait(false)) > 0)
                 {
                     await fs.WriteAsync(buffer.AsMemory(0, read), ct).ConfigureAwait(false);
 
-                    if (sha is not null && resumed && offset > 0)
-                    {
-                        // When resuming, we need to hash the *whole* file; easiest is to prime the hasher
-                        // by reading the existing part first (one-time cost).
-                        fs.Position = 0;
-                        using var priming = new FileStream(partPath, FileMode.Open, FileAccess.Read, FileShare.ReadWrite | FileShare.Delete, 64 * 1024, useAsync: true);
-                        int pb;
-                        while ((pb = await priming.ReadAsync(buffer.AsMemory(0, buffer.Length), ct).ConfigureAwait(false)) > 0)
-                            sha.TransformBlock(buffer, 0, pb, null, 0);
-                    }
-                    else
-                    {
-                        sha?.TransformBlock(buffer, 0, read, null, 0);
-                    }
+                    sha?.TransformBlock(buffer, 0, read, null, 0);
 
                     // readTotal starts at the resume offset, so progress reports the whole file,
                     // not just this request.
