@@ -345,9 +345,9 @@ public class ConversationsPageViewModel : NavigatingViewModel, IConversationsPag
 		finally
 		{
 			IsBusy = false;
-			// The no-conversations screen shows whenever the filtered list ends up empty,
-			// including after a failed search.
-			if (_filteredConversations.Any() == false) ShowNoConversationsScreen = true;
+			// The no-conversations screen shows whenever the filtered list ends up empty and the
+			// no-matches screen is not shown, including after a failed search.
+			if (_filteredConversations.Any() == false && ShowNoMatchesFoundScreen == false) ShowNoConversationsScreen = true;
 		}
 	}
 
@@ -558,7 +558,7 @@ public class ConversationsPageViewModel : NavigatingViewModel, IConversationsPag
 				return items;
 			default:
 				// Other user types get no menu.
-				return null;
+				return new List<ItemType>();
 		}
 	}
 
