@@ -368,6 +368,7 @@ public class MessageBaseViewModel : NavigatingViewModel, IMessageBaseViewModel
 			// Cleared before any dialog is shown so the send button is usable again while the
 			// dialog is open.
 			IsSendingNewMessage = false;
+			OnPropertyChanged(nameof(IsMessageValid));
 			if (response.ValidationError)
 			{
 				await DisplayMessage(errorTitle, GetTranslation("Default_Error_Body"));
@@ -406,6 +407,7 @@ public class MessageBaseViewModel : NavigatingViewModel, IMessageBaseViewModel
 		catch (Exception ex)
 		{
 			IsSendingNewMessage = false;
+			OnPropertyChanged(nameof(IsMessageValid));
 			LogException(ex);
 			// Connectivity is checked only after a failure, to choose between a connection message
 			// and the generic error.
