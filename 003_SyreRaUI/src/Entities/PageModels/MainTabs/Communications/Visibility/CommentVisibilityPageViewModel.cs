@@ -168,7 +168,7 @@ public class CommentVisibilityPageViewModel : NavigatingViewModel, ICommentVisib
     protected override Task ClearModelData()
     {
         SelectedComment = null;
-        SelectedPartners.Clear();
+        SelectedPartners?.Clear();
         VisibilitySettings = null;
         IsMoveCommentButtonVisible = false;
         IsPartnerListPopulated = false;
@@ -377,7 +377,7 @@ public class CommentVisibilityPageViewModel : NavigatingViewModel, ICommentVisib
             {
                 // The new list replaces the conversation partners only after the server accepts
                 // the change, so a failed save leaves the old list on screen.
-                VisibilitySettings.ConversationPartners = _updatedPartners;
+                VisibilitySettings.ConversationPartners = _updatedPartners.ToList();
                 await UpdateUIAsync();
                 _updatedPartners.Clear();
                 // This resets the change flag so that a later return from the picker without a new
