@@ -344,7 +344,7 @@ public sealed class AddEditContactPageViewModel : NavigatingViewModel, IAddEditC
 
             _updatedContact.DetailsHaveBeenSet = true;
 
-            _contactHelper.UpdateCurrent(updatedContact);
+            _contactHelper.UpdateCurrent(_mapper.Map<FullContact>(_updatedContact));
             _contactHelper.HasBeenUpdatedByAddEdit = true;
 
             // The edited contact goes to the details page first; a new contact then replaces this
