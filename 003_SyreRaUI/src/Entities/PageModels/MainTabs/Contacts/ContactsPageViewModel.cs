@@ -137,7 +137,8 @@ public class ContactsPageViewModel : NavigatingViewModel, IContactsPageViewModel
         _searchText = string.Empty;
         // The backing fields are written directly, so no change notifications fire while the model
         // is cleared.
-        _showAddToolbarItem = _showNoMatchesFoundScreen = _showSearchButtons =  false;
+        _showAddToolbarItem = _showNoMatchesFoundScreen = false;
+        _showSearchButtons = true;
         return Task.CompletedTask;
     }
 
@@ -201,9 +202,9 @@ public class ContactsPageViewModel : NavigatingViewModel, IContactsPageViewModel
     private async Task<List<FullContactDisplayModel>> GetContactList()
     {
         var contacts = await _contactsService.GetContacts();
-        // An empty response is treated the same as a connection failure. It shows the error
+        // A missing response is treated as a connection failure. It shows the error
         // message and sets _subLoadFailed.
-        if (!contacts.IsEmpty())
+        if (!contacts.IsNull())
             return contacts.Select(GetContactModel).ToList();
 
         ShowErrorMessage("Please check your connection or try again later.");
