@@ -321,8 +321,9 @@ public class AddEditChangeOrderPageViewModel : ChangeOrderBasePageViewModel, IAd
         };
         SetChangeOrderDetailUIElements(_changeOrderDetailsResponse,  false);
         SetupFileAndPhotoDisplayList(_changeOrderDetailsResponse.FileAttachmentList, false, false);
-        _changeOrderDetailsToSave.ChangeOrderLineItemList =
-            _changeOrderDetailsResponse.ChangeOrderDetails.ChangeOrderLineItemList;
+        if (_changeOrderDetailsToSave != null)
+            _changeOrderDetailsToSave.ChangeOrderLineItemList =
+                _changeOrderDetailsResponse.ChangeOrderDetails.ChangeOrderLineItemList;
         await Task.CompletedTask;
     }
 
