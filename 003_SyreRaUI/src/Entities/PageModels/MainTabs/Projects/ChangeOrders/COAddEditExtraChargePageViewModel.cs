@@ -338,7 +338,7 @@ public class COAddEditExtraChargePageViewModel : NavigatingViewModel, ICOAddEdit
             // Budget tracking decides the price label and which fields validation requires, so it
             // is set before SetUIElements.
             IsBudgetTrackingOn = _projectEstimateInfoResponse.UsesCostCodes;
-            SetUIElements();
+            await SetUIElements();
             // Sent after SetUIElements starts filling AvailableChargeTypes, for listeners waiting
             // on the charge type list.
             MessagingCenter.Instance.Send(this, "ChargeTypesReady");
@@ -354,7 +354,8 @@ public class COAddEditExtraChargePageViewModel : NavigatingViewModel, ICOAddEdit
     {
         // Descriptions of the old selections are cleared before those objects are replaced, so a
         // view still bound to them shows nothing.
-        PageTitle = Description = ClientPriceText = UserCurrencySymbol = SelectedTaxCalculation.Description = SelectedChargeType.Description = string.Empty;
+        if (SelectedTaxCalculation is not null) SelectedTaxCalculation.Description = string.Empty;
+        PageTitle = Description = ClientPriceText = UserCurrencySymbol = SelectedChargeType.Description = string.Empty;
         TaxRate = ClientPrice = RevisedBudget = ExtraChargeTotal = TaxAmount = 0;
         AccountingCode = new SelectableItemDisplayModel { Description = string.Empty, TypeId = -1 };
         SelectedTaxCalculation = new SelectableItemDisplayModel();
@@ -367,7 +368,7 @@ public class COAddEditExtraChargePageViewModel : NavigatingViewModel, ICOAddEdit
         await Task.CompletedTask;
     }
 
-    private async void SetUIElements()
+    private async Task SetUIElements()
     {
         // Revised budget appears only for SimpleMargin. SimpleBudget relabels the price field as
         // the revised budget itself.
