@@ -156,7 +156,7 @@ public class ChangeOrderApprovalSignaturePageViewModel : NavigatingViewModel, IC
     }
 
     /// <summary>
-    /// Called when the signature is cleared; the stored contents are kept, but the approve text is
+    /// Called when the signature is cleared; the stored contents are cleared and the approve text is
     /// hidden.
     /// </summary>
     private async Task DisableApproveToolbarAsync()
@@ -164,6 +164,7 @@ public class ChangeOrderApprovalSignaturePageViewModel : NavigatingViewModel, IC
         //Only to know when the signature was cleared.
 
         IsApproveToolbarTextVisible = false;
+        _signatureContents = string.Empty;
 
         await Task.CompletedTask;
     }
