@@ -137,6 +137,7 @@ public sealed class ProjectFinancialsLandingPageViewModel : NavigatingViewModel,
         // Minus one marks that no contractor or project is selected.
         _projectFinancialsHelper.CurrentContractorId = -1;
         _projectFinancialsHelper.CurrentProjectId = -1;
+        _previousProjectId = -9999;
 
         PageTitle = string.Empty;
         PageSubTitle = string.Empty;
