@@ -296,7 +296,7 @@ public class ProjectFinancialsSummaryViewModel : NavigatingViewModel, IProjectFi
       // users always may. Every other user type is allowed, since the negation only fails for a
       // client on a project with a hidden budget.
       _isCurrentUserCanViewBudgetTab =
-        !(UserData.CurrentUserType != UserType.Client || !_financialsSummaryData.IsBudgetVisibleToClients) ||
+        !(UserData.CurrentUserType == UserType.Client && !_financialsSummaryData.IsBudgetVisibleToClients) ||
         UserData.CurrentUserType == UserType.Physical;
 
       await SetUIElementPropertiesAsync();
@@ -318,9 +318,9 @@ public class ProjectFinancialsSummaryViewModel : NavigatingViewModel, IProjectFi
     if (typeof(T) == typeof(IProjectFinancialsLandingPageViewModel) &&
         dataToReceive is LoadDataResponse response)
     {
-      // Success or Fail here means a load has started or finished on the landing page; any other
-      // response clears IsBusy and leaves the current figures in place.
-      IsBusy = response is LoadDataResponse.Success or LoadDataResponse.Fail;
+      // Success or Fail here means a load has finished on the landing page, which clears IsBusy and
+      // leaves the current figures in place; any other response means a load has started.
+      IsBusy = response is not (LoadDataResponse.Success or LoadDataResponse.Fail);
 
       if (!IsBusy)
       {
