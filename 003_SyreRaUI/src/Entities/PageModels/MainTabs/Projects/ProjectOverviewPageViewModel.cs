@@ -54,6 +54,7 @@ namespace SyreRa.UI.Entities.PageModels.MainTabs.Projects
         private readonly IProjectServiceRepository _projectClientService;
         private bool _isProjectCoverPhotoVisible;
         private bool _isProjectIdInMemory;
+        private bool _isNewProjectSelected;
         private bool _showMenuItemsView;
         private bool _showNoProjectsView;
         private bool _isSingleProjectClientUser;
@@ -348,7 +349,8 @@ namespace SyreRa.UI.Entities.PageModels.MainTabs.Projects
                         _financialsHelper.CurrentProjectId = ProjectBasicInfo.ProjectId;
                         // When the same project is reopened, IsNewProjectSelected is false, so the
                         // financial pages can keep their previous state.
-                        _financialsHelper.IsNewProjectSelected = !_isProjectIdInMemory;
+                        _financialsHelper.IsNewProjectSelected = _isNewProjectSelected;
+                        _isNewProjectSelected = false;
                         NavigationHelper.SendDataToModel<IProjectOverviewPageViewModel,
                                 IProjectFinancialsLandingPageViewModel>(
                             ProjectBasicInfo);
@@ -708,6 +710,8 @@ namespace SyreRa.UI.Entities.PageModels.MainTabs.Projects
             _isProjectIdInMemory = ProjectBasicInfo != null &&
                                    ProjectBasicInfo.ProjectId == projectOverviewDataTransferData
                                        .ProjectBasicInfo.ProjectId;
+
+            _isNewProjectSelected |= !_isProjectIdInMemory;
 
             ProjectBasicInfo = projectOverviewDataTransferData.ProjectBasicInfo;
             // A client counts as a single-project user only when the data transfer reports no
