@@ -105,7 +105,7 @@ public class ProjectsPageViewModel : NavigatingViewModel, IProjectsPageViewModel
 		_projectStatuses?.Clear();
 		_searchText = string.Empty;
 		_showNoProjectsScreen = _showNoMatchesFoundScreen = false;
-		_ungroupedProjects.Clear();
+		_ungroupedProjects?.Clear();
 
 		return Task.CompletedTask;
 	}
@@ -295,7 +295,7 @@ public class ProjectsPageViewModel : NavigatingViewModel, IProjectsPageViewModel
 		if (string.IsNullOrEmpty(SearchText))
 		{
 			ShowNoMatchesFoundScreen = false;
-			Projects.ReplaceRange(GetGroups(_ungroupedProjects));
+			Projects.ReplaceRange(GetGroups(_ungroupedProjects ?? new List<ProjectBasicInfo>()));
 			OnPropertyChanged(nameof(Projects));
 
 			return;
@@ -303,7 +303,7 @@ public class ProjectsPageViewModel : NavigatingViewModel, IProjectsPageViewModel
 
 		ShowNoMatchesFoundScreen = false;
 		// Matching is a case-insensitive substring test; projects with a null name never match.
-		List<ProjectBasicInfo> matchedProjects = _ungroupedProjects.Where(ProjectNameMatches).ToList();
+		List<ProjectBasicInfo> matchedProjects = (_ungroupedProjects ?? new List<ProjectBasicInfo>()).Where(ProjectNameMatches).ToList();
 		if (matchedProjects.IsEmpty())
 		{
 			// No match empties the list so the no-matches screen is shown instead of stale groups.
