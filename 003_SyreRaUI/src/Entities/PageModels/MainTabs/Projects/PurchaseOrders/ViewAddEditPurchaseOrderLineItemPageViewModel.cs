@@ -326,9 +326,10 @@ public class ViewAddEditPurchaseOrderLineItemPageViewModel : NavigatingViewModel
 	/// </summary>
 	private async Task ResetDataAsync()
 	{
-		// This assumes SelectedUnitType and VarianceCode are not null when the page data is
-		// cleared.
-		PageTitle = SelectedUnitType.Description = VarianceCode.Description = LineItemDescription = SelectedUnitType.Description = UserCurrencySymbol = string.Empty;
+		// SelectedUnitType and VarianceCode may still be null when the page data is cleared.
+		PageTitle = LineItemDescription = UserCurrencySymbol = string.Empty;
+		if (SelectedUnitType != null) SelectedUnitType.Description = string.Empty;
+		if (VarianceCode != null) VarianceCode.Description = string.Empty;
 		// Total is assigned first, and the Quantity and UnitPrice setters then recompute it as 0 ×
 		// 0.
 		Total = Quantity = UnitPrice = 0;
