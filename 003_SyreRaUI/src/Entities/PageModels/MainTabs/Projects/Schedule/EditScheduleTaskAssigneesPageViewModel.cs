@@ -73,7 +73,7 @@ namespace SyreRa.UI.Entities.PageModels.MainTabs.Projects.Schedule
         {
             AssignableUserList.Clear();
             _allAssignees.Clear();
-            _searchedAssigneesList.Clear();
+            _searchedAssigneesList?.Clear();
             SearchBarText = string.Empty;
             _selectedAssignees.Clear();
             return Task.CompletedTask;
