@@ -155,9 +155,9 @@ public class MediaLabelsPageViewModel : SyreRaSearchViewModel, IMediaLabelsPageV
 
     private void BuildLabelDisplayList()
     {
-        // The selection is rebuilt from the current search results only, so it replaces any labels
+        // The selection is rebuilt from the full label list, so it replaces any labels
         // added or removed in LabelSelectedAsync.
-        _selectedLabels = _searchedMediaLabelResults.Where(c => c.IsSelected).ToList();
+        _selectedLabels = _allMediaLabels.Where(c => c.IsSelected).ToList();
         
         // Labels are sorted by Description within each group, and groups are sorted by name in
         // descending order. "Labels" sorts above the empty group name, so the picked labels are
