@@ -663,6 +663,11 @@ namespace SyreRa.UI.Entities.PageModels.MainTabs.Projects.Shared
                         else
                             await DisplayMessage(validationModel.Title, validationModel.Content, GetTranslation("Ok"));
                     }
+                    else
+                    {
+                        await DisplayMessage(GetTranslation("Default_Error_Title"), GetTranslation("Default_Error_Body"));
+                        return;
+                    }
                 }
 
                 // Matches results back to local attachments by guid and copies over the photo
