@@ -86,6 +86,7 @@ public class TasksFilterPageViewModel : NavigatingViewModel, ITasksFilterPageVie
     protected override Task ClearModelData()
     {
         _taskAssigneeList?.Clear();
+        _taskAssigneeList = null;
 
         ShowErrorScreen = false;
         TaskItemsFilterDisplayList.Clear();
