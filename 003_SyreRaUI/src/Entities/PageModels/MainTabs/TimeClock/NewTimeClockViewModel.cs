@@ -352,7 +352,7 @@ public sealed class NewTimeClockViewModel : NavigatingViewModel, INewTimeClockVi
         base.HandleAppStatusChanged(statusConstants);
         // A reload after coming back online only happens if nothing has loaded yet. Data that is
         // already loaded is kept.
-        if (statusConstants is "Online" && Load.CanExecute(null) && _currentTimeClockData.IsNull())
+        if (statusConstants is "Online" && Load?.CanExecute(null) == true && _currentTimeClockData.IsNull())
         {
             Load.Execute(null);
         }
