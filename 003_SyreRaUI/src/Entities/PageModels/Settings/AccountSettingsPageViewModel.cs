@@ -128,9 +128,10 @@ public class AccountSettingsPageViewModel : SyreRaSearchViewModel, IAccountSetti
 			}
 
 			await SetAccountingSettingDisplayListAsync();
-			// This assigns _searchResults only; SelectableItems still holds the full list built
-			// above.
+			// This assigns _searchResults, which then replaces the full list built above in
+			// SelectableItems.
 			await FilterSettingsBySearchStringAsync(SearchBarText);
+			await SetupSelectableItemsForDisplay();
 
 			if (!SelectableItems.Any()) ShowNoMatchesFoundScreen = true;
 
