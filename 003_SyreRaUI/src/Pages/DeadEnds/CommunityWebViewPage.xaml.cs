@@ -19,7 +19,7 @@ public partial class CommunityWebViewPage
     /// </summary>
     protected override bool OnBackButtonPressed()
     {
-        WebViewControl.WebView.TryGoBack();
+        WebViewControl.WebView?.TryGoBack();
         if (WebViewControl.WebView != null && WebViewControl.WebView.CompletedInternalBack && !WebViewControl.WebView.NavigationFailed)
             return true;
 
