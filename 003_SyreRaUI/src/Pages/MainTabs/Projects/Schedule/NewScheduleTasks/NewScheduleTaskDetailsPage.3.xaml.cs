@@ -18,6 +18,7 @@ namespace SyreRa.UI.Pages.MainTabs.Projects.Schedule.NewScheduleTasks
         /// </summary>
         public NewScheduleTaskDetailsPage(INewScheduleTaskDetailsPageViewModel pageVM) : base(pageVM)
         {
+            InitializeComponent();
         }
     }
 }
