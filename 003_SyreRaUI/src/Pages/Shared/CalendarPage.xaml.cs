@@ -48,7 +48,7 @@ public partial class CalendarPage
 
    private void RegisterForMessages()
    {
-      WeakReferenceMessenger.Default.Register<CalendarDataReadyMessage>(this, (_, _) => Task.Run(ConstructCalendarAsync));
+      WeakReferenceMessenger.Default.Register<CalendarDataReadyMessage>(this, (_, _) => MainThread.BeginInvokeOnMainThread(() => ConstructCalendarAsync()));
       WeakReferenceMessenger.Default.Register<UpdateCalendarSpecialDatesMessage>(this, (_, _) =>
       {
          MainThread.BeginInvokeOnMainThread(() =>
