@@ -414,7 +414,7 @@ public class DataStorageServices : IDataStorageServices
 
     /// <summary>
     /// Async void: the caller does not wait for it, and exceptions other than CustomHttpException
-    /// are not caught here.
+    /// are logged without changing the document.
     /// </summary>
     private async void FetchAndStoreSync(DocumentBase documentBase)
     {
@@ -436,6 +436,10 @@ public class DataStorageServices : IDataStorageServices
                 documentBase.IsNewDataAvailableFromFetchSync = true;
                 DocumentsChangeStatus?.Invoke(this,documentBase);
             }
+        }
+        catch (Exception ex) when (ex is not CustomHttpException)
+        {
+            _analyticsService.LogException(exception: ex);
         }
         catch (CustomHttpException ex)
         {
