@@ -33,9 +33,9 @@ public static class SyreRaUrlConstants
         public const string ClientPhotosPickALabel = "shared/files.aspx?photo=1&projectoid={0}";
         public const string ClientPhotoListLabelName = "shared/files.aspx?photo=1&projectoid={0}";
         /// <summary>
-        /// Unlike the other shared routes, this path has no slash after "shared".
+        /// Like the other shared routes, this path has a slash after "shared".
         /// </summary>
-        public const string ClientPhotoFileName = "sharedshowPhoto.aspx?fileOID={0}&projectOID={1}";
+        public const string ClientPhotoFileName = "shared/showPhoto.aspx?fileOID={0}&projectOID={1}";
         public const string ClientSelectPhotos = "shared/uploadphoto.aspx?projectOID={0}";
         public const string ClientToDoListOpen = "shared/todolist.aspx?projectoid={0}";
         public const string ClientEditToDo = "shared/tododetail.aspx?id={0}&projectOID={1}";
