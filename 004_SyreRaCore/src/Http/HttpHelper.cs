@@ -224,7 +224,7 @@ namespace SyreRa.Core.Http
             if (userData.IsNull() && requiresAuth == true)
                 return default;
 
-            // -1 makes PostAsyncInternal rebuild the client with the 150-second timeout.
+            // -1 makes PostAsyncInternal use a client with the 150-second timeout.
             return await PostAsync<T>(request, relativeUrl, string.Empty, InfiniteTimeOutInSeconds);
         }
 
@@ -295,11 +295,12 @@ namespace SyreRa.Core.Http
             var userData = _userDataHelper.GetUserData();
 
             // HttpClient.Timeout cannot change after the first request, so a new timeout means a
-            // new client. For -1 the compare is against a -1 second span, which never matches the
-            // 150-second client, so every max-timeout call rebuilds it.
-            if (_client.Timeout != TimeSpan.FromSeconds(httpTimeOutSeconds))
+            // new client. For -1 the compare is against the 150-second span, so a client that
+            // already has it is kept.
+            var requestedTimeOut = httpTimeOutSeconds == InfiniteTimeOutInSeconds ? (_httpInfiniteTimeOutSpan) : TimeSpan.FromSeconds(httpTimeOutSeconds);
+            if (_client.Timeout != requestedTimeOut)
             {
-                _httpTimeOutTimeSpan = httpTimeOutSeconds == InfiniteTimeOutInSeconds ? (_httpInfiniteTimeOutSpan) : TimeSpan.FromSeconds(httpTimeOutSeconds);
+                _httpTimeOutTimeSpan = requestedTimeOut;
                 InitOrUpdateClient();
                 // Puts the token back, because the rebuilt client starts without it.
                 if (userData != null) UpdateHeaders(userData.ValidationToken);
