@@ -265,7 +265,7 @@ public class LiteDBProxy : ILocalDBProxy
             var bsonDocuments = collectionOfValuesAsDocument.FindAll();
             // Existing documents holding the key are removed first, so GetString always finds the
             // newest value.
-            var matchingDocuments = bsonDocuments.Where(i => i.Keys.Contains(valueKey));
+            var matchingDocuments = bsonDocuments.Where(i => i.Keys.Contains(valueKey)).ToList();
             foreach (var doc in matchingDocuments)
             {
                 var id = doc["_id"];
