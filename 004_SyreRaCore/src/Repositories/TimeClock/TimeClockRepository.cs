@@ -447,7 +447,7 @@ namespace SyreRa.Core.Repositories.TimeClock
 			await _dataStorageServices.Save("tc_006", "TimeClockQueueMessages", timeClockQueuedMessages);
 
 			// Remove per the new queue message list
-			entries = entries.Where(c => timeClockQueuedMessages.Any(x => x.EntryGUID == c.EntryGUID)).ToList();
+			entries = entries.Where(c => timeClockQueuedMessages.Any(x => x.EntryGUID == c.EntryGUID || x.TimeEntryGuidToSwitchFrom == c.EntryGUID)).ToList();
 			await _dataStorageServices.Save("tc_005", "OfflineTimeClockDayEntries", entries);
 
 			await UpdateTimeClockDataAndEntries(); // To refresh the UI, in case of page switch (to dashboard/time-entries page)
@@ -751,7 +751,7 @@ namespace SyreRa.Core.Repositories.TimeClock
 
 			TimeClockDayEntry? dayEntry = allEntries.EntryDayList.FirstOrDefault(c => c.EntryDate.Date.Equals(entryToDisplay.EntryDate.Value.Date));
 			// Create due to no entry or existing day list
-			if (dayEntry == null || dayEntry.EntryList?.Any() == false)
+			if (dayEntry == null)
 			{
 				TimeClockDayEntry newDayEntry = new TimeClockDayEntry
 				{
