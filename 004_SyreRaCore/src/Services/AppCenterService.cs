@@ -80,12 +80,14 @@ public class AppCenterService : IAnalyticsService
 			IsCrashReportingEnabled = await Crashes.IsEnabledAsync();
 
 			// Flags reflect the SDK state read back after Start; any feature still off is switched
-			// on, but the flags keep their earlier false value for this run.
+			// on and its flag is read back again.
 			if (IsAnalyticsEnabled && IsCrashReportingEnabled) return;
 
 			if (!IsAnalyticsEnabled) await Analytics.SetEnabledAsync(true);
+			IsAnalyticsEnabled = await Analytics.IsEnabledAsync();
 
 			if (!IsCrashReportingEnabled) await Crashes.SetEnabledAsync(true);
+			IsCrashReportingEnabled = await Crashes.IsEnabledAsync();
 		}
 		catch (Exception ex)
 		{
@@ -101,12 +103,14 @@ public class AppCenterService : IAnalyticsService
 	public async Task StopAnalyticsServiceAsync()
 	{
 		// Each flag is refreshed from the SDK before disabling, so after this call both flags
-		// describe the state before the stop.
+		// are false.
 		IsAnalyticsEnabled = await Analytics.IsEnabledAsync();
 		if (IsAnalyticsEnabled) await Analytics.SetEnabledAsync(false);
+		IsAnalyticsEnabled = false;
 
 		IsCrashReportingEnabled = await Crashes.IsEnabledAsync();
 		if (IsCrashReportingEnabled) await Crashes.SetEnabledAsync(false);
+		IsCrashReportingEnabled = false;
 	}
 
 	public void UpdateUserDimensions(IDictionary<string, string> dimensions)
