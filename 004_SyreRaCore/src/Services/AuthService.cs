@@ -228,7 +228,7 @@ public class AuthService : ServiceBase, IAuthService
 			// These values are read before ClearData and ClearPreferences and written back
 			// afterwards; the environment is kept only when the selector is visible, otherwise an
 			// empty string is stored.
-			var previousReg = _persistedDataHelper.GetObject("RegisteredMobileDevice", new MobileDeviceInformation(null, MobileDeviceType.Unknown));
+			var previousReg = _persistedDataHelper.GetObject<MobileDeviceInformation>("RegisteredMobileDevice", null);
 			var previousEnvironment = ClientConstants.IsEnvironmentSelectorVisible ? _persistedDataHelper.GetObject<string>("EnvironmentConfig", string.Empty) : string.Empty;
 
 			_persistedDataHelper.ClearData();
@@ -236,7 +236,7 @@ public class AuthService : ServiceBase, IAuthService
 
 			//Store our saved items again
 			_persistedDataHelper.PersistValue("LoginEmail", previousEmail);
-			_persistedDataHelper.PersistObject("RegisteredMobileDevice", previousReg);
+			if (!previousReg.IsNull()) _persistedDataHelper.PersistObject("RegisteredMobileDevice", previousReg);
 			_persistedDataHelper.PersistObject("EnvironmentConfig", previousEnvironment);
 
 			return true;
