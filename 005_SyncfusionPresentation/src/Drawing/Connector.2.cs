@@ -806,10 +806,9 @@ namespace Syncfusion.Presentation.Drawing
                             top1 = resultPointList[5].Y;
                             shape.ShapeGuide.Add("adj1", "val " + Helper.ToString((Int32)(100000 * (resultPointList[1].X - resultPointList[0].X) / width1)));
                             shape.ShapeGuide.Add("adj2", "val " + Helper.ToString((Int32)(100000 * (resultPointList[1].Y - resultPointList[2].Y) / height1)));
-                            // adj3 measures the second horizontal leg from point 2 to point 3, not
-                            // from point 0. So it is that leg's own length as a share of the
-                            // width.
-                            shape.ShapeGuide.Add("adj3", "val " + Helper.ToString((Int32)(100000 * (resultPointList[3].X - resultPointList[2].X) / width1)));
+                            // adj3 measures from point 0 to point 3, not along a single leg. So it
+                            // is a position within the box as a share of the width.
+                            shape.ShapeGuide.Add("adj3", "val " + Helper.ToString((Int32)(100000 * (resultPointList[3].X - resultPointList[0].X) / width1)));
                             rotation = 180 * 60000;
                             flipVertical = true;
                         }
@@ -819,7 +818,7 @@ namespace Syncfusion.Presentation.Drawing
                             top1 = resultPointList[5].Y;
                             shape.ShapeGuide.Add("adj1", "val " + Helper.ToString((Int32)(100000 * (resultPointList[0].X - resultPointList[1].X) / width1)));
                             shape.ShapeGuide.Add("adj2", "val " + Helper.ToString((Int32)(100000 * (resultPointList[1].Y - resultPointList[2].Y) / height1)));
-                            shape.ShapeGuide.Add("adj3", "val " + Helper.ToString((Int32)(100000 * (resultPointList[2].X - resultPointList[3].X) / width1)));
+                            shape.ShapeGuide.Add("adj3", "val " + Helper.ToString((Int32)(100000 * (resultPointList[0].X - resultPointList[3].X) / width1)));
                             flipVertical = true;
                             flipHorizontal = true;
                         }
@@ -829,7 +828,7 @@ namespace Syncfusion.Presentation.Drawing
                             top1 = resultPointList[0].Y;
                             shape.ShapeGuide.Add("adj1", "val " + Helper.ToString((Int32)(100000 * (resultPointList[1].X - resultPointList[0].X) / width1)));
                             shape.ShapeGuide.Add("adj2", "val " + Helper.ToString((Int32)(100000 * (resultPointList[2].Y - resultPointList[1].Y) / height1)));
-                            shape.ShapeGuide.Add("adj3", "val " + Helper.ToString((Int32)(100000 * (resultPointList[3].X - resultPointList[2].X) / width1)));
+                            shape.ShapeGuide.Add("adj3", "val " + Helper.ToString((Int32)(100000 * (resultPointList[3].X - resultPointList[0].X) / width1)));
                             rotation = 180 * 60000;
                             flipVertical = true;
                             flipHorizontal = true;
@@ -840,7 +839,7 @@ namespace Syncfusion.Presentation.Drawing
                             top1 = resultPointList[0].Y;
                             shape.ShapeGuide.Add("adj1", "val " + Helper.ToString((Int32)(100000 * (resultPointList[0].X - resultPointList[1].X) / width1)));
                             shape.ShapeGuide.Add("adj2", "val " + Helper.ToString((Int32)(100000 * (resultPointList[2].Y - resultPointList[1].Y) / height1)));
-                            shape.ShapeGuide.Add("adj3", "val " + Helper.ToString((Int32)(100000 * (resultPointList[2].X - resultPointList[3].X) / width1)));
+                            shape.ShapeGuide.Add("adj3", "val " + Helper.ToString((Int32)(100000 * (resultPointList[0].X - resultPointList[3].X) / width1)));
                             flipVertical = true;
                         }
                         else
