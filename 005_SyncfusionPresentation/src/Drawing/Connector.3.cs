@@ -276,11 +276,11 @@ namespace Syncfusion.Presentation.Drawing
                 marginIn = new Thickness(10.0);
                 if(startCorners.Right.X >= endCorners.Right.X)
                 {
-                    if(startPoint.Y < endCorners.Top.Y)
+                    if(startCorners.Bottom.Y < endPoint.Y)
                     {
                         noOfSeg = NoOfSeg.Three;
                     }
-                    else if(startPoint.Y > endCorners.Bottom.Y + marginIn.Bottom && startCorners.Top.Y > endCorners.Bottom.Y)
+                    else if(startCorners.Top.Y > endPoint.Y)
                     {
                         noOfSeg = NoOfSeg.Three;
                     }
@@ -297,11 +297,11 @@ namespace Syncfusion.Presentation.Drawing
                         noOfSeg = NoOfSeg.Three;
                     }
                 }
-                else if(startCorners.Bottom.Y < endPoint.Y)
+                else if(startPoint.Y < endCorners.Top.Y)
                 {
                     noOfSeg = NoOfSeg.Three;
                 }
-                else if(startCorners.Top.Y > endPoint.Y)
+                else if(startPoint.Y > endCorners.Bottom.Y + marginIn.Bottom && startCorners.Top.Y > endCorners.Bottom.Y)
                 {
                     noOfSeg = NoOfSeg.Three;
                 }
