@@ -43,7 +43,7 @@ namespace Syncfusion.Presentation.SmartArtImplementation
                 //retrieve second shape data
                 tempNode = (SmartArtNode)currentNode.ChildNodes[1];
                 if (tempNode.TextBody.Paragraphs.Count > 0)
-                    (shape.TextBody.Paragraphs as Paragraphs).Add(tempNode.TextBody.Paragraphs[1]);
+                    (shape.TextBody.Paragraphs as Paragraphs).Add(tempNode.TextBody.Paragraphs[0]);
                 else
                     (shape.TextBody.Paragraphs as Paragraphs).Add(tempNode.TextBody.Paragraphs.Add());
                 (shape.TextBody.Paragraphs[1] as Paragraph).NodeId = tempNode.Id;
@@ -511,6 +511,7 @@ namespace Syncfusion.Presentation.SmartArtImplementation
                     list1.PathElements.Add(1);
                     list1.PathElements.Add(309562);
                     list1.PathElements.Add(1160859);
+                    shape.Path2DList.Add(list1);
                 }
             }
             else
