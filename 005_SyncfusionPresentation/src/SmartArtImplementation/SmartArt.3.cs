@@ -932,7 +932,7 @@ namespace Syncfusion.Presentation.SmartArtImplementation
             SetDefaultPropertiesForCounterBalanceArrows(null, AutoShapeType.UpArrow, 4714239, 2980266, 2438400, 2167466, 0, smartArt);
 
             //Sets rectangle in left at up
-            SetDefaultPropertiesForCounterBalanceArrows(smartArt._nodeCollection[0], AutoShapeType.Rectangle, 4307840, 0, 2600960, 0, 0, smartArt);
+            SetDefaultPropertiesForCounterBalanceArrows(smartArt._nodeCollection[0], AutoShapeType.Rectangle, 4307840, 0, 2600960, 2275840, 0, smartArt);
 
             //Sets rectangle in right at down
             SetDefaultPropertiesForCounterBalanceArrows(smartArt._nodeCollection[1], AutoShapeType.Rectangle, 1219200, 3142826, 2600960, 2275840, 0, smartArt);
