@@ -178,7 +178,7 @@ namespace Syncfusion.Presentation.SmartArtImplementation
         /// <summary>
         /// Alternates node ovals with arrow connectors in the order node 0, arrow, node 1, arrow,
         /// and so on through node 4. A connector passes null as its node. Rotations use DrawingML
-        /// units of 60000ths of a degree, so 2160000 is 36°, 6480000 is 108°, 1080000 is 18°,
+        /// units of 60000ths of a degree, so 2160000 is 36°, 6480000 is 108°, 10800000 is 180°,
         /// 15120000 is 252° and 19440000 is 324°. Each arrow points along the ring toward the next
         /// oval. It needs at least five nodes.
         /// </summary>
@@ -193,7 +193,7 @@ namespace Syncfusion.Presentation.SmartArtImplementation
             SetDefaultPropertiesForBasicCycle(smartArt._nodeCollection[1], AutoShapeType.Oval, 5235001, 1445310, 1635124, 1635124, 0, smartArt);
             SetDefaultPropertiesForBasicCycle(null, AutoShapeType.RightArrow, 5458534, 3144055, 436123, 551854, 6480000, smartArt);
             SetDefaultPropertiesForBasicCycle(smartArt._nodeCollection[2], AutoShapeType.Oval, 4475437, 3783007, 1635124, 1635124, 0, smartArt);
-            SetDefaultPropertiesForBasicCycle(null, AutoShapeType.RightArrow, 3858281, 4324642, 436123, 551854, 1080000, smartArt);
+            SetDefaultPropertiesForBasicCycle(null, AutoShapeType.RightArrow, 3858281, 4324642, 436123, 551854, 10800000, smartArt);
             SetDefaultPropertiesForBasicCycle(smartArt._nodeCollection[3], AutoShapeType.Oval, 2017437, 3783007, 1635124, 1635124, 0, smartArt);
             SetDefaultPropertiesForBasicCycle(null, AutoShapeType.RightArrow, 2240970, 3167533, 436123, 551854, 15120000, smartArt);
             SetDefaultPropertiesForBasicCycle(smartArt._nodeCollection[4], AutoShapeType.Oval, 1257873, 1445310, 1635124, 1635124, 0, smartArt);
