@@ -663,10 +663,17 @@ namespace Syncfusion.Presentation.SmartArtImplementation
                     }
                     (smartartshapedistributed.TextBody.Paragraphs[1] as RichText.Paragraph).NodeId = childNode1.Id;
 
-                    // The second child always gets a new paragraph added, even if it already has
-                    // some. The new one is linked at index 2.
+                    // The second child gets a new paragraph only when it has none. Its paragraph
+                    // is linked at index 2.
                     SmartArtNode childNode2 = (SmartArtNode)smartartnodedistributed.ChildNodes[1];
-                    ((RichText.Paragraphs)smartartshapedistributed.TextBody.Paragraphs).Add(childNode2.TextBody.Paragraphs.Add());
+                    if(childNode2.TextBody.Paragraphs.Count == 0)
+                    {
+                        ((RichText.Paragraphs)smartartshapedistributed.TextBody.Paragraphs).Add(childNode2.TextBody.Paragraphs.Add());
+                    }
+                    else
+                    {
+                        ((RichText.Paragraphs)smartartshapedistributed.TextBody.Paragraphs).Add(childNode2.TextBody.Paragraphs[0]);
+                    }
                     (smartartshapedistributed.TextBody.Paragraphs[2] as RichText.Paragraph).NodeId = childNode2.Id;
                 }
                 else
