@@ -122,10 +122,9 @@ namespace Syncfusion.Presentation.SmartArtImplementation
                     ((Paragraphs)s.TextBody.Paragraphs).Add(v.TextBody.Paragraphs[0]);
                 }
 
-                (s.TextBody.Paragraphs[1] as Paragraph).NodeId = t;
-                // The second child's paragraph takes that child's own id, while the first child's
-                // paragraph above was stamped with the parent's id, so the two child paragraphs
-                // end up mapped differently.
+                (s.TextBody.Paragraphs[1] as Paragraph).NodeId = v.Id;
+                // The second child's paragraph takes that child's own id, as the first child's
+                // paragraph above does.
                 v = (SmartArtNode)u.ChildNodes[1];
                 if (v.TextBody.Paragraphs.Count == 0)
                 {
@@ -446,12 +445,11 @@ namespace Syncfusion.Presentation.SmartArtImplementation
 
                     (t.TextBody.Paragraphs[0] as Paragraph).NodeId = u;
                     y = (SmartArtNode)x.ChildNodes[1];
-                    // Unlike the other text lookups here, a non-empty child takes its second
-                    // paragraph, not its first; a child holding exactly one paragraph passes this
-                    // test and the indexer then throws.
+                    // As with the other text lookups here, a non-empty child takes its first
+                    // paragraph.
                     if (y.TextBody.Paragraphs.Count > 0)
                     {
-                        ((Paragraphs)t.TextBody.Paragraphs).Add(y.TextBody.Paragraphs[1]);
+                        ((Paragraphs)t.TextBody.Paragraphs).Add(y.TextBody.Paragraphs[0]);
                     }
                     else
                     {
@@ -645,11 +643,11 @@ namespace Syncfusion.Presentation.SmartArtImplementation
 
                 (t.TextBody.Paragraphs[0] as Paragraph).NodeId = u;
                 SmartArtNode x = (SmartArtNode)w.ChildNodes[0];
-                // Same pattern as the block list: any non-empty first child yields its second
-                // paragraph, so a child with exactly one paragraph fails on the indexer.
+                // Same pattern as the block list: any non-empty first child yields its first
+                // paragraph.
                 if (x.TextBody.Paragraphs.Count > 0)
                 {
-                    ((Paragraphs)t.TextBody.Paragraphs).Add(x.TextBody.Paragraphs[1]);
+                    ((Paragraphs)t.TextBody.Paragraphs).Add(x.TextBody.Paragraphs[0]);
                 }
                 else
                 {
@@ -658,11 +656,10 @@ namespace Syncfusion.Presentation.SmartArtImplementation
 
                 (t.TextBody.Paragraphs[1] as Paragraph).NodeId = x.Id;
                 x = (SmartArtNode)w.ChildNodes[1];
-                // The test requires at least two paragraphs but the indexer reads the third, so a
-                // second child holding exactly two paragraphs throws here.
-                if (x.TextBody.Paragraphs.Count > 1)
+                // A non-empty second child yields its first paragraph.
+                if (x.TextBody.Paragraphs.Count > 0)
                 {
-                    ((Paragraphs)t.TextBody.Paragraphs).Add(x.TextBody.Paragraphs[2]);
+                    ((Paragraphs)t.TextBody.Paragraphs).Add(x.TextBody.Paragraphs[0]);
                 }
                 else
                 {
