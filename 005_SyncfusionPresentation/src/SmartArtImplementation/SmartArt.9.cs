@@ -684,7 +684,7 @@ namespace Syncfusion.Presentation.SmartArtImplementation
 
                         if (stemp2.TextBody.Paragraphs.Count > 0)
                         {
-                            ((Syncfusion.Presentation.RichText.Paragraphs)sshape.TextBody.Paragraphs).Add(stemp2.TextBody.Paragraphs[1]);
+                            ((Syncfusion.Presentation.RichText.Paragraphs)sshape.TextBody.Paragraphs).Add(stemp2.TextBody.Paragraphs[0]);
                         }
                         else
                         {
