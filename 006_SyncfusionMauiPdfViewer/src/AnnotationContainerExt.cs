@@ -733,7 +733,7 @@ namespace Syncfusion.Maui.PdfViewer
                 {
                     // The UI points are calculated based on PDFPageSize / ImageSize ratio.
                     List<List<float>> inkPointsCollection = new List<List<float>>();
-                    foreach (var inkPoints in inkAnnotation.PointsCollection)
+                    foreach (var inkPoints in inkAnnotation.PointsCollection ?? new List<List<float>>())
                     {
                         List<float> points = new List<float>();
                         for (int i = 0; i < inkPoints.Count; i++)
@@ -782,7 +782,7 @@ namespace Syncfusion.Maui.PdfViewer
                     var points = new List<PointF>();
                     if (annotationView is ShapeDrawableView shapeDrawView && shapeDrawView.PolylinePoints!=null)
                     {
-                        for (int i = 0; i < shapeDrawView.PolylinePoints.Count; i++)
+                        for (int i = 0; i < polylineAnnotation.Points.Count; i++)
                             points.Add(new PointF((polylineAnnotation.Points[i].X) * factor, (polylineAnnotation.Points[i].Y) * factor));
                         shapeDrawView.PolylinePoints = points;
                     }
@@ -800,7 +800,7 @@ namespace Syncfusion.Maui.PdfViewer
                         var points = new List<PointF>();
                         if (annotationView is ShapeDrawableView shapeDrawView && shapeDrawView.PolylinePoints != null)
                         {
-                            for (int i = 0; i < shapeDrawView.PolylinePoints.Count; i++)
+                            for (int i = 0; i < polygonAnnotation.Points.Count; i++)
                                 points.Add(new PointF((polygonAnnotation.Points[i].X) * factor, (polygonAnnotation.Points[i].Y) * factor));
                             shapeDrawView.PolylinePoints = points;
                         }
