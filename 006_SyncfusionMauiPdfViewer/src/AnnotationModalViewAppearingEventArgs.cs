@@ -16,9 +16,13 @@ namespace Syncfusion.Maui.PdfViewer
         /// <param name="e">Returns type of <see cref="Annotation"/>.</param>
         internal AnnotationModalViewAppearingEventArgs(Annotation e)
         {
-            // The annotation is kept only in a private field, and this type exposes no member that
-            // returns it.
+            // The annotation is kept in a private field and exposed through the Annotation property.
             this.annotation = e;
         }
+
+        /// <summary>
+        /// Gets the annotation for which the modal view is appearing.
+        /// </summary>
+        public Annotation Annotation => annotation;
     }
 }
