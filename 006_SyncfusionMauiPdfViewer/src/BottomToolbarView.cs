@@ -679,10 +679,10 @@ namespace Syncfusion.Maui.PdfViewer
                     await screenshot.CopyToAsync(ms, ScreenshotFormat.Png, 100);
                     ms.Position = 0;
                     stampImage.ImageStream = ms;
-                    // A second stream is opened here. It is shared by the image source lambda and
-                    // StampImageStream, so both read from one stream.
+                    // A second stream is opened here for StampImageStream. The image source opens
+                    // its own stream each time it loads.
                     var streamFromScreenshot = await screenshot.OpenReadAsync(ScreenshotFormat.Png, 100);
-                    stampImage.Source = ImageSource.FromStream(() => streamFromScreenshot);
+                    stampImage.Source = ImageSource.FromStream(ct => screenshot.OpenReadAsync(ScreenshotFormat.Png, 100));
                     stampImage.HeightRequest = 50;
                     stampImage.Aspect = Aspect.AspectFit;
                     stampImage.Margin = new Thickness(5);
@@ -736,12 +736,14 @@ namespace Syncfusion.Maui.PdfViewer
                 {
                     pdfViewer.ToolbarGridView.Children.Remove(ScrollableToolbar);
                     // Row 2 of the toolbar grid holds the bottom toolbar. Hiding the toolbar
-                    // collapses the row to zero height. Showing it restores 64 but does not re-add
-                    // the removed toolbar child.
+                    // collapses the row to zero height. Showing it restores 64 and re-adds the
+                    // removed toolbar child.
                     pdfViewer.ToolbarGridView.RowDefinitions[2].Height = new GridLength(0.0);
                 }
                 else
                 {
+                    if (ScrollableToolbar != null && !pdfViewer.ToolbarGridView.Children.Contains(ScrollableToolbar))
+                        pdfViewer.ToolbarGridView.Children.Add(ScrollableToolbar);
                     pdfViewer.ToolbarGridView.RowDefinitions[2].Height = new GridLength(64.0);
                 }
             }
