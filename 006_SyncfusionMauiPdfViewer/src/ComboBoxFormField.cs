@@ -119,9 +119,9 @@ namespace Syncfusion.Maui.PdfViewer
         internal override void Reset()
         {
             base.Reset();
-            // Reset picks the first option, not an empty selection. It expects Items to hold at
-            // least one entry.
-            this.SelectedItem = this.Items[0];
+            // Reset picks the first option, not an empty selection. When Items is empty, the
+            // selection is cleared.
+            this.SelectedItem = this.Items.Count > 0 ? this.Items[0] : string.Empty;
         }
 
         /// <summary>
