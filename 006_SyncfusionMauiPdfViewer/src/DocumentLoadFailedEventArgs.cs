@@ -33,7 +33,7 @@ namespace Syncfusion.Maui.PdfViewer
         /// <summary>
         /// Gets a value indicating whether the <see cref="DocumentLoadFailedEventArgs"/> has been handled.
         /// </summary>
-        public bool Handled => this.handled;
+        public bool Handled { get => this.handled; set => this.handled = value; }
         
         /// <summary>
         /// Stores the data of the event args.
