@@ -17,9 +17,13 @@ namespace Syncfusion.Maui.PdfViewer
         public string? Uri { get; internal set; }
 
         /// <summary>
-        /// Gets a value indicating whether the <see cref="HyperlinkClickedEventArgs"/> has been handled.
+        /// Gets or sets a value indicating whether the <see cref="HyperlinkClickedEventArgs"/> has been handled.
         /// </summary>
-        public bool Handled => this.handled;
+        public bool Handled
+        {
+            get => this.handled;
+            set => this.handled = value;
+        }
 
         /// <summary>
         /// Initializes a new instance of the <see cref="HyperlinkClickedEventArgs"/> class with the specified uri.
@@ -27,8 +31,8 @@ namespace Syncfusion.Maui.PdfViewer
         /// <param name="uri">Returns type of string.</param>
         internal HyperlinkClickedEventArgs(string uri)
         {
-            // The Uri is stored as given; Handled starts false and this type exposes no public way
-            // to set it.
+            // The Uri is stored as given; Handled starts false and may be set by the application
+            // to prevent the default navigation.
             this.Uri = uri;
         }
     }
