@@ -153,13 +153,9 @@ namespace Syncfusion.Maui.PdfViewer
                         this.InitialBounds = this.BoundingBox;
                         // Only the outer list is copied. The inner stroke lists are shared with
                         // pointsCollection.
-                        this.initialPoints = new List<List<float>>(this.pointsCollection!);
-                        // The changed event is raised only when the previous collection had
-                        // strokes. The changing event has already been raised either way.
-                        if (oldValue!.Count != 0)
-                        {
-                            OnPropertyChanged(nameof(this.PointsCollection), oldValue, this.pointsCollection);
-                        }
+                        this.initialPoints = this.pointsCollection != null ? new List<List<float>>(this.pointsCollection) : null;
+                        // The changed event follows the changing event that has already been raised.
+                        OnPropertyChanged(nameof(this.PointsCollection), oldValue, this.pointsCollection);
                     }
                 }
             }
@@ -262,6 +258,11 @@ namespace Syncfusion.Maui.PdfViewer
         {
             // Bounds are computed only when at least one stroke has a value. Otherwise the current
             // BoundingBox is kept unchanged.
+            if (this.pointsCollection == null)
+            {
+                return BoundingBox;
+            }
+
             var validLists = this.pointsCollection!.Where(list => list != null && list.Count >= 1);
 
             if (this.pointsCollection!.Count > 0 && validLists.Any())
