@@ -176,8 +176,9 @@ namespace Syncfusion.Maui.PdfViewer
         {
             base.Reset();
             var defaultData = new ObservableCollection<string>();
-            // The default is the first item; this throws when Items is empty.
-            defaultData.Add(Items[0]);
+            // The default is the first item, or no selection when Items is empty.
+            if (Items.Count > 0)
+                defaultData.Add(Items[0]);
             // Setting the property rather than the field gives a change event and skips read only
             // fields.
             SelectedItems = defaultData;
