@@ -522,6 +522,7 @@ namespace Syncfusion.Maui.PdfViewer
             if (this.LoadedDocument != null)
                 this.annotationsLoader?.LoadFormFields(this.LoadedDocument);
 
+            lock (m_formfieldLock)
             if (this.RenderingLoadedDocument != null && this.RenderingLoadedDocument.Form != null)
             {
                 List<Syncfusion.Pdf.Parsing.PdfLoadedField> fields = new List<Syncfusion.Pdf.Parsing.PdfLoadedField>();
@@ -647,7 +648,7 @@ namespace Syncfusion.Maui.PdfViewer
                             }
                             else if (height < MaxPageWidth)
                             {
-                                leftPadding = (MaxPageWidth - width) / 2;
+                                leftPadding = (MaxPageWidth - height) / 2;
                             }
 
                             PagesBoundsInfo.Add(i, new Rect(leftPadding, m_totalDocumentHeight, height, width));
@@ -685,6 +686,7 @@ namespace Syncfusion.Maui.PdfViewer
                             m_totalDocumentHeight += height;
                         }
 
+                        lock (m_formfieldLock)
                         if (this.RenderingLoadedDocument != null)
                         {
                             var flattenedPage = this.RenderingLoadedDocument.Pages[i];
@@ -721,7 +723,7 @@ namespace Syncfusion.Maui.PdfViewer
                     bounds.Y *= MaxPageSizeMultiplier;
                     bounds.Width *= MaxPageSizeMultiplier;
                     bounds.Height *= MaxPageSizeMultiplier;
-                    bounds.X = (this.MaxPageWidth - value.Value.Width) / 2;
+                    bounds.X = (this.MaxPageWidth - bounds.Width) / 2;
                     this.PagesBoundsInfo[value.Key] = bounds;
                 }
                 m_totalDocumentHeight /= PageSizeMultiplier;
