@@ -123,8 +123,8 @@ namespace Syncfusion.Maui.PdfViewer
         internal override void Reset()
         {
             base.Reset();
-            // The first item becomes the default; this throws when the group has no items.
-            SelectedItem = Items[0];
+            // Resetting clears the selection, so no item is selected.
+            SelectedItem = string.Empty;
         }
         #endregion
 
