@@ -11,6 +11,7 @@ namespace Syncfusion.Maui.PdfViewer
 
 		public Color? FillColor
 		{
+			get => fillColor;
 			set
 			{
 				// Raising the event only on a real change keeps bindings from updating for
@@ -25,6 +26,7 @@ namespace Syncfusion.Maui.PdfViewer
 
 		public Color? Color
 		{
+			get => color;
 			set
 			{
 				if (color != value)
