@@ -323,7 +323,7 @@ namespace Syncfusion.Maui.PdfViewer
                                 ScrollView.IsScrolling = true;
                             if (m_viewportManager is not null)
                             {
-                                var pageNumber = ConversionUtil.GetPageNumberFromClientPoint(touchPoint, m_viewportManager);
+                                var pageNumber = this.PageLayoutMode == PageLayoutMode.Single ? PageNumber : ConversionUtil.GetPageNumberFromClientPoint(touchPoint, m_viewportManager);
                                 // Every ink annotation on the touched page is copied into
                                 // BackUpAnnotations on each press, before any points are erased,
                                 // so the strokes as they were when erasing started can be
