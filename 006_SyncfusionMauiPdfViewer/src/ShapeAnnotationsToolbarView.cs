@@ -768,9 +768,9 @@ namespace Syncfusion.Maui.PdfViewer
 		{
 			if (this.OverlayToolbar != null)
 			{
-				// The overlay is hidden for both values of isVisible. Only a false value also
+				// The overlay's visibility follows isVisible. Only a false value also
 				// removes it from the toolbar grid.
-				this.OverlayToolbar.IsVisible= false;
+				this.OverlayToolbar.IsVisible= isVisible;
 			}
 			if (this.pdfViewer?.ToolbarGridView != null)
 			{
