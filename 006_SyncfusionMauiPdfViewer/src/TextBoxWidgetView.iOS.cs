@@ -33,7 +33,8 @@ namespace Syncfusion.Maui.PdfViewer
         {
             base.OnSizeAllocated(width, height);
             Padding = Widget.BorderWidth * AnnotationConstants.PageSizeMultiplier;
-            Initialize();
+            if (textInputView == null)
+                Initialize();
         }
 
         internal override void OnFieldPropertyChanged(string propertyName)
