@@ -40,7 +40,7 @@ namespace Syncfusion.Maui.PdfViewer
             set
             {
                 // Read-only fields ignore assignments and raise no change notification, so Reset
-                // and UpdateImportedValue leave a read-only field's text as it was.
+                // leaves a read-only field's text as it was.
                 if (text != value && !ReadOnly)
                 {
                     var oldValue = text;
@@ -165,8 +165,13 @@ namespace Syncfusion.Maui.PdfViewer
         internal override void UpdateImportedValue()
         {
             base.UpdateImportedValue();
-            if (this.LoadedField is PdfLoadedTextBoxField field)
-                Text = field.Text;
+            if (this.LoadedField is PdfLoadedTextBoxField field && text != field.Text)
+            {
+                var oldValue = text;
+                text = field.Text;
+                IntermediateText = field.Text;
+                this.OnPropertyChanged(nameof(Text), oldValue, text);
+            }
         }
 
         /// <summary>
