@@ -452,23 +452,20 @@ namespace Syncfusion.Maui.PdfViewer
         /// <param name="pageNumber">Page number</param>
         internal async void StoreTextAsync(int pageNumber)
         {
-            await Task.Run(() =>
+            if (this.documentManager != null)
             {
-                if (this.documentManager != null)
+                if (!pageText.ContainsKey(pageNumber))
                 {
-                    if (!pageText.ContainsKey(pageNumber))
-                    {
-                        TextLineCollection? tl = null;
-                        PdfLoadedDocument document = this.documentManager.LoadedDocument;
-                        // A null placeholder is added before extraction so repeated calls for the
-                        // same page skip it. Selection methods return early while the value is
-                        // still null.
-                        pageText.Add(pageNumber, tl);
-                        document?.Pages[pageNumber - 1].ExtractText(out tl);
-                        pageText[pageNumber] = tl;
-                    }
+                    TextLineCollection? tl = null;
+                    PdfLoadedDocument document = this.documentManager.LoadedDocument;
+                    // A null placeholder is added before extraction so repeated calls for the
+                    // same page skip it. Selection methods return early while the value is
+                    // still null.
+                    pageText.Add(pageNumber, tl);
+                    await Task.Run(() => document?.Pages[pageNumber - 1].ExtractText(out tl));
+                    pageText[pageNumber] = tl;
                 }
-            });
+            }
         }
         #endregion
 
