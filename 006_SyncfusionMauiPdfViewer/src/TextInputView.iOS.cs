@@ -251,6 +251,16 @@ namespace Syncfusion.Maui.PdfViewer
             }
         }
 
+        /// <summary>
+        /// Removes the layout listener registered through the previous handler before it is
+        /// replaced or detached.
+        /// </summary>
+        protected override void OnHandlerChanging(HandlerChangingEventArgs args)
+        {
+            ClearListeners();
+            base.OnHandlerChanging(args);
+        }
+
         void ClearListeners()
         {
             // Only removes the listener if a handler is still attached, because the activity is
