@@ -42,12 +42,12 @@ namespace Syncfusion.Maui.Scheduler
         /// </summary>
         public DragDropSettings() 
         {
-            // A transparent text colour keeps the indicator text invisible until a theme or caller
+            // A visible default text colour keeps the indicator text readable until a theme or caller
             // sets a colour.
             timeIndicatorStyle = new SchedulerTextStyle()
             {
                 FontSize = 10,
-                TextColor = Colors.Transparent,
+                TextColor = Colors.Black,
             };
         }
 
