@@ -66,8 +66,8 @@ namespace Syncfusion.Maui.Scheduler
         /// <param name="isInteractionEnabled">interaction value.</param>
         internal void UpdateHeaderLayoutInteraction(bool isInteractionEnabled)
         {
-            // Enabled is the inverse of the argument, so true disables the header.
-            this.IsEnabled = !isInteractionEnabled;
+            // Enabled follows the argument, so true enables the header.
+            this.IsEnabled = isInteractionEnabled;
             navigationArrows?.UpdateHeaderArrowInteraction(isInteractionEnabled);
             headerPopUpView?.UpdateHeaderPopUpViewInteraction(isInteractionEnabled);
             headerAllowedResponsiveView?.UpdateAllowedViewLayoutInteraction(isInteractionEnabled);
