@@ -76,17 +76,16 @@ namespace Syncfusion.Maui.Scheduler
         /// <returns>The header layout width.</returns>
         internal double GetHeaderLayoutWidth()
         {
-            if (headerAllowedResponsiveView == null || headerTextLabel == null || headerPopUpView == null)
+            if (headerAllowedResponsiveView == null || headerTextLabel == null)
             {
-                // Returns 0 unless the label, the pop-up and the responsive view all exist, which
-                // also holds when the date picker is off or a template is used.
+                // Returns 0 unless the label and the responsive view exist.
                 return 0;
             }
 
             double weekNumberWidth = weekNumberView == null ? 0 : weekNumberView.DesiredSize.Width;
             // 70 is the two 35-wide arrow slots used in the layout.
             double arrowsWidth = ShowNavigationArrows ? 70 + SchedulerViewHelper.GetHeaderArrowBeforePadding() : 0;
-            double headerTextWidth = CanShowDatePickerButton() ? headerPopUpView.HeaderLabelViewWidth() : headerTextLabel.DesiredSize.Width;
+            double headerTextWidth = CanShowDatePickerButton() && headerPopUpView != null ? headerPopUpView.HeaderLabelViewWidth() : headerTextLabel.DesiredSize.Width;
             return arrowsWidth + headerTextWidth + weekNumberWidth;
         }
 
