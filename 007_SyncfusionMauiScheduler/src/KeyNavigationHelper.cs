@@ -354,7 +354,7 @@ namespace Syncfusion.Maui.Scheduler
                 // This walks forward one view at a time until the view start passes the latest
                 // known appointment start. An open-ended recurrence pushes that bound to
                 // MaximumDateTime, so this loop can take many views before it ends.
-                while (nextVisibleDates[0] < appEndDate)
+                while (nextVisibleDates[0] <= appEndDate)
                 {
                     var appointmentsInNextDates = GetKeyNavigationOrderedAppointments(scheduler.GetVisibleAppointments(nextVisibleDates), scheduler.View == SchedulerView.Month);
 
