@@ -169,7 +169,7 @@ namespace Syncfusion.Maui.Scheduler
 
             // Changed occurrences of the same series no longer appear in the rule expansion, so
             // their dates are added back to act as neighbours too.
-            var mergedExceptedAppointments = appointments?.Where(x => x.Type == SchedulerAppointmentType.ChangedOccurrence && (x.RecurrenceId == parentAppointmentId)).ToList();
+            var mergedExceptedAppointments = appointments?.Where(x => x.Type == SchedulerAppointmentType.ChangedOccurrence && object.Equals(x.RecurrenceId, parentAppointmentId)).ToList();
 
             if (mergedExceptedAppointments != null)
             {
@@ -780,9 +780,9 @@ namespace Syncfusion.Maui.Scheduler
                 {
                     if (item.RecurrenceId != null)
                     {
-                        // Parents are matched by reference equality on the Id objects, so boxed or
-                        // non-identical Id values will not match.
-                        var parentAppointment = appointments.Find(x => x.Id == item.RecurrenceId);
+                        // Parents are matched by value equality on the Id objects, so boxed Id
+                        // values match.
+                        var parentAppointment = appointments.Find(x => object.Equals(x.Id, item.RecurrenceId));
                         if (parentAppointment != null)
                         {
                             if (AppointmentHelper.IsReminderDismissed(item, parentAppointment, FirstDayOfWeek))
