@@ -10,8 +10,7 @@ namespace Syncfusion.Maui.Scheduler
     public class SchedulerMonthCellDetails
     {
         /// <summary>
-        /// The internal properties are write-only, so these values are set by the scheduler and are
-        /// not read back through them.
+        /// These values are set by the scheduler and are read back through the public properties.
         /// </summary>
         private DateTime dateTime;
         private bool isLeadingOrTrailingDate;
@@ -20,9 +19,9 @@ namespace Syncfusion.Maui.Scheduler
         /// </summary>
         private System.Collections.ObjectModel.ReadOnlyCollection<SchedulerAppointment>? appointments;
 
-        internal DateTime DateTime { set => dateTime = value; }
-        internal bool IsLeadingOrTrailingDate { set => isLeadingOrTrailingDate = value; }
+        public DateTime DateTime { get => dateTime; internal set => dateTime = value; }
+        public bool IsLeadingOrTrailingDate { get => isLeadingOrTrailingDate; internal set => isLeadingOrTrailingDate = value; }
 
-        internal System.Collections.ObjectModel.ReadOnlyCollection<SchedulerAppointment>? Appointments { set => appointments = value; }
+        public System.Collections.ObjectModel.ReadOnlyCollection<SchedulerAppointment>? Appointments { get => appointments; internal set => appointments = value; }
     }
 }
