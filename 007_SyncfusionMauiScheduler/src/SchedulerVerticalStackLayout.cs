@@ -46,6 +46,11 @@ namespace Syncfusion.Maui.Scheduler
         private bool isViewLayoutTapped;
 
         /// <summary>
+        /// Represents whether the current key press was already handled on preview key-down.
+        /// </summary>
+        private bool isPreviewKeyDownProcessed;
+
+        /// <summary>
         /// Initializes a new instance of the <see cref="SchedulerVerticalStackLayout"/> class.
         /// </summary>
         /// <param name="height">Height of a header</param>
@@ -82,7 +87,7 @@ namespace Syncfusion.Maui.Scheduler
         /// <param name="e">Event arguments</param>
         void IKeyboardListener.OnKeyUp(KeyEventArgs e)
         {
-
+            isPreviewKeyDownProcessed = false;
         }
 
         /// <summary>
@@ -91,8 +96,14 @@ namespace Syncfusion.Maui.Scheduler
         /// <param name="e">Event arguments</param>
         void IKeyboardListener.OnKeyDown(KeyEventArgs e)
         {
-            // Key-down and preview key-down both go to the same handler, so a key that raises both
-            // events is processed twice.
+            // Key-down and preview key-down both go to the same handler, so a key already handled
+            // on preview key-down is skipped here.
+            if (isPreviewKeyDownProcessed)
+            {
+                isPreviewKeyDownProcessed = false;
+                return;
+            }
+
             schedulerViewInfo.ProcessKeyDown(e);
         }
 
@@ -102,6 +113,7 @@ namespace Syncfusion.Maui.Scheduler
         /// <param name="e">Event arguments</param>
         void IKeyboardListener.OnPreviewKeyDown(KeyEventArgs e)
         {
+            isPreviewKeyDownProcessed = true;
             schedulerViewInfo.ProcessKeyDown(e);
         }
 
