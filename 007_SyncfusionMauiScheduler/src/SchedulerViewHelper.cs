@@ -863,7 +863,7 @@ namespace Syncfusion.Maui.Scheduler
             }
             else
             {
-                return minimumDate > forDate || maximumDate <= forDate;
+                return minimumDate > forDate || maximumDate < forDate;
             }
         }
 
