@@ -630,7 +630,7 @@ namespace Syncfusion.Maui.Scheduler
         {
             var scheduler = bindable as SfScheduler;
             SchedulerViewHelper.SetParent((Element)oldValue, (Element)newValue, scheduler);
-            if (scheduler is null || scheduler.headerLayout is null)
+            if (scheduler is null || scheduler.SchedulerLayout.Children.Count == 0)
             {
                 return;
             }
