@@ -399,7 +399,7 @@ namespace Syncfusion.Maui.Scheduler
                 // changed; it only navigates to the day view.
                 if (IsSameSelectedDate(args.Date) && (args.Resource == null || args.Resource.Id.Equals(ResourceView!.SelectedResourceId)))
                 {
-                    if ((View != SchedulerView.Day && View != SchedulerView.TimelineDay) && args is SchedulerTappedEventArgs tappedEventArgs)
+                    if ((View != SchedulerView.Day && View != SchedulerView.TimelineDay) && args is SchedulerTappedEventArgs tappedEventArgs && tappedEventArgs.Date != null)
                     {
                         EnableAllowViewNavigation(tappedEventArgs);
                     }
@@ -427,7 +427,7 @@ namespace Syncfusion.Maui.Scheduler
                         OldResource = oldResource,
                     };
                     ((IAppointmentViewInfo)this).TriggerSelectionChangedCommand(selectionChangedArgs);
-                    if (args is SchedulerTappedEventArgs tappedArgs)
+                    if (args is SchedulerTappedEventArgs tappedArgs && tappedArgs.Date != null)
                     {
                         EnableAllowViewNavigation(tappedArgs);
                     }
