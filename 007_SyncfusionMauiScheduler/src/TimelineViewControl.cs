@@ -857,7 +857,7 @@ namespace Syncfusion.Maui.Scheduler
             {
                 // A disabled date keeps stepping, but a date blocked only by the minimum or
                 // maximum stops navigation.
-                if (this.disabledDates!.Contains(newDate.Value.Date))
+                if (this.disabledDates != null && this.disabledDates.Contains(newDate.Value.Date))
                 {
                     this.UpdateSelectionOnKeyNavigation(e, newDate.Value, interval);
                 }
