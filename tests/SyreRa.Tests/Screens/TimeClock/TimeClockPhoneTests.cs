@@ -1,6 +1,7 @@
 using System.Text.RegularExpressions;
 using Microsoft.Extensions.DependencyInjection;
 using Newtonsoft.Json;
+using SyreRa.Core.Entities.Interfaces.Repositories.TimeClock;
 using SyreRa.Core.Entities.Interfaces.Services;
 using SyreRa.Core.Entities.Responses.TimeClock;
 using SyreRa.Tests.Start;
@@ -486,6 +487,29 @@ public class TimeClockPhoneTests : IAsyncLifetime
         await _session.RestartAsync(_clockedInSeed);
         _session.Act("tap Time clock");
         Assert.Contains("button [12] Clock in", _session.Until("button [12] Clock in"));
+    }
+
+    /// <summary>
+    /// An open entry switched from offline, its switch not sent on a pass that could not reach
+    /// the server, is switched on the server by the next pass.
+    /// </summary>
+    [Fact]
+    public async Task AnOfflineSwitchFromAnOpenEntryIsSentAfterAPassThatFailed()
+    {
+        await StartClockedInWithoutAProjectAsync();
+        var shown = _session.Act("network off");
+        _session.Act("tap " + Button(shown, PhoneSession.Translation("Switch")), "tap Activity / 01 Site work", "tap 02 Framing");
+        _session.Act("tap " + Button(_session.Until("02 Framing"), PhoneSession.Translation("Switch")), "answer Ok", "answer Ok");
+        _session.Until("Clock out");
+        var repository = _session.Phone.Services.GetRequiredService<ITimeClockRepository>();
+
+        await _session.Server.StopAsync();
+        _session.Act("network on");
+        _session.Read(repository.ProcessQueueMessages());
+        await _session.RestartServerAsync(_clockedInSeed);
+        _session.Read(repository.ProcessQueueMessages());
+
+        Assert.Equal(11, ServerTimeClockData().CurrentEntry.CostCodeId);
     }
 
     /// <summary>
