@@ -28,7 +28,24 @@ public class HttpHelperTests
         }
     }
 
+    /// <summary>
+    /// Holds every request until Release, then answers it with an empty JSON object.
+    /// </summary>
+    private class HeldHandler : HttpMessageHandler
+    {
+        private readonly TaskCompletionSource _released = new(TaskCreationOptions.RunContinuationsAsynchronously);
+
+        public void Release() => _released.SetResult();
+
+        protected override async Task<HttpResponseMessage> SendAsync(HttpRequestMessage request, CancellationToken cancellationToken)
+        {
+            await _released.Task.WaitAsync(cancellationToken);
+            return new HttpResponseMessage(HttpStatusCode.OK) { Content = new StringContent("{}") };
+        }
+    }
+
     private readonly RecordingHandler _handler = new(HttpStatusCode.InternalServerError);
+    private HttpMessageHandler _heldHandler;
     private readonly Fake<IAnalyticsService> _analytics = Fake<IAnalyticsService>.Create();
     private readonly Fake<IAppStatusHelper> _appStatus = Fake<IAppStatusHelper>.Create();
     private UserData _user = new() { UserId = 7, ContractorId = 3, ValidationToken = "token" };
@@ -39,7 +56,7 @@ public class HttpHelperTests
     private HttpHelper CreateHelper()
     {
         ClientConstants.BuildConfiguration = new MSBuildConfiguration { Configuration = BuildConfigurations.Release };
-        var nativeHandler = Fake<INativeHandler>.Create().Returns("get_" + nameof(INativeHandler.MessageHandler), _handler);
+        var nativeHandler = Fake<INativeHandler>.Create().Returns("get_" + nameof(INativeHandler.MessageHandler), _heldHandler ?? _handler);
         var userDataHelper = Fake<IUserDataHelper>.Create().On(nameof(IUserDataHelper.GetUserData), _ => _user);
         var urlResolver = Fake<IUrlResolver>.Create().Returns(nameof(IUrlResolver.GetApiUrl), "http://localhost/api/");
         return new HttpHelper(_analytics.Object, nativeHandler.Object, userDataHelper.Object, urlResolver.Object, _appStatus.Object);
@@ -79,5 +96,20 @@ public class HttpHelperTests
         Assert.Equal(string.Empty, await helper.SendRequest(new BaseRequest(), "TimeEntry/GetTimeClockData"));
         Assert.Null(await helper.SendRequest<object, BaseRequest>(new BaseRequest(), "TimeEntry/GetTimeClockData"));
         Assert.Equal(0, _handler.Sent);
+    }
+
+    [Fact]
+    public async Task AMaxTimeOutRequestLeavesAnotherInFlightOneRunning()
+    {
+        var held = new HeldHandler();
+        _heldHandler = held;
+        var helper = CreateHelper();
+
+        var first = helper.SendRequest(helper.GetBaseRequest<BaseRequest>(), "TimeEntry/ClockIn", useMaxTimeOut: true);
+        var second = helper.SendRequest(helper.GetBaseRequest<BaseRequest>(), "TimeEntry/ClockOut", useMaxTimeOut: true);
+        held.Release();
+
+        Assert.Equal("{}", await first);
+        Assert.Equal("{}", await second);
     }
 }
