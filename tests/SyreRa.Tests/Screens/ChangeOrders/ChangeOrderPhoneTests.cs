@@ -105,6 +105,22 @@ public class ChangeOrderPhoneTests : IAsyncLifetime
         Assert.IsType<COAddEditExtraChargePage>(_session.Phone.CurrentPage);
     }
 
+    /// <summary>
+    /// The project's estimate comes without its column list: the extra charge page shows its
+    /// error screen instead of a half-filled form.
+    /// </summary>
+    [Fact]
+    public async Task AnExtraChargeWhoseEstimateHasNoColumnListShowsTheErrorScreen()
+    {
+        await _session.RestartServerAsync(data => data.Replace("\"EstimateUserColumnList\": [], \"ChangeOrderChargeList\"", "\"ChangeOrderChargeList\""));
+        OpenChangeOrders("manager@northwind.test", "manager1");
+        _session.Act("tap 6");
+        _session.Until("Add extra charge");
+        _session.Act("tap Add extra charge");
+        Assert.Contains("Retry", _session.Until("Retry"));
+        Assert.IsType<COAddEditExtraChargePage>(_session.Phone.CurrentPage);
+    }
+
     [Fact]
     public void AChangeOrderWithATeamMemberApproverIsReleased()
     {
@@ -560,4 +576,5 @@ public class ChangeOrderPhoneTests : IAsyncLifetime
         var service = _session.Phone.Services.GetRequiredService<IChangeOrdersService>();
         Assert.Equal(ChangeOrderStatusType.Approved, _session.Read(service.GetChangeOrderDetails(801)).ChangeOrderDetails.Status);
     }
+
 }
