@@ -577,4 +577,23 @@ public class ChangeOrderPhoneTests : IAsyncLifetime
         Assert.Equal(ChangeOrderStatusType.Approved, _session.Read(service.GetChangeOrderDetails(801)).ChangeOrderDetails.Status);
     }
 
+    /// <summary>
+    /// The client signs, clears the pad and the page appears again: Approve is not offered, and
+    /// the change order is still awaiting approval.
+    /// </summary>
+    [Fact]
+    public void AClearedSignatureIsNotOfferedAgainWhenThePageAppearsAgain()
+    {
+        OpenPantryShelving("client@example.test", "client1", oneProject: true);
+        _session.Act("tap Approve");
+        _session.Until("Pantry plan.pdf / 2.5 MB");
+        _session.Act("tap ic_unconfirmed.png", "tap Next");
+        _session.Until("signaturePadDisplay");
+        Assert.Matches(@"toolbar \[\d+\] Approve", _session.Act("sign signaturePadDisplay"));
+        _session.Act("tap Clear");
+        ((ChangeOrderApprovalSignaturePage)_session.Phone.CurrentPage).AppearingCommand.Execute(null);
+        Assert.DoesNotMatch(@"toolbar \[\d+\] Approve", _session.Until());
+        var service = _session.Phone.Services.GetRequiredService<IChangeOrdersService>();
+        Assert.Equal(ChangeOrderStatusType.Submitted, _session.Read(service.GetChangeOrderDetails(801)).ChangeOrderDetails.Status);
+    }
 }
