@@ -114,6 +114,22 @@ public class SchedulerMonthViewTests
         Assert.Single(Cell(scheduler, new DateTime(2026, 4, 2)).GestureRecognizers);
     }
 
+    [Fact]
+    public void A_header_hidden_by_zero_height_settings_comes_back_with_new_settings()
+    {
+        var scheduler = MonthScheduler(new DateTime(2026, 3, 10), Array.Empty<object>());
+        // The header names the month on its date picker button.
+        List<string> HeaderTexts() => Descendants(scheduler).OfType<Button>().Select(button => button.Text).Where(text => text == "March 2026").ToList();
+        Assert.Single(HeaderTexts());
+
+        scheduler.HeaderView = new SchedulerHeaderView { Height = 0 };
+        Assert.Empty(HeaderTexts());
+
+        scheduler.HeaderView = new SchedulerHeaderView { Height = 50 };
+
+        Assert.Single(HeaderTexts());
+    }
+
     public class CalendarModel
     {
         public DateTime InitialCalendarDateDisplay { get; set; } = new DateTime(2026, 3, 10);
