@@ -85,6 +85,23 @@ public class FinancialsPhoneTests : IAsyncLifetime
     }
 
     /// <summary>
+    /// With the contractor's cost-to-complete setting on, the builder's own manager, who always
+    /// gets the budget tab, reads the summary's cost to complete too.
+    /// </summary>
+    [Fact]
+    public async Task TheManagersSummaryShowsItsCostToComplete()
+    {
+        await _session.DisposeAsync();
+        _session = await PhoneSession.StartAsync("financials", data => data.Replace("\"mobile-offline-timeclock\": true", "\"mobile-offline-timeclock\": true, \"cost-to-complete\": true"));
+        _session.SignIn("manager@northwind.test", "manager1");
+        _session.Until("Lakeside Remodel / 12 Lake Road");
+        _session.Act("tap Lakeside Remodel / 12 Lake Road");
+        _session.Until("Budgeted Hours");
+        _session.Act("tap Budget");
+        Assert.Contains("Cost to complete / 25,300.00", _session.Until("Contract price", "Cost to complete / 25,300.00"));
+    }
+
+    /// <summary>
     /// The line's projected figures are the server's: 7,200 spent and 5,300 left of 12,500, over
     /// 2,000 sq ft and 32,500 projected for both lines.
     /// </summary>
