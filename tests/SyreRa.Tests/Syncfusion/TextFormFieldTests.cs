@@ -40,4 +40,18 @@ public class TextFormFieldTests
 
         Assert.Equal("old", field.Text);
     }
+
+    [Fact]
+    public void AnImportedValueReachesAReadOnlyFieldAndIsSaved()
+    {
+        PdfLoadedTextBoxField loaded = LoadedField(readOnly: true);
+        TextFormField field = new TextFormField(loaded, 0);
+
+        loaded.Text = "imported";
+        field.UpdateImportedValue();
+        field.Save();
+
+        Assert.Equal("imported", field.Text);
+        Assert.Equal("imported", loaded.Text);
+    }
 }
