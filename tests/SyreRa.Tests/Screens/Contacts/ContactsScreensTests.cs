@@ -48,6 +48,22 @@ public class ContactsScreensTests : IAsyncLifetime
         Assert.Contains("[browser] mailto:client@example.test", _session.Act("answer Email"));
     }
 
+    /// <summary>
+    /// A contractor with no contacts at all sees the no-contacts screen, not a connection error.
+    /// </summary>
+    [Fact]
+    public async Task AContractorWithoutContactsSeesTheNoContactsScreen()
+    {
+        await _session.DisposeAsync();
+        _session = await StartAsync("contacts", data => System.Text.RegularExpressions.Regex.Replace(data, @"""Contacts"": \[.*?\n  \]", "\"Contacts\": []",
+            System.Text.RegularExpressions.RegexOptions.Singleline));
+
+        OpenMore("tap Contacts");
+        var list = _session.Until(Translation("NoContactsTitle"));
+        Assert.Contains(Translation("NoContactsTitle"), list);
+        Assert.DoesNotContain("Please check your connection", list);
+    }
+
     [Fact]
     public void TheFirstTapOnFilterOpensTheFilterWhoseTypeNarrowsTheList()
     {
