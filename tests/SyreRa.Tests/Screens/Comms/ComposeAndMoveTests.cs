@@ -35,6 +35,25 @@ public class ComposeAndMoveTests : IAsyncLifetime
         Assert.Contains("Change order: Add pantry shelving", _session.Until("Change order: Add pantry shelving"));
     }
 
+    /// <summary>
+    /// A message whose send fails (the server cannot be reached) keeps its Send button usable for
+    /// another try once the error is answered.
+    /// </summary>
+    [Fact]
+    public void AMessageWhoseSendFailsCanBeSentAgain()
+    {
+        _session.SignIn("manager@northwind.test", "manager1");
+        var screen = _session.Act("tap Inbox", "tap ic_plus.png", "tap Lakeside Remodel / 12 Lake Road");
+        _session.Act($"type {Regex.Match(screen, @"field \[(\d+)\] Start a conversation").Groups[1].Value} = Hello there");
+        Task.Run(() => _session.Server.StopAsync()).Wait();
+
+        _session.Act("tap Send");
+        _session.Until("---- alert");
+        screen = _session.Act("answer Ok");
+        Assert.Matches(@"button \[\d+\] Send", screen);
+        Assert.DoesNotMatch(@"button \[\d+\] Send \(disabled\)", screen);
+    }
+
     [Fact]
     public void TheComposeVisibilityAttachesTheProjectsTradePartner()
     {
