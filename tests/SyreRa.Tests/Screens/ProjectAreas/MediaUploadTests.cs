@@ -73,6 +73,45 @@ public class MediaUploadTests : IAsyncLifetime
         Assert.Equal(content, await new HttpClient().GetByteArrayAsync(file.FileAttachmentUrl));
     }
 
+    /// <summary>
+    /// An upload the server refuses with no file stored shows the error and hands nothing on: the
+    /// page stays open for another try.
+    /// </summary>
+    [Fact]
+    public async Task AnUploadTheServerRefusesShowsTheErrorAndStaysOpen()
+    {
+        var media = Fake<IMediaService>.Create().Returns(nameof(IMediaService.PickFilesAsync),
+            Task.FromResult(new List<FileData> { new("/picked/empty.pdf", "empty.pdf", ".pdf", () => new MemoryStream()) }));
+        var dialog = Fake<IMessageDialogService>.Create();
+        var navigation = Fake<INavigationHelper>.Create();
+        List<FileAttachment> uploaded = null;
+        var model = new MediaUploaderPageViewModel(new FilesService(_session.Http), Fake<ICustomAlertHelper>.Create().Object, Fake<IValidationHelper>.Create().Object,
+            new ProjectClientServiceRepository(new ProjectClientService(_session.Http), _session.UserData), media.Object, _session.Analytics,
+            dialog.Object, _session.UserData, navigation.Object)
+        {
+            TransferredData = new MediaUploaderDataTransfer
+            {
+                SelectedMediaType = MediaType.Files, ProjectId = 101,
+                FilesUploadSuccessfullCallback = files => { uploaded = files; return Task.CompletedTask; }
+            }
+        };
+        model.Load.Execute(null);
+        for (var waited = 0; !model.LoadCompleted && waited < 10000; waited += 20)
+            await Task.Delay(20);
+        model.AddMedia.Execute(null);
+        for (var waited = 0; !model.MediaDisplayList.Any() && waited < 10000; waited += 20)
+            await Task.Delay(20);
+
+        model.UploadMedia.Execute(null);
+        for (var waited = 0; !dialog.Calls.Any(c => c.Name == nameof(IMessageDialogService.ShowMessage)) && uploaded is null && waited < 10000; waited += 20)
+            await Task.Delay(20);
+
+        Assert.Null(uploaded);
+        var shown = Assert.Single(dialog.Calls, c => c.Name == nameof(IMessageDialogService.ShowMessage));
+        Assert.Equal(NavigatingViewModel.GetTranslation("Default_Error_Title"), shown.Args[0]);
+        Assert.DoesNotContain(navigation.Calls, c => c.Name == nameof(INavigationHelper.PopAsync));
+    }
+
     [Fact]
     public async Task ATakenPhotoIsLabelledOnTheLabelsScreenAndUploaded()
     {
