@@ -1,3 +1,4 @@
+using System.Globalization;
 using Components.Chat;
 using Components.Shimmer;
 using SyreRa.Components.Behaviors;
@@ -69,6 +70,39 @@ public class ControlRulesTests
         Assert.DoesNotContain(inner, stack.Children);
         expander.IsExpanded = true;
         Assert.Contains(inner, stack.Children);
+    }
+
+    [Theory]
+    [InlineData(",", ".", "1.5")]
+    [InlineData(".", ",", "1,5")]
+    public void ADecimalTypedWithEitherSeparatorKeepsItsValueInAnyCulture(string decimalSeparator, string groupSeparator, string typed)
+    {
+        TestDispatcher.Install();
+        var app = Application.Current;
+        var culture = CultureInfo.CurrentCulture;
+        Application.Current = new Application { Resources = {
+            ["Color10"] = Colors.White, ["BorderGray"] = Colors.Gray, ["DefaultRowTitleBoldStyle"] = new Style(typeof(Label)),
+            ["SpecialCharStyle"] = new Style(typeof(Label)), ["FieldEntryStyle"] = new Style(typeof(Entry)),
+            ["StringHasValueToTrue"] = new SyreRa.Components.Converters.StringHasValueToCustomValueConverter() } };
+        var device = (CultureInfo)CultureInfo.InvariantCulture.Clone();
+        device.NumberFormat.NumberDecimalSeparator = decimalSeparator;
+        device.NumberFormat.NumberGroupSeparator = groupSeparator;
+        CultureInfo.CurrentCulture = device;
+        try
+        {
+            var cell = new NumericEntryFieldCell { IsDecimalNumber = true, RoundPlacesTo = 2 };
+
+            cell.FindByName<Entry>("TextEntry").Text = typed;
+
+            Assert.Equal(1.5m, cell.TextEntryText);
+            cell.TextEntryText = 7m;
+            Assert.Equal("7", cell.FindByName<Entry>("TextEntry").Text);
+        }
+        finally
+        {
+            CultureInfo.CurrentCulture = culture;
+            Application.Current = app;
+        }
     }
 
     [Fact]
