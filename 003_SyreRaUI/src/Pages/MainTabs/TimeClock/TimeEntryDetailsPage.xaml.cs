@@ -27,8 +27,8 @@ public sealed partial class TimeEntryDetailsPage : BaseAppPage<ITimeEntryDetails
         Model.ShowErrorScreen = false;
         // Handlers are registered on every appearance and removed on disappearance, so messages
         // sent while the page is hidden are not handled.
-        // The messages carry plain object lists; the handlers (TimeEntryDetailsPage.2) keep the
-        // pins and history rows among them.
+        // The messages carry plain object lists; the handlers (TimeEntryDetailsPage.MessageHandlers)
+        // keep the pins and history rows among them.
         WeakReferenceMessenger.Default.Register<UpdateTimeEntryDetailToolBarMessage>(this, OnTimeEntryDetailsPageUpdateToolBarItemsMessageReceived);
 
         WeakReferenceMessenger.Default.Register<PinsReadyMessage>(this, OnTimeEntryDetailPageUpdatePinsMessageReceived);
