@@ -1,8 +1,0 @@
-using SyreRa.UI.Entities.Interfaces.MainTabs.Contacts;
-
-namespace SyreRa.UI.Pages.MainTabs.Contacts;
-
-public sealed partial class AddEditOpportunityPage : BaseAppPage<IAddEditOpportunityPageViewModel>
-{
-    
-}
