@@ -235,12 +235,12 @@ namespace SyreRa.UI.Entities.PageModels.MainTabs.Projects.Selections
         {
             var dataTransfer = new DefaultOneRowDisplayListPageDataTransfer
             {
-                SearchMethod = (Func<object, string, object>)GetSearchedCategories, //Defines How the Search will Change Data
+                SearchMethod = GetSearchedCategories, //Defines How the Search will Change Data
                 ServiceCallMethod = async u => await _specsAndSelectionsServiceRepository.GetProjectSpecsAndSelectionCategories(_currentProjectHelper.ProjectId, u), //Defines How the Service Call will be Made
-                DisplayModelConversionMethod = (Func<object, IEnumerable<SelectableItemDisplayModel>>)GetCategoryDisplayModelList, //Defines How the Response will be Converted into Display Models
+                DisplayModelConversionMethod = GetCategoryDisplayModelList, //Defines How the Response will be Converted into Display Models
                 IsSearchEnabled = true,
                 PageTitle = GetTranslation("Select_Category"), //Page Title
-                GetSelectedItemMethod = (Action<int, object>)UpdateSelectedCategory,
+                GetSelectedItemMethod = UpdateSelectedCategory,
                 ShouldPopOutAfterSelect = true
             };
             await NavigationHelper.NavigateAsync<IDefaultOneRowDisplayListPageViewModel>(Navigation, dataTransfer);

@@ -8,8 +8,6 @@ using SyreRa.Core.Entities.Extensions;
 using SyreRa.Core.Entities.Interfaces.Platform;
 using SyreRa.Core.Entities.Interfaces.Repositories;
 using SyreRa.Core.Entities.Interfaces.Repositories.SpecsAndSelections;
-using SyreRa.Core.Entities.Requests.Projects.SpecsAndSelections;
-using SyreRa.Core.Entities.Responses.Projects.Financials;
 using SyreRa.Core.Entities.Responses.Projects.SpecsAndSelections;
 using SyreRa.UI.Entities.Commands;
 using SyreRa.UI.Entities.DataTransfer.MainTabs;
@@ -74,14 +72,14 @@ public class SpecAndSelectionDetailsPageViewModel :
     this.OriginalBudgetLineItemList = new ObservableRangeCollection<SpecAndSelectionCostLineItemDisplayModel>();
     this.SelectionOptionDisplayList = new ObservableRangeCollection<SelectionBasicOptionDisplayModel>();
     this.OriginalBudgetEstimateUserColumnDisplayList = new ObservableRangeCollection<DefaultTwoRowDisplayModel>();
-    this.Load = BaseCommand.FromTask((Func<Task>) (async () => await this.LoadDataAsync(ClientConstants.NeedsToRefreshTimeInSeconds)), (Func<bool>) null);
+    Load = BaseCommand.FromTask(async () => await LoadDataAsync(ClientConstants.NeedsToRefreshTimeInSeconds));
     // Retry uses a one second window so a repeated tap almost always fetches again, while Load
     // uses the standard refresh window.
-    this.Retry = BaseCommand.FromTask((Func<Task>) (async () => await this.LoadDataAsync(1)), (Func<bool>) null);
-    this.PopOutToSpecAndSelectionsPage = BaseCommand.FromTask((Func<Task>) (async () => await this.PopOutToSpecAndSelectionsPageAsync()), (Func<bool>) null);
-    this.NavigateToSelectionOptionDetailsPage = BaseCommand.FromTask<SelectionBasicOptionDisplayModel>((Func<SelectionBasicOptionDisplayModel, Task>) (async (u) => await this.NavigateToSelectionOptionDetailsPageAsync(u)), (Func<SelectionBasicOptionDisplayModel, bool>) null);
-    this.HandleMediaAttachmentSelected = BaseCommand.FromTask<DefaultMediaAttachmentDisplayModel>((Func<DefaultMediaAttachmentDisplayModel, Task>) (async (mediaDisplayModel) => await this.HandleMediaAttachmentSelectedAsync(mediaDisplayModel)), (Func<DefaultMediaAttachmentDisplayModel, bool>) null);
-    this.NavigateToConversationThread = BaseCommand.FromTask((Func<Task>) (async () => await this.NavigateToConversationThreadAsync()), (Func<bool>) null);
+    Retry = BaseCommand.FromTask(async () => await LoadDataAsync(1));
+    PopOutToSpecAndSelectionsPage = BaseCommand.FromTask(async () => await PopOutToSpecAndSelectionsPageAsync());
+    NavigateToSelectionOptionDetailsPage = BaseCommand.FromTask<SelectionBasicOptionDisplayModel>(async (u) => await NavigateToSelectionOptionDetailsPageAsync(u));
+    HandleMediaAttachmentSelected = BaseCommand.FromTask<DefaultMediaAttachmentDisplayModel>(async (mediaDisplayModel) => await HandleMediaAttachmentSelectedAsync(mediaDisplayModel));
+    NavigateToConversationThread = BaseCommand.FromTask(async () => await NavigateToConversationThreadAsync());
   }
 
   protected override Task ClearModelData()
@@ -265,11 +263,11 @@ public class SpecAndSelectionDetailsPageViewModel :
     this.IsOriginalBudgetTabVisible = selectionItemInfo.ShowOriginalBudget;
     this.ProjectCurrency = this._currentProjectHelper.ProjectCurrencySymbol;
     this.OriginalBudgetLineItemList.Clear();
-    this.OriginalBudgetLineItemList.AddRange((IEnumerable<SpecAndSelectionCostLineItemDisplayModel>) ((IEnumerable<SpecAndSelectionCostLine>) this._estimateSelectionItem.BudgetLineList).Select<SpecAndSelectionCostLine, SpecAndSelectionCostLineItemDisplayModel>((Func<SpecAndSelectionCostLine, SpecAndSelectionCostLineItemDisplayModel>) (budgetCostLine => new SpecAndSelectionCostLineItemDisplayModel(false)
+    OriginalBudgetLineItemList.AddRange(_estimateSelectionItem.BudgetLineList.Select(budgetCostLine => new SpecAndSelectionCostLineItemDisplayModel(false)
     {
       Description = budgetCostLine.Description,
-      FormattedTotalCostLineAmount = selectionItemInfo.ShowOriginalBudgetLineItemPrice ? budgetCostLine.ExtendedCost.GetCurrencyString(this._currentProjectHelper.ProjectCurrencySymbol) : string.Empty
-    })).ToList<SpecAndSelectionCostLineItemDisplayModel>());
+      FormattedTotalCostLineAmount = selectionItemInfo.ShowOriginalBudgetLineItemPrice ? budgetCostLine.ExtendedCost.GetCurrencyString(_currentProjectHelper.ProjectCurrencySymbol) : string.Empty
+    }).ToList());
     // Raised again after the range update so bindings that watch the property, not the collection,
     // refresh too.
     this.OnPropertyChanged("OriginalBudgetLineItemList");
@@ -278,7 +276,7 @@ public class SpecAndSelectionDetailsPageViewModel :
     this.IsCommentToolbarVisible = this._currentProjectHelper.ProjectStatus != ProjectStatus.Lead;
     // The total sums SellPrice while each line shows ExtendedCost; for lines with sell prices 100
     // and 250 the total is 350. It is computed even when line prices are hidden.
-    this.TotalBudgetPrice = ((IEnumerable<SpecAndSelectionCostLine>) this._estimateSelectionItem.BudgetLineList).Sum<SpecAndSelectionCostLine>((Func<SpecAndSelectionCostLine, Decimal>) (x => x.SellPrice));
+    TotalBudgetPrice = _estimateSelectionItem.BudgetLineList.Sum(x => x.SellPrice);
     this.BuildSelectionOptionDisplayList(selectionItemInfo.ShowOptionPrice);
     this.SetupFileAndPhotoDisplayList(this._estimateSelectionItem.FileAttachmentList);
     this.BuildOriginalBudgetEstimateUserColumnDisplayList(selectionItemInfo.ShowOriginalBudgetLineItemPrice);
@@ -287,7 +285,7 @@ public class SpecAndSelectionDetailsPageViewModel :
   private void BuildOriginalBudgetEstimateUserColumnDisplayList(bool showEstimateUserColumnPrice)
   {
     this.OriginalBudgetEstimateUserColumnDisplayList.Clear();
-    this.OriginalBudgetEstimateUserColumnDisplayList.AddRange((IEnumerable<DefaultTwoRowDisplayModel>) ((IEnumerable<EstimateUserColumn>) this._estimateSelectionItem.EstimateUserColumnList).Select<EstimateUserColumn, DefaultTwoRowDisplayModel>((Func<EstimateUserColumn, DefaultTwoRowDisplayModel>) (x => x.GetBasicEstimateUserColumnDisplay(this._currentProjectHelper.ProjectCurrencySymbol, showEstimateUserColumnPrice))).ToList<DefaultTwoRowDisplayModel>());
+    OriginalBudgetEstimateUserColumnDisplayList.AddRange(_estimateSelectionItem.EstimateUserColumnList.Select(x => x.GetBasicEstimateUserColumnDisplay(_currentProjectHelper.ProjectCurrencySymbol, showEstimateUserColumnPrice)).ToList());
     this.OnPropertyChanged("OriginalBudgetEstimateUserColumnDisplayList");
   }
 
@@ -296,7 +294,7 @@ public class SpecAndSelectionDetailsPageViewModel :
   {
     dataTransfer.SelectedFileAssociationType = MediaAssociationType.SelectionItem;
     dataTransfer.ProjectId = this._currentProjectHelper.ProjectId;
-    dataTransfer.FilesUploadSuccessfullCallback = (Func<List<SyreRa.Core.Entities.Responses.Comments.FileAttachment>, Task>) (async newFileAttachments => await this.UpdateSelectionItemWithUploadedFiles(newFileAttachments));
+    dataTransfer.FilesUploadSuccessfullCallback = async newFileAttachments => await UpdateSelectionItemWithUploadedFiles(newFileAttachments);
     return dataTransfer;
   }
 
@@ -337,7 +335,7 @@ public class SpecAndSelectionDetailsPageViewModel :
     // The declined option is matched by its flag alone, since only one declined entry is looked
     // for; other options are matched by id and must not be the declined one, so a declined entry
     // sharing an id is never picked.
-    EstimateSelectionOption currentSelectionOption = selectionOptionDisplay.IsDeclinedOption ? ((IEnumerable<EstimateSelectionOption>) this._estimateSelectionItem.SelectionOptionList).FirstOrDefault<EstimateSelectionOption>((Func<EstimateSelectionOption, bool>) (x => x.IsDeclinedOption)) : ((IEnumerable<EstimateSelectionOption>) this._estimateSelectionItem.SelectionOptionList).FirstOrDefault<EstimateSelectionOption>((Func<EstimateSelectionOption, bool>) (x => x.OptionId == selectionOptionDisplay.ItemId && !x.IsDeclinedOption));
+    EstimateSelectionOption currentSelectionOption = selectionOptionDisplay.IsDeclinedOption ? _estimateSelectionItem.SelectionOptionList.FirstOrDefault(x => x.IsDeclinedOption) : _estimateSelectionItem.SelectionOptionList.FirstOrDefault(x => x.OptionId == selectionOptionDisplay.ItemId && !x.IsDeclinedOption);
     // A display row with no matching option, for example after the list was rebuilt from fresh
     // data, is ignored without navigating.
     if (currentSelectionOption == null)
@@ -351,7 +349,7 @@ public class SpecAndSelectionDetailsPageViewModel :
       IsDeclinedOption = currentSelectionOption.IsDeclinedOption,
       IsOpenEndedChoice = this._estimateSelectionItem.SelectionItemType == SelectionItemType.OpenEndedSelectionitem
     };
-    await NavigationHelper.NavigateAsync<ISelectionOptionDetailsPageViewModel>(this.Navigation, (object) dataTransfer);
+    await NavigationHelper.NavigateAsync<ISelectionOptionDetailsPageViewModel>(Navigation, dataTransfer);
   }
 
   private void BuildSelectionOptionDisplayList(bool showOptionPrice)
@@ -359,7 +357,7 @@ public class SpecAndSelectionDetailsPageViewModel :
     List<SelectionBasicOptionDisplayModel> optionDisplayList = new List<SelectionBasicOptionDisplayModel>();
     // Options are sorted by OptionNumber in place on the item, so the later lookup and the
     // numbered labels follow the same order.
-    this._estimateSelectionItem.SelectionOptionList = ((IEnumerable<EstimateSelectionOption>) this._estimateSelectionItem.SelectionOptionList).OrderBy<EstimateSelectionOption, int>((Func<EstimateSelectionOption, int>) (x => x.OptionNumber)).ToList<EstimateSelectionOption>();
+    _estimateSelectionItem.SelectionOptionList = _estimateSelectionItem.SelectionOptionList.OrderBy(x => x.OptionNumber).ToList();
     foreach (EstimateSelectionOption selectionOption in this._estimateSelectionItem.SelectionOptionList)
     {
       // Multiple choice items get numbered labels such as "Option 2"; every other type shows the
@@ -395,7 +393,7 @@ public class SpecAndSelectionDetailsPageViewModel :
     // Ordering by a bool puts false before true, so the declined row goes last while the stable
     // sort keeps the other rows in option number order. The match is on the translated text, so it
     // depends on the same translation being returned here and above.
-    this.SelectionOptionDisplayList.AddRange((IEnumerable<SelectionBasicOptionDisplayModel>) optionDisplayList.OrderBy<SelectionBasicOptionDisplayModel, bool>((Func<SelectionBasicOptionDisplayModel, bool>) (x => x.PrimaryText == NavigatingViewModel.GetTranslation("Decline"))).ToList<SelectionBasicOptionDisplayModel>());
+    SelectionOptionDisplayList.AddRange(optionDisplayList.OrderBy(x => x.PrimaryText == NavigatingViewModel.GetTranslation("Decline")).ToList());
     this.OnPropertyChanged("SelectionOptionDisplayList");
   }
 
@@ -437,7 +435,7 @@ public class SpecAndSelectionDetailsPageViewModel :
       ThreadName = this.SelectionName
     };
     this.BlockExecutingAppearingCommand = true;
-    await NavigationHelper.NavigateAsync<IConversationThreadPageViewModel>(this.Navigation, (object) dataTransfer);
+    await NavigationHelper.NavigateAsync<IConversationThreadPageViewModel>(Navigation, dataTransfer);
   }
 
   /// <summary>

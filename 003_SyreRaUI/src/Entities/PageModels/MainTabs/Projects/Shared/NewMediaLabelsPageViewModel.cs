@@ -163,7 +163,7 @@ namespace SyreRa.UI.Entities.PageModels.MainTabs.Projects.Shared
 
                 // An empty group yields null so that it is left out of ProjectPhotos instead of
                 // showing as an empty section.
-                if(photoDisplays.Any()) return new GroupedImagesDisplayModel(labelName, photoDisplays, BaseCommand.FromTask((Func<string, Task>)this.NavigateToDisplayPhotoInWebView));
+                if(photoDisplays.Any()) return new GroupedImagesDisplayModel(labelName, photoDisplays, BaseCommand.FromTask<string>(NavigateToDisplayPhotoInWebView));
                 return null;
             }
             catch (Exception e)
