@@ -125,8 +125,8 @@ public sealed class ProjectFinancialsLandingPageViewModel : NavigatingViewModel,
                                                                         && dataToReceive is LoadDataRequest dataRequest && !IsBusy)
             LoadDataInternalAsync(dataRequest).ConfigureAwait(false);
         
-        // Only a true payload from the budget details page triggers a refresh here, and nothing
-        // happens while the data is younger than SecondsToInitialLoad.
+        // Only a true payload from the budget details page triggers a refresh here, and only while
+        // the data is younger than SecondsToInitialLoad; older data is not refreshed here.
         if (typeof(T) != typeof(IBudgetDetailsPageViewModel) || dataToReceive is not true) return;
         if (NeedsToRefresh(TimeSpan.FromSeconds(SecondsToInitialLoad))) return;
         LoadDataInternalAsync(LoadDataRequest.RefreshData).ConfigureAwait(false);
