@@ -2,6 +2,7 @@ using SyreRa.Components.MarkupExtensions;
 using SyreRa.Core.Entities.Exceptions;
 using SyreRa.Core.Entities.Extensions;
 using SyreRa.Core.Entities.Interfaces.Common;
+using SyreRa.UI.Entities.Constants;
 using SyreRa.UI.Entities.DisplayModels.Defaults;
 using SyreRa.UI.Entities.Enums;
 using SyreRa.UI.Entities.Interfaces.Common;
@@ -27,7 +28,7 @@ public class ValidationHelper : IValidationHelper
     {
         // The last argument is a code passed through to the resources helper together with the key
         // prefix; its effect depends on that helper.
-        return _resourcesHelper.GetErrorMessage(errorCodes, "ErrorCodeTC", -2001);
+        return _resourcesHelper.GetErrorMessage(errorCodes, "ErrorCodeTC", PresentationConstants.ErrorCodes.GeneralExceptionErrorCode);
     }
 
     public string GetSpecsAndSelectionsErrorMessages(List<int> errorCodes)
@@ -72,14 +73,14 @@ public class ValidationHelper : IValidationHelper
         var validationModel = GetDefaultErrorMessage();
         
         // -2001 short-circuits before any text is built, even if other codes are present.
-        if (errorCodes.Contains(-2001)) return validationModel;
+        if (errorCodes.Contains(PresentationConstants.ErrorCodes.GeneralExceptionErrorCode)) return validationModel;
         
         bool seenCostLineErrorCode = false;
         foreach (var errorCode in errorCodes)
         {
             // The cost line header is added once, before the first of -2206, -2207 or -2208. Codes
             // that come after it are indented as sub-items on Android.
-            if ((errorCode is -2208 or -2207 or -2206)
+            if ((errorCode is PresentationConstants.ErrorCodes.PurchaseOrderLineItemVarianceCodeRequired or PresentationConstants.ErrorCodes.PurchaseOrderLineItemAcctCodeRequired or PresentationConstants.ErrorCodes.PurchaseOrderLineItemDescriptionRequired)
                 && !seenCostLineErrorCode)
             {
                 messageBodyPrefix = DeviceInfo.Platform == DevicePlatform.Android ? 
@@ -115,19 +116,19 @@ public class ValidationHelper : IValidationHelper
         
         foreach (var errorCode in errorCodes)
         {
-            if (errorCode == -1604) continue;
+            if (errorCode == PresentationConstants.ErrorCodes.EstimatingMarkupValueCannotExceed7Point2Digits) continue;
             
             var content = $"ErrorCodeSpecsAndSels{errorCode}".GetValue();
             messageBodyPrefix = GetFormattedValidationBodyMessage(messageBodyPrefix, content);
         }
         
-        if (errorCodes.Contains(-1604))
+        if (errorCodes.Contains(PresentationConstants.ErrorCodes.EstimatingMarkupValueCannotExceed7Point2Digits))
         {
             foreach (var invalidMarkupMarginTaxName in invalidMarkupMarginTaxNames)
             {
                 // The resource text must contain a {0} placeholder for the name. Extra
                 // placeholders would make string.Format throw.
-                var content = string.Format($"ErrorCodeSpecsAndSels{-1604}".GetValue(), invalidMarkupMarginTaxName);
+                var content = string.Format($"ErrorCodeSpecsAndSels{PresentationConstants.ErrorCodes.EstimatingMarkupValueCannotExceed7Point2Digits}".GetValue(), invalidMarkupMarginTaxName);
                 messageBodyPrefix = GetFormattedValidationBodyMessage(messageBodyPrefix, content);
             }
         }
@@ -168,13 +169,13 @@ public class ValidationHelper : IValidationHelper
         var content = "SaveRequiresFollowing".GetValue();
         var validationModel = GetDefaultErrorMessage();
         
-        if (errorCodes.Contains(-2001))
+        if (errorCodes.Contains(PresentationConstants.ErrorCodes.GeneralExceptionErrorCode))
             return validationModel;
 
-        if (errorCodes.Contains(-1617))
+        if (errorCodes.Contains(PresentationConstants.ErrorCodes.EstimatingColumnConfigChangedWhileEditingEstimate))
         {
             validationModel.Title = "MarkupConfigHasChanged".GetValue();
-            validationModel.Content = $"ErrorCodeSpecsAndSels{-1617}".GetValue();
+            validationModel.Content = $"ErrorCodeSpecsAndSels{PresentationConstants.ErrorCodes.EstimatingColumnConfigChangedWhileEditingEstimate}".GetValue();
             return validationModel;
         }
         

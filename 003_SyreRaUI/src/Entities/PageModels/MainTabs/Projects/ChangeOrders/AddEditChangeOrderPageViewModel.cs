@@ -12,6 +12,7 @@ using SyreRa.Core.Entities.Responses.Projects;
 using SyreRa.Core.Entities.Responses.Projects.ChangeOrders;
 using SyreRa.Components.DisplayModels;
 using SyreRa.UI.Entities.Commands;
+using SyreRa.UI.Entities.Constants;
 using SyreRa.UI.Entities.DataTransfer.MainTabs.DeadEnds;
 using SyreRa.UI.Entities.DataTransfer.MainTabs.Projects.ChangeOrders;
 using SyreRa.UI.Entities.DataTransfer.Shared;
@@ -601,7 +602,7 @@ public class AddEditChangeOrderPageViewModel : ChangeOrderBasePageViewModel, IAd
             var deleteChangeOrderOperationResult = await _changeOrdersService.DeleteChangeOrderAsync(_dataTransfer.ChangeOrderId, _currentProjectHelper.ProjectId);
             // On -402 the page skips the list and returns to the project overview, which is told
             // to refresh. Otherwise the list is refreshed and one page is popped.
-            if (deleteChangeOrderOperationResult.ValidationErrorList.Contains(-402))
+            if (deleteChangeOrderOperationResult.ValidationErrorList.Contains(PresentationConstants.ErrorCodes.UserLostEditFinancialsPermissions))
             {
                 NavigationHelper.SendDataToModel<IAddEditChangeOrderPageViewModel, IProjectOverviewPageViewModel>(true);
                 await NavigationHelper.PopToAsync<IProjectOverviewPageViewModel>(Navigation, false);
@@ -661,10 +662,10 @@ public class AddEditChangeOrderPageViewModel : ChangeOrderBasePageViewModel, IAd
         var validationErrorCodes = new List<int>();
 
         if (_changeOrderDetailsToSave.Name.IsBlank())
-            validationErrorCodes.Add(-4003);
+            validationErrorCodes.Add(PresentationConstants.ErrorCodes.ChangeOrderTitleRequired);
 
         if (shouldReleaseChangeOrder && !_isContractorSelectedForApproval)
-            validationErrorCodes.Add(-4004);
+            validationErrorCodes.Add(PresentationConstants.ErrorCodes.ReleasingChangeOrderRequiresAtleastOneBuilderUserApprovalSelection);
 
         if (validationErrorCodes.Any())
         {
@@ -698,7 +699,7 @@ public class AddEditChangeOrderPageViewModel : ChangeOrderBasePageViewModel, IAd
 
         // On -403 both the list page and the project overview are told to refresh, and the stack
         // pops to the overview. This is checked before the other codes, so it takes precedence.
-        if (operationalResult.ValidationErrorList.Contains(-403))
+        if (operationalResult.ValidationErrorList.Contains(PresentationConstants.ErrorCodes.UserLostViewFinancialsPermissions))
         {
             NavigationHelper.SendDataToModel<IAddEditChangeOrderPageViewModel, IChangeOrderListPageViewModel>(true);
             NavigationHelper.SendDataToModel<IAddEditChangeOrderPageViewModel, IProjectOverviewPageViewModel>(true);
@@ -715,8 +716,8 @@ public class AddEditChangeOrderPageViewModel : ChangeOrderBasePageViewModel, IAd
         // Pops back to the list in three cases: a draft save that had no validation error, any
         // result containing -4002, or any result containing -402. Every other case falls through
         // to the release and -4001 branches below.
-        if (!((operationalResult.ValidationError || shouldReleaseChangeOrder) && !operationalResult.ValidationErrorList.Contains(-4002))
-            || operationalResult.ValidationErrorList.Contains(-402))
+        if (!((operationalResult.ValidationError || shouldReleaseChangeOrder) && !operationalResult.ValidationErrorList.Contains(PresentationConstants.ErrorCodes.ChangeOrderDoesNotExist))
+            || operationalResult.ValidationErrorList.Contains(PresentationConstants.ErrorCodes.UserLostEditFinancialsPermissions))
         {
             NavigationHelper.SendDataToModel<IAddEditChangeOrderPageViewModel, IChangeOrderListPageViewModel>(true);
             await NavigationHelper.PopAsync(Navigation, false);
@@ -733,7 +734,7 @@ public class AddEditChangeOrderPageViewModel : ChangeOrderBasePageViewModel, IAd
         }
 
         // On -4001 the details page opens using the locally held ChangeOrderOId.
-        if (operationalResult.ValidationError && operationalResult.ValidationErrorList.Contains(-4001))
+        if (operationalResult.ValidationError && operationalResult.ValidationErrorList.Contains(PresentationConstants.ErrorCodes.ChangeOrderAlreadyReleased))
             await NavigateToChangeOrderDetails(_changeOrderDetailsToSave.ChangeOrderOId);
     }
 

@@ -10,6 +10,7 @@ using SyreRa.Components.DisplayModels;
 using SyreRa.UI.Entities.Enums;
 using SyreRa.UI.Entities.Enums.MainTabs.Projects.PurchaseOrders;
 using SyreRa.UI.Entities.Commands;
+using SyreRa.UI.Entities.Constants;
 using SyreRa.UI.Entities.Extensions;
 using SyreRa.UI.Entities.Interfaces;
 using SyreRa.Core.Entities.Enums;
@@ -706,19 +707,19 @@ public class AddEditPurchaseOrderPageViewModel : NavigatingViewModel, IAddEditPu
 
             // -403 returns the user to the project overview and tells that page to refresh. It is
             // checked before the success test, so it wins even if other codes are also present.
-            if (result.OperationResult.ValidationErrorList.Contains(-403))
+            if (result.OperationResult.ValidationErrorList.Contains(PresentationConstants.ErrorCodes.UserLostViewFinancialsPermissions))
             {
                 NavigationHelper.SendDataToModel<IAddEditPurchaseOrderPageViewModel, IProjectOverviewPageViewModel>(true);
                 await NavigationHelper.PopToAsync<IProjectOverviewPageViewModel>(Navigation, false);
             }
-            else if (!result.OperationResult.ValidationError || result.OperationResult.ValidationErrorList.Contains(-2240))
+            else if (!result.OperationResult.ValidationError || result.OperationResult.ValidationErrorList.Contains(PresentationConstants.ErrorCodes.PurchaseOrderOutdatedRefreshPage))
             {
                 PhotosDisplayList.Clear();
                 FilesDisplayList.Clear();
                 NavigationHelper.SendDataToModel<IAddEditPurchaseOrderPageViewModel, IPurchaseOrdersPageViewModel>(true);
                 await NavigationHelper.PopAsync(Navigation, false);
             }
-            else if (result.OperationResult.ValidationErrorList.Contains(-2242))
+            else if (result.OperationResult.ValidationErrorList.Contains(PresentationConstants.ErrorCodes.PurchaseOrderOutDatedRedirectToPODetails))
             {
                 // LastRefreshTime is set to MinValue so this page counts as stale. The stack is
                 // then replaced with the details page of the order.
@@ -739,7 +740,7 @@ public class AddEditPurchaseOrderPageViewModel : NavigatingViewModel, IAddEditPu
 
                 // The page is popped only when -801 is the single error returned. With any other
                 // codes alongside it, the user stays on this page.
-                if (result.OperationResult.ValidationErrorList.Count == 1 && result.OperationResult.ValidationErrorList.FirstOrDefault() == -801)
+                if (result.OperationResult.ValidationErrorList.Count == 1 && result.OperationResult.ValidationErrorList.FirstOrDefault() == PresentationConstants.ErrorCodes.ExceptionOccuredSavingFile)
                     await NavigationHelper.PopAsync<IPurchaseOrdersPageViewModel>(Navigation);
             }
         }
@@ -799,14 +800,14 @@ public class AddEditPurchaseOrderPageViewModel : NavigatingViewModel, IAddEditPu
             }
 
             // -2001 is handled like success: the list refreshes and the page pops.
-            if (deletePurchaseOrderOperationResult.OperationResult.ValidationErrorList.Contains(-2001))
+            if (deletePurchaseOrderOperationResult.OperationResult.ValidationErrorList.Contains(PresentationConstants.ErrorCodes.GeneralExceptionErrorCode))
             {
                 NavigationHelper.SendDataToModel<IAddEditPurchaseOrderPageViewModel, IPurchaseOrdersPageViewModel>(true);
                 await NavigationHelper.PopAsync(Navigation, false);
                 return;
             }
 
-            if (deletePurchaseOrderOperationResult.OperationResult.ValidationErrorList.Contains(-403))
+            if (deletePurchaseOrderOperationResult.OperationResult.ValidationErrorList.Contains(PresentationConstants.ErrorCodes.UserLostViewFinancialsPermissions))
             {
                 NavigationHelper.SendDataToModel<IAddEditPurchaseOrderPageViewModel, IProjectOverviewPageViewModel>(true);
                 await NavigationHelper.PopToAsync<IProjectOverviewPageViewModel>(Navigation, false);
@@ -814,7 +815,7 @@ public class AddEditPurchaseOrderPageViewModel : NavigatingViewModel, IAddEditPu
             }
 
             // -2211 replaces this page with the details page of the same order.
-            if (deletePurchaseOrderOperationResult.OperationResult.ValidationErrorList.Contains(-2211))
+            if (deletePurchaseOrderOperationResult.OperationResult.ValidationErrorList.Contains(PresentationConstants.ErrorCodes.PurchaseOrderAlreadyReleased))
             {
                 NavigationHelper.SendDataToModel<IAddEditPurchaseOrderPageViewModel, IPurchaseOrdersPageViewModel>(true);
                 await NavigationHelper.NavigateAndRemovePreviousAsync<IPurchaseOrderDetailsPageViewModel>(Navigation, _purchaseOrderDataTransfer.PurchaseOrderId);
@@ -846,38 +847,38 @@ public class AddEditPurchaseOrderPageViewModel : NavigatingViewModel, IAddEditPu
         // These two checks apply to both draft saves and releases. The remaining checks apply only
         // to a release.
         if (_purchaseOrderDetails.Title.IsBlank())
-            validationErrorList.Add(-2201);
+            validationErrorList.Add(PresentationConstants.ErrorCodes.PurchaseOrderTitleIsRequired);
         if (_purchaseOrderDetails.Number == 0)
-            validationErrorList.Add(-2202);
+            validationErrorList.Add(PresentationConstants.ErrorCodes.PurchaseOrderNumberIsRequired);
         if (!validateToSaveDraft)
         {
             if (!IsTradePartnerAssigned)
-                validationErrorList.Add(-2205);
+                validationErrorList.Add(PresentationConstants.ErrorCodes.PurchaseOrderPartnerAssigneeRequired);
             // The prefix and the number together may not exceed 15 characters. For example, a
             // 13-digit number with prefix "ABC" gives 13 + 3 = 16, which adds -2222.
             if (PurchaseOrderNumber.ToString().Length + (_purchaseOrderDetails.Prefix?.Length ?? 0) > 15)
-                validationErrorList.Add(-2222);
+                validationErrorList.Add(PresentationConstants.ErrorCodes.PurchaseOrderNumberLengthExceeded);
             var partialValidationErrorList = new List<int>();
             // With no line items, every line item error is reported at once. The variance-code
             // error is added only for a variance order.
             if (_purchaseOrderDetails.PurchaseOrderLineItemsList.IsEmpty())
             {
-                partialValidationErrorList.Add(-2206);
-                partialValidationErrorList.Add(-2207);
+                partialValidationErrorList.Add(PresentationConstants.ErrorCodes.PurchaseOrderLineItemDescriptionRequired);
+                partialValidationErrorList.Add(PresentationConstants.ErrorCodes.PurchaseOrderLineItemAcctCodeRequired);
                 if (IsVariancePO)
-                    partialValidationErrorList.Add(-2208);
+                    partialValidationErrorList.Add(PresentationConstants.ErrorCodes.PurchaseOrderLineItemVarianceCodeRequired);
             }
             else
             {
                 foreach (var lineItem in _purchaseOrderDetails.PurchaseOrderLineItemsList)
                 {
                     // Each line item code is added at most once, however many items fail it.
-                    if (lineItem.Description.IsEmpty() && !partialValidationErrorList.Contains(-2206))
-                        partialValidationErrorList.Add(-2206);
-                    if (lineItem.CostCodeOId == -1 && !partialValidationErrorList.Contains(-2207))
-                        partialValidationErrorList.Add(-2207);
-                    if (IsVariancePO && lineItem.ContractorVarianceCodeId == -1 && !partialValidationErrorList.Contains(-2208))
-                        partialValidationErrorList.Add(-2208);
+                    if (lineItem.Description.IsEmpty() && !partialValidationErrorList.Contains(PresentationConstants.ErrorCodes.PurchaseOrderLineItemDescriptionRequired))
+                        partialValidationErrorList.Add(PresentationConstants.ErrorCodes.PurchaseOrderLineItemDescriptionRequired);
+                    if (lineItem.CostCodeOId == -1 && !partialValidationErrorList.Contains(PresentationConstants.ErrorCodes.PurchaseOrderLineItemAcctCodeRequired))
+                        partialValidationErrorList.Add(PresentationConstants.ErrorCodes.PurchaseOrderLineItemAcctCodeRequired);
+                    if (IsVariancePO && lineItem.ContractorVarianceCodeId == -1 && !partialValidationErrorList.Contains(PresentationConstants.ErrorCodes.PurchaseOrderLineItemVarianceCodeRequired))
+                        partialValidationErrorList.Add(PresentationConstants.ErrorCodes.PurchaseOrderLineItemVarianceCodeRequired);
                     // The scan stops early once all three codes are present. For a non-variance
                     // order the count never reaches 3, so every item is checked.
                     if (partialValidationErrorList.Count == 3)

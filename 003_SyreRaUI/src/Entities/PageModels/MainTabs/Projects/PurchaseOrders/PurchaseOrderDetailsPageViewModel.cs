@@ -15,6 +15,7 @@ using SyreRa.Core.Entities.Responses.Comments;
 using SyreRa.Core.Entities.Responses.Projects;
 using SyreRa.Core.Entities.Responses.Projects.PurchaseOrders;
 using SyreRa.UI.Entities.Commands;
+using SyreRa.UI.Entities.Constants;
 using SyreRa.UI.Entities.DataTransfer.MainTabs.Communications;
 using SyreRa.UI.Entities.DataTransfer.MainTabs.Projects;
 using SyreRa.UI.Entities.DataTransfer.MainTabs.Projects.PurchaseOrders;
@@ -822,7 +823,7 @@ public class PurchaseOrderDetailsPageViewModel : NavigatingViewModel, IPurchaseO
             // When the result carries -403, the stale-refresh marker is reset and both the
             // purchase order list and the project overview are told to refresh before navigation
             // pops back to the overview. This page is not reloaded in that case.
-            if (operationalResult.OperationResult.ValidationErrorList.Contains(-403))
+            if (operationalResult.OperationResult.ValidationErrorList.Contains(PresentationConstants.ErrorCodes.UserLostViewFinancialsPermissions))
             {
                 LastRefreshTime = DateTime.MinValue;
 
@@ -832,7 +833,7 @@ public class PurchaseOrderDetailsPageViewModel : NavigatingViewModel, IPurchaseO
 
                 await NavigationHelper.PopToAsync<IProjectOverviewPageViewModel>(Navigation);
             }
-            else if (operationalResult.OperationResult.ValidationErrorList.Contains(-2240))
+            else if (operationalResult.OperationResult.ValidationErrorList.Contains(PresentationConstants.ErrorCodes.PurchaseOrderOutdatedRefreshPage))
             {
                 LastRefreshTime = DateTime.MinValue;
 
@@ -840,11 +841,11 @@ public class PurchaseOrderDetailsPageViewModel : NavigatingViewModel, IPurchaseO
 
                 await NavigationHelper.PopToAsync<IPurchaseOrdersPageViewModel>(Navigation);
             }
-            else if (!(operationalResult.OperationResult.ValidationError && !operationalResult.OperationResult.ValidationErrorList.Contains(-2233) &&
-                       !operationalResult.OperationResult.ValidationErrorList.Contains(-2234) &&
-                       !operationalResult.OperationResult.ValidationErrorList.Contains(-2235) &&
-                       !operationalResult.OperationResult.ValidationErrorList.Contains(-402)) ||
-                     operationalResult.OperationResult.ValidationErrorList.Contains(-2242))
+            else if (!(operationalResult.OperationResult.ValidationError && !operationalResult.OperationResult.ValidationErrorList.Contains(PresentationConstants.ErrorCodes.PurchaseOrderAlreadyVoided) &&
+                       !operationalResult.OperationResult.ValidationErrorList.Contains(PresentationConstants.ErrorCodes.PurchaseOrderAlreadyDeclined) &&
+                       !operationalResult.OperationResult.ValidationErrorList.Contains(PresentationConstants.ErrorCodes.PurchaseOrderAlreadyAccepted) &&
+                       !operationalResult.OperationResult.ValidationErrorList.Contains(PresentationConstants.ErrorCodes.UserLostEditFinancialsPermissions)) ||
+                     operationalResult.OperationResult.ValidationErrorList.Contains(PresentationConstants.ErrorCodes.PurchaseOrderOutDatedRedirectToPODetails))
             {
                 await RefreshPurchaseOrderDetailsPage();
             }

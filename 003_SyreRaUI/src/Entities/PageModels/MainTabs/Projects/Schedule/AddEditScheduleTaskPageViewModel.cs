@@ -11,6 +11,7 @@ using SyreRa.Core.Entities.Responses;
 using SyreRa.Core.Entities.Responses.Projects.Schedule;
 using SyreRa.Core.Entities.Shared.TaskAssignments;
 using SyreRa.UI.Entities.Commands;
+using SyreRa.UI.Entities.Constants;
 using SyreRa.UI.Entities.DataTransfer.MainTabs.Projects.Schedule;
 using SyreRa.UI.Entities.DataTransfer.MainTabs.Shared;
 using SyreRa.UI.Entities.DataTransfer.MainTabs.Tasks;
@@ -475,7 +476,7 @@ public class AddEditScheduleTaskPageViewModel : NavigatingViewModel, IAddEditSch
 
                 // A null result and validation error -2001 are both shown as a generic save
                 // failure, and the page stays open.
-                if (result is null || result.ValidationErrorList.Any(i => i == -2001))
+                if (result is null || result.ValidationErrorList.Any(i => i == PresentationConstants.ErrorCodes.GeneralExceptionErrorCode))
                 {
                     await DisplayErrorAlert();
                     return;

@@ -12,6 +12,7 @@ using SyreRa.Core.Entities.Requests.Projects.SpecsAndSelections;
 using SyreRa.Core.Entities.Responses.Projects.Financials;
 using SyreRa.Core.Entities.Responses.Projects.SpecsAndSelections;
 using SyreRa.UI.Entities.Commands;
+using SyreRa.UI.Entities.Constants;
 using SyreRa.UI.Entities.DataTransfer.MainTabs.Projects.SpecsAndSelections;
 using SyreRa.UI.Entities.DataTransfer.Shared;
 using SyreRa.UI.Entities.DisplayModels.Defaults;
@@ -427,7 +428,7 @@ namespace SyreRa.UI.Entities.PageModels.MainTabs.Projects.Selections
                     var validationErrorModel = _validationHelper.GetSpecsAndSelectionSaveErrorMessage(result.ValidationErrorList.ToList());
                     // For this code the user chooses between keeping the entered data to copy it
                     // and discarding it, which resets the form.
-                    if (result.ValidationErrorList.Contains(-1617))
+                    if (result.ValidationErrorList.Contains(PresentationConstants.ErrorCodes.EstimatingColumnConfigChangedWhileEditingEstimate))
                     {
                         var shouldWaitBeforeDiscardingChanged = await ConfirmAsync(validationErrorModel.Title, validationErrorModel.Content, GetTranslation("WaitLetMeWriteDown"), GetTranslation("DiscardChangedNow"));
 
@@ -477,13 +478,13 @@ namespace SyreRa.UI.Entities.PageModels.MainTabs.Projects.Selections
             var validationErrorCodes = new List<int>();
 
             if (_selectionItemToSave.Name.IsBlank())
-                validationErrorCodes.Add(-1623);
+                validationErrorCodes.Add(PresentationConstants.ErrorCodes.EstimatingSelectionNameCannotBeBlank);
 
             if (_selectionItemToSave.CategoryId == -1)
-                validationErrorCodes.Add(-1624);
+                validationErrorCodes.Add(PresentationConstants.ErrorCodes.EstimatingSelectionCategoryCannotBeBlank);
 
             if (_selectionOptionToSave.Description.IsBlank())
-                validationErrorCodes.Add(-1625);
+                validationErrorCodes.Add(PresentationConstants.ErrorCodes.EstimatingPredefinedOptionDescriptionCannotBeBlank);
 
             if (!validationErrorCodes.Any())
                 return true;

@@ -16,6 +16,7 @@ using SyreRa.Core.Entities.Responses;
 using SyreRa.Core.Entities.Responses.Projects.Financials;
 using SyreRa.Core.Entities.Responses.Settings;
 using SyreRa.UI.Entities.Commands;
+using SyreRa.UI.Entities.Constants;
 using SyreRa.UI.Entities.DataTransfer.MainTabs.Projects.SpecsAndSelections;
 using SyreRa.UI.Entities.DataTransfer.Settings;
 using SyreRa.UI.Entities.DisplayModels.Defaults;
@@ -349,9 +350,9 @@ public class AddEditSpecAndSelectionCostLinePageViewModel : NavigatingViewModel,
         var listOfValidationErrors = new List<int>();
 
 
-        if (costLineToSave.Description.IsBlank()) listOfValidationErrors.Add(-1602);
+        if (costLineToSave.Description.IsBlank()) listOfValidationErrors.Add(PresentationConstants.ErrorCodes.EstimatingLineDescriptionRequired);
 
-        if (costLineToSave.CostCodeOId == -1) listOfValidationErrors.Add(-1601);
+        if (costLineToSave.CostCodeOId == -1) listOfValidationErrors.Add(PresentationConstants.ErrorCodes.EstimatingCostCodeRequired);
 
         // Only calculated (rate) margins count, and their multipliers must add up to at most 0.99.
         // For example, 0.50 + 0.45 = 0.95 passes and 0.60 + 0.40 = 1.00 fails. Fixed margins are
@@ -361,14 +362,14 @@ public class AddEditSpecAndSelectionCostLinePageViewModel : NavigatingViewModel,
                                                      .99M;
 
         if (!hasValidCumulativeMultiplierForMargins)
-            listOfValidationErrors.Add(-1605);
+            listOfValidationErrors.Add(PresentationConstants.ErrorCodes.EstimatingCombinedSellPriceMarkupMultipliersCannotExceed99Percent);
 
         // Charge names of columns above 9,999,999.99 are collected so the message can list them.
         var inValidTotalEstimateUserColumnAmounts = costLineToSave.EstimateUserColumnList
             .FindAll(x => x.Amount > 9_999_999.99M).Select(x => x.ChargeName).ToList();
 
         if (inValidTotalEstimateUserColumnAmounts.Any())
-            listOfValidationErrors.Add(-1604);
+            listOfValidationErrors.Add(PresentationConstants.ErrorCodes.EstimatingMarkupValueCannotExceed7Point2Digits);
 
         var messagePrefix = GetTranslation(AppResourcesKeyAttributes
             .SaveSpecsAndSelsCostLineValidationMessageBodyPrefix);

@@ -8,6 +8,7 @@ using SyreRa.Core.Entities.Interfaces.Services;
 using SyreRa.Core.Entities.Requests.Projects.Schedule;
 using SyreRa.Core.Entities.Responses.Projects.Schedule;
 using SyreRa.UI.Entities.Commands;
+using SyreRa.UI.Entities.Constants;
 using SyreRa.UI.Entities.DataTransfer.MainTabs.Projects.Schedule;
 using SyreRa.UI.Entities.DisplayModels.Defaults;
 using SyreRa.UI.Entities.Interfaces.Common;
@@ -300,7 +301,7 @@ public class NewEditScheduleTaskPredecessorPageViewModel : NavigatingViewModel, 
             IsBusy = true;
             var result = await _scheduleService.UpdatePublishedScheduleTask(updateScheduleTaskRequest);
             // A null result or error code -2001 shows the generic error and keeps the page open.
-            if (result == null || result.ValidationErrorList.Any(i=>i == -2001))
+            if (result == null || result.ValidationErrorList.Any(i=>i == PresentationConstants.ErrorCodes.GeneralExceptionErrorCode))
             {
                 await DisplayErrorAlert();
                 return;

@@ -14,6 +14,7 @@ using SyreRa.Core.Entities.Responses.Projects;
 using SyreRa.Core.Entities.Responses.Projects.Schedule;
 using SyreRa.Core.Entities.Responses.Schedule;
 using SyreRa.UI.Entities.Commands;
+using SyreRa.UI.Entities.Constants;
 using SyreRa.UI.Entities.DataTransfer.MainTabs.Communications;
 using SyreRa.UI.Entities.DataTransfer.MainTabs.DeadEnds;
 using SyreRa.UI.Entities.DataTransfer.MainTabs.Projects.Schedule;
@@ -615,14 +616,14 @@ public class NewScheduleTaskDetailsPageViewModel : MediaAttachmentsHandlerViewMo
     {
         // A null result, which comes from an exception, or error -2001 shows the generic saving
         // error and skips the reload.
-        if(result == null || result.ValidationErrorList.Any(i => i == -2001))
+        if(result == null || result.ValidationErrorList.Any(i => i == PresentationConstants.ErrorCodes.GeneralExceptionErrorCode))
         {
             await DisplayMessage(GetTranslation("Oops_Error_Title"), GetTranslation("Error_Saving_Schedule"));
             return;
         }
 
         // Error -1411 gets no dialog, but the screen still reloads below.
-        if (result.ValidationErrorList.All(i => i != -1411))
+        if (result.ValidationErrorList.All(i => i != PresentationConstants.ErrorCodes.ScheduleInDraftErrorCode))
         {
             var validationErrorModel = _validationHelper.GetSchedulingErrorMessage(result.ValidationErrorList.FirstOrDefault());
             await DisplayMessage(validationErrorModel.Title, validationErrorModel.Content);
