@@ -7,6 +7,7 @@ using SyreRa.Core.Entities.Interfaces.Repositories.Projects;
 using SyreRa.Core.Entities.Interfaces.Platform;
 using SyreRa.Core.Entities.Responses.Projects;
 using SyreRa.UI.Entities.Commands;
+using SyreRa.UI.Entities.Constants;
 using SyreRa.UI.Entities.Interfaces.Auth;
 using SyreRa.UI.Entities.Interfaces.Common;
 using SyreRa.UI.Entities.Interfaces.MainTabs;
@@ -320,6 +321,6 @@ public class MainTabPageViewModel : NavigatingViewModel, IMainTabPageViewModel
 		if(UserData == null)
 			return;
 
-		ClientConstants.IsDalravexUser = UserData.ContractorId == 10106;
+		ClientConstants.IsDalravexUser = UserData.ContractorId == PresentationConstants.DalravexContractorId;
 	}
 }
