@@ -38,8 +38,7 @@ namespace SyreRa.UI.Entities.PageModels.MainTabs.Projects.JobLogs
                 var url = string.Format(CultureInfo.InvariantCulture, "shared/jobloglist.aspx?projectoid={0}", ProjectId);
                 // The mobile URL is encoded so its "?projectoid=" query stays inside the web view
                 // base URI's value rather than becoming the outer query.
-                var r = ClientConstants.SyreRaContractorClientWebViewBaseUri.AbsoluteUri + WebUtility.UrlEncode(ClientConstants.SyreRaBaseUri.AbsoluteUri + "mobile/" + url);
-                return r;
+                return ClientConstants.SyreRaContractorClientWebViewBaseUri.AbsoluteUri + WebUtility.UrlEncode(ClientConstants.SyreRaBaseUri.AbsoluteUri + "mobile/" + url);
             }
         }
 
