@@ -106,7 +106,7 @@ public class NewProjectInfoPageViewModel : NavigatingViewModel, INewProjectInfoP
         {
             // Only an int project id is accepted. Any other payload leaves the previous project's
             // id, titles and document list unchanged.
-            if (value is not int value1)
+            if (value is not int projectId)
                 return;
 
             PageSubTitle = _currentProjectHelper.ProjectName;
@@ -114,13 +114,13 @@ public class NewProjectInfoPageViewModel : NavigatingViewModel, INewProjectInfoP
             
             // Switching to a different project resets the refresh time, so the next load fetches
             // regardless of the interval. Reopening the same project keeps the throttle.
-            if (_projectId != value1)
+            if (_projectId != projectId)
                 LastRefreshTime = DateTime.MinValue;
             
-            _projectId = value1;
+            _projectId = projectId;
             // This lists the cached document for this project, presumably so document status
             // changes for it trigger a reload.
-            LocalStorageDocuments = new List<string> { ProjectServiceRepoConstants.GetProjectInfoDocumentId(value1) };
+            LocalStorageDocuments = new List<string> { ProjectServiceRepoConstants.GetProjectInfoDocumentId(projectId) };
         }
     }
     
