@@ -339,7 +339,7 @@ public class COAddEditExtraChargePageViewModel : NavigatingViewModel, ICOAddEdit
             // is set before SetUIElements.
             IsBudgetTrackingOn = _projectEstimateInfoResponse.UsesCostCodes;
             await SetUIElements();
-            // Sent after SetUIElements starts filling AvailableChargeTypes, for listeners waiting
+            // Sent after SetUIElements has filled AvailableChargeTypes, for listeners waiting
             // on the charge type list.
             MessagingCenter.Instance.Send(this, "ChargeTypesReady");
             ShowErrorScreen = false;
