@@ -27,6 +27,7 @@ using MvvmHelpers;
 using Microsoft.Maui.ApplicationModel;
 using Microsoft.Maui.Controls;
 using IConnectivity = SyreRa.Core.Entities.Interfaces.Http.IConnectivity;
+using SyreRa.UI.Entities.Constants;
 
 namespace SyreRa.UI.Entities.PageModels.MainTabs.Communications;
 
@@ -299,7 +300,7 @@ public class ConversationsPageViewModel : NavigatingViewModel, IConversationsPag
 		_filteredConversations = new List<ProjectConversation>();
 		// Search text under three characters is not sent to the service. For example "ab" shows
 		// the whole latest list and "abc" queries the server.
-		if (searchText.Length < 3)
+		if (searchText.Length < PresentationConstants.MinimumSearchLength)
 		{
 			_filteredConversations.AddRange(_latestConversations);
 			return;

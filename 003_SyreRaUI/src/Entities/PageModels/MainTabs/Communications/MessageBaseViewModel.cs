@@ -27,6 +27,7 @@ using SyreRa.UI.Entities.Interfaces.Navigation;
 using SyreRa.UI.Entities.PageModels.Base;
 using MvvmHelpers;
 using IConnectivity = SyreRa.Core.Entities.Interfaces.Http.IConnectivity;
+using SyreRa.UI.Entities.Constants;
 
 namespace SyreRa.UI.Entities.PageModels.MainTabs.Communications;
 
@@ -240,7 +241,7 @@ public class MessageBaseViewModel : NavigatingViewModel, IMessageBaseViewModel
 
 	private async Task AddImageAsync()
 	{
-		if (Images.Count == 5)
+		if (Images.Count == PresentationConstants.MaximumMessageImageCount)
 		{
 			await DisplayMessage(_maxImageCountReachedErrorTitle, _maxImageCountReachedErrorDescription);
 			return;

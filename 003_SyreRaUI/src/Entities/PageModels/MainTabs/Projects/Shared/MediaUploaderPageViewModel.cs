@@ -25,6 +25,7 @@ using SyreRa.Core.Entities.Interfaces.Repositories.Projects;
 using SyreRa.Core.Entities.Interfaces.Platform;
 using SyreRa.Core.Entities.Interfaces.Repositories;
 using System.Windows.Input;
+using SyreRa.UI.Entities.Constants;
 
 namespace SyreRa.UI.Entities.PageModels.MainTabs.Projects.Shared
 {
@@ -638,7 +639,7 @@ namespace SyreRa.UI.Entities.PageModels.MainTabs.Projects.Shared
 
                 // This error code stops the flow with a generic message. No callback runs and the
                 // page stays open.
-                if (response.OperationResult.ValidationErrorList.Contains(-801))
+                if (response.OperationResult.ValidationErrorList.Contains(PresentationConstants.ErrorCodes.ExceptionOccuredSavingFile))
                 {
                     var errorTitle = GetTranslation("Default_Error_Title");
                     await DisplayMessage(errorTitle, GetTranslation("Default_Error_Body"));
