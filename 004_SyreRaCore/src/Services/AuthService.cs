@@ -74,7 +74,7 @@ public class AuthService : ServiceBase, IAuthService
 			// wiping local data.
 			if (result.IsNull()
 				|| result.ValidationError
-				|| System.Linq.Enumerable.Any<int>(result.ValidationErrorList)
+				|| result.ValidationErrorList.Any()
 				|| result.ValidationToken.IsBlank())
 			{
 				await SignOut(false);
