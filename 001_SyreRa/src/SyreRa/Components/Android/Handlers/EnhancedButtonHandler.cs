@@ -57,14 +57,14 @@ namespace SyreRa.Components.Android.Handlers
                 return;
             }
 
-            var t = enhanced.Padding;
+            var padding = enhanced.Padding;
             // MAUI padding is in device-independent units and is turned into pixels, e.g. 8 at
             // density 2.75 becomes 22.
             handler.PlatformView?.SetPadding(
-                (int)handler.Context.ToPixels(t.Left),
-                (int)handler.Context.ToPixels(t.Top),
-                (int)handler.Context.ToPixels(t.Right),
-                (int)handler.Context.ToPixels(t.Bottom));
+                (int)handler.Context.ToPixels(padding.Left),
+                (int)handler.Context.ToPixels(padding.Top),
+                (int)handler.Context.ToPixels(padding.Right),
+                (int)handler.Context.ToPixels(padding.Bottom));
         }
 
         /// <summary>

@@ -44,10 +44,10 @@ public class Device : IDevice
     {
         var androidCulture = Java.Util.Locale.Default;
         // Java locales use underscores ("en_US"); .NET expects hyphens ("en-US").
-        var slDotNetThing = AndroidToDotNetLanguage(androidCulture.ToString().Replace("_", "-"));
+        var dotNetLanguage = AndroidToDotNetLanguage(androidCulture.ToString().Replace("_", "-"));
         try
         {
-            var ci = new CultureInfo(slDotNetThing);
+            var ci = new CultureInfo(dotNetLanguage);
             return ci;
         }
         catch (CultureNotFoundException)
@@ -55,7 +55,7 @@ public class Device : IDevice
             try
             {
                 // Second try uses only the language part, e.g. "xx-YY" becomes "xx".
-                var ci = new CultureInfo(ToDotNetFallbackLanguage(new PlatformCulture(slDotNetThing)));
+                var ci = new CultureInfo(ToDotNetFallbackLanguage(new PlatformCulture(dotNetLanguage)));
                 return ci;
             }
             catch (CultureNotFoundException)
@@ -68,15 +68,15 @@ public class Device : IDevice
 
     public DeviceSizeType GetDeviceSize()
     {
-        var m = Resources.System.DisplayMetrics;
+        var metrics = Resources.System.DisplayMetrics;
         // Width in inches, e.g. 1080 px at 440 dpi ≈ 2.45, just above the 2.43 phone limit, so
         // Tablet.
-        var dpi = m.WidthPixels / m.Xdpi;
+        var widthInInches = metrics.WidthPixels / metrics.Xdpi;
 
-        if (dpi <= 2.43)
+        if (widthInInches <= 2.43)
             return DeviceSizeType.Mobile;
 
-        if (dpi > 5)
+        if (widthInInches > 5)
             return DeviceSizeType.Big;
 
         return DeviceSizeType.Tablet;

@@ -8,7 +8,7 @@ using MAUI;
 using Microsoft.Maui.Controls;
 using Microsoft.Maui.Controls.Compatibility.Platform.Android;
 using Microsoft.Maui.Controls.Platform;
-using Color = Microsoft.Maui.Graphics.Colors;
+using Colors = Microsoft.Maui.Graphics.Colors;
 
 namespace SyreRa.Components.Android.Renderers.DataEntry;
 
@@ -98,7 +98,7 @@ public class CustomReturnEntryRenderer:EntryRenderer
     private void SetUnderlineColor()
     {
         Control.Background = null;
-        Control.SetBackgroundColor(Color.Transparent.ToAndroid());
+        Control.SetBackgroundColor(Colors.Transparent.ToAndroid());
     }
 
     private void SetReturnType(CustomReturnEntry entry)

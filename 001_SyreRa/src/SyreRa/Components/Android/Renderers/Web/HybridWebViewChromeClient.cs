@@ -126,11 +126,11 @@ public class HybridWebViewChromeClient : WebChromeClient
         // cache may persist.
         rootDir.DeleteOnExit();
 
-        var tempFile = new Java.IO.File(rootDir, System.Guid.NewGuid().ToString("N"));
-        tempFile.Mkdirs();
-        tempFile.DeleteOnExit();
+        var uniqueDir = new Java.IO.File(rootDir, System.Guid.NewGuid().ToString("N"));
+        uniqueDir.Mkdirs();
+        uniqueDir.DeleteOnExit();
 
-        var file = new Java.IO.File(tempFile, imageFileName + ".jpg");
+        var file = new Java.IO.File(uniqueDir, imageFileName + ".jpg");
         file.DeleteOnExit();
 
         return file;
