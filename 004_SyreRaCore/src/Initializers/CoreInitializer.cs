@@ -68,7 +68,7 @@ namespace SyreRa.Core.Initializers
         /// RegisterElements, which needs the finished provider. Returns the app it built, the one
         /// the platform runs.
         /// </summary>
-        public static MauiApp Init(MauiAppBuilder builder, IPlatformInitializer platformInitializer, IUIInitializer iuiInitializer, MSBuildConfiguration buildConfiguration)
+        public static MauiApp Init(MauiAppBuilder builder, IPlatformInitializer platformInitializer, IUIInitializer uiInitializer, MSBuildConfiguration buildConfiguration)
         {
             #region Constants Initialization
             // Must run before anything reads ClientConstants; UrlResolver and HttpHelper take the
@@ -81,7 +81,7 @@ namespace SyreRa.Core.Initializers
             platformInitializer.InitializePlatform(builder.Services);
             InitializeCore(builder.Services);
 
-            iuiInitializer.InitializeUIImplementations(builder.Services);
+            uiInitializer.InitializeUIImplementations(builder.Services);
 
             // Building the MAUI app freezes the service collection, so every registration has to
             // come before this line.
@@ -89,7 +89,7 @@ namespace SyreRa.Core.Initializers
             Container = app.Services;
             // Gets the built provider, because the UI elements are resolved from the finished
             // container, not the collection.
-            iuiInitializer.RegisterElements(Container);
+            uiInitializer.RegisterElements(Container);
             return app;
         }
 

@@ -167,8 +167,8 @@ public class LiteDBProxy : ILocalDBProxy
     public T GetLocalStorageDocument<T>(string documentId)
     {
         using var localDatabase = this.GetDataBase();
-        var userInfoCollection = localDatabase.GetCollection<T>(documentId);
-        var records = userInfoCollection.FindAll();
+        var localDocumentCollection = localDatabase.GetCollection<T>(documentId);
+        var records = localDocumentCollection.FindAll();
         return records.FirstOrDefault();
     }
 
