@@ -1,3 +1,4 @@
+using SyreRa.Core.Entities.Constants;
 using SyreRa.Core.Entities.Enums;
 using SyreRa.Core.Entities.Interfaces.Repositories;
 
@@ -30,7 +31,7 @@ public class CurrentProjectHelper : ICurrentProjectHelper
                 ProjectChangeOrderSingularName = 
                     ProjectChangeOrdersPluralName = string.Empty;
         
-        ProjectId = -1;
+        ProjectId = GlobalAppConstants.DefaultNoIdValue;
         IsProjectChangeOrdersVisible = IsProjectSelectionsVisible = false;
         ProjectDateFormat = DateFormat.Default;
         // FinancialStructure and ProjectStatus are not cleared to neutral values. ProjectStatus is

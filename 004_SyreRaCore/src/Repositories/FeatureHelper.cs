@@ -1,4 +1,5 @@
 using Newtonsoft.Json;
+using SyreRa.Core.Entities.Constants;
 using SyreRa.Core.Entities.Enums;
 using SyreRa.Core.Entities.Extensions;
 using SyreRa.Core.Entities.Interfaces.Platform;
@@ -18,7 +19,7 @@ public class FeatureHelper(IFeatureService featureService, IAnalyticsService ana
     private readonly IAnalyticsService _analyticsService = analyticsService;
     private readonly Dictionary<string, bool> _releaseToggles = [];
     private List<FeatureType> _enabledFeatures;
-    private int _loadedContractorId = -1;
+    private int _loadedContractorId = GlobalAppConstants.DefaultNoIdValue;
 
     /// <summary>
     /// The service answers with the list of the contractor's enabled features; a failure leaves

@@ -1,3 +1,4 @@
+using SyreRa.Core.Entities.Constants;
 using SyreRa.Core.Entities.Interfaces.Repositories;
 
 namespace SyreRa.Core.Repositories;
@@ -7,8 +8,8 @@ namespace SyreRa.Core.Repositories;
 /// </summary>
 public class ProjectFinancialsHelper : IProjectFinancialsHelper
 {
-    public int CurrentProjectId { get; set; } = -1;
-    public int CurrentContractorId { get; set; } = -1;
+    public int CurrentProjectId { get; set; } = GlobalAppConstants.DefaultNoIdValue;
+    public int CurrentContractorId { get; set; } = GlobalAppConstants.DefaultNoIdValue;
     public bool IsNewProjectSelected { get; set; }
     public string UserCurrencySymbol { get; set; } = string.Empty;
 }

@@ -1,3 +1,4 @@
+using SyreRa.Core.Entities.Constants;
 using SyreRa.Core.Entities.Constants.Repository;
 using SyreRa.Core.Entities.Enums;
 using SyreRa.Core.Entities.Exceptions;
@@ -158,7 +159,7 @@ namespace SyreRa.Core.Repositories.TimeClock
 			{
 				response = new OperationResult
 				{
-					ItemId = -1,
+					ItemId = GlobalAppConstants.DefaultNoIdValue,
 					ValidationError = false,
 					ValidationErrorList = []
 				};
@@ -201,7 +202,7 @@ namespace SyreRa.Core.Repositories.TimeClock
 
 				response = new ClockOutOperationResult
 				{
-					ItemId = -1,
+					ItemId = GlobalAppConstants.DefaultNoIdValue,
 					ValidationErrorList = []
 				};
 				existingLoggedTimeForDay = timeClockData.LoggedTimeForTheDay;
@@ -256,7 +257,7 @@ namespace SyreRa.Core.Repositories.TimeClock
 				await UpdateTimeClockOfflineMessageQueue(TimeClockOperationType.Switch, entryToClockOut, entryToSwitchTo);
 				response = new SwitchTimeEntryResponse
 				{
-					ItemId = -1,
+					ItemId = GlobalAppConstants.DefaultNoIdValue,
 					ValidationErrorList = [],
 					ValidationError = false
 				};
@@ -277,7 +278,7 @@ namespace SyreRa.Core.Repositories.TimeClock
 			}
 
 			// Set the id of the entry switched to when one was returned
-			if (response.ItemId != -1)
+			if (response.ItemId != GlobalAppConstants.DefaultNoIdValue)
 			{
 				entryToSwitchTo.TimeEntryId = response.ItemId;
 			}
@@ -366,7 +367,7 @@ namespace SyreRa.Core.Repositories.TimeClock
 						await SetTimeEntryIdForCurrentOfflineEntryToOperate(timeEntryToSwitchFrom, timeClockQueuedMessages);
 						// The switch is left Pending or Failed for a later pass while the entry
 						// being switched from is unknown or has no server id.
-						if (timeEntryToSwitchFrom == null || timeEntryToSwitchFrom.TimeEntryId.GetValueOrDefault() == -1)
+						if (timeEntryToSwitchFrom == null || timeEntryToSwitchFrom.TimeEntryId.GetValueOrDefault() == GlobalAppConstants.DefaultNoIdValue)
 						{
 							continue;
 						}
@@ -385,7 +386,7 @@ namespace SyreRa.Core.Repositories.TimeClock
 					{
 						message.Status = QueueMessageStatus.Sent;
 						// A -1 id leaves the id already stored on the message in place.
-						if (result.ItemId != -1)
+						if (result.ItemId != GlobalAppConstants.DefaultNoIdValue)
 						{
 							message.TimeEntryId = result.ItemId;
 						}
@@ -415,7 +416,7 @@ namespace SyreRa.Core.Repositories.TimeClock
 					else
 					{
 						message.Status = QueueMessageStatus.Sent;
-						if (retryResult.ItemId != -1)
+						if (retryResult.ItemId != GlobalAppConstants.DefaultNoIdValue)
 						{
 							message.TimeEntryId = retryResult.ItemId;
 						}
@@ -480,7 +481,7 @@ namespace SyreRa.Core.Repositories.TimeClock
 			// Only entries without a server id (null or -1) are resolved. The id comes from the
 			// first Sent message with the same GUID. For a switch that message carries the
 			// switched-to entry's GUID.
-			if (entryToOperate == null || (entryToOperate.TimeEntryId.HasValue && entryToOperate.TimeEntryId.Value != -1))
+			if (entryToOperate == null || (entryToOperate.TimeEntryId.HasValue && entryToOperate.TimeEntryId.Value != GlobalAppConstants.DefaultNoIdValue))
 			{
 				return;
 			}
@@ -607,7 +608,7 @@ namespace SyreRa.Core.Repositories.TimeClock
 					Status = QueueMessageStatus.Pending,
 					DateCreated = DateTime.UtcNow,
 					TimeEntryGuidToSwitchFrom = operationType == TimeClockOperationType.Switch ? entryGuid : Guid.Empty,
-					TimeEntryId = -1
+					TimeEntryId = GlobalAppConstants.DefaultNoIdValue
 				};
 
 				timeClockQueueMessages.Add(entryQueueMessage);
@@ -685,7 +686,7 @@ namespace SyreRa.Core.Repositories.TimeClock
 
 					// Make sure we update the right time entry
 					TimeClockEntry? timeEntryToUpdate = dayEntry?.EntryList?.FirstOrDefault(c =>
-						(c.EntryGUID == entry.EntryGUID && c.EntryGUID != Guid.Empty) || (c.TimeEntryId != null && c.TimeEntryId != -1 && c.TimeEntryId == entryToDisplay.TimeEntryId));
+						(c.EntryGUID == entry.EntryGUID && c.EntryGUID != Guid.Empty) || (c.TimeEntryId != null && c.TimeEntryId != GlobalAppConstants.DefaultNoIdValue && c.TimeEntryId == entryToDisplay.TimeEntryId));
 
 					// Handle the unique condition when the time-entry gets clocked-out on a different day than clocked-in!
 					bool isClockOutOnDifferentDate = IsTimeEntryClockOutOnDifferentDate(entryToDisplay.StartTimeUtc, entryToDisplay.EndTime, gmtOffSetMilliSeconds);
