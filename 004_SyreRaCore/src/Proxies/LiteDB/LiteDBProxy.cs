@@ -208,7 +208,7 @@ public class LiteDBProxy : ILocalDBProxy
             var bytes = stream.ToArray(); //converts the stream to a byte array
             // Drops the two-character "$/" prefix, so the returned keys match the paths passed to
             // UploadFilesToStorage.
-            var key = x.Id.Substring(2);
+            var key = x.Id.Substring(LocalFileStoragePathPrefix.Length);
             idByteArrayMapping.Add(key, bytes);
         });
 

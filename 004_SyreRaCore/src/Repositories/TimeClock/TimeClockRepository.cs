@@ -40,7 +40,7 @@ namespace SyreRa.Core.Repositories.TimeClock
 			// Initialize the document base
 			DocumentBase baseDocument = new DocumentBase
 			{
-				DocumentId = "tc_001",
+				DocumentId = TimeClockRepositoryConstants.TimeClockDataDocumentId,
 				DocumentKey = "TimeClockData",
 				RetrievalTask = async () =>
 					await GetTimeClockDataInternal()
@@ -55,7 +55,7 @@ namespace SyreRa.Core.Repositories.TimeClock
 			// Initialize the document base
 			DocumentBase baseDocument = new DocumentBase
 			{
-				DocumentId = "tc_001",
+				DocumentId = TimeClockRepositoryConstants.TimeClockDataDocumentId,
 				RetrievalTask = async () =>
 					await GetTimeClockUsersInternal(),
 				DocumentKey = "TimeClockUsers"
@@ -70,7 +70,7 @@ namespace SyreRa.Core.Repositories.TimeClock
 			// Initialize the document base
 			DocumentBase baseDocument = new DocumentBase
 			{
-				DocumentId = "tc_002",
+				DocumentId = TimeClockRepositoryConstants.TimeClockEntriesDocumentId,
 				RetrievalTask = async () =>
 					await GetTimeClockDayEntriesInternal(startDate, endDate, employeeIdList),
 				DocumentKey = "TimeClockDayEntries"
@@ -87,7 +87,7 @@ namespace SyreRa.Core.Repositories.TimeClock
 			// Initialize the document base
 			DocumentBase baseDocument = new DocumentBase
 			{
-				DocumentId = "tc_003",
+				DocumentId = TimeClockRepositoryConstants.TimeEntryDetailsDocumentId,
 				RetrievalTask = async () =>
 					await GetTimeEntryDetailsInternal(timeEntryId),
 				DocumentKey = TimeClockRepositoryConstants.GetTimeClockEntryDetailsDocument(timeEntryId)
@@ -103,7 +103,7 @@ namespace SyreRa.Core.Repositories.TimeClock
 			// Initialize the document base
 			DocumentBase baseDocument = new DocumentBase
 			{
-				DocumentId = "tc_004",
+				DocumentId = TimeClockRepositoryConstants.TimeEntryHistoryDocumentId,
 				RetrievalTask = async () =>
 					await GetTimeEntryHistoryInternal(entryId),
 				DocumentKey = TimeClockRepositoryConstants.GetTimeEntryChangeHistorysDocument(entryId)
@@ -445,11 +445,11 @@ namespace SyreRa.Core.Repositories.TimeClock
 			timeClockQueuedMessages = timeClockQueuedMessages.Where(x =>
 				x.DateCreated >= currentDate || x.Status == QueueMessageStatus.Failed ||
 				x.Status == QueueMessageStatus.Pending).ToList();
-			await _dataStorageServices.Save("tc_006", "TimeClockQueueMessages", timeClockQueuedMessages);
+			await _dataStorageServices.Save(TimeClockRepositoryConstants.TimeClockQueueMessagesDocumentId, "TimeClockQueueMessages", timeClockQueuedMessages);
 
 			// Remove per the new queue message list
 			entries = entries.Where(c => timeClockQueuedMessages.Any(x => x.EntryGUID == c.EntryGUID || x.TimeEntryGuidToSwitchFrom == c.EntryGUID)).ToList();
-			await _dataStorageServices.Save("tc_005", "OfflineTimeClockDayEntries", entries);
+			await _dataStorageServices.Save(TimeClockRepositoryConstants.OfflineTimeClockEntriesDocumentId, "OfflineTimeClockDayEntries", entries);
 
 			await UpdateTimeClockDataAndEntries(); // To refresh the UI, in case of page switch (to dashboard/time-entries page)
 			return receivedRemoteData;
@@ -514,7 +514,7 @@ namespace SyreRa.Core.Repositories.TimeClock
 
 			// This is the same document and key GetTimeClockData reads, so offline totals and the
 			// current entry are what later reads return.
-			await _dataStorageServices.Save("tc_001", "TimeClockData", timeClockData);
+			await _dataStorageServices.Save(TimeClockRepositoryConstants.TimeClockDataDocumentId, "TimeClockData", timeClockData);
 		}
 
 		private static long CalculateLoggedTime(long loggedTime, int timeToExtend, DurationPeriod durationPeriod)
@@ -614,7 +614,7 @@ namespace SyreRa.Core.Repositories.TimeClock
 				timeClockQueueMessages.Add(entryQueueMessage);
 			}
 
-			await _dataStorageServices.Save("tc_006", "TimeClockQueueMessages", timeClockQueueMessages);
+			await _dataStorageServices.Save(TimeClockRepositoryConstants.TimeClockQueueMessagesDocumentId, "TimeClockQueueMessages", timeClockQueueMessages);
 			// Returns the type actually queued, which may differ from the one asked for.
 			return entryQueueMessage.OperationType;
 		}
@@ -639,7 +639,7 @@ namespace SyreRa.Core.Repositories.TimeClock
 				entries.Add(entry);
 			}
 
-			await _dataStorageServices.Save("tc_005", "OfflineTimeClockDayEntries", entries);
+			await _dataStorageServices.Save(TimeClockRepositoryConstants.OfflineTimeClockEntriesDocumentId, "OfflineTimeClockDayEntries", entries);
 			await Task.CompletedTask;
 		}
 
@@ -728,7 +728,7 @@ namespace SyreRa.Core.Repositories.TimeClock
 
 			// This is the same document and key that GetTimeClockDayEntries reads, so local edits
 			// show up there until a service refresh replaces them.
-			await _dataStorageServices.Save("tc_002", "TimeClockDayEntries", allDayEntries);
+			await _dataStorageServices.Save(TimeClockRepositoryConstants.TimeClockEntriesDocumentId, "TimeClockDayEntries", allDayEntries);
 		}
 
 		private bool IsTimeEntryClockOutOnDifferentDate(DateTime? startTimeUtc, DateTime? endTimeUtc, long actualGmtOffsetMilliseconds)
@@ -952,7 +952,7 @@ namespace SyreRa.Core.Repositories.TimeClock
 		{
 			DocumentBase baseDocument = new DocumentBase
 			{
-				DocumentId = "tc_002",
+				DocumentId = TimeClockRepositoryConstants.TimeClockEntriesDocumentId,
 				DocumentKey = "TimeClockDayEntries"
 			};
 			_dataStorageServices.InitializeDocument<TimeClockDayEntries>(baseDocument.DocumentId, baseDocument.DocumentKey);
@@ -968,7 +968,7 @@ namespace SyreRa.Core.Repositories.TimeClock
 			// Initialize the document base
 			DocumentBase? offlineEntriesBaseDocument = new DocumentBase
 			{
-				DocumentId = "tc_005",
+				DocumentId = TimeClockRepositoryConstants.OfflineTimeClockEntriesDocumentId,
 				DocumentKey = "OfflineTimeClockDayEntries"
 			};
 
@@ -981,7 +981,7 @@ namespace SyreRa.Core.Repositories.TimeClock
 		{
 			DocumentBase? timeClockQueueMessagesBaseDocument = new DocumentBase
 			{
-				DocumentId = "tc_006",
+				DocumentId = TimeClockRepositoryConstants.TimeClockQueueMessagesDocumentId,
 				DocumentKey = "TimeClockQueueMessages"
 			};
 
