@@ -20,7 +20,7 @@ namespace Syncfusion.Maui.PdfViewer
         /// <summary>
         /// Initializes a new instance of the <see cref="ButtonItemView"/> class.
         /// </summary>
-        public ButtonItemView(FormWidget e) : base(e)
+        public ButtonItemView(FormWidget widget) : base(widget)
         {
             this.BackgroundColor = this.IsBackColorWhiteOrTransparent() ? Colors.LightGray: this.Widget.BackColor;
 

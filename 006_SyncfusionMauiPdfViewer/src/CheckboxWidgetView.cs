@@ -14,7 +14,7 @@ namespace Syncfusion.Maui.PdfViewer
         /// <summary>
         /// Initializes a new instance of the <see cref="CheckboxWidgetView"/> class.
         /// </summary>
-        public CheckboxWidgetView(FormWidget e) : base(e)
+        public CheckboxWidgetView(FormWidget widget) : base(widget)
         {
 
         }
@@ -22,9 +22,9 @@ namespace Syncfusion.Maui.PdfViewer
         /// <summary>
         /// Raise Draw event.
         /// </summary>
-        protected override void OnDraw(ICanvas e, RectF i)
+        protected override void OnDraw(ICanvas canvas, RectF dirtyRect)
         {
-            base.OnDraw(e, i);
+            base.OnDraw(canvas, dirtyRect);
 
             var offsetX = (float)this.Bounds.Width / 2;
             var offsetY = (float)this.Bounds.Height / 2;
@@ -50,8 +50,8 @@ namespace Syncfusion.Maui.PdfViewer
                 // visible; other widths are scaled by the page size multiplier.
                 var borderWidth = Widget.BorderWidth == 0 ? 1 : (float)(Widget.BorderWidth * AnnotationConstants.PageSizeMultiplier);
 
-                e.StrokeColor = Widget.BorderWidth == 0 ? Colors.Black : Widget.BorderColor;
-                e.StrokeSize = borderWidth;
+                canvas.StrokeColor = Widget.BorderWidth == 0 ? Colors.Black : Widget.BorderColor;
+                canvas.StrokeSize = borderWidth;
 
                 // The half-pixel inset and the width and height reduced by 1 keep the outline
                 // inside the view bounds.
@@ -60,7 +60,7 @@ namespace Syncfusion.Maui.PdfViewer
                 var width = (float)this.Bounds.Width - 1;
                 var height = (float)this.Bounds.Height - 1;
 
-                e.DrawRectangle(offsetX1, offsetY1, width, height);
+                canvas.DrawRectangle(offsetX1, offsetY1, width, height);
 
                 // Marks are sized from the shorter side so they fit in non-square boxes.
                 float crossLength = (float)Math.Min(width, height);
@@ -75,31 +75,31 @@ namespace Syncfusion.Maui.PdfViewer
                 if (isChecked)
                 {
                     // Mark stroke is a tenth of the view width, e.g. 3 for a 30-wide box.
-                    e.StrokeSize = (float)(this.Bounds.Width * 0.1);
+                    canvas.StrokeSize = (float)(this.Bounds.Width * 0.1);
 
                     if (field.Style == CheckBoxStyle.Check)
                     {
-                        DrawCheck(e, offsetX1, offsetY1, crossLength, Widget.ForeColor);
+                        DrawCheck(canvas, offsetX1, offsetY1, crossLength, Widget.ForeColor);
                     }
                     else if (field.Style == CheckBoxStyle.Circle)
                     {
-                        DrawCircle(e, pointF, (float)this.Bounds.Width / 4, Widget.ForeColor);
+                        DrawCircle(canvas, pointF, (float)this.Bounds.Width / 4, Widget.ForeColor);
                     }
                     else if (field.Style == CheckBoxStyle.Cross)
                     {
-                        DrawCross(e, offsetX1, offsetY1, crossLength, Widget.ForeColor);
+                        DrawCross(canvas, offsetX1, offsetY1, crossLength, Widget.ForeColor);
                     }
                     else if (field.Style == CheckBoxStyle.Star)
                     {
-                        DrawStar(e, offsetX1, offsetY1, crossLength, Widget.ForeColor);
+                        DrawStar(canvas, offsetX1, offsetY1, crossLength, Widget.ForeColor);
                     }
                     else if (field.Style == CheckBoxStyle.Diamond)
                     {
-                        DrawDiamond(e, offsetX1, offsetY1, crossLength, Widget.ForeColor);
+                        DrawDiamond(canvas, offsetX1, offsetY1, crossLength, Widget.ForeColor);
                     }
                     else if (field.Style == CheckBoxStyle.Square)
                     {
-                        DrawSquare(e, offsetX1, offsetY1, crossLength, Widget.ForeColor);
+                        DrawSquare(canvas, offsetX1, offsetY1, crossLength, Widget.ForeColor);
                     }
                 }
             }
@@ -108,16 +108,16 @@ namespace Syncfusion.Maui.PdfViewer
         /// <summary>
         /// Draws the circle.
         /// </summary>
-        private void DrawCircle(ICanvas e, PointF i, float s, Color x)
+        private void DrawCircle(ICanvas canvas, PointF center, float radius, Color color)
         {
-            e.FillColor = x;
-            e.FillCircle(i, s);
+            canvas.FillColor = color;
+            canvas.FillCircle(center, radius);
         }
 
         /// <summary>
         /// Draws the check.
         /// </summary>
-        private void DrawCheck(ICanvas e, float i, float s, float x, Color y)
+        private void DrawCheck(ICanvas canvas, float left, float top, float size, Color color)
         {
             // Check points are fractions of the view bounds, e.g. on a 30x30 box they run (5,15),
             // (10,22.5), (22.5,5); the inset arguments are unused.
@@ -127,109 +127,109 @@ namespace Syncfusion.Maui.PdfViewer
             float crossOffsetY2 = (float)(this.Bounds.Height * 0.75);
             float crossOffsetX3 = (float)(this.Bounds.Width * 0.75);
             float crossOffsetY3 = (float)(this.Bounds.Height * 0.166);
-            e.StrokeColor = y;
+            canvas.StrokeColor = color;
             var pathF = new PathF();
             pathF.MoveTo(crossOffsetX1, crossOffsetY1);
             pathF.LineTo(crossOffsetX2, crossOffsetY2);
             pathF.LineTo(crossOffsetX3, crossOffsetY3);
-            e.DrawPath(pathF);
+            canvas.DrawPath(pathF);
         }
 
         /// <summary>
         /// Draws the cross.
         /// </summary>
-        private void DrawCross(ICanvas e, float i, float s, float x, Color y)
+        private void DrawCross(ICanvas canvas, float left, float top, float size, Color color)
         {
             // The cross spans two thirds of the side, offset by a quarter of that span: on a 30
             // side, span 20 and start 5.5.
-            float num = x / 1.5f;
-            float num2 = i + num / 4f;
-            float num3 = s + num / 4f;
-            e.StrokeColor = y;
-            e.DrawLine(num2, num3, num2 + num, num3 + num);
-            e.DrawLine(num2, num3 + num, num2 + num, num3);
+            float span = size / 1.5f;
+            float startX = left + span / 4f;
+            float startY = top + span / 4f;
+            canvas.StrokeColor = color;
+            canvas.DrawLine(startX, startY, startX + span, startY + span);
+            canvas.DrawLine(startX, startY + span, startX + span, startY);
         }
 
         /// <summary>
         /// Draws the square.
         /// </summary>
-        private void DrawSquare(ICanvas e, float i, float s, float x, Color y)
+        private void DrawSquare(ICanvas canvas, float left, float top, float size, Color color)
         {
-            e.FillColor = y;
+            canvas.FillColor = color;
             // The square is half the side, inset by a quarter: on a 30 side, 15 wide at 8.
-            var num = i + x / 4f;
-            var num2 = s + x / 4f;
-            e.FillRectangle(num, num2, x / 2f, x / 2f);
-            e.DrawRectangle(num, num2, x / 2f, x / 2f);
+            var squareX = left + size / 4f;
+            var squareY = top + size / 4f;
+            canvas.FillRectangle(squareX, squareY, size / 2f, size / 2f);
+            canvas.DrawRectangle(squareX, squareY, size / 2f, size / 2f);
         }
 
         /// <summary>
         /// Draws the star.
         /// </summary>
-        private void DrawStar(ICanvas e, float i, float s, float x, Color y)
+        private void DrawStar(ICanvas canvas, float left, float top, float size, Color color)
         {
             // The star alternates 10 points between outer and inner radius; outer is one third of
             // the side and inner 0.4 of that, so a 30 side gives 10 and 4.
-            var num = x / 1.5f;
-            var num2 = 5;
-            var centerX = i + x / 2f;
-            var centerY = s + x / 2f;
+            var span = size / 1.5f;
+            var pointCount = 5;
+            var centerX = left + size / 2f;
+            var centerY = top + size / 2f;
             // Subtracting 90 degrees puts the first outer point straight up; 0.017453292 converts
             // degrees to radians.
             var angleOffset = 90.0f;
-            var outerRadius = num / 2f;
+            var outerRadius = span / 2f;
             var innerRadius = outerRadius * 0.4f;
             var path = new PathF();
-            for (var i2 = 0; i2 < num2 * 2; i2++)
+            for (var pointIndex = 0; pointIndex < pointCount * 2; pointIndex++)
             {
-                var num3 = i2 % 2 == 0 ? outerRadius : innerRadius;
-                var num7 = (float)(i2 * 360f / (2 * num2) - angleOffset) * 0.017453292f;
-                var num8 = centerX + num3 * (float)Math.Cos(num7);
-                var num9 = centerY + num3 * (float)Math.Sin(num7);
-                if (i2 == 0)
+                var radius = pointIndex % 2 == 0 ? outerRadius : innerRadius;
+                var angle = (float)(pointIndex * 360f / (2 * pointCount) - angleOffset) * 0.017453292f;
+                var pointX = centerX + radius * (float)Math.Cos(angle);
+                var pointY = centerY + radius * (float)Math.Sin(angle);
+                if (pointIndex == 0)
                 {
-                    path.MoveTo(num8, num9);
+                    path.MoveTo(pointX, pointY);
                 }
                 else
                 {
-                    path.LineTo(num8, num9);
+                    path.LineTo(pointX, pointY);
                 }
             }
 
             path.Close();
-            e.FillColor = y;
-            e.FillPath(path);
+            canvas.FillColor = color;
+            canvas.FillPath(path);
         }
 
         /// <summary>
         /// Draws the diamond.
         /// </summary>
-        private void DrawDiamond(ICanvas e, float i, float s, float x, Color y)
+        private void DrawDiamond(ICanvas canvas, float left, float top, float size, Color color)
         {          
-            var num = i + x / 2f;
-            var num2 = s + x / 2f;
+            var centerX = left + size / 2f;
+            var centerY = top + size / 2f;
             // Diamond diagonals are two thirds of the side, centred on the box.
-            var num3 = x / 1.5f;
-            var num4 = x / 1.5f;
-            var path2f = new PathF();
-            var num5 = num3 / 2f;
-            var num6 = num4 / 2f;
-            path2f.MoveTo(num, num2 - num6);
-            path2f.LineTo(num + num5, num2);
-            path2f.LineTo(num, num2 + num6);
-            path2f.LineTo(num - num5, num2);
-            path2f.Close();
-            e.FillColor = y;
-            e.FillPath(path2f);
+            var diagonalWidth = size / 1.5f;
+            var diagonalHeight = size / 1.5f;
+            var path = new PathF();
+            var halfWidth = diagonalWidth / 2f;
+            var halfHeight = diagonalHeight / 2f;
+            path.MoveTo(centerX, centerY - halfHeight);
+            path.LineTo(centerX + halfWidth, centerY);
+            path.LineTo(centerX, centerY + halfHeight);
+            path.LineTo(centerX - halfWidth, centerY);
+            path.Close();
+            canvas.FillColor = color;
+            canvas.FillPath(path);
         }
 
         /// <summary>
         /// Triggers on field property changed. 
         /// </summary>
-        internal override void OnFieldPropertyChanged(string e)
+        internal override void OnFieldPropertyChanged(string propertyName)
         {
-            base.OnFieldPropertyChanged(e);
-            if (e == "IsChecked" || e == "CheckedIndex")
+            base.OnFieldPropertyChanged(propertyName);
+            if (propertyName == "IsChecked" || propertyName == "CheckedIndex")
             {
                 // Redraw is dispatched because field changes may arrive off the UI thread.
                 DispatcherUtils.Dispatch(this, () => { this.InvalidateDrawable(); });
@@ -239,9 +239,9 @@ namespace Syncfusion.Maui.PdfViewer
         /// <summary>
         /// Triggers on tap. 
         /// </summary>
-        internal override void OnTap(Point e)
+        internal override void OnTap(Point point)
         {
-            base.OnTap(e);
+            base.OnTap(point);
             if (this.Widget.Field is CheckboxFormField field)
             {
                 if (field.IsMutuallyExclusive)

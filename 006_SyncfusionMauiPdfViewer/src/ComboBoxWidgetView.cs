@@ -71,7 +71,7 @@ namespace Syncfusion.Maui.PdfViewer
 		/// <summary>
 		/// Initializes a new instance of the <see cref="ComboBoxWidgetView"/> class.
 		/// </summary>
-		internal ComboBoxWidgetView(FormWidget e) : base(e)
+		internal ComboBoxWidgetView(FormWidget widget) : base(widget)
         {
             this.Initialize();
         }
@@ -115,11 +115,11 @@ namespace Syncfusion.Maui.PdfViewer
         /// <summary>
         /// Triggers on field property changed. 
         /// </summary>
-        internal override void OnFieldPropertyChanged(string e)
+        internal override void OnFieldPropertyChanged(string propertyName)
         {
-            base.OnFieldPropertyChanged(e);
+            base.OnFieldPropertyChanged(propertyName);
 
-            if (e == "SelectedItem" && this.Widget.Field is ComboBoxFormField comboBoxField)
+            if (propertyName == "SelectedItem" && this.Widget.Field is ComboBoxFormField comboBoxField)
             {
                 DispatcherUtils.Dispatch(this, () => LabelText = comboBoxField.SelectedItem);
             }      
@@ -128,9 +128,9 @@ namespace Syncfusion.Maui.PdfViewer
         /// <summary>
         /// Draws the combo box view. 
         /// </summary>
-        protected override void OnDraw(ICanvas e, RectF i)
+        protected override void OnDraw(ICanvas canvas, RectF dirtyRect)
         {
-            base.OnDraw(e, i);
+            base.OnDraw(canvas, dirtyRect);
 
             if (trianglePath == null)
             {
@@ -153,15 +153,15 @@ namespace Syncfusion.Maui.PdfViewer
             }
 
             trianglePath.Close();
-            e.FillColor = Colors.Black;
-            e.StrokeLineCap = LineCap.Round;
-            e.FillPath(trianglePath);
+            canvas.FillColor = Colors.Black;
+            canvas.StrokeLineCap = LineCap.Round;
+            canvas.FillPath(trianglePath);
         }
 
         /// <summary>
         /// Triggers on tap.
         /// </summary>
-        internal override void OnTap(Point e)
+        internal override void OnTap(Point point)
         {
         }
 

@@ -46,9 +46,9 @@ namespace Syncfusion.Maui.PdfViewer
         /// <summary>
         /// Initializes a new instance of the <see cref="FormWidgetView"/> class.
         /// </summary>
-        internal FormWidgetView(FormWidget e)
+        internal FormWidgetView(FormWidget widget)
         {
-            this.Widget = e;
+            this.Widget = widget;
             // This subscription is removed in Dispose; a view left undisposed stays reachable from
             // its field.
             this.Widget.Field.PropertyChanged += Field_PropertyChanged;
@@ -122,9 +122,9 @@ namespace Syncfusion.Maui.PdfViewer
         /// <summary>
         /// Triggers on draw.
         /// </summary>
-        protected override void OnDraw(ICanvas e, RectF i)
+        protected override void OnDraw(ICanvas canvas, RectF dirtyRect)
         {
-            base.OnDraw(e, i);
+            base.OnDraw(canvas, dirtyRect);
             if (!(this.Widget is RadioButtonWidget))
             {
                 var borderWidth = (float)(this.Widget.BorderWidth * AnnotationConstants.PageSizeMultiplier);
@@ -132,25 +132,25 @@ namespace Syncfusion.Maui.PdfViewer
                 // none.
                 borderWidth = (borderWidth == 0 && this.Widget.Field.IsRequired) ? 1 : borderWidth;
 
-                e.StrokeSize = borderWidth;
-                e.StrokeColor = this.Widget.Field.IsRequired ? Colors.Red : this.Widget.BorderColor;
+                canvas.StrokeSize = borderWidth;
+                canvas.StrokeColor = this.Widget.Field.IsRequired ? Colors.Red : this.Widget.BorderColor;
                 // The rectangle is inset by half the stroke so the whole line stays inside the
                 // view.
-                e.DrawRectangle(borderWidth / 2, borderWidth / 2, (float)this.Width - borderWidth, (float)this.Height - borderWidth);
+                canvas.DrawRectangle(borderWidth / 2, borderWidth / 2, (float)this.Width - borderWidth, (float)this.Height - borderWidth);
             }
         }
 
         /// <summary>
         /// Triggers on field property changed. 
         /// </summary>
-        internal virtual void OnFieldPropertyChanged(string e)
+        internal virtual void OnFieldPropertyChanged(string propertyName)
         {
         }
 
         /// <summary>
         /// Triggers on tap.
         /// </summary>
-        internal virtual void OnTap(Point e)
+        internal virtual void OnTap(Point point)
         {
         }
 

@@ -81,7 +81,7 @@ namespace Syncfusion.Maui.PdfViewer
         /// <summary>
         /// Initializes a new instance of the <see cref="ListBoxWidgetView"/> class.
         /// </summary>
-        internal ListBoxWidgetView(FormWidget e) : base(e)
+        internal ListBoxWidgetView(FormWidget widget) : base(widget)
         {
             stackLayout = new VerticalStackLayout();
             scrollView = new ScrollView();
@@ -142,11 +142,11 @@ namespace Syncfusion.Maui.PdfViewer
         /// <summary>
         /// Method is triggered when properties changes in field item.
         /// </summary>
-        internal override void OnFieldPropertyChanged(string e)
+        internal override void OnFieldPropertyChanged(string propertyName)
         {
-            base.OnFieldPropertyChanged(e);
+            base.OnFieldPropertyChanged(propertyName);
 
-            if (e == "SelectedItems")
+            if (propertyName == "SelectedItems")
             {
                 if (this.Widget.Field is ListBoxFormField field)
                     field.SelectedItems.CollectionChanged += SelectedItems_CollectionChanged;
