@@ -26,9 +26,8 @@ namespace SyreRa.Components.Converters
             // "N" uses the binding culture's group separator with two decimals. For example,
             // 1234.5 becomes "1,234.50" under en-US.
             var retval = decimalValue.ToString("N", culture);
-            if (parameter is Label)
+            if (parameter is Label textLabel)
             {
-                var textLabel = parameter as Label;
                 if (!string.IsNullOrWhiteSpace(textLabel.Text))
                 {
                     // For negatives the symbol goes after the minus sign and the early return
