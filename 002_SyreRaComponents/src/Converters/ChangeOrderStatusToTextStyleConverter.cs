@@ -26,11 +26,11 @@ namespace SyreRa.Components.Converters
             if (value == null)
                 return defaultStyle;
 
-            ChangeOrderStatusType vstate;
-            // The parse result is ignored. When parsing fails, vstate holds the enum's default
+            ChangeOrderStatusType status;
+            // The parse result is ignored. When parsing fails, status holds the enum's default
             // (0), which then goes through the switch as that value.
-            Enum.TryParse(value.ToString(), out vstate);
-            switch (vstate)
+            Enum.TryParse(value.ToString(), out status);
+            switch (status)
             {
                 case ChangeOrderStatusType.Approved:
                     if (IsRowDetail)
