@@ -18,11 +18,11 @@ public class CustomSearchBar : SearchBar
     {
         get
         {
-            return (Color)((BindableObject)this).GetValue(IconColorProperty);
+            return (Color)GetValue(IconColorProperty);
         }
         set
         {
-            ((BindableObject)this).SetValue(IconColorProperty, (object)value);
+            SetValue(IconColorProperty, value);
         }
     }
 }
