@@ -14,7 +14,7 @@ namespace SyreRa.Components.Converters
     {
         public object Convert(object value, Type targetType, object parameter, CultureInfo culture)
         {
-            if ((value is bool) && ((bool)value) == true)
+            if (value is true)
             {
                 return new RowDefinitionCollection()
                 {

@@ -17,7 +17,7 @@ namespace SyreRa.Components.Converters
 		public object Convert (object value, Type targetType, object parameter, CultureInfo culture)
 		{
 			// Null and non-bool values count as false and show the unconfirmed image.
-			if (value is bool && ((bool)value) == true)
+			if (value is true)
 				return AppResources.Confirmed_Image;
 			else
 				return AppResources.Unconfirmed_Image;
