@@ -884,9 +884,9 @@ namespace Syncfusion.Presentation.Animation.Internal
 
         #region Constructor
 
-        internal InternaTimeLine(BaseSlide m)
+        internal InternaTimeLine(BaseSlide baseSlide)
         {
-            _baseSlide = m;
+            _baseSlide = baseSlide;
             timeNodeList = new List<object>();
             buildList = new List<Build>();
         }
