@@ -18,8 +18,7 @@ namespace SyreRa.Components.Converters
             string returnValue = string.Empty;
 
             // Unboxing cast: a null or non-bool binding value throws.
-            bool b = (bool)value;
-            if (b)
+            if ((bool)value)
             {
                 returnValue = "ic_check.png";
             }
