@@ -55,12 +55,12 @@ public partial class DefaultSignaturePadView : ContentView
             _skCanvas.Clear();
 
             // Falls back to LightGray if the hex string fails to parse.
-            var corrected = SKColor.TryParse("E8E8E8", out var lightSignatureLineSKColor);
+            var parsed = SKColor.TryParse("E8E8E8", out var lightSignatureLineSKColor);
 
             SKPaint paint = new SKPaint
             {
                 Style = SKPaintStyle.Stroke,
-                Color = corrected ? lightSignatureLineSKColor : SKColors.LightGray,
+                Color = parsed ? lightSignatureLineSKColor : SKColors.LightGray,
                 StrokeWidth = 2,
                 PathEffect = SKPathEffect.CreateDash(new float[] { 20, 20 }, 40)
             };
