@@ -15,7 +15,7 @@ namespace Syncfusion.Maui.PdfViewer
         /// <summary>
         /// Initializes a new instance of the <see cref="CheckBoxWidget"/> class.
         /// </summary>
-        internal CheckBoxWidget(FormField e, RectF i, int s) : base(e, i, s)
+        internal CheckBoxWidget(FormField field, RectF bounds, int pageIndex) : base(field, bounds, pageIndex)
         {
         }
     }

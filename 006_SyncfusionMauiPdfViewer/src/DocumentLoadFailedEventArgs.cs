@@ -38,18 +38,18 @@ namespace Syncfusion.Maui.PdfViewer
         /// <summary>
         /// Stores the data of the event args.
         /// </summary>
-        /// <param name="e">Returns type of Exception.</param>
-        /// <param name="i">Returns type of string.</param>
-        /// <param name="s">Returns type of <see cref="System.IO.Stream"/>.</param>
-        /// <param name="x">Returns array of <see cref="byte"/>.</param>
-        internal void SetData(System.Exception e, string i, System.IO.Stream? s = null, byte[]? x = null)
+        /// <param name="exception">Returns type of Exception.</param>
+        /// <param name="message">Returns type of string.</param>
+        /// <param name="stream">Returns type of <see cref="System.IO.Stream"/>.</param>
+        /// <param name="bytes">Returns array of <see cref="byte"/>.</param>
+        internal void SetData(System.Exception exception, string message, System.IO.Stream? stream = null, byte[]? bytes = null)
         {
             // Only the exception and the message are stored. The stream and byte array parameters
             // are accepted but not kept.
-            this.Exception = e;
+            this.Exception = exception;
             // The message is stored as given, so it can be null or empty if the caller passes
             // that.
-            this.Message = i;
+            this.Message = message;
         }
     }
 }

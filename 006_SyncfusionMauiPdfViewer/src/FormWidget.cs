@@ -60,12 +60,12 @@ namespace Syncfusion.Maui.PdfViewer
         /// <summary>
         /// Initializes a new instance of the <see cref="FormWidget"/> class.
         /// </summary>
-        public FormWidget(FormField e, RectF i, int s)
+        public FormWidget(FormField field, RectF bounds, int pageIndex)
         {
             // The field is set only here, so a widget stays bound to one field for its whole life.
-            Field = e;
-            Bounds = i;
-            PageIndex = s;
+            Field = field;
+            Bounds = bounds;
+            PageIndex = pageIndex;
         }
 
         /// <summary>

@@ -15,11 +15,11 @@ namespace Syncfusion.Maui.PdfViewer
         /// <summary>
         /// Initializes a new instance of the <see cref="RadioButtonWidget"/> class.
         /// </summary>
-        internal RadioButtonWidget(FormField e, string i, RectF s, int x) : base(e, s, x)
+        internal RadioButtonWidget(FormField field, string value, RectF bounds, int pageIndex) : base(field, bounds, pageIndex)
         {
             // This value tells one radio option from its siblings and is also read aloud by
             // accessibility.
-            this.Value = i;
+            this.Value = value;
         }
     }
 }

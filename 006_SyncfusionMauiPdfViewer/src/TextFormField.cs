@@ -90,56 +90,56 @@ namespace Syncfusion.Maui.PdfViewer
         /// <summary>
         /// Initializes a new instance of the <see cref="TextFormField"/> class.
         /// </summary>
-        /// <param name="e">The PdfLoadedTextBoxField.</param>
-        /// <param name="i">The page index.</param>
-        internal TextFormField(PdfLoadedTextBoxField e, int i) : base(e, i)
+        /// <param name="field">The PdfLoadedTextBoxField.</param>
+        /// <param name="pageIndex">The page index.</param>
+        internal TextFormField(PdfLoadedTextBoxField field, int pageIndex) : base(field, pageIndex)
         { 
             // These values are copied once at construction, so later changes to the loaded field
             // do not reach this object.
-            this.TextAlignment = e.TextAlignment;
+            this.TextAlignment = field.TextAlignment;
 
-            this.text = e.Text;
+            this.text = field.Text;
 
             // Seeding the pending text with the document value lets Save write back an unchanged
             // value when the user never edits.
-            this.IntermediateText = e.Text;
+            this.IntermediateText = field.Text;
 
             // A null default becomes an empty string, so Reset clears the text rather than
             // assigning null.
-            this.defaultValue = string.IsNullOrEmpty(e.DefaultValue) ? string.Empty : e.DefaultValue;
+            this.defaultValue = string.IsNullOrEmpty(field.DefaultValue) ? string.Empty : field.DefaultValue;
 
-            this.FontSize = e.Font.Size;
+            this.FontSize = field.Font.Size;
 
-            this.IsMultiLine = e.Multiline;
+            this.IsMultiLine = field.Multiline;
 
-            this.IsPassword = e.Password;
+            this.IsPassword = field.Password;
 
-            this.MaxLength = e.MaxLength;
+            this.MaxLength = field.MaxLength;
 
-            this.IsScrollable = e.Scrollable;
+            this.IsScrollable = field.Scrollable;
 
             // A field with no widget items gets one widget built from the field's own bounds,
             // border and page; otherwise one widget is made per item, each on its own page.
-            if (e.Items.Count == 0)
+            if (field.Items.Count == 0)
             {
-                RectF bounds = new RectF(((PdfLoadedTextBoxField)e).Bounds.X, ((PdfLoadedTextBoxField)e).Bounds.Y, ((PdfLoadedTextBoxField)e).Bounds.Width, ((PdfLoadedTextBoxField)e).Bounds.Height);
+                RectF bounds = new RectF(((PdfLoadedTextBoxField)field).Bounds.X, ((PdfLoadedTextBoxField)field).Bounds.Y, ((PdfLoadedTextBoxField)field).Bounds.Width, ((PdfLoadedTextBoxField)field).Bounds.Height);
                 // Bounds are converted into the page's rotated space so the widget lines up with
                 // the page as displayed.
-                bounds = (RectF)ConversionUtil.AdjustForRotation(e.Page.Size.Width, e.Page.Size.Height, e.Page.Rotation, bounds);
+                bounds = (RectF)ConversionUtil.AdjustForRotation(field.Page.Size.Width, field.Page.Size.Height, field.Page.Rotation, bounds);
 
-                FormWidget widget = new FormWidget(this, bounds, i);
+                FormWidget widget = new FormWidget(this, bounds, pageIndex);
 
-                widget.BorderColor = new Color(((PdfLoadedStyledField)e).BorderColor.R, ((PdfLoadedStyledField)e).BorderColor.G, ((PdfLoadedStyledField)e).BorderColor.B, ((PdfLoadedStyledField)e).BorderColor.A);
+                widget.BorderColor = new Color(((PdfLoadedStyledField)field).BorderColor.R, ((PdfLoadedStyledField)field).BorderColor.G, ((PdfLoadedStyledField)field).BorderColor.B, ((PdfLoadedStyledField)field).BorderColor.A);
 
-                widget.BorderWidth = ((PdfLoadedStyledField)e).BorderWidth;
+                widget.BorderWidth = ((PdfLoadedStyledField)field).BorderWidth;
 
-                widget.ForeColor = new Color(e.ForeColor.R, e.ForeColor.G, e.ForeColor.B, e.ForeColor.A);
+                widget.ForeColor = new Color(field.ForeColor.R, field.ForeColor.G, field.ForeColor.B, field.ForeColor.A);
 
                 this.FormWidgets.Add(widget);
             }
             else
             {
-                foreach (var formWidget in e.Items)
+                foreach (var formWidget in field.Items)
                 {
                     RectF bounds = new RectF(((PdfLoadedFieldItem)formWidget).Bounds.X, ((PdfLoadedFieldItem)formWidget).Bounds.Y, ((PdfLoadedFieldItem)formWidget).Bounds.Width, ((PdfLoadedFieldItem)formWidget).Bounds.Height);
 
@@ -147,12 +147,12 @@ namespace Syncfusion.Maui.PdfViewer
 
                     FormWidget widget = new FormWidget(this, bounds, ((PdfLoadedFieldItem)formWidget).PageIndex);
 
-                    widget.BorderColor = new Color(((PdfLoadedStyledField)e).BorderColor.R, ((PdfLoadedStyledField)e).BorderColor.G, ((PdfLoadedStyledField)e).BorderColor.B, ((PdfLoadedStyledField)e).BorderColor.A);
+                    widget.BorderColor = new Color(((PdfLoadedStyledField)field).BorderColor.R, ((PdfLoadedStyledField)field).BorderColor.G, ((PdfLoadedStyledField)field).BorderColor.B, ((PdfLoadedStyledField)field).BorderColor.A);
                     // Per-item border width is used here, while the border color still comes from
                     // the parent field.
                     widget.BorderWidth = ((PdfLoadedFieldItem)formWidget).BorderWidth;
 
-                    widget.ForeColor = new Color(e.ForeColor.R, e.ForeColor.G, e.ForeColor.B, e.ForeColor.A);
+                    widget.ForeColor = new Color(field.ForeColor.R, field.ForeColor.G, field.ForeColor.B, field.ForeColor.A);
 
                     this.FormWidgets.Add(widget);
                 }
