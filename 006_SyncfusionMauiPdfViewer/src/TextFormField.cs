@@ -122,7 +122,7 @@ namespace Syncfusion.Maui.PdfViewer
             // border and page; otherwise one widget is made per item, each on its own page.
             if (field.Items.Count == 0)
             {
-                RectF bounds = new RectF(((PdfLoadedTextBoxField)field).Bounds.X, ((PdfLoadedTextBoxField)field).Bounds.Y, ((PdfLoadedTextBoxField)field).Bounds.Width, ((PdfLoadedTextBoxField)field).Bounds.Height);
+                RectF bounds = new RectF(field.Bounds.X, field.Bounds.Y, field.Bounds.Width, field.Bounds.Height);
                 // Bounds are converted into the page's rotated space so the widget lines up with
                 // the page as displayed.
                 bounds = (RectF)ConversionUtil.AdjustForRotation(field.Page.Size.Width, field.Page.Size.Height, field.Page.Rotation, bounds);
