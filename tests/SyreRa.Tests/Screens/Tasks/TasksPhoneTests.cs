@@ -27,9 +27,16 @@ public class TasksPhoneTests : IAsyncLifetime
         return _session.Act("tap Tasks", "tap Filter", "tap All or None", "back", tap);
     }
 
+    /// <summary>
+    /// The hardware order is due three days from today, so it is in the next 7 days and not overdue
+    /// whatever the day; the permit and the plumbing are overdue.
+    /// </summary>
     [Fact]
-    public void TheDueDateFilterChecksTheDefaultAndListsByFinish()
+    public async Task TheDueDateFilterChecksTheDefaultAndListsByFinish()
     {
+        await _session.DisposeAsync();
+        _session = await PhoneSession.StartAsync("tasks", data => data.Replace("\"FinishDate\": \"2026-12-16T00:00:00\", \"PercentComplete\": 0 } }",
+            $"\"FinishDate\": \"{DateTime.Today.AddDays(3):yyyy-MM-dd}T00:00:00\", \"PercentComplete\": 0 }} }}"));
         _session.SignIn("manager@northwind.test", "manager1");
         Assert.Matches(@"Overdue & Next 90 Days\s+\(ic_check.png\)", _session.Act("tap Tasks", "tap Filter"));
 
