@@ -13,11 +13,11 @@ namespace Syncfusion.Maui.PdfViewer
         /// <summary>
         /// The signature set to return type.
         /// </summary>
-        private object Signature
+        public object Signature
         {
-            // The signature is stored as an untyped object, and this type exposes no member that
-            // returns it.
-            set => this.signature = value;
+            // The signature is stored as an untyped object and read back as given.
+            get => this.signature!;
+            private set => this.signature = value;
         }
 
         /// <summary>
