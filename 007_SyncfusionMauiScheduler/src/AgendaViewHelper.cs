@@ -24,8 +24,8 @@ namespace Syncfusion.Maui.Scheduler
         internal static float GetAgendaAllDayAppointmentHeight(bool isAllDayAppointment)
         {
             var defaultHeight = AgendaViewHelper.GetAgendaAppointmentHeight();
-            // Non-all-day entries get half the default height; with the default of 50 that is 25.
-            return isAllDayAppointment == true ? defaultHeight : defaultHeight / 2;
+            // All-day entries get half the default height; with the default of 50 that is 25.
+            return isAllDayAppointment == true ? defaultHeight / 2 : defaultHeight;
         }
 
         internal static double GetAgendaDayHeaderWidth(double width, bool? isMobilePlatform = default)

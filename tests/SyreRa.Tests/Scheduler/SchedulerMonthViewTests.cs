@@ -142,6 +142,16 @@ public class SchedulerMonthViewTests
     }
 
     [Fact]
+    public void Agenda_all_day_rows_get_half_the_height_of_timed_rows()
+    {
+        var height = typeof(SfScheduler).Assembly.GetType("Syncfusion.Maui.Scheduler.AgendaViewHelper")
+            .GetMethod("GetAgendaAllDayAppointmentHeight", BindingFlags.Static | BindingFlags.NonPublic);
+
+        Assert.Equal(25f, height.Invoke(null, new object[] { true }));
+        Assert.Equal(50f, height.Invoke(null, new object[] { false }));
+    }
+
+    [Fact]
     public void The_schedule_calendar_page_scheduler_xaml_binds_to_its_model()
     {
         TestDispatcher.Install();
