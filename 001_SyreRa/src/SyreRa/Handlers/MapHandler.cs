@@ -188,14 +188,11 @@ public class MapHandler : ViewHandler<IDefaultMap, MapView>, IMapHandler
 
     private Bitmap LoadImage(string imageName)
     {
-        var imageSource = Microsoft.Maui.Controls.ImageSource.FromFile(imageName);
-        IImageSourceServiceResult<Drawable>? drawable = null;
+        // The pin image is one of the app's drawables, read at once by its file name, so the
+        // bitmap is ready when the marker is made.
+        var drawable = ContextCompat.GetDrawable(Context, Microsoft.Maui.Platform.ContextExtensions.GetDrawableId(Context, imageName));
 
-        // The drawable is used right after this call, so a source that loads asynchronously leaves
-        // it null and gives a null bitmap.
-        imageSource.LoadImage(MauiContext!, result => { drawable = result; });
-
-        return ConvertToBitmap(drawable);
+        return DrawableToBitmap(drawable!)!;
     }
 
     public Bitmap? ConvertToBitmap(IImageSourceServiceResult<Drawable>? imageSourceResult)
