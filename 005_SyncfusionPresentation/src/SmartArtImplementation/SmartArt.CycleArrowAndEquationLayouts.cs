@@ -470,7 +470,7 @@ namespace Syncfusion.Presentation.SmartArtImplementation
             SetDefaultPropertiesForEquation(smartArt._nodeCollection[2], AutoShapeType.Oval, 6314898, 1803466, 1811734, 1811734, smartArt);
         }
         /// <summary>
-        /// Ovals get centred text with size value 40. The signs get no text formatting.
+        /// Ovals get centred text with size value 4000. The signs get no text formatting.
         /// </summary>
         private static void SetDefaultPropertiesForEquation(ISmartArtNode node, AutoShapeType autoShapeType, int Left, int Top, int Width, int Height, SmartArt smartArt)
         {
@@ -479,7 +479,7 @@ namespace Syncfusion.Presentation.SmartArtImplementation
             Guid key = InitializeParagraphAndGenerateGuid(node, shape);
             if (autoShapeType == AutoShapeType.Oval)
             {
-                InitializeDefaultFontColor(shape.TextBody, HorizontalAlignment.Center, true, 40);
+                InitializeDefaultFontColor(shape.TextBody, HorizontalAlignment.Center, true, 4000);
             }
             smartArt.DataModel.SmartArtShapeCollection.Add(key, shape);
         }
