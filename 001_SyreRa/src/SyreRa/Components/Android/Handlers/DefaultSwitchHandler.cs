@@ -4,6 +4,7 @@ using AndroidX.Core.Content;
 using Microsoft.Maui;
 using Microsoft.Maui.Controls;
 using Microsoft.Maui.Handlers;
+using MAUI;
 using Switch = Microsoft.Maui.Controls.Switch;
 
 
@@ -34,10 +35,10 @@ namespace SyreRa.Components.Android.Handlers
             var switchControl = new SwitchCompat(Context);
             switchControl.CheckedChange += OnCheckedChange;
 
-            // Track and thumb are loaded by raw resource ids, so they must match the ids the app
-            // build generates.
-            switchControl.TrackDrawable = ContextCompat.GetDrawable(Context, 2131230872);
-            switchControl.ThumbDrawable = ContextCompat.GetDrawable(Context, 2131230871);
+            // Track and thumb are the app's default_switch_track and default_switch_thumb drawables,
+            // looked up through the ids the app build generates.
+            switchControl.TrackDrawable = ContextCompat.GetDrawable(Context, Resource.Drawable.default_switch_track);
+            switchControl.ThumbDrawable = ContextCompat.GetDrawable(Context, Resource.Drawable.default_switch_thumb);
 
             return switchControl;
         }
