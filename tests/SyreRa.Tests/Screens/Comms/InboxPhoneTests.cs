@@ -67,6 +67,19 @@ public class InboxPhoneTests : IAsyncLifetime
     }
 
     [Fact]
+    public void AThreadWhoseReloadAfterACommentsVisibilityFailsOffersRetryWhichListsItAgain()
+    {
+        var screen = OpenCountertopComment();
+        screen = _session.Act($"tap {Number(screen, @"tap \[(\d+)\] CC / Clara Client")}");
+        // The save goes out as the switch is tapped; the network drops before the thread reloads.
+        Assert.True(SyreRa.Host.Program.Do(_session.Phone, _session.Screen, $"tap {Number(screen, @"Client\s+switch \[(\d+)\] on")}"));
+        _session.Act("network off", "back", "network on");
+
+        Assert.Contains("Retry", _session.Until("Retry"));
+        Assert.Contains("CC / Clara Client / 3:30 PM / Can we see the quartz sample?", _session.Act("tap Retry"));
+    }
+
+    [Fact]
     public void AMessageSwitchedHiddenFromTheClientShowsTheClientsOffIconInTheThread()
     {
         var screen = SignInToTheInbox("tap Lakeside Remodel / You", "tap Lakeside Remodel / Demolition starts Monday.", "tap Demolition starts Monday.");

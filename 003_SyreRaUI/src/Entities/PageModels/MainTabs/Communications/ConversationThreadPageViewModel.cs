@@ -504,8 +504,8 @@ public class ConversationThreadPageViewModel : MessageBaseViewModel, IConversati
         await NavigationHelper.NavigateAsync<ICommentVisibilityPageViewModel>(Navigation, dataTransfer);
     }
     /// <summary>
-    /// This is async void, so exceptions thrown here are not returned to the caller. Every return
-    /// path runs the two refresh signals first.
+    /// This is async void, so exceptions thrown here are not returned to the caller; the refreshes
+    /// catch their own. Every return path runs the two refresh signals first.
     /// </summary>
     async  void INavigatingViewModel.ReceiveData<T>(object dataToReceive)
     {
@@ -519,8 +519,15 @@ public class ConversationThreadPageViewModel : MessageBaseViewModel, IConversati
                 if (!refreshRequiredFromMessage)
                     return;
                 // After a send completes, only the pending row is resolved, so the rest of the
-                // list is not rebuilt.
-                await RefreshOnlyPendingMessageAsync();
+                // list is not rebuilt. The message is sent: a failed refresh leaves its row as it is.
+                try
+                {
+                    await RefreshOnlyPendingMessageAsync();
+                }
+                catch (Exception exception)
+                {
+                    LogException(exception);
+                }
             }
             return;
         }
@@ -532,8 +539,16 @@ public class ConversationThreadPageViewModel : MessageBaseViewModel, IConversati
                     return;
                 // The rows are built again from the server, with the comment's new visibility.
                 ConversationItems.Clear();
-                // ConfigureAwait(false) lets the method continue off the UI thread.
-                await LoadConversationThreadFromServiceAsync().ConfigureAwait(false);
+                // ConfigureAwait(false) lets the method continue off the UI thread. A failed load
+                // shows the error screen, whose Retry loads the thread again.
+                try
+                {
+                    await LoadConversationThreadFromServiceAsync().ConfigureAwait(false);
+                }
+                catch (Exception exception)
+                {
+                    ErrorHappened(exception);
+                }
             }
             return;
         }
