@@ -200,8 +200,7 @@ public class MessageBaseViewModel : NavigatingViewModel, IMessageBaseViewModel
 			ConversationVisibilityType.VisibleToClientAndPartner or
 			ConversationVisibilityType.VisibleToClientOnly;
 		IsNewMessageVisibleToPartner = VisibilitySettings.PartnerConversationVisibilityType is
-			ConversationVisibilityType.VisibleToClientAndPartner or
-			ConversationVisibilityType.VisibleToClientOnly;
+			ConversationVisibilityType.VisibleToClientAndPartner;
 	}
 
 	public async Task ResetBaseModelAsync()
