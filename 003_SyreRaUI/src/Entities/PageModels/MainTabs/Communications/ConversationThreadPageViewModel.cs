@@ -207,7 +207,7 @@ public class ConversationThreadPageViewModel : MessageBaseViewModel, IConversati
         ReplacePendingMessageIfNeeded(finalComments);
         // 🔒 Preserve local pending Comments
         
-        if(!ConversationItems.Any())            
+        if(!ConversationItems.OfType<Comment>().Any(c => c.IsPending))            
             BuildConversationItems(groupedComments);
         // Update shimmer visibility
         IsShimmerVisible = !ConversationItems.Any() && IsBusy;
