@@ -1,5 +1,6 @@
 using Microsoft.Extensions.DependencyInjection;
 using Newtonsoft.Json;
+using SyreRa.Components.DisplayModels;
 using SyreRa.Core.Data;
 using SyreRa.Core.Entities.Interfaces.Proxies.LocalDatabase;
 using SyreRa.Core.Entities.Interfaces.Repositories;
@@ -9,6 +10,7 @@ using SyreRa.Core.Repositories.TimeClock;
 using SyreRa.Core.Services;
 using SyreRa.Tests.Core;
 using SyreRa.Tests.Screens.Start;
+using SyreRa.UI.Entities.Interfaces.MainTabs.TimeClock;
 using SyreRa.UI.Entities.Interfaces.Navigation;
 using SyreRa.UI.Entities.PageModels.MainTabs.TimeClock;
 
@@ -52,5 +54,27 @@ public class EntriesListTests : IAsyncLifetime
 
         Assert.Contains("02 Framing", model.EntriesDisplayList.SelectMany(day => day).Select(e => e.SecondLabelText));
         Assert.False(model.ShowNoEntriesScreen);
+    }
+
+    /// <summary>
+    /// A filter chosen after the tab was cleared (its filter reset) becomes the tab's filter.
+    /// </summary>
+    [Fact]
+    public async Task AFilterChosenAfterTheTabWasClearedLoadsTheEntries()
+    {
+        var storage = new DataStorageServices(_session.Persisted, Fake<IAppStatusHelper>.Create().Object, _session.Analytics,
+            Fake<ILocalDBProxy>.Create().Returns(nameof(ILocalDBProxy.InitializeDatabase), true).Object);
+        storage.InitializeLocalDataStoreForUser("key", 2);
+        var model = new TimeClockEntriesViewModel(Fake<IPermissionsHelper>.Create().Object, new TimeClockRepository(new TimeClockService(_session.Analytics, _session.Http), storage, _session.Analytics),
+            _session.Analytics, _session.UserData, Fake<INavigationHelper>.Create().Object);
+
+        await model.ClearData();
+        model.ReceiveData<ITimeClockEntriesFilterPageViewModel>(new SelectableItemDisplayModel { TypeId = _session.UserData.GetUserData().UserId, IsSelected = true });
+        model.Load.Execute(null);
+        for (var waited = 0; !model.LoadCompleted && !model.ShowErrorScreen && waited < 10000; waited += 20)
+            await Task.Delay(20);
+
+        Assert.True(model.LoadCompleted);
+        Assert.False(model.ShowErrorScreen);
     }
 }

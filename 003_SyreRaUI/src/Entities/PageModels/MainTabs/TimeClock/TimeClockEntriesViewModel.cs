@@ -143,8 +143,8 @@ public class TimeClockEntriesViewModel : NavigatingViewModel, ITimeClockEntriesV
             case SelectableItemDisplayModel selectableItemDisplayModel:
                 // Only a change of filter target marks the list for rebuilding.
                 // LoadEntriesInternalAsync then re-renders cached data without a server call.
-                // _currentEntryFilter must already be set here, or this dereference throws.
-                _filterChanged = selectableItemDisplayModel.TypeId != _currentEntryFilter.TypeId;
+                // After a reset (_currentEntryFilter null) any selection counts as a change.
+                _filterChanged = selectableItemDisplayModel.TypeId != _currentEntryFilter?.TypeId;
                 _currentEntryFilter = selectableItemDisplayModel;
                 return;
             // A refresh request forces the next load past the NeedsToRefresh interval by clearing
