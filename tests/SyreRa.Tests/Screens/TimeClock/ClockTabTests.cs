@@ -19,6 +19,7 @@ using SyreRa.Tests.Core;
 using SyreRa.Tests.Screens.Start;
 using SyreRa.UI.Entities.Enums;
 using SyreRa.UI.Entities.Implementations.DisplayConversion;
+using SyreRa.UI.Entities.Implementations.Location;
 using SyreRa.UI.Entities.Interfaces;
 using SyreRa.UI.Entities.Interfaces.Common;
 using SyreRa.UI.Entities.Interfaces.DisplayConversion;
@@ -95,6 +96,18 @@ public class ClockTabTests : IAsyncLifetime
         model.ReceiveData<ITimeClockSelectableItemsPageViewModel>(Tuple.Create(TimeClockSelectableItemType.Activity,
             new SelectableItemDisplayModel { TypeId = 11, Description = "02 Framing" }));
         return model;
+    }
+
+    /// <summary>
+    /// A map with no pins centres on the default city, New York (the longitude took the latitude).
+    /// </summary>
+    [Fact]
+    public void AMapWithNoPinsCentresOnTheDefaultCity()
+    {
+        var centres = new[] { new NewLocationHelper(null).GetVisibleRegion([]), new LocationHelper(null, null).GetVisibleRegion([]) }
+            .Select(region => (region.Center.Latitude, region.Center.Longitude));
+
+        Assert.All(centres, centre => Assert.Equal((40.713276, -74.005974), centre));
     }
 
     private async Task<TimeClockEntry> OpenEntryOnServerAsync() =>

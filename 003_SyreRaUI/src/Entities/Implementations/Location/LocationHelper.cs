@@ -230,7 +230,7 @@ public class LocationHelper : ILocationHelper
 		var pinCenter = pins.FirstOrDefault();
 		var centerPoint = pinCenter.IsAssigned()
 			? new Microsoft.Maui.Devices.Sensors.Location(pinCenter.Position.Latitude, pinCenter.Position.Longitude)
-			: new Microsoft.Maui.Devices.Sensors.Location(40.713276, 40.713276);
+			: new Microsoft.Maui.Devices.Sensors.Location(40.713276, -74.005974);
 
 		// With no pins or one pin, the span uses the minimum radius around the first pin or the
 		// fixed fallback point.
