@@ -77,9 +77,9 @@ public static class SyreRaUrlConstants
         public const string ContractorSelectionList = "shared/selections.aspx?cid={0}&projectOID={1}";
         public const string ContractorSelectionDetail = "shared/selections.aspx?projectOID={0}&sid={1}";
         /// <summary>
-        /// Both sid and projectOID take {1}, so only two arguments are used.
+        /// {0} is the category, {1} the selection and {2} the project.
         /// </summary>
-        public const string ContractorMakeChangeChoice = "shared/makeselection.aspx?cid={0}&sid={1}&projectOID={1}";
+        public const string ContractorMakeChangeChoice = "shared/makeselection.aspx?cid={0}&sid={1}&projectOID={2}";
         public const string ContractorChangeOrderList = "shared/approvalslist.aspx?projectoid={0}";
         public const string ContractorChangeOrderDetail = "shared/approvaldocdetail.aspx?id={0}&projectOID={1}";
         public const string ContractorFiles = "shared/files.aspx?projectoid={0}";
