@@ -287,6 +287,19 @@ public class SchedulePhoneTests : IAsyncLifetime
         Assert.NotEmpty(Day(_session.Until("Selected:", "(disabled)"), 15));
     }
 
+    /// The add page opened again online after an offline visit knows the project's work days (3
+    /// work days typed from Tue Dec 15 ran the finish date past the calendar's last day).
+    [Fact]
+    public void TheAddPageOpenedAgainOnlineAfterAnOfflineVisitKeepsTheProjectsWorkDays()
+    {
+        OpenSchedule("manager@northwind.test", "manager1", "Schedule /");
+        _session.Act("network off", "tap ic_plus.png", "back", "network on", "tap ic_plus.png");
+        _session.Until(PhoneSession.Translation("NoAssignees"));
+        _session.Act("type workDaysEntry = 3", "done workDaysEntry");
+
+        Assert.Contains("button [11] Dec 17, 2026", _session.Until("button [11] Dec 17, 2026"));
+    }
+
     private static string Day(string screen, int day) => Regex.Match(screen, $@"button \[(\d+)\] {day}$", RegexOptions.Multiline).Groups[1].Value;
 
     private string OpenPartnersTask()

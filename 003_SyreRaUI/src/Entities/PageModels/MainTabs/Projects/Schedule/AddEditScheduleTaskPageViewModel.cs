@@ -243,9 +243,9 @@ public class AddEditScheduleTaskPageViewModel : NavigatingViewModel, IAddEditSch
             _datesAreModified = false;
             _scheduleTaskDataTransfer = addEditScheduleTaskDataTransfer;
             // This must be read before _projectId is overwritten. When the same project comes
-            // back, the cached work days and holidays are kept and LoadDataInternalAsync does not
-            // fetch them again.
-            _isProjectIdInMemory = _projectId == addEditScheduleTaskDataTransfer.ProjectId;
+            // back with its work days fetched, the cached work days and holidays are kept and
+            // LoadDataInternalAsync does not fetch them again.
+            _isProjectIdInMemory = _projectId == addEditScheduleTaskDataTransfer.ProjectId && _projectWorkDays.Any();
             _projectId = _scheduleTaskDataTransfer.ProjectId;
 
             // An add-new transfer has no task to edit, so -1 stands for "no task". Switching to a
@@ -285,7 +285,8 @@ public class AddEditScheduleTaskPageViewModel : NavigatingViewModel, IAddEditSch
             if (NeedsToRefresh(TimeSpan.FromSeconds(secondsToRefresh)) is false) return;
 
             // The work-day schedule depends only on the project. It is fetched only when the
-            // project id changed, or when ResetUIAsync cleared the cached lists.
+            // project id changed, or when the cached work days are empty (cleared by ResetUIAsync,
+            // or never fetched because the last load failed).
             if (_isProjectIdInMemory is false)
             {
                 var workDaySchedule = await _scheduleService.GetProjectWorkDaySchedule(_projectId);
