@@ -300,6 +300,38 @@ public class SchedulePhoneTests : IAsyncLifetime
         Assert.Contains("button [11] Dec 17, 2026", _session.Until("button [11] Dec 17, 2026"));
     }
 
+    /// A new start, then the same finish picked again, is saved (Tile's start moved to Mon Dec 21,
+    /// its finish picked again as Dec 21: the save saw no change and kept Dec 15).
+    [Fact]
+    public void ANewStartThenTheSameFinishPickedAgainIsSaved()
+    {
+        AddTile();
+        _session.Act("tap " + PhoneSession.Translation("Edit"));
+        _session.Until(PhoneSession.Translation("EditScheduleTask"));
+        _session.Act("tap 4");
+        _session.Act("tap " + Day(_session.Until("Selected:", "(disabled)"), 21), "tap Done", "tap 6");
+        _session.Act("tap " + Day(_session.Until("Selected:", "(disabled)"), 21), "tap Done", "tap Done");
+        _session.Until("==== 5 Tile ====");
+
+        Assert.Equal(new DateTime(2026, 12, 21), Stored("Tile").StartDate.Date);
+    }
+
+    /// A new finish, then the same start picked again, is saved (Tile's finish moved to Wed Dec 16,
+    /// its start picked again as Dec 15: the save saw no change and kept Dec 15).
+    [Fact]
+    public void ANewFinishThenTheSameStartPickedAgainIsSaved()
+    {
+        AddTile();
+        _session.Act("tap " + PhoneSession.Translation("Edit"));
+        _session.Until(PhoneSession.Translation("EditScheduleTask"));
+        _session.Act("tap 6");
+        _session.Act("tap " + Day(_session.Until("Selected:", "(disabled)"), 16), "tap Done", "tap 4");
+        _session.Act("tap " + Day(_session.Until("Selected:", "(disabled)"), 15), "tap Done", "tap Done");
+        _session.Until("==== 5 Tile ====");
+
+        Assert.Equal(new DateTime(2026, 12, 16), Stored("Tile").FinishDate.Date);
+    }
+
     private static string Day(string screen, int day) => Regex.Match(screen, $@"button \[(\d+)\] {day}$", RegexOptions.Multiline).Groups[1].Value;
 
     private string OpenPartnersTask()

@@ -393,8 +393,8 @@ public class AddEditScheduleTaskPageViewModel : NavigatingViewModel, IAddEditSch
                 FinishDate = e.selectedFinishDate.Value.ToString(UserInfo.DateFormat, true);
                 // Comparison is by calendar day only, so a time-of-day difference alone does not
                 // mark the dates as modified.
-                _datesAreModified = startDateBeforeChanges != _scheduleTaskToEdit.StartDate.Date
-                                    || finishDateBeforeChanges != _scheduleTaskToEdit.FinishDate.Date;
+                _datesAreModified |= startDateBeforeChanges != _scheduleTaskToEdit.StartDate.Date
+                                     || finishDateBeforeChanges != _scheduleTaskToEdit.FinishDate.Date;
             }
             else
             {
@@ -405,7 +405,7 @@ public class AddEditScheduleTaskPageViewModel : NavigatingViewModel, IAddEditSch
                                  : e.workDays;
                 _scheduleTaskToEdit.FinishDate = e.selectedStartDate.Value;
                 FinishDate = e.selectedStartDate.Value.ToString(UserInfo.DateFormat, true);
-                _datesAreModified = finishDateBeforeChanges != _scheduleTaskToEdit.FinishDate.Date;
+                _datesAreModified |= finishDateBeforeChanges != _scheduleTaskToEdit.FinishDate.Date;
             }
             // The task copy and the bound property are set together, so a typed count the copy
             // did not have yet is flagged here.
