@@ -4,6 +4,7 @@ using Newtonsoft.Json;
 using SyreRa.Core.Entities.Interfaces.Services;
 using SyreRa.Core.Entities.Responses.Projects.Schedule;
 using SyreRa.Tests.Start;
+using SyreRa.UI.Entities.PageModels.MainTabs.Projects.Schedule.NewScheduleTasks;
 using SyreRa.UI.Pages.MainTabs.Projects.Schedule.NewScheduleTasks;
 using SyreRa.UI.Pages.MainTabs.Tasks;
 
@@ -330,6 +331,27 @@ public class SchedulePhoneTests : IAsyncLifetime
         _session.Until("==== 5 Tile ====");
 
         Assert.Equal(new DateTime(2026, 12, 16), Stored("Tile").FinishDate.Date);
+    }
+
+    /// A pull to refresh of the task list changes the list on the UI thread (it ran on a pool
+    /// thread).
+    [Fact]
+    public void APullToRefreshChangesTheTaskListOnTheUIThread()
+    {
+        OpenSchedule("manager@northwind.test", "manager1", "Schedule /");
+        _session.Act("tap ic_list_unordered.png");
+        _session.Until("2 Rough plumbing");
+        var model = (NewScheduleTasksPageViewModel)Assert.IsType<NewScheduleTasksPage>(_session.Phone.CurrentPage).Model;
+        // A refresh within a second of the last load keeps the list.
+        Thread.Sleep(1100);
+        var threads = new List<int>();
+        model.ScheduleTasksDisplayList.CollectionChanged += (_, _) => threads.Add(Environment.CurrentManagedThreadId);
+        model.RefreshScheduleTasks.Execute(null);
+        for (var waited = 0; model.IsRefreshing && waited < 50; waited++)
+            _session.Phone.Pump();
+
+        Assert.NotEmpty(threads);
+        Assert.All(threads, thread => Assert.Equal(Environment.CurrentManagedThreadId, thread));
     }
 
     private static string Day(string screen, int day) => Regex.Match(screen, $@"button \[(\d+)\] {day}$", RegexOptions.Multiline).Groups[1].Value;

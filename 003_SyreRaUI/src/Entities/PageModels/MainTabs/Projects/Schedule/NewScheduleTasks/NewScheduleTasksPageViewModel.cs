@@ -147,10 +147,10 @@ namespace SyreRa.UI.Entities.PageModels.MainTabs.Projects.Schedule.NewScheduleTa
         {
             IsRefreshing = true;
 
-            // The reload runs in the background so the refresh command returns at once.
-            // IsRefreshing is cleared only when the work finishes, and the details page is then
-            // told to refresh.
-            _ = Task.Run(async () =>
+            // The reload runs on the UI thread, which the bound list and properties need, without
+            // being awaited, so the refresh command returns at once. IsRefreshing is cleared only
+            // when the work finishes, and the details page is then told to refresh.
+            _ = MainThread.InvokeOnMainThreadAsync(async () =>
             {
                 await LoadDataInternalAsync(1, true);
                 await SetToolBarItemsAsync();
