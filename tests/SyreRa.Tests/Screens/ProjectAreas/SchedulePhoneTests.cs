@@ -354,6 +354,21 @@ public class SchedulePhoneTests : IAsyncLifetime
         Assert.All(threads, thread => Assert.Equal(Environment.CurrentManagedThreadId, thread));
     }
 
+    /// A pull to refresh of the task list stops its spinner (telling the details page to refresh
+    /// failed on a key no details page has, and the spinner ran on).
+    [Fact]
+    public void APullToRefreshOfTheTaskListStopsItsSpinner()
+    {
+        OpenSchedule("manager@northwind.test", "manager1", "Schedule /");
+        _session.Act("tap ic_list_unordered.png");
+        _session.Until("2 Rough plumbing");
+        var model = (NewScheduleTasksPageViewModel)Assert.IsType<NewScheduleTasksPage>(_session.Phone.CurrentPage).Model;
+        model.RefreshScheduleTasks.Execute(null);
+        _session.Phone.Pump();
+
+        Assert.False(model.IsRefreshing);
+    }
+
     private static string Day(string screen, int day) => Regex.Match(screen, $@"button \[(\d+)\] {day}$", RegexOptions.Multiline).Groups[1].Value;
 
     private string OpenPartnersTask()

@@ -154,7 +154,7 @@ namespace SyreRa.UI.Entities.PageModels.MainTabs.Projects.Schedule.NewScheduleTa
             {
                 await LoadDataInternalAsync(1, true);
                 await SetToolBarItemsAsync();
-                NavigationHelper.SendDataToModel<INewScheduleTasksPageViewModel, INewScheduleTaskDetailsPageViewModel>(true, ParentPageKey.COSCHEDULETASKSPAGE);
+                NavigationHelper.SendDataToModel<INewScheduleTasksPageViewModel, INewScheduleTaskDetailsPageViewModel>(true, ParentPageKey.Schedule);
                 IsRefreshing = false;
             });
 
