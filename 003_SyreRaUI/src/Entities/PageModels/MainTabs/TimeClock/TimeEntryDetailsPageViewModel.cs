@@ -563,7 +563,7 @@ namespace SyreRa.UI.Entities.PageModels.MainTabs.TimeClock
             double distance = 0.186; // minimum radius in miles (in case they are in the same position)
             double distanceMultiplier = 1.05; // Zoom out a little extra so the markers are not all the way off the screen
 
-            Microsoft.Maui.Devices.Sensors.Location mapCenter = new(40.713276, 40.713276);
+            Microsoft.Maui.Devices.Sensors.Location mapCenter = new(40.713276, -74.005974);
             double clockInToProjectDist = 0;
             double clockOutToProjectDist = 0;
             double clockInToClockOutDist = 0;
