@@ -1,5 +1,7 @@
 using Microsoft.Extensions.DependencyInjection;
 using SyreRa.Core.Entities.Interfaces.Repositories;
+using SyreRa.Core.Entities.Interfaces.Services;
+using SyreRa.Core.Entities.Responses;
 using SyreRa.Core.Entities.Responses.Projects.Hours;
 using SyreRa.Core.Initializers;
 using SyreRa.Core.Services;
@@ -68,5 +70,22 @@ public class HoursTests : IAsyncLifetime
         Assert.Equal(true, navigation.Calls.Single(c => c.Name == nameof(INavigationHelper.SendDataToModel)).Args[0]);
         var stored = (await service.GetBudgetHoursToActualsAsync(101)).BudgetHoursToActuals.BudgetHourList.First(h => h.CostCodeId == 10);
         Assert.Equal("Framing crew starts Monday", stored.Notes);
+    }
+
+    [Fact]
+    public void FurtherSaveTapsWhileASaveRunsSendItOnce()
+    {
+        var saving = Task.Delay(1000).ContinueWith(_ => new OperationResult());
+        var service = Fake<IBudgetedHoursService>.Create().Returns(nameof(IBudgetedHoursService.UpdateBudgetHourAsync), saving);
+        var model = new BudgetedHourDetailsPageViewModel(service.Object, Fake<ICurrentProjectHelper>.Create().Object,
+            Fake<IValidationHelper>.Create().Object, _session.Analytics, Fake<IMessageDialogService>.Create().Object, _session.UserData,
+            Fake<INavigationHelper>.Create().Object) { TransferredData = new BudgetHourDetails() };
+
+        model.UpdateBudgetHour.Execute(null);
+        model.UpdateBudgetHour.Execute(null);
+        model.UpdateBudgetHour.Execute(null);
+
+        Assert.Single(service.Calls, c => c.Name == nameof(IBudgetedHoursService.UpdateBudgetHourAsync));
+        Assert.True(model.IsBusy);
     }
 }

@@ -145,11 +145,12 @@ public class BudgetedHourDetailsPageViewModel : NavigatingViewModel, IBudgetedHo
     /// </summary>
     private async Task UpdateBudgetHourAsync()
     {
+        // A second tap while a save is running does nothing, so the service is called once; it
+        // returns before the try, so its finally leaves the running save busy.
+        if (IsBusy) return;
+
         try
         {
-            // A second tap while a save is running does nothing, so the service is called once.
-            if (IsBusy) return;
-            
             BlockExecutingAppearingCommand = true;
             IsBusy = true;
             LoadCompleted = false;
