@@ -1,6 +1,7 @@
 using AutoMapper;
 using Microsoft.Extensions.DependencyInjection;
 using SyreRa.Components.DisplayModels;
+using SyreRa.Core.Entities.Enums.MainTabs.Projects.Financials;
 using SyreRa.Core.Entities.Enums.MainTabs.Projects.SpecsAndSelections;
 using SyreRa.UI.Entities.Interfaces.Platform;
 using SyreRa.Core.Entities.Interfaces.Repositories;
@@ -12,6 +13,7 @@ using SyreRa.Core.Services;
 using SyreRa.Tests.Core;
 using SyreRa.Tests.Screens.Start;
 using SyreRa.UI.Entities.DataTransfer.MainTabs.Projects.SpecsAndSelections;
+using SyreRa.UI.Entities.DisplayModels.Projects.Financials;
 using SyreRa.UI.Entities.Interfaces.Common;
 using SyreRa.UI.Entities.Interfaces.Navigation;
 using SyreRa.UI.Entities.PageModels.MainTabs.Projects.Selections;
@@ -53,6 +55,22 @@ public class SelectionCostLineTests : IAsyncLifetime
         added.LineItemState = SpecAndSelectionLineItemState.Edit;
         var edited = await SaveAsync(added, model => model.CostLineDisplayModel.Quantity = 4);
         Assert.Equal(("Pendant lights", 480m), (edited.CostLineToSave.Description, edited.CostLineToSave.ExtendedCost));
+    }
+
+    [Fact]
+    public async Task ALineWhoseProfitsTaxRatesAddUpToAHundredIsPricedAndSaved()
+    {
+        var added = await SaveAsync(new AddEditSpecAndSelectionCostLineDataTransfer { LineItemState = SpecAndSelectionLineItemState.New }, model =>
+        {
+            model.CostLineDisplayModel.Description = "Pendant lights";
+            model.CostLineDisplayModel.AccountingCodeDisplayModel = new SelectableItemDisplayModel { TypeId = 10, Description = "01 Site work" };
+            model.CostLineDisplayModel.MarkupMarginAndTaxDisplayList.AddRange([
+                new MarkupMarginAndTaxEditorDisplayModel { EstimateUserColumnId = 1, MarkupMarginCalculationType = MarkupMarginType.ProfitsTax, PercentageRate = 60 },
+                new MarkupMarginAndTaxEditorDisplayModel { EstimateUserColumnId = 2, MarkupMarginCalculationType = MarkupMarginType.ProfitsTax, PercentageRate = 40 }]);
+            model.CostLineDisplayModel.UnitCost = 120;
+        });
+
+        Assert.Equal((120m, 120m), (added.CostLineToSave.ExtendedCost, added.CostLineToSave.SellPrice));
     }
 
     private async Task<AddEditSpecAndSelectionCostLineDataTransfer> SaveAsync(AddEditSpecAndSelectionCostLineDataTransfer transfer,

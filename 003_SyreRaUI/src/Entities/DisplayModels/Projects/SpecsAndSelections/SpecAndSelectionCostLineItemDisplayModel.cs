@@ -342,7 +342,10 @@ public class SpecAndSelectionCostLineItemDisplayModel : ObservableObject
                             .Sum(x => x.PercentageRate);
 
                         var nonFixedPriceTaxAbleAmountCalculationValue = (100 - nonFixedPriceTaxesTotalRate) * 0.01m;
-                        currentEstimateUserColumn.TotalEstimateUserColumnAmount = fixedPriceTaxesTotalAmount / nonFixedPriceTaxAbleAmountCalculationValue * currentEstimateUserColumn.PercentageRate * 0.01m;
+                        // Rates adding up to 100 leave no share of the price to gross up, so the
+                        // column adds nothing.
+                        currentEstimateUserColumn.TotalEstimateUserColumnAmount = nonFixedPriceTaxAbleAmountCalculationValue == 0 ? 0
+                            : fixedPriceTaxesTotalAmount / nonFixedPriceTaxAbleAmountCalculationValue * currentEstimateUserColumn.PercentageRate * 0.01m;
 
                         totalMarginTaxableAmount += currentEstimateUserColumn.TotalEstimateUserColumnAmount;
                         break;
