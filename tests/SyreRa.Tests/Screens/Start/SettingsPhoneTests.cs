@@ -1,4 +1,6 @@
 using System.Text.RegularExpressions;
+using Microsoft.Extensions.DependencyInjection;
+using SyreRa.Core.Entities.Interfaces.Services;
 using SyreRa.Tests.Start;
 using SyreRa.UI.Pages.Auth;
 using SyreRa.UI.Pages.DeadEnds;
@@ -158,6 +160,16 @@ public class SettingsPhoneTests : IAsyncLifetime
         _session.Until("[5] More");
 
         Assert.Matches(@"switch \[\d+\] off(?![\s\S]*alert)", _session.Act("tap More", "tap Notifications"));
+    }
+
+    [Fact]
+    public async Task NotificationsTurnedOffArePausedOnTheServer()
+    {
+        await SignInAsync("manager@northwind.test", "manager1");
+        var toggle = Regex.Match(_session.Act("tap More", "tap Notifications"), @"switch \[(\d+)\]").Groups[1].Value;
+        _session.Act($"tap {toggle}", "wait");
+
+        Assert.True(_session.Read(_session.Phone.Services.GetRequiredService<ISettingsService>().GetPushNotificationSettings()).NotificationPaused);
     }
 
     [Fact]

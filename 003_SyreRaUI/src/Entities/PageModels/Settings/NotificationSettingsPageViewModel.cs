@@ -360,12 +360,9 @@ public class NotificationSettingsPageViewModel : NavigatingViewModel, INotificat
             // unreachable.
             _persistedDataWrapper.PersistObject("PushNotificationSettings", _pushNotificationSettings);
 
-            // Turning off stops here: there is no device registration or server update, so the
-            // pause is only stored on the device.
-            if (!AreNotificationsActive)
-                return;
-
-            var registered = await _authService.RegisterDevice(_deviceInfo.DeviceToken, _deviceInfo.DeviceType);
+            // Turning off needs no device registration; the pause is still sent to the server
+            // below.
+            var registered = !AreNotificationsActive || await _authService.RegisterDevice(_deviceInfo.DeviceToken, _deviceInfo.DeviceType);
 
             // If registration fails, the local state stays active and persisted even though the
             // server was not updated.
