@@ -273,14 +273,15 @@ public class MainTabPageViewModel : NavigatingViewModel, IMainTabPageViewModel
 
 		// At most five tabs are shown. Example: Projects, TimeClock, Communications, Task,
 		// Contacts, Settings are six. The first four are kept, then More is added, and Contacts
-		// moves into the More list. Settings is dropped from the bar.
-		if (pageNames.Count >= 5)
+		// moves into the More list. Settings is dropped from the bar. A CEO subscription always
+		// gets More, which takes Settings' place when there are fewer tabs.
+		if (pageNames.Count >= 5 || hasCeoDashboardSubscription)
 		{
 			// With five or more tabs but no CEO subscription and not both contacts and projects,
 			// the list is shown uncollapsed.
 			if (hasCeoDashboardSubscription || (hasContactsAccess && hasProjectAccess))
 			{
-				pageNames = pageNames.Take(4).ToList();
+				pageNames = pageNames.Take(Math.Min(4, pageNames.Count - 1)).ToList();
 				pageNames.Add("MoreTabsPage");
 
 				if (hasContactsAccess) MoreItems.Add("ContactsPage");

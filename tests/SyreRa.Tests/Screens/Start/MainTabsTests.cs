@@ -25,12 +25,12 @@ namespace SyreRa.Tests.Screens.Start;
 [Collection("CoreInitializer.Container")]
 public class MainTabsTests
 {
-    private static MainTabPageViewModel Open(bool hasTimeClock, bool canViewContacts)
+    private static MainTabPageViewModel Open(bool hasTimeClock, bool canViewContacts, bool hasCeoDashboard = false)
     {
         CoreInitializer.Container = new ServiceCollection().BuildServiceProvider();
         var user = new UserData { UserId = 1, ContractorId = 1, CurrentUserType = UserType.Contractor };
         var features = Fake<IFeatureHelper>.Create()
-            .On(nameof(IFeatureHelper.IsFeatureEnabled), args => Task.FromResult((FeatureType)args[0] == FeatureType.TimeClock && hasTimeClock));
+            .On(nameof(IFeatureHelper.IsFeatureEnabled), args => Task.FromResult((FeatureType)args[0] == FeatureType.TimeClock ? hasTimeClock : (FeatureType)args[0] == FeatureType.CEOReport && hasCeoDashboard));
         var permissions = Fake<IPermissionsHelper>.Create()
             .Returns("get_" + nameof(IPermissionsHelper.Permissions), new UserPermissions { CanViewContacts = canViewContacts });
         var projects = Fake<IProjectServiceRepository>.Create()
@@ -67,5 +67,15 @@ public class MainTabsTests
 
         Assert.Equal(["ProjectsPage", "CommunicationsPage", "TaskPage", "Settings"], model.TabPageNames);
         Assert.Empty(model.MoreItems);
+    }
+
+    [Fact]
+    public async Task FourContractorTabsWithTheCeoDashboardOfferItUnderMore()
+    {
+        var model = Open(hasTimeClock: false, canViewContacts: false, hasCeoDashboard: true);
+        await LoadAsync(model);
+
+        Assert.Equal(["ProjectsPage", "CommunicationsPage", "TaskPage", "MoreTabsPage"], model.TabPageNames);
+        Assert.Equal(["CeoDashboardPage"], model.MoreItems);
     }
 }
